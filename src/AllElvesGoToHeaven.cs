@@ -5,7 +5,6 @@
  * chapter flag makes sure the cutscene is played only once. Rewarding queues a quest-complete
  * notification after the base reward.
  */
-using System.Windows.Forms;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;

@@ -14,8 +14,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using DORDADEX3;
-using DORDADEX3.GameScreens;
 
 namespace CynoNix
 {

@@ -10,7 +10,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -87,7 +86,8 @@ namespace CynoNix
             open,
             triggered, //for a bit after being triggered
             closing, //animation of trap closing
-            reloading
+            reloading,
+            notUsed = ready // CatchingLies' name for ready
         }
 
 
@@ -223,6 +223,38 @@ namespace CynoNix
                 caughtBoss.stunTime = 1;
                 caughtBoss = null;
             }
+        }
+
+        /// <summary>
+        /// The first foe the open trap hits is caught: it is held where it stands, cannot be
+        /// knocked back, and the trap shuts on it.
+        /// </summary>
+        public override void CheckPierce(object obj)
+        {
+            base.CheckPierce(obj);
+            if (state != State.open || caughtEnemy != null || caughtBoss != null)
+                return;
+            if (obj is Enemy)
+            {
+                caughtEnemy = obj as Enemy;
+                caughtMonsterCanBeKnockedBack = caughtEnemy.canBeKnockbacked;
+                caughtEnemy.canBeKnockbacked = false;
+                monsterPosition = caughtEnemy.Position;
+            }
+            else if (obj is Boss)
+            {
+                caughtBoss = obj as Boss;
+                caughtMonsterCanBeKnockedBack = caughtBoss.canBeKnockbacked;
+                caughtBoss.canBeKnockbacked = false;
+                monsterPosition = caughtBoss.Position;
+            }
+            else
+                return;
+            state = State.triggered;
+            timeTriggered = 0;
+            moveframe = 14;
+            frameDelay = 5;
+            Sound.PlaySoundEvent(soundObject, "catching_lies_trap_close");
         }
 
         /// <summary>

@@ -5,7 +5,6 @@
  * suffix; for example, "Asp" + "Hat" gives "AspHat".
  */
 using System.Collections.Generic;
-using OwlEngine;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;

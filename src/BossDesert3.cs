@@ -8,12 +8,6 @@
  * boss, and GlitchMap starts a short timer during which every background layer is swapped for
  * glitched textures.
  */
-using CynoNix.GameCode.EnemiesAndChallenges.Enemies.CharacterEnemies;
-using CynoNix.GameCode.EnemiesAndChallenges.Enemies.CharacterEnemies.Goblins;
-using CynoNix.GameCode.EnemiesAndChallenges.Enemies.MachinesAndObjects;
-using CynoNix.GameCode.EnemiesAndChallenges.Enemies.SpaceEnemies;
-using CynoNix.GameCode.EnemiesAndChallenges.Enemies.TimeKnightBoss;
-using CynoNix.Maps;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System.Collections.Generic;

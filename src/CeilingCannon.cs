@@ -11,9 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
-using MonoGame.Extended.Tweening;
 using Microsoft.Xna.Framework.Graphics;
-using MonoGame.Extended;
 
 namespace CynoNix
 {

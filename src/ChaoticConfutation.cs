@@ -11,7 +11,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using Owlboy.Core.Graphics;
 using System;
 using System.Collections.Generic;
 using System.Linq;

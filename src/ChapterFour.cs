@@ -8,8 +8,6 @@
  * object. AddNPCs creates each NPC the first time its key is missing, and AddNPC overlays saved
  * state onto it. Draw handles locker-opening outcomes while state is BreakingLocker.
  */
-using CynoNix.ChapterOneStuff;
-using CynoNix.ChapterTwoStuff;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;

@@ -13,7 +13,6 @@ using Microsoft.Xna.Framework.Graphics;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Forms;
 using static CynoNix.Weapon;
 
 namespace CynoNix

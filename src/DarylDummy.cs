@@ -11,7 +11,7 @@ namespace CynoNix
     /// </summary>
     public class DarylDummy : SkillProjectile
     {
-        public enum State { ready, flying, opening, open, exploding, reloading };
+        public enum State { ready, flying, opening, open, exploding, reloading, waiting = ready };
         private string mapName;
 
         /// <summary>

@@ -111,10 +111,10 @@ namespace CynoNix {
           }
           (game.CurrentChapter.CurrentBoss as ScienceGuardian).CutsceneTeleport(teleportRec);
           camera.StartUpdate(player, game, game.CurrentChapter.CurrentMap);
-          // The scene waits here until the ScienceGuardian reports standing after the
+          // The scene waits here until the ScienceGuardian reports idle after the
           // CutsceneTeleport calls above. Only then does the fight music stop and the map's music
           // become none.
-          if ((game.CurrentChapter.CurrentBoss as ScienceGuardian).movementState == ScienceGuardian.MovementState.standing) {
+          if ((game.CurrentChapter.CurrentBoss as ScienceGuardian).movementState == ScienceGuardian.Movestate.idle) {
             state++;
             timer = 0;
             Sound.StopTrack(Sound.MusicNames.robattofight.ToString(), true);

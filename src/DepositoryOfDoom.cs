@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using owlTiled;
 
 namespace CynoNix
 {

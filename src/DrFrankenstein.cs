@@ -12,8 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using owlboyYX.HelperClass;
-using owlboyYX.Effect;
 
 namespace CynoNix
 {

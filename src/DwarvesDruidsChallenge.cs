@@ -447,6 +447,7 @@ namespace CynoNix
 			this.currentRoundIndex = 0;
 			this.player.StopSkills(true);
 			this.game.CurrentChapter.CurrentMap.hasTimer = false;
+			Chapter.effectsManager.timerCleared = true;
 			this.game.CurrentChapter.CurrentMap.EnemiesInMap.Clear();
 			this.game.CurrentChapter.CurrentMap.Drops.Clear();
 			this.game.CurrentChapter.CurrentMap.MoneyDrops.Clear();

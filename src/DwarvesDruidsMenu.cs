@@ -5,7 +5,8 @@
  * and fade fields. Each frame, Update reads keyboard, pad, mouse and scroll input and moves a
  * four-row window over the unlocked list. On Enter it charges the selected challenge's fee, and
  * from then on it ignores input while a black overlay fades in. When the fade ends, Update passes
- * the challenge and mode to the manager, unloads content and forces a move to the gym lobby map;
+ * the challenge and mode to the manager, starts it, unloads content and forces a move to the gym
+ * lobby map;
  * Draw renders whichever screen state names from the same fields.
  */
 using System;
@@ -665,6 +666,7 @@ namespace CynoNix
                             game.dwarvesDruidsChallengeManager.state = DDChallengeManager.State.training;
                             game.dwarvesDruidsChallengeManager.currentChallenge = selectedChallenge;
                         }
+                        selectedChallenge.StartChallenge();
 
                         // Content is unloaded before the forced move to the gym lobby. skipMapFade
                         // is set afterwards, while the screen is already black from this menu's

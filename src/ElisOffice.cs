@@ -10,16 +10,6 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using MonoGame.Extended.Collisions;
-using MonoGame.Extended.Particles;
-using MonoGame.Extended.Particles.Modifiers;
-using MonoGame.Extended.Tiled;
-using MonoGame.Extended.Tiled.Renderers;
-using MonoGame.Extended.BitmapFonts;
-using MonoGame.Extended;
-using MonoGame.Extended.TextureAtlases;
-using OwlBoyYX;
-using System.Windows.Forms;
 
 
 namespace CynoNix

@@ -8,7 +8,6 @@
  */
 using System.Linq;
 using Microsoft.Xna.Framework.Graphics;
-using owlboyYX;
 
 namespace CynoNix
 {

@@ -8,7 +8,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using WwiseSharp;
-using WwiseSharp.List;
 
 namespace CynoNix
 {
@@ -18,7 +17,7 @@ namespace CynoNix
 
         public FloatingTV.TVType tvType;
 
-        public FloatingTV(Game1 g, int x, int y, Texture2D s, bool pass, int hlth, int[] hlthDrop, float mon, bool fore) : base(g, x, y, s, pass, 5, hlthDrop, mon, fore, Barrel.BarrelType.floatingTV, false) 
+        public FloatingTV(Game1 g, int x, int y, Texture2D s, bool pass, int hlth, int[] hlthDrop, float mon, bool fore = false) : base(g, x, y, s, pass, 5, hlthDrop, mon, fore, Barrel.BarrelType.floatingTV, false) 
         {
             rec = new Rectangle(x, y, 298, 212);
             // The whole 298 by 212 frame counts as the hit area.

@@ -15,8 +15,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using IndependentResolutionRendering;
-using InputExtension;
 using System.Xml.Serialization;
 using WwiseSharp;
 

@@ -16,7 +16,7 @@ namespace CynoNix
     {
         bool dropsItem;
 
-        public Banana(Game1 g, int x, int y, bool fore, bool dropsItem = false, bool facingRight = true) :
+        public Banana(Game1 g, int x, int y, bool fore = false, bool dropsItem = false, bool facingRight = true) :
                 base(g, x, y, Game1.whiteFilter, true, 5,fore)
         {
             rec = new Rectangle(x, y, 562, 470);

@@ -20,7 +20,7 @@ namespace CynoNix
         public static Dictionary<string, Texture2D> sprites;
         public static Dictionary<string, Texture2D> unlock;
 
-        public LockedDoor(int x, int y, Game1 g):base(g)
+        public LockedDoor(int x, int y, Game1 g):base(g, false)
         {
             position = new Vector2(x, y);
         }

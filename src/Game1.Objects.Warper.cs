@@ -4,7 +4,6 @@
  * moves on when delay plus display time is reached. A chapter flag marks the speech done, after
  * which the boss attacks on a 90-update beat until the player walks in and a cutscene starts.
  */
-using CynoNix.Tiles;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;

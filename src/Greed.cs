@@ -8,8 +8,6 @@
  */
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using MonoGame.Extended;
-using owlbear;
 using System.Collections.Generic;
 
 namespace CynoNix
@@ -78,7 +76,7 @@ namespace CynoNix
             elevatorButton = new WallSwitch(Game1.switchTexture, new Rectangle(361, mapRec.Y + 1557, 333, 335), false);
             switches.Add("1", elevatorButton);
 
-            interactiveObjects.Add("1", new RogueHamMelt(2346, mapRec.Y + 1557, player, false, new List<string>()) { fake = true });
+            interactiveObjects.Add("1", new RogueHamMelt(2346, mapRec.Y + 1557, player, false, new List<string>(), 0, Skill.SkillTag.Melee, Skill.SkillTier.Trash) { fake = true });
 
             rat = new PetRat(game, 1672, 595);
         }

@@ -17,7 +17,7 @@ namespace CynoNix
     /// </summary>
     public class Grenade : SkillProjectile
     {
-        public enum State { ready, flying, opening, open, triggered, exploding, reloading};
+        public enum State { ready, flying, opening, open, triggered, exploding, reloading, waiting = ready};
         private string mapName;
 
         public int timeActive;

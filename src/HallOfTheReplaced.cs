@@ -6,8 +6,6 @@
  */
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using MonoGame.Extended;
-using owlbear;
 using System.Collections.Generic;
 
 namespace CynoNix

@@ -7,7 +7,6 @@
  * ResetMapAssetsOnEnter, and is always reset before the map is re-entered. After the I-73 shutdown
  * flag is set, a random flicker decides whether the lit layers are drawn at all.
  */
-using CynoNix.Quests;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System.Collections.Generic;

@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using OwlEngine;
 
 namespace CynoNix
 {

@@ -226,8 +226,8 @@ namespace CynoNix
                 else
                 {
                     // The cloud tracks the troll only during its first four move frames of the
-                    // exist state and then stays where it was left.
-                    if(currentFart.state == AirFartCloud.FartState.exist && currentFart.moveframe <4)
+                    // start state and then stays where it was left.
+                    if(currentFart.state == AirFartCloud.State.start && currentFart.moveframe <4)
                         currentFart.FollowTroll(rec, facingRight);
                 }
             }

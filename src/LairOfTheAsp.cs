@@ -8,7 +8,6 @@
  * is collected.
  */
 using System.Collections.Generic;
-using MonoGame.Extended;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

@@ -9,7 +9,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -58,7 +57,8 @@ namespace CynoNix
             open,
             triggered, //for a bit after being triggered
             exploding,
-            reloading
+            reloading,
+            inactive = ready // WhatsYoursIsMine's name for ready
         }
 
 

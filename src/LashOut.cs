@@ -9,7 +9,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Owlboy.Core.Graphics;
 using System;
 
 namespace CynoNix

@@ -9,8 +9,6 @@
  */
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using MonoGame.Extended;
-using owlbear;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -8,7 +8,6 @@
  * reset them. Two torches animate in UpdateMapAnimations and get looping sound emitters on the
  * first Update after entering.
  */
-using CynoNix.Effects;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;

@@ -47,9 +47,9 @@ namespace CynoNix
 
                     (game.CurrentChapter.CurrentBoss as ThePrincessPhaseTwo).UpdateStrangle();
 
-                    // Any strangle state other than init means the strangle has begun, so the
+                    // Any strangle state other than grab means the strangle has begun, so the
                     // start sound plays once and the cutscene moves on.
-                    if((game.CurrentChapter.CurrentBoss as ThePrincessPhaseTwo).strangleState != ThePrincessPhaseTwo.StrangleState.init)
+                    if((game.CurrentChapter.CurrentBoss as ThePrincessPhaseTwo).strangleState != ThePrincessPhaseTwo.StrangleState.grab)
                     {
                         Sound.PlaySoundEventForPlayer("princess_strangle_start");
 

@@ -25,7 +25,7 @@ namespace CynoNix {
     private int spawnDelay = 5;
 
     public PrincessOrb(int x, int y, int time, Vector2 vel, float rot, int dam, Vector2 kb, int hitPause,
-                        int shake, int spd, Projectile.ProjType type, int level, Player target, bool playSpawnAnimation, int timeBeforeHoming = 30)
+                        int shake, int spd, Projectile.ProjType type, int level, Player target, bool playSpawnAnimation = true, int timeBeforeHoming = 30)
       : base(x, y, time, vel, rot, dam, kb, hitPause, shake, spd, type, level, false) {
       this.target = target;
       moveVelocity = vel;

@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Graphics;
 using System;
 using System.Collections.Generic;
 using WwiseSharp;
-using WwiseSharp.List;
 
 namespace CynoNix
 {

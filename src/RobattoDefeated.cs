@@ -9,11 +9,8 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using MonoGame.Extended.ViewportAdapters;
 using System.Collections.Generic;
-using System.Media;
 using System.Xml.Serialization;
-using MonoGame.Extended.BitmapFonts;
 namespace CynoNix {
 	class RobattoDefeated : Cutscene {
 

@@ -88,7 +88,7 @@ namespace CynoNix
 
             // The note starts hidden. Update only reveals it on Day 5 or later once the third tear
             // is open.
-            portalRepairNote = new NoteStand(2035, mapRec.Y + 452, player, isPaper: false, text: "Dear Orange Pantsed Helper, \n\nI got scared when the third tear showed up and ran away. I was the last to leave, so I locked the door behind me. Karin should still be around, she can probably let you out. \n\nLove, Portal Repair Specialist", shouldReadNote: true, isHeld: false, holdingThing: DarylHoldingSomethingMenu.HoldingThing.Paper, sortLayer: 60, depth: 0.025f) { IsHidden = true };
+            portalRepairNote = new NoteStand(2035, mapRec.Y + 452, player, false, "Dear Orange Pantsed Helper, \n\nI got scared when the third tear showed up and ran away. I was the last to leave, so I locked the door behind me. Karin should still be around, she can probably let you out. \n\nLove, Portal Repair Specialist", noteType: DarylHoldingSomethingMenu.HoldingThing.Paper) { IsHidden = true };
             interactiveObjects.Add("1", portalRepairNote);
         }
 

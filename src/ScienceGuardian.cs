@@ -8,8 +8,6 @@
  * filled one means "play frames and jump there". Lightning bolts and teleport after-images live in
  * private lists that Update prunes and Draw renders after the body.
  */
-using CynoNix.ChapterFour;
-using CynoNix.ChapterOne;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;

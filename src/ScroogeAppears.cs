@@ -11,8 +11,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using MonoGame.Extended.ViewportAdapters;
-using System.Media;
 using System.Xml.Serialization;
 namespace CynoNix {
 	class ScroogeAppears : Cutscene {

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using owlboyYX.HelperClass;
 
 namespace CynoNix
 {

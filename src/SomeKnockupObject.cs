@@ -18,6 +18,25 @@ namespace CynoNix
         private List<FauxPowMole> moles;
 
         /// <summary>
+        /// The ring fills r and launches with kb; it only hurts when doesDamage, scaling the
+        /// skill's damage by the player's strength. Bigger rings (higher moleType) bring more
+        /// moles.
+        /// </summary>
+        public SomeKnockupObject(Texture2D tex, Rectangle r, float dam, Vector2 kb, string bankName, int damageToObjects, string skillName, int moleType, Player player, Skill skill, bool doesDamage)
+            : base(tex, r, 0, Vector2.Zero, 0, doesDamage ? dam * player.totalStrength : 0, kb, 1, 2, 2, 0, Game1.g, true, 1000, new Rectangle(), player.FacingRight,
+                  AttackType.AttackTypes.Blunt, AttackType.RangedOrMelee.Ranged, bankName + "_hit", damageToObjects, skillName, player, skill)
+        {
+            this.moleType = moleType;
+            ringRec = r;
+            cr = 2;
+            moles = new List<FauxPowMole>();
+            for (int i = 0; i < moleType + 2; i++)
+            {
+                moles.Add(new FauxPowMole(tex, new Vector2(r.X + (i + 1) * r.Width / (moleType + 3), r.Bottom - 40), i * 3));
+            }
+        }
+
+        /// <summary>
         /// Each mole type is a vertical strip of rows, one row per frame; for type 1 at moveframe 2
         /// the source is y = 590 + 2*59 = 708, size 761x59. Any other type yields an empty
         /// rectangle, so the ring draws nothing.

@@ -95,6 +95,16 @@ namespace CynoNix
         /// </summary>
         public enum PlayState { playing, stopped, paused };
         public enum ReverbType { none, vents, city, science, cave, pyramid }
+        /// <summary>
+        /// Event names the scenes post by enum; ToString() gives the event's name.
+        /// </summary>
+        public enum SoundNames { Stop_Object, cutscene_hawk_cry, daryl_cleaner_loop_start, daryl_cleaner_loop_stop, daryl_cleaner_punch, eli_end_1, janitor_door_open, janitor_excited_play }
+        public enum SoundEvents { karin_time_travel_defeat, object_pickup_misc }
+        public enum AmbienceNames { ambience_quad }
+        /// <summary>
+        /// The event count LoadSoundEvents and UnloadSoundEvents take for a cutscene's single event.
+        /// </summary>
+        public static class SoundType { public const ushort Cutscene = 1; }
 
         /// <summary>
         /// Null until InitSound creates it and never created while wwiseDisabled is true, which is

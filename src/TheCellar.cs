@@ -250,7 +250,7 @@ namespace CynoNix
             // Must come after hiddenFore is loaded, since the rectangle takes that texture's size.
             // Its corner matches where DrawParallaxAndForeground draws the overlay.
             foreRec = new Rectangle(9397, mapRec.Y + 706, hiddenFore.Width, hiddenFore.Height);
-            lava = ContentLoader.LoadContent(this.content, @"Maps\Literature\TheCellar\lava");
+            lava = ContentLoader.LoadContent(content, @"Maps\Literature\TheCellar\lava");
             saw = content.Load<Texture2D>(@"Maps\Literature\TheCellar\blade");
             parallax = content.Load<Texture2D>(@"Maps\Literature\TheCellar\parallax");
             parallax2 = content.Load<Texture2D>(@"Maps\Literature\TheCellar\parallax2");

@@ -21,7 +21,7 @@ namespace CynoNix
         public ThouShallStayAway()
         {
             requiredAccessoryOne = new HonorsGloves();
-            requiredAccessoryOne = new ShadowKidney();
+            requiredAccessoryTwo = new ShadowKidney();
 
             // Both weapon slots ask for the same weapon type.
             requiredWeaponOne = new WoodenStake();

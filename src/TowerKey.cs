@@ -20,5 +20,14 @@ namespace CynoNix
             rec = new Rectangle(x, y, texture.Width, texture.Height);
             icon = Game1.storyItemIcons["Tower Key"];
         }
+
+        public TowerKey()
+            : base(false)
+        {
+            name = "Tower Key";
+            pickUpName = "a Tower Key";
+            description = "Opens hand-shaped doors.";
+            icon = Game1.storyItemIcons["Tower Key"];
+        }
     }
 }

@@ -7,7 +7,6 @@
  */
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Owlboy.Core.Graphics;
 using System.Collections.Generic;
 
 namespace CynoNix

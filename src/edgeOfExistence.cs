@@ -9,7 +9,6 @@
  */
 using Microsoft.Xna.Framework.Graphics;
 using System.Collections.Generic;
-using XnaFerb.Ferb;
 using CynoNix;
 using Microsoft.Xna.Framework;
 namespace CynoNix

@@ -1,0 +1,56 @@
+/*
+ * The Coal Shaft level: a floor across the room and the way to Upper Vents III.
+ */
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace CynoNix
+{
+    public class CoalShaft : MapClass
+    {
+        public static Portal toUpperVentsIII;
+
+        public CoalShaft(List<Texture2D> bg, Game1 g, ref Player play) : base(bg, g, ref play)
+        {
+            mapHeight = 720;
+            mapWidth = 1900;
+            mapName = "Coal Shaft";
+            mapRec = new Rectangle(0, 0, mapWidth, mapHeight);
+            enemyAmount = 0;
+            yScroll = false;
+
+            AddPlatforms();
+            AddBounds();
+            AddNPCs();
+            SetPortals();
+
+            currentBackgroundMusic = Sound.MusicNames.ventsnoir;
+        }
+
+        public override void LoadContent()
+        {
+            base.LoadContent();
+            background.Add(content.Load<Texture2D>(@"Maps\Vents\Coal Shaft\background"));
+        }
+
+        public override void Update()
+        {
+            base.Update();
+            PlayBackgroundMusic();
+            PlayAmbience();
+        }
+
+        public override void SetPortals()
+        {
+            base.SetPortals();
+            toUpperVentsIII = new Portal(150, platforms[0], mapName, Portal.DoorType.Door);
+        }
+
+        public override void SetDestinationPortals()
+        {
+            base.SetDestinationPortals();
+            portals.Add(toUpperVentsIII, UpperVentsIII.toCoalShaft);
+        }
+    }
+}

@@ -1,0 +1,106 @@
+#!/usr/bin/env python3
+"""Placeholder art for the content pipeline (the game's own art is not in the repository).
+
+Scans src/**/*.cs for Content.Load<Texture2D>("path") (literal paths and literal concatenations),
+writes one small flat-colour PNG per path under src/Content/ and lists them in Content.mgcb between
+the '#begin placeholders' and '#end placeholders' lines; the rest of Content.mgcb is kept as it is.
+Textures the code uses as a plain colour (white filter, black background...) get that colour; the
+others a translucent grey, so that layout stays visible. Each video that VideoPlayer_Daryl loads gets a
+placeholder .xnb for the video stand-in (stubs/Video): a 3-second blank clip, copied as it is.
+Run it again when new paths are loaded.
+"""
+import glob, os, re, struct, zlib
+
+HERE = os.path.dirname(os.path.abspath(__file__))
+SRC = os.path.dirname(HERE)
+LOAD = re.compile(r'Load<Texture2D>\(\s*((?:@?"[^"]*"\s*\+?\s*)+)\)')
+VIDEO = re.compile(r'new VideoPlayer_Daryl\([^,]+,\s*((?:@?"[^"]*"\s*\+?\s*)+)\)')
+PART = re.compile(r'(@?)"([^"]*)"')
+
+
+def literal(expr):
+    out = ""
+    for at, s in PART.findall(expr):
+        out += s if at else s.replace("\\\\", "\\")
+    return out.replace("\\", "/").strip("/")
+
+
+def colour(path):
+    name = os.path.basename(path).lower()
+    if "white" in name or name in ("whitefilter", "filter"):
+        return (255, 255, 255, 255)
+    if "black" in name:
+        return (0, 0, 0, 255)
+    if "empty" in name or "transparent" in name:
+        return (0, 0, 0, 0)
+    return (128, 128, 128, 160)
+
+
+def png(rgba, size=32):
+    row = b"\x00" + bytes(rgba) * size
+    raw = zlib.compress(row * size)
+    def chunk(kind, data):
+        return struct.pack(">I", len(data)) + kind + data + struct.pack(">I", zlib.crc32(kind + data))
+    return (b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", size, size, 8, 6, 0, 0, 0))
+            + chunk(b"IDAT", raw) + chunk(b"IEND", b""))
+
+
+def xnb_string(s):
+    data, n, out = s.encode("utf-8"), len(s.encode("utf-8")), b""
+    while n >= 0x80:
+        out += bytes([(n & 0x7F) | 0x80])
+        n >>= 7
+    return out + bytes([n]) + data
+
+
+def video_xnb(milliseconds=3000, width=64, height=36):
+    body = (b"\x01" + xnb_string("CynoNix.VideoStandInReader, CynoNix") + struct.pack("<i", 0) + b"\x00"
+            + b"\x01" + struct.pack("<iii", milliseconds, width, height))
+    return b"XNBd\x05\x00" + struct.pack("<I", 10 + len(body)) + body
+
+
+def main():
+    paths, videos = set(), set()
+    for f in glob.glob(os.path.join(SRC, "**", "*.cs"), recursive=True):
+        with open(f, encoding="utf-8", errors="replace") as fh:
+            text = fh.read()
+        for m in LOAD.finditer(text):
+            paths.add(literal(m.group(1)))
+        for m in VIDEO.finditer(text):
+            videos.add(literal(m.group(1)))
+    extra = os.path.join(HERE, "placeholders.txt")
+    if os.path.exists(extra):
+        with open(extra, encoding="utf-8") as fh:
+            paths.update(l.strip().replace("\\", "/") for l in fh if l.strip() and not l.startswith("#"))
+    paths.discard("")
+    # mgcb keeps the importer, processor and its parameters for every /build line that follows.
+    entries = ["/importer:TextureImporter", "/processor:TextureProcessor", "/processorParam:ColorKeyEnabled=False",
+               "/processorParam:PremultiplyAlpha=True", "/processorParam:TextureFormat=Color"]
+    for p in sorted(paths):
+        target = os.path.join(HERE, p + ".png")
+        os.makedirs(os.path.dirname(target), exist_ok=True)
+        if not os.path.exists(target):
+            with open(target, "wb") as fh:
+                fh.write(png(colour(p)))
+        entries.append("/build:%s.png" % p)
+    for v in sorted(videos):
+        target = os.path.join(HERE, v + ".xnb")
+        os.makedirs(os.path.dirname(target), exist_ok=True)
+        with open(target, "wb") as fh:
+            fh.write(video_xnb())
+        entries.append("/copy:%s.xnb" % v)
+    mgcb = os.path.join(HERE, "Content.mgcb")
+    with open(mgcb, encoding="utf-8") as fh:
+        text = fh.read()
+    block = "#begin placeholders\n" + "\n".join(entries) + "\n#end placeholders\n"
+    if "#begin placeholders" in text:
+        text = re.sub(r"#begin placeholders\n.*#end placeholders\n", lambda _: block, text, flags=re.S)
+    else:
+        text += "\n" + block
+    with open(mgcb, "w", encoding="utf-8") as fh:
+        fh.write(text)
+    print("%d placeholder textures, %d videos" % (len(paths), len(videos)))
+
+
+if __name__ == "__main__":
+    main()

@@ -1,0 +1,58 @@
+/*
+ * The Gym Lobby level: a floor across the room and the way to the Bathroom. fromGym is a spot
+ * other code moves the player to.
+ */
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace CynoNix
+{
+    public class GymLobby : MapClass
+    {
+        public static Portal fromGym, toBathroom;
+
+        public GymLobby(List<Texture2D> bg, Game1 g, ref Player play) : base(bg, g, ref play)
+        {
+            mapHeight = 720;
+            mapWidth = 1600;
+            mapName = "Gym Lobby";
+            mapRec = new Rectangle(0, 0, mapWidth, mapHeight);
+            enemyAmount = 0;
+            yScroll = false;
+
+            AddPlatforms();
+            AddBounds();
+            AddNPCs();
+            SetPortals();
+
+            currentBackgroundMusic = Sound.MusicNames.noirhalls;
+        }
+
+        public override void LoadContent()
+        {
+            base.LoadContent();
+            background.Add(content.Load<Texture2D>(@"Maps\School\Gym Lobby\background"));
+        }
+
+        public override void Update()
+        {
+            base.Update();
+            PlayBackgroundMusic();
+            PlayAmbience();
+        }
+
+        public override void SetPortals()
+        {
+            base.SetPortals();
+            fromGym = new Portal(150, platforms[0], mapName, Portal.DoorType.none);
+            toBathroom = new Portal(1300, platforms[0], mapName, Portal.DoorType.Door);
+        }
+
+        public override void SetDestinationPortals()
+        {
+            base.SetDestinationPortals();
+            portals.Add(toBathroom, Bathroom.ToLastMap);
+        }
+    }
+}

@@ -1,0 +1,21 @@
+/*
+ * A janitor's mop sweep on Super Knock Up's moves: an uppercut sweep that launches foes.
+ */
+using Microsoft.Xna.Framework.Graphics;
+
+namespace CynoNix
+{
+    class MoppingUp : SuperKnockUp
+    {
+        public MoppingUp(Texture2D sheet, Player play, Texture2D ico) : base(sheet, play, ico)
+        {
+            name = "Mopping Up";
+            description = "Channel your inner janitor and sweep your problems up into the sky.";
+            skillTier = SkillTier.Ok;
+            skillTags.Add(SkillTag.Slash);
+            SetPlayerLevelRequirements();
+            SetExperienceToLevel();
+            nextRankOfSkill = Clone();
+        }
+    }
+}

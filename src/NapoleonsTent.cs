@@ -1,0 +1,59 @@
+/*
+ * The Napoleon's Tent level: a floor across the room.
+ */
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace CynoNix
+{
+    public class NapoleonsTent : MapClass
+    {
+        public NapoleonsTent(List<Texture2D> bg, Game1 g, ref Player play) : base(bg, g, ref play)
+        {
+            mapHeight = 720;
+            mapWidth = 1600;
+            mapName = "Napoleon's Tent";
+            mapRec = new Rectangle(0, 18, mapWidth, mapHeight);
+            enemyAmount = 0;
+            yScroll = false;
+
+            AddPlatforms();
+            AddBounds();
+            AddNPCs();
+            SetPortals();
+
+            currentBackgroundMusic = Sound.MusicNames.none;
+        }
+
+        public override void LoadContent()
+        {
+            base.LoadContent();
+            background.Add(content.Load<Texture2D>(@"Maps\History\Napoleon's Tent\background"));
+            LoadNPC("Napoleon", null, "student_male", false);
+        }
+
+        public override void UnloadNPCContent()
+        {
+            base.UnloadNPCContent();
+            UnloadNPC("Napoleon", null, "student_male", false);
+        }
+
+        public override void Update()
+        {
+            base.Update();
+            PlayBackgroundMusic();
+            PlayAmbience();
+        }
+
+        public override void SetPortals()
+        {
+            base.SetPortals();
+        }
+
+        public override void SetDestinationPortals()
+        {
+            base.SetDestinationPortals();
+        }
+    }
+}

@@ -1,0 +1,57 @@
+/*
+ * The Prison Chamber level: a floor across the room and the way to Servant's Tunnel.
+ */
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace CynoNix
+{
+    public class PrisonChamber : MapClass
+    {
+        static Portal toServantsTunnel;
+        public static Portal ToServantsTunnel { get { return toServantsTunnel; } }
+
+        public PrisonChamber(List<Texture2D> bg, Game1 g, ref Player play) : base(bg, g, ref play)
+        {
+            mapHeight = 720;
+            mapWidth = 2400;
+            mapName = "Prison Chamber";
+            mapRec = new Rectangle(0, 0, mapWidth, mapHeight);
+            enemyAmount = 0;
+            yScroll = false;
+
+            AddPlatforms();
+            AddBounds();
+            AddNPCs();
+            SetPortals();
+
+            currentBackgroundMusic = Sound.MusicNames.pyramid;
+        }
+
+        public override void LoadContent()
+        {
+            base.LoadContent();
+            background.Add(content.Load<Texture2D>(@"Maps\History\Pyramid\Prison Chamber\background"));
+        }
+
+        public override void Update()
+        {
+            base.Update();
+            PlayBackgroundMusic();
+            PlayAmbience();
+        }
+
+        public override void SetPortals()
+        {
+            base.SetPortals();
+            toServantsTunnel = new Portal(150, platforms[0], mapName, Portal.DoorType.none);
+        }
+
+        public override void SetDestinationPortals()
+        {
+            base.SetDestinationPortals();
+            portals.Add(toServantsTunnel, ServantsTunnel.toPrisonChamber);
+        }
+    }
+}

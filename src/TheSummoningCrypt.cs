@@ -1,0 +1,56 @@
+/*
+ * The The Summoning Crypt level: a floor across the room and the way to Resting Chamber.
+ */
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace CynoNix
+{
+    public class TheSummoningCrypt : MapClass
+    {
+        public static Portal toRestingChamber;
+
+        public TheSummoningCrypt(List<Texture2D> bg, Game1 g, ref Player play) : base(bg, g, ref play)
+        {
+            mapHeight = 720;
+            mapWidth = 2400;
+            mapName = "The Summoning Crypt";
+            mapRec = new Rectangle(0, 0, mapWidth, mapHeight);
+            enemyAmount = 0;
+            yScroll = false;
+
+            AddPlatforms();
+            AddBounds();
+            AddNPCs();
+            SetPortals();
+
+            currentBackgroundMusic = Sound.MusicNames.pyramid;
+        }
+
+        public override void LoadContent()
+        {
+            base.LoadContent();
+            background.Add(content.Load<Texture2D>(@"Maps\History\Pyramid\The Summoning Crypt\background"));
+        }
+
+        public override void Update()
+        {
+            base.Update();
+            PlayBackgroundMusic();
+            PlayAmbience();
+        }
+
+        public override void SetPortals()
+        {
+            base.SetPortals();
+            toRestingChamber = new Portal(150, platforms[0], mapName, Portal.DoorType.Door);
+        }
+
+        public override void SetDestinationPortals()
+        {
+            base.SetDestinationPortals();
+            portals.Add(toRestingChamber, RestingChamber.toSummoningCrypt);
+        }
+    }
+}
