@@ -23,7 +23,10 @@ namespace CynoNix
         {
             MouseState mouse = MouseManager.currentState;
             MouseState lastMouse = MouseManager.previousState;
-            if (mouse.X != lastMouse.X || mouse.Y != lastMouse.Y || mouse.LeftButton == ButtonState.Pressed || mouse.ScrollWheelValue != lastMouse.ScrollWheelValue)
+            // On the first frame there is no earlier reading to compare with.
+            bool mouseUsed = lastMouse != default(MouseState)
+                && (mouse.X != lastMouse.X || mouse.Y != lastMouse.Y || mouse.LeftButton == ButtonState.Pressed || mouse.ScrollWheelValue != lastMouse.ScrollWheelValue);
+            if (mouseUsed)
             {
                 active = true;
             }
