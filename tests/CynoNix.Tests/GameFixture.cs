@@ -1,0 +1,70 @@
+/*
+ * One real Game1 for the whole test run (the game keeps its state in statics), started under the X
+ * display that .ci/run provides and stepped a frame at a time. Keys are pressed by setting the
+ * keyboard state MonoGame's SDL backend keeps, since no one types into the window.
+ */
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using CynoNix;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CynoNix.Tests
+{
+    public class GameFixture : IDisposable
+    {
+        static readonly List<Keys> keys = (List<Keys>)typeof(Keyboard)
+            .GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        public Game1 Game { get; }
+
+        public GameFixture()
+        {
+            Game = new Game1();
+            Game.RunOneFrame();
+        }
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+                Game.RunOneFrame();
+        }
+
+        /// <summary>Holds the keys down for the given frames, then releases them for one frame.</summary>
+        public void Press(int frames, params Keys[] pressed)
+        {
+            keys.Clear();
+            keys.AddRange(pressed);
+            Frames(frames);
+            keys.Clear();
+            Frames(1);
+        }
+
+        public void Press(params Keys[] pressed)
+        {
+            Press(1, pressed);
+        }
+
+        /// <summary>Back to the main menu with a fresh game, as the pause menu's quit does.</summary>
+        public void ToMainMenu()
+        {
+            keys.Clear();
+            Game.ResetGameAndGoToMain();
+            Frames(2);
+        }
+
+        public void Dispose()
+        {
+            keys.Clear();
+            Game.Dispose();
+        }
+    }
+
+    [CollectionDefinition("Game")]
+    public class GameCollection : ICollectionFixture<GameFixture>
+    {
+    }
+}
