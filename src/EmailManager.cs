@@ -27,7 +27,7 @@ namespace CynoNix
             client = new SmtpClient();
             // Port 587 together with EnableSsl makes SmtpClient upgrade the connection with
             // STARTTLS before it sends the credentials.
-            client.Port = 587;
+            client.Port = int.Parse(Environment.GetEnvironmentVariable("CYNONIX_SMTP_PORT") ?? "587");
             client.EnableSsl = true;
             client.DeliveryMethod = SmtpDeliveryMethod.Network;
             client.UseDefaultCredentials = false;
@@ -36,7 +36,9 @@ namespace CynoNix
             // before throwing, and the catch blocks then swallow that exception.
             client.Timeout = 20000;
 
-            client.Host = "smtp.gmail.com";
+            // CYNONIX_SMTP_HOST and CYNONIX_SMTP_PORT point the reports at another server, such as a
+            // local stand-in; by default they go to this one.
+            client.Host = Environment.GetEnvironmentVariable("CYNONIX_SMTP_HOST") ?? "smtp.gmail.com";
 
 
             initialized = true;
@@ -54,13 +56,17 @@ namespace CynoNix
 
         }
 
-        public static void StartSendErrorMail(string err)
+        /// <summary>
+        /// Returns the sending thread, so that a caller about to end the process can wait for it.
+        /// </summary>
+        public static Thread StartSendErrorMail(string err)
         {
 
             // The lambda captures err, so the worker thread sends the text passed to this call.
             Thread newThread = new Thread(() => SendErrorEmail(err));
 
             newThread.Start();
+            return newThread;
 
         }
 

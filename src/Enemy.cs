@@ -723,6 +723,10 @@ namespace CynoNix
                 {
                     ((player.GetOwnedPassive("Life in Death")) as LifeInDeath).ActivateHeal();
                 }
+                if (player.CheckHasPassive("Life in Death Plus"))
+                {
+                    ((LifeInDeath)player.GetOwnedPassive("Life in Death Plus")).ActivateHeal();
+                }
 
                 DropHealth();
                 StopSound();
@@ -743,7 +747,7 @@ namespace CynoNix
         {
             experienceGiven += (int)(experienceGiven * player.experienceModifier);
             experienceGiven += (int)player.extraExperiencePerKill;
-            player.SkillExperience += experienceGiven;
+            player.SkillExperience += player.CheckHasPassive("Mad Skills") ? (int)(experienceGiven * 1.25f) : experienceGiven;
             Chapter.effectsManager.AddExpNums(experienceGiven, rec, vitalRec.Y);
             Game1.g.Player.Experience += experienceGiven;
         }
@@ -760,7 +764,7 @@ namespace CynoNix
         /// </summary>
         public void DropMoney()
         {
-            int cents = (int)Math.Round(moneyToDrop * 100 * (Game1.randomNumberGen.Next(80, 121) / 100f));
+            int cents = (int)Math.Round(moneyToDrop * 100 * (Game1.randomNumberGen.Next(80, 121) / 100f) * (player.CheckHasPassive("Good Fortune") ? 1.25f : 1f));
             if (cents <= 0)
             {
                 return;

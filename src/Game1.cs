@@ -250,7 +250,16 @@ namespace CynoNix
             LoadTextures();
             Equipment.LoadEquipmentTextures(Content);
             portalSize = new Vector2(100, 200);
+            // A demo build is made with -p:DemoState=DEMO or igf (CynoNix.csproj).
+#if DEMO
+            demoState = DemoState.DEMO;
+#elif IGF
+            demoState = DemoState.igf;
+#else
             demoState = DemoState.none;
+#endif
+            if (demoState == DemoState.DEMO)
+                EmailManager.Intialize();
 
             Sound.InitSound();
 
@@ -763,8 +772,13 @@ namespace CynoNix
             mainMenu.ResetMenu();
         }
 
+        /// <summary>
+        /// Leaving play ends a demo run, so a demo build mails its stats first.
+        /// </summary>
         public void ExitGame()
         {
+            if (demoState == DemoState.DEMO && CurrentChapter != null)
+                EmailManager.StartSendDemoStatsMail();
             Exit();
         }
 
@@ -774,6 +788,9 @@ namespace CynoNix
         public void WriteErrorLog(string file, Exception ex)
         {
             File.AppendAllText(file, DateTime.Now.ToString() + Environment.NewLine + ex.ToString() + Environment.NewLine + Environment.NewLine);
+            // Program rethrows next, which ends the process at once, so the mail is waited for.
+            if (demoState == DemoState.DEMO)
+                EmailManager.StartSendErrorMail(ex.ToString()).Join();
         }
 
         #region Text

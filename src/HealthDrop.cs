@@ -63,7 +63,8 @@ namespace CynoNix
             }
             if (taker != null)
             {
-                taker.Health = Math.Min(taker.Health + healthAmount, taker.totalMaxHealth);
+                int heal = taker.CheckHasPassive("Enhanced Vitamins") ? (int)(healthAmount * 1.5f) : healthAmount;
+                taker.Health = Math.Min(taker.Health + heal, taker.totalMaxHealth);
                 Sound.PlaySoundEventForPlayer("object_pickup_misc");
                 finished = true;
             }

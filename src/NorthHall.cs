@@ -65,6 +65,12 @@ namespace CynoNix
         {
             base.LoadContent();
             background.Add(content.Load<Texture2D>(@"Maps\School\North Hall\background"));
+            Texture2D boothSprite = content.Load<Texture2D>(@"InteractiveObjects\Textbook Booth");
+            Texture2D posterSprite = content.Load<Texture2D>(@"InteractiveObjects\Trenchcoat Poster");
+            foreach (InteractiveObject booth in booths)
+                booth.Sprite = boothSprite;
+            foreach (InteractiveObject poster in posters)
+                poster.Sprite = posterSprite;
             LoadNPC("Alan", null, "student_male", false);
             LoadNPC("Paul", null, "student_male", false);
         }

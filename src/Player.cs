@@ -301,7 +301,8 @@ namespace CynoNix
         {
             rec.X = (int)position.X;
             rec.Y = (int)position.Y;
-            vitalRec = new Rectangle(rec.X + 220, rec.Y + 150, 90, 248);
+            // The feet sit 320 below the frame's top: cutscenes stand Daryl at y ~300 on a floor at 630.
+            vitalRec = new Rectangle(rec.X + 220, rec.Y + 72, 90, 248);
         }
         #endregion
 
@@ -329,6 +330,13 @@ namespace CynoNix
             }
 
             UpdateTimers();
+            // Owned passives add their bonus every tick, so taking the gear off ends it.
+            experienceModifier = 0;
+            extraExperiencePerKill = 0;
+            critChanceModifier = 0;
+            immuneToFire = false;
+            immuneToPoison = false;
+            fireDamageMultiplier = 1;
             foreach (Passive p in OwnedPassives)
                 p.Update();
 
@@ -854,6 +862,8 @@ namespace CynoNix
                 utilitySkill.Draw(s);
 
             burnManager.Draw(s);
+            foreach (Passive p in OwnedPassives)
+                p.Draw(s);
             if (isStunned && !knockedDown && playerState != PlayerState.dead)
             {
                 int starFrame = (stunTime / 5) % 4;
@@ -898,6 +908,14 @@ namespace CynoNix
             d *= MathHelper.Clamp(1 + (attackerLevel - Level) * .03f, .5f, 2f);
             if (damageReceivedModifier > 0)
                 d *= damageReceivedModifier;
+            if (CheckHasPassive("Second Skin"))
+                d *= .9f;
+            if (CheckHasPassive("Rock Suit"))
+                d *= .75f;
+            if (CheckHasPassive("Shield of Time"))
+                d *= .85f;
+            if (CheckHasPassive("Shield of Desperation") && health <= totalMaxHealth / 4)
+                d *= .5f;
             int final = Math.Max(1, (int)Math.Round(d));
             health -= final;
             damageNumbers.Add(new DamageNumber()

@@ -250,9 +250,9 @@ namespace CynoNix
             if (!nPCs.ContainsKey("Keeper of the Quests"))
             {
                 AddNPC("Keeper of the Quests", new NPC(game.NPCSprites["Keeper of the Quests"], new List<string>() { "Seek ye a quest? The Quest Hall awaits." },
-                    new Rectangle(1400, 290, 516, 388), player, game.Font, game, "Gymnasium", "Keeper of the Quests", false));
+                    new Rectangle(1400, 290, 516, 388), player, game.Font, game, "Gym Lobby", "Keeper of the Quests", false));
                 AddNPC("Weapons Master", new NPC(game.NPCSprites["Weapons Master"], new List<string>() { "Train hard, and no weapon shall fail you." },
-                    new Rectangle(1000, 290, 516, 388), player, game.Font, game, "Gymnasium", "Weapons Master", false));
+                    new Rectangle(1000, 290, 516, 388), player, game.Font, game, "Gym Lobby", "Weapons Master", false));
                 nPCs["Weapons Master"].FacingRight = true;
             }
 
@@ -301,7 +301,7 @@ namespace CynoNix
             if (!nPCs.ContainsKey("Omar the Elf"))
             {
                 AddNPC("Omar the Elf", new GhostElfNPC(game.NPCSprites["Omar the Elf"], new List<string>() { "Boo! ...Did I scare you? Please say I scared you." }, elfProblems,
-                    new Rectangle(1200, 290, 516, 388), player, game.Font, game, "Walk-In Safe", "Omar the Elf", false));
+                    new Rectangle(650, 290, 516, 388), player, game.Font, game, "Walk In Safe", "Omar the Elf", false));
                 AddNPC("Shiv the Elf", new GhostElfNPC(game.NPCSprites["Shiv the Elf"], new List<string>() { "..." },
                     new Rectangle(1600, 290, 516, 388), player, game.Font, game, "", "Shiv the Elf", false));
             }

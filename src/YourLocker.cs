@@ -134,7 +134,7 @@ namespace CynoNix
         /// </summary>
         void RankUp(Skill skill)
         {
-            if (skill.SkillRank >= skill.maxLevel || player.SkillExperience <= 0)
+            if (skill.SkillRank >= skill.maxLevel || (player.SkillExperience <= 0 && skill.experience < skill.experienceUntilLevel))
                 return;
             int needed = skill.experienceUntilLevel - skill.experience;
             int spent = System.Math.Min(needed, player.SkillExperience);

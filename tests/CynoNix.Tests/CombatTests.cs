@@ -1,0 +1,283 @@
+using System;
+using CynoNix;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace CynoNix.Tests
+{
+    [Collection("Game")]
+    public class CombatTests
+    {
+        readonly GameFixture f;
+
+        public CombatTests(GameFixture fixture)
+        {
+            f = fixture;
+            f.ToMainMenu();
+        }
+
+        Chapter Current { get { return f.Game.CurrentChapter; } }
+        Player P { get { return f.Game.Player; } }
+
+        /// <summary>
+        /// The loot roll Next(0, 101) always comes up 0, so an enemy that can drop loot does;
+        /// every other roll stays random.
+        /// </summary>
+        class SureDropRandom : Random
+        {
+            public override int Next(int minValue, int maxValue)
+            {
+                return minValue == 0 && maxValue == 101 ? 0 : base.Next(minValue, maxValue);
+            }
+        }
+
+        bool RunUntil(Func<bool> done, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++)
+                f.Frames(1);
+            return done();
+        }
+
+        /// <summary>
+        /// New Game, the opening daydream skipped with Back held, then play in the Dark Alleyway.
+        /// </summary>
+        void StartPlaying()
+        {
+            f.Press(Keys.Enter);
+            f.Frames(2);
+            for (int i = 0; i < 20 && Current.state != Chapter.GameState.Game; i++)
+                f.Press(80, Keys.Back);
+            Assert.Equal(Chapter.GameState.Game, Current.state);
+            f.Frames(5);
+        }
+
+        /// <summary>
+        /// Learns a skill and puts it on Q at Your Locker, as the locker's skill list does.
+        /// </summary>
+        Skill EquipOnQ(string name)
+        {
+            Skill skill = SkillManager.AllSkills[name];
+            P.LearnedSkills.Add(skill);
+            f.Game.YourLocker.Open(P);
+            f.Press(Keys.Enter);
+            f.Press(Keys.Q);
+            f.Press(Keys.Back);
+            f.Press(Keys.Back);
+            Assert.Equal(Chapter.GameState.Game, Current.state);
+            Assert.Same(skill, P.EquippedSkills[0]);
+            return skill;
+        }
+
+        /// <summary>
+        /// A goblin standing on the floor just in front of the player, facing him.
+        /// </summary>
+        Goblin GoblinInFront(Enemy.EnemyLevel level)
+        {
+            MapClass map = Current.CurrentMap;
+            EnemyContentLoader.GoblinEnemy(f.Game.Content);
+            Player player = P;
+            player.FacingRight = true;
+            Goblin g = new Goblin(new Vector2(player.VitalRec.Right - 60, map.Platforms[0].RecY - 215), "Goblin", f.Game, ref player, map, level);
+            map.AddEnemyToEnemyList(g);
+            Assert.True(RunUntil(() => !g.Respawning && g.CurrentPlat != null, 120));
+            return g;
+        }
+
+        bool HitWithQUntil(Func<bool> done, int maxPresses)
+        {
+            for (int i = 0; i < maxPresses && !done(); i++)
+            {
+                f.Press(Keys.Q);
+                f.Frames(3);
+            }
+            return done();
+        }
+
+        [Fact]
+        public void SkillKeyKillsAnEnemyThatLeavesLootAndExperienceAndTheLootIsPickedUp()
+        {
+            StartPlaying();
+            EquipOnQ("Discuss Differences");
+            Random rng = Game1.randomNumberGen;
+            Game1.randomNumberGen = new SureDropRandom();
+            try
+            {
+                Goblin goblin = GoblinInFront(Enemy.EnemyLevel.five);
+                int exp = P.Experience, level = P.Level, sxp = P.SkillExperience;
+
+                Assert.True(HitWithQUntil(() => goblin.health < goblin.maxHealth, 5), "the skill never hit");
+                Assert.True(HitWithQUntil(() => !Current.CurrentMap.EnemiesInMap.Contains(goblin), 300), "the goblin never died");
+
+                Assert.True(P.Level > level || P.Experience > exp);
+                Assert.True(P.SkillExperience > sxp);
+                EnemyDrop loot = Assert.Single(Current.CurrentMap.Drops);
+                Assert.Equal("Goblin Rubles", loot.Name);
+
+                f.Frames(60);
+                P.PositionX += loot.Rec.Center.X - P.VitalRec.Center.X;
+                P.UpdatePosition();
+                Assert.True(RunUntil(() => P.EnemyDrops.ContainsKey("Goblin Rubles"), 60));
+                Assert.Equal(1, P.EnemyDrops["Goblin Rubles"]);
+            }
+            finally
+            {
+                Game1.randomNumberGen = rng;
+            }
+        }
+    
+        [Fact]
+        public void AnEnemyHitLowersHealthAndDeathShowsTheDeathScreen()
+        {
+            StartPlaying();
+            Goblin goblin = GoblinInFront(Enemy.EnemyLevel.five);
+            goblin.Hostile = true;
+            int health = P.Health;
+            Assert.True(RunUntil(() => P.Health < health, 300), "the goblin never hit");
+            Assert.True(P.KnockedBack);
+
+            P.Health = 1;
+            Assert.True(RunUntil(() => Current.state == Chapter.GameState.dead, 900), "no death screen");
+            Assert.Equal(Player.PlayerState.dead, P.playerState);
+            Assert.Equal(0, P.Health);
+            f.Frames(5);
+        }
+
+        [Fact]
+        public void ABossFightShowsTheBossBarAndEndsWhenTheBossDies()
+        {
+            StartPlaying();
+            EquipOnQ("Discuss Differences");
+            // Into chapter one's boxing ring, the way the prologue hands over to chapter one.
+            f.Game.chapterState = Game1.ChapterState.chapterOne;
+            f.Game.ChapterOne.CurrentMap = Current.CurrentMap;
+            f.Game.CurrentChapter = f.Game.ChapterOne;
+            Current.AddNPCs();
+            Current.StartingPortal = BoxingRing.toPrincess;
+            Current.NextMap = "Boxing Ring";
+            Chapter.skipMapFade = true;
+            Current.state = Chapter.GameState.ChangingMaps;
+
+            Assert.True(RunUntil(() => Current.BossFight && Current.CurrentBoss != null && Current.CurrentBoss.GetType().Name == "JanitorBoss", 300), "no boss fight");
+            Boss boss = Current.CurrentBoss;
+            f.Frames(2);
+            Assert.True(boss.healthBarRec.Width > 0);
+
+            int width = boss.healthBarRec.Width;
+            boss.Health = 1;
+            P.PositionX += boss.VitalRec.Center.X - 100 - P.VitalRec.Center.X;
+            P.UpdatePosition();
+            P.FacingRight = true;
+            Assert.True(HitWithQUntil(() => Current.state == Chapter.GameState.Cutscene, 60), "the boss did not die");
+            Assert.True(boss.healthBarRec.Width < width);
+            for (int i = 0; i < 10 && Current.BossFight; i++)
+                f.Press(80, Keys.Back);
+            Assert.False(Current.BossFight);
+            Assert.Null(Current.CurrentBoss);
+            Assert.Equal(Chapter.GameState.Game, Current.state);
+        }
+
+        [Fact]
+        public void KillsGiveSkillExperienceThatRanksASkillUpAtTheLocker()
+        {
+            StartPlaying();
+            Skill skill = EquipOnQ("Discuss Differences");
+            Goblin goblin = GoblinInFront(Enemy.EnemyLevel.five);
+            Assert.True(HitWithQUntil(() => !Current.CurrentMap.EnemiesInMap.Contains(goblin), 300), "the goblin never died");
+            Assert.True(P.SkillExperience > 0);
+
+            int needed = skill.experienceUntilLevel;
+            float damage = skill.damage;
+            P.SkillExperience = needed + 10;
+            f.Game.YourLocker.Open(P);
+            f.Press(Keys.Enter);
+            // Rank 2 needs player level 2: the bar fills, the rank waits.
+            f.Press(Keys.Enter);
+            Assert.Equal(1, skill.SkillRank);
+            Assert.Equal(needed, skill.experience);
+            Assert.Equal(10, P.SkillExperience);
+
+            P.LevelUpToLevel(2);
+            f.Press(Keys.Enter);
+            Assert.Equal(2, skill.SkillRank);
+            Assert.Equal(0, skill.experience);
+            Assert.True(skill.experienceUntilLevel > needed);
+            Assert.True(skill.damage > damage);
+            f.Press(Keys.Back);
+            f.Press(Keys.Back);
+        }
+
+        [Fact]
+        public void SocialRankPassivesApplyOnceEachTick()
+        {
+            StartPlaying();
+            // Rank 11 of the social ladder brings the first eleven passives PassiveManager registered.
+            P.Karma = 165;
+            Assert.True(P.CheckHasPassive("Experience Boost"));
+            Assert.True(P.CheckHasPassive("Gettin' Lucky"));
+            Assert.True(P.CheckHasPassive("Second Skin"));
+            f.Frames(10);
+            Assert.Equal(0.1f, P.experienceModifier, 3);
+            Assert.Equal(5, P.critChanceModifier);
+
+            // Second Skin: 10% less damage taken.
+            int before = P.Health;
+            P.TakeDamage(100, P.Level);
+            int expected = (int)Math.Round(100 * 250f / (250f + P.totalDefense) * .9f);
+            Assert.Equal(expected, before - P.Health);
+
+            // Double Jump: a second jump in the air.
+            f.Press(Keys.Up);
+            f.Frames(10);
+            Assert.Null(P.CurrentPlat);
+            float vy = P.VelocityY;
+            f.Press(Keys.Up);
+            Assert.True(P.VelocityY < vy - 5);
+        }
+
+        [Fact]
+        public void DamageFollowsDefenceToleranceAndLevels()
+        {
+            StartPlaying();
+            Goblin goblin = GoblinInFront(Enemy.EnemyLevel.five);
+            goblin.tolerance = 250;
+            Assert.Equal(50, goblin.CalculateDamage(100, AttackType.AttackTypes.Blunt, AttackType.RangedOrMelee.Melee, 250));
+            goblin.immuneToFire = true;
+            Assert.Equal(0, goblin.CalculateDamage(100, AttackType.AttackTypes.Fire, AttackType.RangedOrMelee.Melee, 250));
+
+            P.totalDefense = 250;
+            int health = P.Health;
+            P.TakeDamage(100, P.Level);
+            Assert.Equal(50, health - P.Health);
+            health = P.Health;
+            P.TakeDamage(100, P.Level + 10);
+            Assert.Equal(65, health - P.Health);
+        }
+
+        [Fact]
+        public void KnockbackPushesAwayFromTheAttacker()
+        {
+            StartPlaying();
+            EquipOnQ("Discuss Differences");
+            Goblin goblin = GoblinInFront(Enemy.EnemyLevel.five);
+            Assert.True(HitWithQUntil(() => goblin.knockedBack, 5));
+            Assert.True(goblin.knockBackVec.X > 0);
+
+            // Turned round, the player hits a goblin on his left towards the left.
+            Current.CurrentMap.EnemiesInMap.Remove(goblin);
+            f.Frames(30);
+            P.FacingRight = false;
+            Player player = P;
+            Goblin left = new Goblin(new Vector2(P.VitalRec.X - 170, Current.CurrentMap.Platforms[0].RecY - 215), "Goblin", f.Game, ref player, Current.CurrentMap, Enemy.EnemyLevel.five);
+            Current.CurrentMap.AddEnemyToEnemyList(left);
+            Assert.True(RunUntil(() => !left.Respawning && left.CurrentPlat != null, 120));
+            Assert.True(HitWithQUntil(() => left.knockedBack, 5));
+            Assert.True(left.knockBackVec.X < 0);
+
+            // A hostile goblin's hit throws the player away from it.
+            left.Hostile = true;
+            Assert.True(RunUntil(() => P.KnockedBack, 300));
+            Assert.True(P.VelocityX > 0);
+        }
+}
+}
