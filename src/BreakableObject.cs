@@ -94,7 +94,7 @@ namespace CynoNix
         /// </summary>
         protected void DropMoney()
         {
-            int cents = (int)Math.Round(money * 100);
+            int cents = (int)Math.Round(money * 100 * (game.Player.CheckHasPassive("Profitable Vandalism") ? 1.5f : 1f));
             if (cents <= 0)
                 return;
             int coins = Math.Min(5, cents);

@@ -12,7 +12,7 @@ namespace CynoNix
         static Dictionary<string, string> Generate()
         {
             Dictionary<string, string> combos = new Dictionary<string, string>();
-            foreach (string owner in new string[] { "Abby", "Becca", "Chad", "Chelsea", "Danielle P", "Gabe", "I-73", "Igor", "Jesse", "Manager", "Paul", "Rob", "T.K", "Timrog'nadauth", "Tony" })
+            foreach (string owner in new string[] { "Abby", "Becca", "Chad", "Chelsea", "Danielle P", "Gabe", "I-73", "Igor", "Jesse", "Manager", "Paul", "Rob", "Storage", "T.K", "Tim", "Timrog'nadauth", "Tony", "Trenchcoat" })
                 combos.Add(owner, Game1.randomNumberGen.Next(40) + "-" + Game1.randomNumberGen.Next(40) + "-" + Game1.randomNumberGen.Next(40));
             return combos;
         }

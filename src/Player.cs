@@ -157,11 +157,11 @@ namespace CynoNix
         public List<Skill> LearnedSkills = new List<Skill>();
         public List<Skill> learnedSpecials = new List<Skill>();
         /// <summary>
-        /// Every passive the player has: social-rank passives, those of the worn gear (the
-        /// notebook's inventory adds and removes them) and a completed set's passive.
+        /// Every passive the player has: social-rank passives, those of the worn gear and a
+        /// completed set's passive (UpdateStats adds and removes these two).
         /// </summary>
         public List<Passive> OwnedPassives = new List<Passive>();
-        Passive setBonusPassive;
+        List<Passive> gearPassivesOwned = new List<Passive>();
 
         // Progress
         int experience;
@@ -1295,15 +1295,13 @@ namespace CynoNix
                 jumpBonus += e.JumpHeight;
             }
 
-            Passive setPassive = set != null ? EquipmentPassive(set) : null;
-            if (setPassive != setBonusPassive)
-            {
-                if (setBonusPassive != null)
-                    OwnedPassives.Remove(setBonusPassive);
-                setBonusPassive = setPassive;
-                if (setPassive != null)
-                    AddPassive(setPassive);
-            }
+            // The worn pieces' passives and the set's are owned while worn.
+            List<Passive> gearPassives = worn.Select(EquipmentPassive).Where(p => p != null).Distinct().ToList();
+            foreach (Passive p in gearPassivesOwned.Except(gearPassives))
+                OwnedPassives.Remove(p);
+            foreach (Passive p in gearPassives)
+                AddPassive(p);
+            gearPassivesOwned = gearPassives;
 
             if (health > totalMaxHealth)
                 health = totalMaxHealth;

@@ -29,6 +29,18 @@ namespace CynoNix
         }
 
         /// <summary>
+        /// The price to this player: the discount passives he owns take their share off.
+        /// </summary>
+        float Price(ItemForSale item)
+        {
+            float price = item.cost;
+            if (player.CheckHasPassive("Loyal Consumer")) price *= 0.9f;
+            if (player.CheckHasPassive("Small Discount")) price *= 0.95f;
+            if (player.CheckHasPassive("Large Discount")) price *= 0.85f;
+            return (float)Math.Round(price, 2);
+        }
+
+        /// <summary>
         /// Puts every item back in stock.
         /// </summary>
         public void RestockItemsForSale()
@@ -57,9 +69,9 @@ namespace CynoNix
             if (HelperMethods.Menu_EnterPressed())
             {
                 ItemForSale item = itemsOnSale[selectedItem];
-                if (!item.soldOut && player.Money >= item.cost)
+                if (!item.soldOut && player.Money >= Price(item))
                 {
-                    player.Money -= item.cost;
+                    player.Money -= Price(item);
                     item.Purchase(player);
                     Sound.PlayGlobalSoundEvent("ui_trenchcoat_buy");
                     if (item.canSellOut)
@@ -115,7 +127,7 @@ namespace CynoNix
                 float y = pos.Y + i * 36;
                 if (item.Icon != null)
                     s.Draw(item.Icon, new Rectangle((int)pos.X, (int)y, 32, 32), item.soldOut ? Color.Gray : Color.White);
-                string line = item.Name + "   $" + item.cost.ToString("N2") + (item.soldOut ? "   SOLD OUT" : "");
+                string line = item.Name + "   $" + Price(item).ToString("N2") + (item.soldOut ? "   SOLD OUT" : "");
                 Game1.OutlineFont(Game1.CalibriBold_Medium, s, line, 1, pos.X + 40, y, Color.Black, color, 1f);
             }
             ItemForSale selected = itemsOnSale[selectedItem];

@@ -33,7 +33,7 @@ namespace CynoNix
         /// </summary>
         int TextbookValue()
         {
-            return 50 + player.Level * 25;
+            return (int)((50 + player.Level * 25) * (player.CheckHasPassive("Radical Reader") ? 1.5f : 1f));
         }
 
         public void Open(Player p)

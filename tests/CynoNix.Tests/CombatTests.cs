@@ -84,10 +84,13 @@ namespace CynoNix.Tests
             return g;
         }
 
-        bool HitWithQUntil(Func<bool> done, int maxPresses)
+        bool HitWithQUntil(Func<bool> done, int maxPresses, Enemy target = null)
         {
             for (int i = 0; i < maxPresses && !done(); i++)
             {
+                // Walks after a target the hits have knocked away.
+                for (int step = 0; target != null && step < 30 && target.VitalRec.Left - P.VitalRec.Right > 60; step++)
+                    f.Press(2, Keys.Right);
                 f.Press(Keys.Q);
                 f.Frames(3);
             }
@@ -99,6 +102,8 @@ namespace CynoNix.Tests
         {
             StartPlaying();
             EquipOnQ("Discuss Differences");
+            // Strong enough to outlast a level 5 goblin's blows.
+            P.LevelUpToLevel(10);
             Random rng = Game1.randomNumberGen;
             Game1.randomNumberGen = new SureDropRandom();
             try
@@ -107,7 +112,7 @@ namespace CynoNix.Tests
                 int exp = P.Experience, level = P.Level, sxp = P.SkillExperience;
 
                 Assert.True(HitWithQUntil(() => goblin.health < goblin.maxHealth, 5), "the skill never hit");
-                Assert.True(HitWithQUntil(() => !Current.CurrentMap.EnemiesInMap.Contains(goblin), 300), "the goblin never died");
+                Assert.True(HitWithQUntil(() => !Current.CurrentMap.EnemiesInMap.Contains(goblin), 300, goblin), "the goblin never died " + goblin.health + " " + goblin.VitalRec + " " + P.VitalRec + " " + P.playerState + " " + Current.state + " " + P.EquippedSkills[0].canUse);
 
                 Assert.True(P.Level > level || P.Experience > exp);
                 Assert.True(P.SkillExperience > sxp);
@@ -157,19 +162,23 @@ namespace CynoNix.Tests
             Current.NextMap = "Boxing Ring";
             Chapter.skipMapFade = true;
             Current.state = Chapter.GameState.ChangingMaps;
+            f.Frames(2);
+            // The ring's only portal stands below its floor: the player is put on the floor.
+            P.PositionY = Current.CurrentMap.Platforms[0].RecY - P.Rec.Height;
+            P.UpdatePosition();
 
             Assert.True(RunUntil(() => Current.BossFight && Current.CurrentBoss != null && Current.CurrentBoss.GetType().Name == "JanitorBoss", 300), "no boss fight");
             Boss boss = Current.CurrentBoss;
             f.Frames(2);
             Assert.True(boss.healthBarRec.Width > 0);
 
-            int width = boss.healthBarRec.Width;
             boss.Health = 1;
-            P.PositionX += boss.VitalRec.Center.X - 100 - P.VitalRec.Center.X;
+            P.PositionX += boss.VitalRec.Center.X - 250 - P.VitalRec.Center.X;
             P.UpdatePosition();
             P.FacingRight = true;
             Assert.True(HitWithQUntil(() => Current.state == Chapter.GameState.Cutscene, 60), "the boss did not die");
-            Assert.True(boss.healthBarRec.Width < width);
+            Assert.True(boss.Health <= 0, boss.Health + " " + f.Game.ChapterOne.chapterOneScenes + " " + boss.VitalRec + " " + P.VitalRec);
+            Assert.Equal(ChapterOne.ChapterOneScenes.JanitorCutscene, f.Game.ChapterOne.chapterOneScenes);
             for (int i = 0; i < 10 && Current.BossFight; i++)
                 f.Press(80, Keys.Back);
             Assert.False(Current.BossFight);
@@ -178,14 +187,10 @@ namespace CynoNix.Tests
         }
 
         [Fact]
-        public void KillsGiveSkillExperienceThatRanksASkillUpAtTheLocker()
+        public void SkillExperienceRanksASkillUpAtTheLockerOnceThePlayerLevelAllows()
         {
             StartPlaying();
             Skill skill = EquipOnQ("Discuss Differences");
-            Goblin goblin = GoblinInFront(Enemy.EnemyLevel.five);
-            Assert.True(HitWithQUntil(() => !Current.CurrentMap.EnemiesInMap.Contains(goblin), 300), "the goblin never died");
-            Assert.True(P.SkillExperience > 0);
-
             int needed = skill.experienceUntilLevel;
             float damage = skill.damage;
             P.SkillExperience = needed + 10;
@@ -246,6 +251,7 @@ namespace CynoNix.Tests
             Assert.Equal(0, goblin.CalculateDamage(100, AttackType.AttackTypes.Fire, AttackType.RangedOrMelee.Melee, 250));
 
             P.totalDefense = 250;
+            P.Health = 1000;
             int health = P.Health;
             P.TakeDamage(100, P.Level);
             Assert.Equal(50, health - P.Health);

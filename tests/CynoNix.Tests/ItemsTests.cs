@@ -43,6 +43,21 @@ namespace CynoNix.Tests
             Assert.Equal(Chapter.GameState.Game, C.state);
         }
 
+        /// <summary>
+        /// Hands play over to a later chapter as its opening scenes do, then takes a door to the map.
+        /// </summary>
+        void PlayInChapter(Chapter chapter, Game1.ChapterState chapterState, string mapName)
+        {
+            PlayIn(null);
+            chapter.CurrentMap = C.CurrentMap;
+            chapter.StartingPortal = C.StartingPortal;
+            chapter.state = Chapter.GameState.Game;
+            f.Game.chapterState = chapterState;
+            f.Game.CurrentChapter = chapter;
+            f.Frames(1);
+            GoTo(mapName);
+        }
+
         /// <summary>Puts the player on the floor under the given x and lets him land.</summary>
         void StandAt(int centerX)
         {
@@ -115,11 +130,13 @@ namespace CynoNix.Tests
             Assert.Equal("Shadow Hand", P.EquippedWeapon.Name);
             Assert.Equal(strength + 7, P.totalStrength);
             Assert.Equal(0, P.GetNumberWeaponsOwned("Shadow Hand"));
+            Assert.True(P.CheckHasPassive("Psychic Saws"));
 
             f.Press(Keys.Enter);
             Assert.Null(P.EquippedWeapon);
             Assert.Equal(strength, P.totalStrength);
             Assert.Equal(1, P.GetNumberWeaponsOwned("Shadow Hand"));
+            Assert.False(P.CheckHasPassive("Psychic Saws"));
             f.Press(Keys.Back);
             f.Press(Keys.Back);
             Assert.Equal(Chapter.GameState.Game, C.state);
@@ -162,6 +179,144 @@ namespace CynoNix.Tests
             f.Press(Keys.Enter);
             f.Frames(60);
             Assert.Equal(Chapter.GameState.Game, C.state);
+        }
+            /// <summary>Chapter four's Backwards Science 105, talking to the crony once his scene has brought him.</summary>
+        TrenchcoatKid OpenTheTrenchcoatShop()
+        {
+            f.Game.ChapterFour.ChapterBooleans["playedTrenchcoat105Scene"] = true;
+            PlayInChapter(f.Game.ChapterFour, Game1.ChapterState.chapterFour, "Backwards Science 105");
+            TrenchcoatKid crony = (TrenchcoatKid)C.NPCs["TrenchcoatCrony"];
+            crony.PositionX = 600;
+            crony.PositionY = 252;
+            crony.UpdateRecAndPosition();
+            StandAt(crony.Rec.Center.X);
+            // He has no lines of his own yet, so talking to him opens the shop at once.
+            f.Press(Keys.F);
+            f.Frames(2);
+            Assert.True(crony.Talking);
+            return crony;
+        }
+
+        [Fact]
+        public void TheTrenchcoatShopTakesMoneyForItsGoodsAndSellsEachOnlyOnce()
+        {
+            TrenchcoatKid crony = OpenTheTrenchcoatShop();
+            P.Money = 60;
+
+            f.Press(Keys.Enter);
+            Assert.Equal(10, P.Money);
+            Assert.True(P.StoryItems.ContainsKey(((StoryItemForSale)crony.ItemsOnSale[0]).item.Name));
+            Assert.True(crony.ItemsOnSale[0].soldOut);
+            f.Press(Keys.Enter);
+            Assert.Equal(10, P.Money);
+            Assert.Equal(1, P.StoryItems[((StoryItemForSale)crony.ItemsOnSale[0]).item.Name]);
+
+            // Paul's combo costs 15: refused with 10, sold with 20, and then the kid is sold out.
+            f.Press(Keys.Down);
+            f.Press(Keys.Enter);
+            Assert.Equal(10, P.Money);
+            Assert.False(f.Game.Notebook.ComboPage.LockerCombos.ContainsKey("Paul"));
+            P.Money = 20;
+            f.Press(Keys.Enter);
+            Assert.Equal(5, P.Money);
+            Assert.True(f.Game.Notebook.ComboPage.LockerCombos.ContainsKey("Paul"));
+            Assert.True(crony.SoldOut);
+            Assert.False(crony.Talking);
+            Assert.False(C.TalkingToNPC);
+        }
+
+        /// <summary>Chapter two's Main Chamber: talk to Brawley through his two lines into the forge.</summary>
+        void TalkToTheBlacksmith()
+        {
+            PlayInChapter(f.Game.ChapterTwo, Game1.ChapterState.chapterTwo, "Main Chamber");
+            StandAt(C.NPCs["Brawley the Blacksmith"].Rec.Center.X);
+            f.Press(Keys.F);
+            f.Frames(2);
+            for (int i = 0; i < 2; i++)
+            {
+                f.Frames(60);
+                f.Press(Keys.Enter);
+            }
+            Assert.Equal(Chapter.GameState.crafting, C.state);
+        }
+
+        [Fact]
+        public void TheBlacksmithCraftsWithEnoughMoneyAndMaterialsAndRefusesWithTooFew()
+        {
+            // The first recipe, the Earthy Staff: $40, 3 Goblin Rocks, 2 Lumber, 2 Mortar and a Tree Branch.
+            P.AddLoot("Goblin Rocks", 3);
+            P.AddLoot("Lumber", 2);
+            P.AddLoot("Mortar", 1);
+            P.AddEquipment(f.Game.AllEquipment["Tree Branch"], true, true);
+            P.Money = 50;
+            TalkToTheBlacksmith();
+
+            f.Press(Keys.Enter);
+            f.Press(Keys.Enter);
+            Assert.Equal(CraftingMenu.State.browsing, f.Game.craftingMenu.state);
+            Assert.Equal(0, P.GetNumberWeaponsOwned("Earthy Staff"));
+            Assert.Equal(50, P.Money);
+
+            P.AddLoot("Mortar", 1);
+            f.Frames(1);
+            f.Press(Keys.Enter);
+            f.Press(Keys.Enter);
+            f.Frames(170);
+            Assert.Equal(1, P.GetNumberWeaponsOwned("Earthy Staff"));
+            Assert.Equal(10, P.Money);
+            Assert.Empty(P.EnemyDrops);
+            Assert.Equal(0, P.GetNumberWeaponsOwned("Tree Branch"));
+
+            f.Press(Keys.Back);
+            Assert.Equal(Chapter.GameState.Game, C.state);
+        }
+            [Fact]
+        public void UnlockedAnubisGearComesFirstInTheForge()
+        {
+            f.Game.ChapterTwo.ChapterBooleans["unlockedAnubisGear"] = true;
+            // Helmet of Anapa: $150, 3 Essence of Anubis and 10 Anubis Armor Shards.
+            P.AddLoot("Essence of Anubis", 3);
+            P.AddLoot("Anubis Armor Shard", 10);
+            P.Money = 150;
+            TalkToTheBlacksmith();
+            f.Press(Keys.Enter);
+            f.Press(Keys.Enter);
+            f.Frames(170);
+            Assert.Equal(1, P.GetNumberHatsOwned(new AnubisHelmet().Name));
+            Assert.Equal(0, P.Money);
+        }
+
+        [Fact]
+        public void AChestRestoredAsOpenedIsEmptyAndGivesNothing()
+        {
+            PlayIn("Comp Sci Treasure Room");
+            TreasureChest chest = C.CurrentMap.TreasureChests["2"];
+            StandAt(chest.Rec.Center.X);
+            f.Press(Keys.F);
+            f.Frames(200);
+            Game1.mapManager.UpdateMapDataInWrapper();
+            AllMapDataWrapper saved = f.Game.schoolZoneWrapper;
+
+            f.ToMainMenu();
+            PlayIn("Comp Sci Treasure Room");
+            Game1.mapManager.LoadMapData(saved);
+            chest = C.CurrentMap.TreasureChests["2"];
+            Assert.True(chest.Opened && chest.Empty && chest.popUpFinised);
+            Assert.False(C.CurrentMap.TreasureChests["1"].Opened);
+            StandAt(chest.Rec.Center.X);
+            f.Press(Keys.F);
+            f.Frames(60);
+            Assert.Equal(0, P.GetNumberWeaponsOwned("Shadow Hand"));
+        }
+            [Fact]
+        public void ADiscountPassiveLowersTheShopPrice()
+        {
+            TrenchcoatKid crony = OpenTheTrenchcoatShop();
+            f.Game.Notebook.Inventory.EquipItem(new TrenchcoatHood());
+            P.Money = 47.5f;
+            f.Press(Keys.Enter);
+            Assert.True(crony.ItemsOnSale[0].soldOut);
+            Assert.Equal(0, P.Money);
         }
     }
 }

@@ -92,8 +92,7 @@ namespace CynoNix.Tests
         public void QuitOnTheMainMenuExitsTheGame()
         {
             f.Press(Keys.Up);
-            f.Press(Keys.Enter);
-            Assert.True(Start.TakeExitRequest(f.Game));
+            Assert.True(Start.Quits(f.Game, () => f.Press(Keys.Enter)));
         }
 
         [Fact]
@@ -137,16 +136,27 @@ namespace CynoNix.Tests
         }
 
         /// <summary>
-        /// Whether the game has asked its platform to end the run loop; the request is withdrawn so
-        /// that the shared game keeps running for the other tests.
+        /// Whether the action makes the game exit. The exit is cancelled, as a Game.Exiting handler
+        /// may, so that the shared game keeps running for the other tests.
         /// </summary>
-        public static bool TakeExitRequest(Game game)
+        public static bool Quits(Game game, Action action)
         {
-            object platform = Field(game, "Platform");
-            FieldInfo exiting = platform.GetType().GetField("_isExiting", BindingFlags.NonPublic | BindingFlags.Instance);
-            bool requested = (int)exiting.GetValue(platform) > 0;
-            exiting.SetValue(platform, 0);
-            return requested;
+            bool exiting = false;
+            EventHandler<ExitingEventArgs> cancel = (sender, e) =>
+            {
+                exiting = true;
+                e.Cancel = true;
+            };
+            game.Exiting += cancel;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                game.Exiting -= cancel;
+            }
+            return exiting;
         }
 
         public static object Field(object o, string name)

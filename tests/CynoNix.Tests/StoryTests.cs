@@ -56,6 +56,18 @@ namespace CynoNix.Tests
             Assert.True(PlayUntil(() => Current == Game.ChapterOne && Current.state == Chapter.GameState.Game, 1500));
         }
 
+        /// <summary>
+        /// New game, then chapter one made current as the daydream's end makes it, on the map given.
+        /// </summary>
+        void ChapterOneAt(string mapName)
+        {
+            NewGameSkippingTheOpening();
+            Game.ChapterOne.CurrentMap = Current.CurrentMap;
+            Game.chapterState = Game1.ChapterState.chapterOne;
+            Game.CurrentChapter = Game.ChapterOne;
+            GoToMap(mapName);
+        }
+
         void GoToMap(string mapName)
         {
             MapClass map = Game1.mapManager.maps[mapName];
@@ -115,10 +127,9 @@ namespace CynoNix.Tests
         [Fact]
         public void TalkingToAnNpcShowsItsDialogueAndAcceptsItsQuest()
         {
-            PlayIntoChapterOne();
+            ChapterOneAt("North Hall");
             NPC paul = Current.NPCs["Paul"];
             Quest hairOfGold = paul.Quest;
-            Assert.Equal("North Hall", Current.CurrentMap.MapName);
 
             StandBy(paul.Rec.Center.X + 40);
             f.Press(Keys.F);
@@ -136,8 +147,7 @@ namespace CynoNix.Tests
         [Fact]
         public void GatheringTheItemsAndReturningCompletesTheQuestAndPaysItsRewards()
         {
-            PlayIntoChapterOne();
-            GoToMap("Walk In Safe");
+            ChapterOneAt("Walk In Safe");
             NPC omar = Game.SideQuestManager.nPCs["Omar the Elf"];
             Quest quest = omar.Quest;
             TalkTo(omar);
@@ -152,9 +162,14 @@ namespace CynoNix.Tests
             f.Frames(2);
             Assert.True(quest.CompletedQuest);
 
+            // Returning to him plays his farewell scene, which closes the quest.
             int karma = Player.Karma;
             int level = Player.Level, experience = Player.Experience;
-            TalkTo(omar);
+            StandBy(omar.Rec.Center.X + 40);
+            f.Press(Keys.F);
+            Assert.Equal(Chapter.GameState.Cutscene, Current.state);
+            Assert.Equal("FinishingOmarQuestOne", Current.currentScene.GetType().Name);
+            Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Game, 3000));
             Assert.DoesNotContain(quest, Game.CurrentQuests);
             Assert.True(Current.CompletedSideQuests.ContainsKey(quest.QuestName));
             Assert.True(quest.GivenRewards);
@@ -181,8 +196,7 @@ namespace CynoNix.Tests
         [Fact]
         public void AYesNoDecisionAnswersBothWays()
         {
-            PlayIntoChapterOne();
-            GoToMap("Biology 101");
+            ChapterOneAt("Biology 101");
             Player.Money = 200;
 
             AskTheMoneyMachine();
