@@ -384,7 +384,8 @@ namespace CynoNix
                 Vector2 size = Game1.TWCondensedExtraBold_Medium.MeasureString("LOCKED") * 0.8f;
                 Game1.OutlineFont(Game1.TWCondensedExtraBold_Medium, s, "LOCKED", 1, 640 - size.X / 2, 300, Color.Black * alpha, Color.White * alpha, 0.8f);
             }
-            if (!timerCleared)
+            // In the arena the challenge draws its own round timer.
+            if (!timerCleared && Game1.g.CurrentChapter.state != Chapter.GameState.arena)
             {
                 s.Draw(Game1.timerBox, new Vector2(640 - Game1.timerBox.Width / 2, 10), Color.White);
                 int seconds = (int)Math.Ceiling(timerSeconds);

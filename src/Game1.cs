@@ -433,6 +433,20 @@ namespace CynoNix
             storyItemIcons.Add("Vacuum Motor", Content.Load<Texture2D>("StoryItemIcons\\Vacuum Motor"));
             storyItemIcons.Add("Vent Key", Content.Load<Texture2D>("StoryItemIcons\\Vent Key"));
             storyItemIcons.Add("Weasel Cage Key", Content.Load<Texture2D>("StoryItemIcons\\Weasel Cage Key"));
+            // Handed over by scenes and quests without a class of their own.
+            storyItemIcons.Add("Book Spray", Content.Load<Texture2D>("StoryItemIcons\\Book Spray"));
+            storyItemIcons.Add("Business Check", Content.Load<Texture2D>("StoryItemIcons\\Business Check"));
+            storyItemIcons.Add("Dead Weasel", Content.Load<Texture2D>("StoryItemIcons\\Dead Weasel"));
+            storyItemIcons.Add("Lab Keycard", Content.Load<Texture2D>("StoryItemIcons\\Lab Keycard"));
+            storyItemIcons.Add("Legal Papers", Content.Load<Texture2D>("StoryItemIcons\\Legal Papers"));
+            storyItemIcons.Add("Metric Ton of Hydrogen", Content.Load<Texture2D>("StoryItemIcons\\Metric Ton of Hydrogen"));
+            storyItemIcons.Add("Potassium Overdrive Refractor", Content.Load<Texture2D>("StoryItemIcons\\Potassium Overdrive Refractor"));
+            storyItemIcons.Add("Spaceship", Content.Load<Texture2D>("StoryItemIcons\\Spaceship"));
+            storyItemIcons.Add("The Jarod Stone", Content.Load<Texture2D>("StoryItemIcons\\The Jarod Stone"));
+            storyItemIcons.Add("Tin Can Telephone + Batteries", Content.Load<Texture2D>("StoryItemIcons\\Tin Can Telephone + Batteries"));
+            storyItemIcons.Add("Walkie-Talkie", Content.Load<Texture2D>("StoryItemIcons\\Walkie-Talkie"));
+            storyItemIcons.Add("Warehouse Key", Content.Load<Texture2D>("StoryItemIcons\\Warehouse Key"));
+            storyItemIcons.Add("Wrench", Content.Load<Texture2D>("StoryItemIcons\\Wrench"));
 
             storyItems.Add("Boss Key", Content.Load<Texture2D>("StoryItems\\Boss Key"));
             storyItems.Add("Break Room Key", Content.Load<Texture2D>("StoryItems\\Break Room Key"));

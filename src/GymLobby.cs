@@ -1,6 +1,6 @@
 /*
- * The Gym Lobby level: a floor across the room and the way to the Bathroom. fromGym is a spot
- * other code moves the player to.
+ * The Gym Lobby level, the D&D Quest Hall: a floor across the room, the Keeper of the Quests and the
+ * Weapons Master, and the way to the Bathroom. fromGym is a spot other code moves the player to.
  */
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
@@ -15,7 +15,7 @@ namespace CynoNix
         public GymLobby(List<Texture2D> bg, Game1 g, ref Player play) : base(bg, g, ref play)
         {
             mapHeight = 720;
-            mapWidth = 1600;
+            mapWidth = 3200;
             mapName = "Gym Lobby";
             mapRec = new Rectangle(0, 0, mapWidth, mapHeight);
             enemyAmount = 0;
@@ -33,6 +33,15 @@ namespace CynoNix
         {
             base.LoadContent();
             background.Add(content.Load<Texture2D>(@"Maps\School\Gym Lobby\background"));
+            LoadNPC("Weapons Master", null, "student_male", false);
+            LoadNPC("Keeper of the Quests", null, "student_male", false);
+        }
+
+        public override void UnloadNPCContent()
+        {
+            base.UnloadNPCContent();
+            UnloadNPC("Weapons Master", null, "student_male", false);
+            UnloadNPC("Keeper of the Quests", null, "student_male", false);
         }
 
         public override void Update()

@@ -176,7 +176,7 @@ namespace CynoNix.Tests
             P.PositionX += boss.VitalRec.Center.X - 250 - P.VitalRec.Center.X;
             P.UpdatePosition();
             P.FacingRight = true;
-            Assert.True(HitWithQUntil(() => Current.state == Chapter.GameState.Cutscene, 60), "the boss did not die");
+            Assert.True(HitWithQUntil(() => { System.IO.File.AppendAllText("/tmp/rtc_dbg.txt", P.VitalRec + " " + boss.VitalRec + " " + boss.Health + " " + P.playerState + " " + Current.state + "\n"); return Current.state == Chapter.GameState.Cutscene; }, 60), "the boss did not die");
             Assert.True(boss.Health <= 0, boss.Health + " " + f.Game.ChapterOne.chapterOneScenes + " " + boss.VitalRec + " " + P.VitalRec);
             Assert.Equal(ChapterOne.ChapterOneScenes.JanitorCutscene, f.Game.ChapterOne.chapterOneScenes);
             for (int i = 0; i < 10 && Current.BossFight; i++)

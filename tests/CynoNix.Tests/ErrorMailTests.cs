@@ -36,6 +36,9 @@ namespace CynoNix.Tests
                 names.AddIpAddress(IPAddress.Loopback);
                 request.CertificateExtensions.Add(names.Build());
                 request.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
+                X509SubjectKeyIdentifierExtension keyId = new X509SubjectKeyIdentifierExtension(request.PublicKey, false);
+                request.CertificateExtensions.Add(keyId);
+                request.CertificateExtensions.Add(X509AuthorityKeyIdentifierExtension.CreateFromSubjectKeyIdentifier(keyId));
                 using (X509Certificate2 cert = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1)))
                 {
                     File.WriteAllText(Path.Combine(dir, "cert.pem"), cert.ExportCertificatePem());
