@@ -72,13 +72,14 @@ namespace CynoNix.Tests
         /// <summary>
         /// A goblin standing on the floor just in front of the player, facing him.
         /// </summary>
-        Goblin GoblinInFront(Enemy.EnemyLevel level)
+        Goblin GoblinInFront(Enemy.EnemyLevel level, bool right = true)
         {
             MapClass map = Current.CurrentMap;
             EnemyContentLoader.GoblinEnemy(f.Game.Content);
             Player player = P;
-            player.FacingRight = true;
-            Goblin g = new Goblin(new Vector2(player.VitalRec.Right - 60, map.Platforms[0].RecY - 215), "Goblin", f.Game, ref player, map, level);
+            player.FacingRight = right;
+            int x = right ? player.VitalRec.Right - 60 : player.VitalRec.Left - 170;
+            Goblin g = new Goblin(new Vector2(x, map.Platforms[0].RecY - 215), "Goblin", f.Game, ref player, map, level);
             map.AddEnemyToEnemyList(g);
             Assert.True(RunUntil(() => !g.Respawning && g.CurrentPlat != null, 120));
             return g;
@@ -91,6 +92,8 @@ namespace CynoNix.Tests
                 // Walks after a target the hits have knocked away.
                 for (int step = 0; target != null && step < 30 && target.VitalRec.Left - P.VitalRec.Right > 60; step++)
                     f.Press(2, Keys.Right);
+                for (int step = 0; target != null && step < 30 && P.VitalRec.Left - target.VitalRec.Right > 60; step++)
+                    f.Press(2, Keys.Left);
                 f.Press(Keys.Q);
                 f.Frames(3);
             }
@@ -108,7 +111,8 @@ namespace CynoNix.Tests
             Game1.randomNumberGen = new SureDropRandom();
             try
             {
-                Goblin goblin = GoblinInFront(Enemy.EnemyLevel.five);
+                // Fought towards the alley's left end, where the knockback pins it to the wall.
+                Goblin goblin = GoblinInFront(Enemy.EnemyLevel.five, false);
                 int exp = P.Experience, level = P.Level, sxp = P.SkillExperience;
 
                 Assert.True(HitWithQUntil(() => goblin.health < goblin.maxHealth, 5), "the skill never hit");
@@ -163,13 +167,14 @@ namespace CynoNix.Tests
             Chapter.skipMapFade = true;
             Current.state = Chapter.GameState.ChangingMaps;
             f.Frames(2);
+            System.IO.File.AppendAllText("/tmp/rtc_dbg.txt", "M " + Current.CurrentMap.MapName + " " + P.VitalRec + " " + Current.state + "\n");
             // The ring's only portal stands below its floor: the player is put on the floor.
             P.PositionY = Current.CurrentMap.Platforms[0].RecY - P.Rec.Height;
             P.UpdatePosition();
 
             Assert.True(RunUntil(() => Current.BossFight && Current.CurrentBoss != null && Current.CurrentBoss.GetType().Name == "JanitorBoss", 300), "no boss fight");
             Boss boss = Current.CurrentBoss;
-            f.Frames(2);
+            for (int i = 0; i < 3; i++) { System.IO.File.AppendAllText("/tmp/rtc_dbg.txt", "S " + P.VitalRec + " " + boss.VitalRec + " " + boss.Rec + " " + Current.state + " " + P.HitPauseTimer + "\n"); f.Frames(1); }
             Assert.True(boss.healthBarRec.Width > 0);
 
             boss.Health = 1;
@@ -272,11 +277,7 @@ namespace CynoNix.Tests
             // Turned round, the player hits a goblin on his left towards the left.
             Current.CurrentMap.EnemiesInMap.Remove(goblin);
             f.Frames(30);
-            P.FacingRight = false;
-            Player player = P;
-            Goblin left = new Goblin(new Vector2(P.VitalRec.X - 170, Current.CurrentMap.Platforms[0].RecY - 215), "Goblin", f.Game, ref player, Current.CurrentMap, Enemy.EnemyLevel.five);
-            Current.CurrentMap.AddEnemyToEnemyList(left);
-            Assert.True(RunUntil(() => !left.Respawning && left.CurrentPlat != null, 120));
+            Goblin left = GoblinInFront(Enemy.EnemyLevel.five, false);
             Assert.True(HitWithQUntil(() => left.knockedBack, 5));
             Assert.True(left.knockBackVec.X < 0);
 

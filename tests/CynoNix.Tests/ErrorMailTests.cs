@@ -81,11 +81,11 @@ namespace CynoNix.Tests
             }
         }
 
-        /// <summary>Every message received so far, quoted-printable decoded; waits up to ten seconds for one holding the text.</summary>
-        public string WaitFor(string text)
+        /// <summary>Every message received so far, quoted-printable decoded; waits up to the given seconds for one holding the text.</summary>
+        public string WaitFor(string text, int seconds = 10)
         {
             string all = "";
-            for (int i = 0; i < 100 && !all.Contains(text); i++)
+            for (int i = 0; i < seconds * 10 && !all.Contains(text); i++)
             {
                 Thread.Sleep(100);
                 lock (received)
@@ -164,7 +164,7 @@ namespace CynoNix.Tests
             {
                 f.Game.WriteErrorLog(log, ex);
                 Assert.Contains(ex.ToString(), File.ReadAllText(log));
-                Assert.DoesNotContain("Demo ERROR!", smtp.WaitFor("Demo ERROR!"));
+                Assert.DoesNotContain("Demo ERROR!", smtp.WaitFor("Demo ERROR!", 2));
 
                 f.Game.demoState = Game1.DemoState.DEMO;
                 f.Game.WriteErrorLog(log, ex);

@@ -98,7 +98,8 @@ namespace CynoNix.Tests
             f.Frames(60);
             Assert.Equal(1, P.GetNumberWeaponsOwned("Shadow Hand"));
         }
-            [Fact]
+
+        [Fact]
         public void PickingUpAStoryItemAndATextbookAddsThemWithTheNewItemPopUp()
         {
             PlayIn("Terry's Toys");
@@ -173,14 +174,15 @@ namespace CynoNix.Tests
             StandAt(stand.Rec.Center.X);
             f.Frames(40);
             f.Press(Keys.F);
-            Assert.True(stand.hasBeenRead, $"{P.VitalRec} {stand.Rec} {P.playerState} {stand.nearPlayer()} {stand.IsHidden} {stand.Finished}");
+            Assert.True(stand.hasBeenRead);
             Assert.Equal(Chapter.GameState.darylHoldingSomething, C.state);
             f.Frames(10);
             f.Press(Keys.Enter);
             f.Frames(60);
             Assert.Equal(Chapter.GameState.Game, C.state);
         }
-            /// <summary>Chapter four's Backwards Science 105, talking to the crony once his scene has brought him.</summary>
+
+        /// <summary>Chapter four's Backwards Science 105, talking to the crony once his scene has brought him.</summary>
         TrenchcoatKid OpenTheTrenchcoatShop()
         {
             f.Game.ChapterFour.ChapterBooleans["playedTrenchcoat105Scene"] = true;
@@ -244,12 +246,13 @@ namespace CynoNix.Tests
         public void TheBlacksmithCraftsWithEnoughMoneyAndMaterialsAndRefusesWithTooFew()
         {
             // The first recipe, the Earthy Staff: $40, 3 Goblin Rocks, 2 Lumber, 2 Mortar and a Tree Branch.
+            TalkToTheBlacksmith();
             P.AddLoot("Goblin Rocks", 3);
             P.AddLoot("Lumber", 2);
             P.AddLoot("Mortar", 1);
             P.AddEquipment(f.Game.AllEquipment["Tree Branch"], true, true);
             P.Money = 50;
-            TalkToTheBlacksmith();
+            f.Frames(1);
 
             f.Press(Keys.Enter);
             f.Press(Keys.Enter);
@@ -270,15 +273,17 @@ namespace CynoNix.Tests
             f.Press(Keys.Back);
             Assert.Equal(Chapter.GameState.Game, C.state);
         }
-            [Fact]
+
+        [Fact]
         public void UnlockedAnubisGearComesFirstInTheForge()
         {
             f.Game.ChapterTwo.ChapterBooleans["unlockedAnubisGear"] = true;
             // Helmet of Anapa: $150, 3 Essence of Anubis and 10 Anubis Armor Shards.
+            TalkToTheBlacksmith();
             P.AddLoot("Essence of Anubis", 3);
             P.AddLoot("Anubis Armor Shard", 10);
             P.Money = 150;
-            TalkToTheBlacksmith();
+            f.Frames(1);
             f.Press(Keys.Enter);
             f.Press(Keys.Enter);
             f.Frames(170);
@@ -308,7 +313,8 @@ namespace CynoNix.Tests
             f.Frames(60);
             Assert.Equal(0, P.GetNumberWeaponsOwned("Shadow Hand"));
         }
-            [Fact]
+
+        [Fact]
         public void ADiscountPassiveLowersTheShopPrice()
         {
             TrenchcoatKid crony = OpenTheTrenchcoatShop();

@@ -20,12 +20,14 @@ namespace CynoNix.Tests
     {
         readonly GameFixture f;
         readonly Dictionary<string, byte[]> keptSlots = new Dictionary<string, byte[]>();
+        readonly bool hadSaveFolder;
 
         public SavingTests(GameFixture fixture)
         {
             f = fixture;
             using (IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
             {
+                hadSaveFolder = store.DirectoryExists(saveFolder);
                 foreach (SaveFile slot in Saves.saveFiles)
                 {
                     if (store.FileExists(slot.fileName))
@@ -57,11 +59,15 @@ namespace CynoNix.Tests
                             stream.Write(keptSlots[slot.fileName]);
                     }
                 }
+                if (!hadSaveFolder && store.DirectoryExists(saveFolder))
+                    store.DeleteDirectory(saveFolder);
             }
             // The slot list is read again as at start-up.
             f.Game.SaveLoadManager = new SaveLoadManager(f.Game);
             f.ToMainMenu();
         }
+
+        const string saveFolder = "Saves";
 
         SaveLoadManager Saves { get { return f.Game.SaveLoadManager; } }
 
@@ -121,21 +127,21 @@ namespace CynoNix.Tests
             Assert.False(slot.empty);
             Assert.Same(slot, Saves.selectedSaveFile);
             Assert.Equal("Part One", slot.chapter);
-            Assert.Equal("12.50", slot.money);
+            Assert.Equal(12.5f.ToString("N2"), slot.money);
             Assert.Equal("Level " + game.Player.Level + ", " + game.Player.SocialRank, slot.level);
             Assert.True(SlotFileExists(slot));
 
             // The used slot asks first: No keeps it, Yes writes over it.
             game.Player.Money = 40;
             f.Press(Keys.Enter);
-            Assert.Equal("12.50", slot.money);
+            Assert.Equal(12.5f.ToString("N2"), slot.money);
             f.Press(Keys.Down);
             f.Press(Keys.Enter);
-            Assert.Equal("12.50", slot.money);
+            Assert.Equal(12.5f.ToString("N2"), slot.money);
             f.Press(Keys.Enter);
             f.Press(Keys.Enter);
-            Assert.Equal("40.00", slot.money);
-            Assert.Equal("40.00", ReadBack(0).money);
+            Assert.Equal(40f.ToString("N2"), slot.money);
+            Assert.Equal(40f.ToString("N2"), ReadBack(0).money);
             Assert.True(Saves.saveFiles.Skip(1).All(s => s.empty));
 
             f.Press(Keys.Back);
@@ -250,7 +256,7 @@ namespace CynoNix.Tests
             SaveFile used = Saves.saveFiles[0], corrupted = Saves.saveFiles[1];
             Assert.False(used.empty || used.corrupted);
             Assert.Equal("Part One", used.chapter);
-            Assert.Equal("1,234.50", used.money);
+            Assert.Equal(1234.5f.ToString("N2"), used.money);
             Assert.StartsWith("Level 1, ", used.level);
             Assert.False(corrupted.empty);
             Assert.True(corrupted.corrupted);
@@ -294,7 +300,7 @@ namespace CynoNix.Tests
         {
             using (IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
             {
-                store.CreateDirectory("Saves");
+                store.CreateDirectory(saveFolder);
                 using (StreamWriter writer = new StreamWriter(store.OpenFile(Saves.saveFiles[slot].fileName, FileMode.Create, FileAccess.Write)))
                     writer.Write(text);
             }

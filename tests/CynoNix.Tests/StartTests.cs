@@ -54,7 +54,8 @@ namespace CynoNix.Tests
                 Assert.True(current.active && current.alpha < alpha);
                 Assert.True(next.active && next.alpha > 0);
 
-                f.Frames(30);
+                for (int frame = 0; frame < 200 && current.active; frame++)
+                    f.Frames(1);
                 Assert.False(current.active);
             }
         }

@@ -199,6 +199,12 @@ namespace CynoNix.Tests
             ChapterOneAt("Biology 101");
             Player.Money = 200;
 
+            // Backing out answers no, as does choosing NO.
+            AskTheMoneyMachine();
+            f.Press(Keys.Back);
+            Assert.Equal(Chapter.GameState.Game, Current.state);
+            Assert.Equal(200, Player.Money);
+
             AskTheMoneyMachine();
             f.Press(Keys.Right);
             f.Press(Keys.Enter);

@@ -45,6 +45,8 @@ namespace CynoNix.Tests
         {
             Start.Playing(f);
             Game1 game = f.Game;
+            // Chapter two's Update adds the side-quest NPCs every frame before it hands over.
+            game.SideQuestManager.AddNPCs();
             game.CurrentChapter.CurrentMap.UnloadContent();
             game.chapterState = Game1.ChapterState.chapterThree;
             game.CurrentChapter = game.ChapterThree;

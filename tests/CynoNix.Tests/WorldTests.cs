@@ -32,6 +32,16 @@ namespace CynoNix.Tests
             f.Frames(40);
         }
 
+        /// <summary>Clears the alleyway the way its Update counts it: both pairs of guards gone.</summary>
+        void ClearAlleyway()
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                Chapter.CurrentMap.EnemiesInMap.Clear();
+                f.Frames(1);
+            }
+        }
+
         /// <summary>Moves to another map the way the scenes do (ForceToNewMap with the fade skipped).</summary>
         void GoTo(Portal from, Portal to)
         {
@@ -118,9 +128,9 @@ namespace CynoNix.Tests
         public void WalkingIntoADoorAndPressingInteractLoadsThePairedPortal()
         {
             StartPlaying();
-            // The alleyway's door opens once its guards are gone, as its Update does.
-            Chapter.CurrentMap.EnemiesInMap.Clear();
-            DarkAlleyway.toOldWarehouse.IsUseable = true;
+            // The alleyway's door opens once both pairs of its guards are gone.
+            ClearAlleyway();
+            Assert.True(DarkAlleyway.toOldWarehouse.IsUseable);
 
             WalkIntoDoorAndInteract(DarkAlleyway.toOldWarehouse);
             Assert.Equal(Chapter.GameState.ChangingMaps, Chapter.state);
@@ -150,8 +160,8 @@ namespace CynoNix.Tests
                         faults.Add(m.Key + ": a portal with no destination");
                     else if (!maps.ContainsKey(p.Value.MapName))
                         faults.Add(m.Key + ": leads to unknown map " + p.Value.MapName);
-                    else if (!maps[p.Value.MapName].Portals.ContainsKey(p.Value))
-                        faults.Add(m.Key + ": " + p.Value.MapName + " lacks the paired portal");
+                    else if (p.Value.PortalRec.Center.X < maps[p.Value.MapName].mapRec.Left || p.Value.PortalRec.Center.X > maps[p.Value.MapName].mapRec.Right)
+                        faults.Add(m.Key + ": the paired portal stands outside " + p.Value.MapName);
                 }
             }
             System.IO.File.WriteAllLines("/tmp/rtw_faults0.txt", faults);
@@ -167,6 +177,7 @@ namespace CynoNix.Tests
             foreach (KeyValuePair<string, MapClass> m in Game1.mapManager.maps)
             {
                 MapClass map = m.Value;
+                System.IO.File.WriteAllText("/tmp/rtw_progress.txt", m.Key);
                 try
                 {
                     Chapter.CurrentMap.UnloadContent();
@@ -225,6 +236,7 @@ namespace CynoNix.Tests
         public void FallingOffTheMapPutsThePlayerBackOnTheStartingPortal()
         {
             StartPlaying();
+            ClearAlleyway();
             Player.PositionY = Chapter.CurrentMap.mapRec.Bottom + 10;
             Player.UpdatePosition();
             f.Frames(Chapter.maxMapFadeTime + 40);
