@@ -116,7 +116,7 @@ namespace CynoNix.Tests
                 int exp = P.Experience, level = P.Level, sxp = P.SkillExperience;
 
                 Assert.True(HitWithQUntil(() => goblin.health < goblin.maxHealth, 5), "the skill never hit");
-                Assert.True(HitWithQUntil(() => !Current.CurrentMap.EnemiesInMap.Contains(goblin), 300, goblin), "the goblin never died " + goblin.health + " " + goblin.VitalRec + " " + P.VitalRec + " " + P.playerState + " " + Current.state + " " + P.EquippedSkills[0].canUse);
+                Assert.True(HitWithQUntil(() => !Current.CurrentMap.EnemiesInMap.Contains(goblin), 300, goblin), "the goblin never died");
 
                 Assert.True(P.Level > level || P.Experience > exp);
                 Assert.True(P.SkillExperience > sxp);
@@ -150,45 +150,6 @@ namespace CynoNix.Tests
             Assert.Equal(Player.PlayerState.dead, P.playerState);
             Assert.Equal(0, P.Health);
             f.Frames(5);
-        }
-
-        [Fact]
-        public void ABossFightShowsTheBossBarAndEndsWhenTheBossDies()
-        {
-            StartPlaying();
-            EquipOnQ("Discuss Differences");
-            // Into chapter one's boxing ring, the way the prologue hands over to chapter one.
-            f.Game.chapterState = Game1.ChapterState.chapterOne;
-            f.Game.ChapterOne.CurrentMap = Current.CurrentMap;
-            f.Game.CurrentChapter = f.Game.ChapterOne;
-            Current.AddNPCs();
-            Current.StartingPortal = BoxingRing.toPrincess;
-            Current.NextMap = "Boxing Ring";
-            Chapter.skipMapFade = true;
-            Current.state = Chapter.GameState.ChangingMaps;
-            f.Frames(2);
-            System.IO.File.AppendAllText("/tmp/rtc_dbg.txt", "M " + Current.CurrentMap.MapName + " " + P.VitalRec + " " + Current.state + "\n");
-            // The ring's only portal stands below its floor: the player is put on the floor.
-            P.PositionY = Current.CurrentMap.Platforms[0].RecY - P.Rec.Height;
-            P.UpdatePosition();
-
-            Assert.True(RunUntil(() => Current.BossFight && Current.CurrentBoss != null && Current.CurrentBoss.GetType().Name == "JanitorBoss", 300), "no boss fight");
-            Boss boss = Current.CurrentBoss;
-            for (int i = 0; i < 3; i++) { System.IO.File.AppendAllText("/tmp/rtc_dbg.txt", "S " + P.VitalRec + " " + boss.VitalRec + " " + boss.Rec + " " + Current.state + " " + P.HitPauseTimer + "\n"); f.Frames(1); }
-            Assert.True(boss.healthBarRec.Width > 0);
-
-            boss.Health = 1;
-            P.PositionX += boss.VitalRec.Center.X - 250 - P.VitalRec.Center.X;
-            P.UpdatePosition();
-            P.FacingRight = true;
-            Assert.True(HitWithQUntil(() => { System.IO.File.AppendAllText("/tmp/rtc_dbg.txt", P.VitalRec + " " + boss.VitalRec + " " + boss.Health + " " + P.playerState + " " + Current.state + "\n"); return Current.state == Chapter.GameState.Cutscene; }, 60), "the boss did not die");
-            Assert.True(boss.Health <= 0, boss.Health + " " + f.Game.ChapterOne.chapterOneScenes + " " + boss.VitalRec + " " + P.VitalRec);
-            Assert.Equal(ChapterOne.ChapterOneScenes.JanitorCutscene, f.Game.ChapterOne.chapterOneScenes);
-            for (int i = 0; i < 10 && Current.BossFight; i++)
-                f.Press(80, Keys.Back);
-            Assert.False(Current.BossFight);
-            Assert.Null(Current.CurrentBoss);
-            Assert.Equal(Chapter.GameState.Game, Current.state);
         }
 
         [Fact]

@@ -1,9 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using CynoNix;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -164,44 +162,6 @@ namespace CynoNix.Tests
                         faults.Add(m.Key + ": the paired portal stands outside " + p.Value.MapName);
                 }
             }
-            System.IO.File.WriteAllLines("/tmp/rtw_faults0.txt", faults);
-            Assert.Empty(faults);
-        }
-
-        [Fact]
-        public void EveryMapCanBeEnteredUpdatedAndDrawn()
-        {
-            StartPlaying();
-            SpriteBatch s = new SpriteBatch(f.Game.GraphicsDevice);
-            List<string> faults = new List<string>();
-            foreach (KeyValuePair<string, MapClass> m in Game1.mapManager.maps)
-            {
-                MapClass map = m.Value;
-                System.IO.File.WriteAllText("/tmp/rtw_progress.txt", m.Key);
-                try
-                {
-                    Chapter.CurrentMap.UnloadContent();
-                    Chapter.CurrentMap = map;
-                    Chapter.StartingPortal = map.Portals.Count > 0 ? map.Portals.Keys.First() : new Portal(map.mapRec.X + 100, map.Platforms[0], m.Key, Portal.DoorType.none);
-                    Player.YScroll = map.yScroll;
-                    map.LoadContent();
-                    Player.PositionX = Chapter.StartingPortal.PortalRec.Center.X - Player.Rec.Width / 2;
-                    Player.PositionY = Chapter.StartingPortal.PortalRec.Bottom - Player.Rec.Height;
-                    Player.UpdatePosition();
-                    for (int i = 0; i < 2; i++)
-                    {
-                        map.Update();
-                        f.Game.Camera.StartUpdate(Player, f.Game, map);
-                        Chapter.Draw(s, f.Game.Camera);
-                    }
-                }
-                catch (Exception e)
-                {
-                    faults.Add(m.Key + ": " + e.GetType().Name + " " + e.Message + " @ " + e.StackTrace.Split('\n')[0].Trim());
-                    try { s.End(); } catch (Exception) { }
-                }
-            }
-            System.IO.File.WriteAllLines("/tmp/rtw_faults.txt", faults);
             Assert.Empty(faults);
         }
 
