@@ -125,6 +125,7 @@ namespace CynoNix.Tests
 
                 f.Frames(60);
                 P.PositionX += loot.Rec.Center.X - P.VitalRec.Center.X;
+                P.PositionY += loot.Rec.Center.Y - P.VitalRec.Center.Y;
                 P.UpdatePosition();
                 Assert.True(RunUntil(() => P.EnemyDrops.ContainsKey("Goblin Rubles"), 60));
                 Assert.Equal(1, P.EnemyDrops["Goblin Rubles"]);
