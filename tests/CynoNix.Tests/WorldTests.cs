@@ -173,6 +173,9 @@ namespace CynoNix.Tests
             Chapter.ChapterBooleans["docksSceneTwoPlayed"] = true;
             GoTo(DarkAlleyway.toOldWarehouse, DetectiveDocks.toOldWarehouse);
             Assert.IsType<DetectiveDocks>(Chapter.CurrentMap);
+            // Counted at their caps, so no guard or bat respawns to knock the player off the door.
+            Chapter.CurrentMap.EnemyNamesAndNumberInMap["Trenchcoat"] = 10;
+            Chapter.CurrentMap.EnemyNamesAndNumberInMap["Textbook Bat"] = 5;
             Chapter.CurrentMap.EnemiesInMap.Clear();
             DoorLock lk = Chapter.CurrentMap.doorLocks["1"];
             Assert.False(DetectiveDocks.toDepository.IsUnlocked());
