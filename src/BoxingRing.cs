@@ -385,8 +385,8 @@ namespace CynoNix
         public override void SetPortals()
         {
             base.SetPortals();
-            // Reassigns the shared static portal at (600, 630) every time portals are set.
-            toPrincess = new Portal(600, 630, "Boxing Ring", Portal.DoorType.none);
+            // Reassigns the shared static portal at x 600 on the floor every time portals are set.
+            toPrincess = new Portal(600, platforms[0], "Boxing Ring", Portal.DoorType.none);
         }
 
         public override void SetDestinationPortals()

@@ -1036,7 +1036,8 @@ namespace CynoNix
 
         /// <summary>
         /// Takes the enemy out of play before a map drops the reference, so nothing of it stays
-        /// active: sounds freed, status cleared, health restored.
+        /// active: sounds freed, status cleared, health restored, and out of its map's enemy list
+        /// (the Stone Fort maps empty their lists by resetting the first enemy until none is left).
         /// </summary>
         public void ResetEnemy()
         {
@@ -1055,6 +1056,8 @@ namespace CynoNix
             health = maxHealth;
             hostile = false;
             dead = true;
+            if (currentMap != null)
+                currentMap.EnemiesInMap.Remove(this);
         }
     }
 }

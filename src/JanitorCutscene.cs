@@ -39,7 +39,10 @@ namespace CynoNix
         public override void Play()
         {
             base.Play();
+            // A skip ends the fight inside base.Play, which clears the boss.
             JanitorBoss janitor = game.CurrentChapter.CurrentBoss as JanitorBoss;
+            if (janitor == null)
+                return;
             janitor.CutsceneStunned();
             camera.StartUpdate(player, game, game.CurrentChapter.CurrentMap);
 

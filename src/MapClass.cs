@@ -230,7 +230,7 @@ namespace CynoNix
                 game.NPCSprites[name] = Game1.whiteFilter;
             npcSpritesLoaded.Clear();
 
-            foreach (Enemy e in enemiesInMap)
+            foreach (Enemy e in enemiesInMap.ToList())
                 e.ResetEnemy();
             enemiesInMap.Clear();
             ResetEnemyNamesAndNumberInMap();

@@ -248,5 +248,49 @@ namespace CynoNix.Tests
             Assert.True(RunUntil(() => P.KnockedBack, 300));
             Assert.True(P.VelocityX > 0);
         }
+        [Fact]
+        public void TheJanitorBlocksUntilStunnedAndHisFightEndsWhenHeFalls()
+        {
+            StartPlaying();
+            EquipOnQ("Discuss Differences");
+            f.Game.ChapterOne.CurrentMap = Current.CurrentMap;
+            f.Game.chapterState = Game1.ChapterState.chapterOne;
+            f.Game.CurrentChapter = f.Game.ChapterOne;
+            P.LevelUpToLevel(10);
+            Current.CurrentMap.ForceToNewMap(DarkAlleyway.toOldWarehouse, BoxingRing.toPrincess);
+
+            // The bell rings the first round in, and both fighters stand in their corners.
+            Assert.True(RunUntil(() => Current.BossFight && Current.state == Chapter.GameState.Game && P.VitalRec.X > 800, 600));
+            Boss janitor = Current.CurrentBoss;
+            Assert.Equal("JanitorBoss", janitor.GetType().Name);
+            int fullBar = janitor.healthBarRec.Width;
+            Assert.True(fullBar > 0);
+            for (int step = 0; step < 60 && P.VitalRec.Right < janitor.VitalRec.Left - 60; step++)
+                f.Press(2, Keys.Right);
+
+            // Outside a stun he takes every blow on his guard.
+            Boss.damageNumbers.Clear();
+            Assert.True(HitWithQUntil(() => Boss.damageNumbers.Count > 0, 5));
+            Assert.Equal("0", Boss.damageNumbers[0].text);
+            Assert.Equal(janitor.MaxHealth, janitor.Health);
+
+            // A reflected glove stuns him as the collapse does, and then the blows land.
+            janitor.canBeStunned = true;
+            janitor.Stun(450);
+            janitor.canBeStunned = false;
+            janitor.Health = 30;
+            Assert.True(HitWithQUntil(() => Current.state == Chapter.GameState.Cutscene, 10));
+            Assert.True(janitor.IsDead());
+            Assert.True(janitor.healthBarRec.Width < fullBar);
+            Assert.True(Current.ChapterBooleans["janitorCutscenePlayed"]);
+            Assert.Equal(ChapterOne.ChapterOneScenes.JanitorCutscene, f.Game.ChapterOne.chapterOneScenes);
+
+            // His defeat scene, skipped, ends the fight and hands over the Book Spray.
+            f.Press(80, Keys.Back);
+            Assert.True(RunUntil(() => Current.state == Chapter.GameState.Game, 300));
+            Assert.False(Current.BossFight);
+            Assert.Null(Current.CurrentBoss);
+            Assert.True(P.StoryItems.ContainsKey("Book Spray"));
+        }
 }
 }
