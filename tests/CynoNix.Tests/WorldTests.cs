@@ -223,5 +223,25 @@ namespace CynoNix.Tests
             Assert.Equal(Chapter.GameState.Game, Chapter.state);
             Assert.Same(map, Chapter.CurrentMap);
         }
+
+        [Fact]
+        public void StoneFortEntryInChapterFourClearsLeftoverEnemiesUntilTheMachineIsFoundThenFillsUp()
+        {
+            StartPlaying();
+            f.Game.chapterState = Game1.ChapterState.chapterFour;
+            Player p = Player;
+            EnemyContentLoader.GoblinEnemy(f.Game.Content);
+            foreach (bool found in new[] { false, true })
+            {
+                f.Game.ChapterFour.ChapterBooleans["foundMachineMissing"] = found;
+                MapClass map = Game1.mapManager.maps["Stone Fort - East"];
+                Goblin leftover = new Goblin(new Vector2(500, 0), "Goblin", f.Game, ref p, map, Enemy.EnemyLevel.five);
+                map.AddEnemyToEnemyList(leftover);
+                map.LoadContent();
+                Assert.Equal(found, map.EnemiesInMap.Contains(leftover));
+                Assert.Equal(found ? 6 : 0, map.EnemiesInMap.Count);
+                map.UnloadContent();
+            }
+        }
     }
 }
