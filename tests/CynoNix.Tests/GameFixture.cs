@@ -24,6 +24,8 @@ namespace CynoNix.Tests
         public GameFixture()
         {
             Game = new Game1();
+            // Seeded, so that every run rolls the same spawns, attacks and drops.
+            Game1.randomNumberGen = new Random(1);
             Game.RunOneFrame();
         }
 
