@@ -393,6 +393,64 @@ namespace CynoNix
             }
         }
 
+        /// <summary>
+        /// The play step of the Game state, after the chapter's own scene checks: unless a talk or a
+        /// decision holds the game, the players, HUD and map move on, and a door the player used
+        /// starts the map change.
+        /// </summary>
+        protected void UpdatePlay()
+        {
+            if (TalkingToNPC || makingDecision)
+                return;
+            player.Update();
+            if (game.coOpMode)
+            {
+                Game1.g.Player2.Update();
+            }
+            hud.StartUpdate();
+            currentMap.Update();
+            player.Enemies = currentMap.EnemiesInMap;
+
+            if (state == GameState.Game)
+            {
+                CheckPortalsForMapChange();
+            }
+        }
+
+        /// <summary>
+        /// The arena state of a Dwarves &amp; Druids challenge: the players move only while the
+        /// challenge is being played; the HUD, map and camera always do.
+        /// </summary>
+        protected void UpdateArena()
+        {
+            game.SideQuestManager.Update();
+            if (TalkingToNPC || makingDecision)
+                return;
+            if (game.dwarvesDruidsChallengeManager.currentChallenge.state == DwarvesDruidsChallenge.State.game)
+            {
+                player.Update();
+                if (game.coOpMode)
+                {
+                    Game1.g.Player2.Update();
+                }
+            }
+            hud.StartUpdate();
+            currentMap.Update();
+            camera.StartUpdate(player, game, currentMap);
+            player.Enemies = currentMap.EnemiesInMap;
+            CheckPortalsForMapChange();
+        }
+
+        void CheckPortalsForMapChange()
+        {
+            string portalTest = currentMap.CheckPortals();
+            if (portalTest != "null")
+            {
+                nextMap = portalTest;
+                state = GameState.ChangingMaps;
+            }
+        }
+
         public virtual void SetCurrentScene()
         {
         }

@@ -192,53 +192,11 @@ namespace CynoNix
                             state = GameState.Cutscene;
                         }
 
-                        if (!TalkingToNPC && !makingDecision)
-                        {
-                            player.Update();
-                            if (game.coOpMode)
-                            {
-                                Game1.g.Player2.Update();
-                            }
-                            hud.StartUpdate();
-                            currentMap.Update();
-                            player.Enemies = currentMap.EnemiesInMap;
-
-                            if (state == GameState.Game)
-                            {
-                                string portalTest = currentMap.CheckPortals();
-                                if (portalTest != "null")
-                                {
-                                    nextMap = portalTest;
-                                    state = GameState.ChangingMaps;
-                                }
-                            }
-                        }
+                        UpdatePlay();
                         break;
 
                     case GameState.arena:
-                        game.SideQuestManager.Update();
-                        if (!TalkingToNPC && !makingDecision)
-                        {
-                            if (game.dwarvesDruidsChallengeManager.currentChallenge.state == DwarvesDruidsChallenge.State.game)
-                            {
-                                player.Update();
-                                if (game.coOpMode)
-                                {
-                                    Game1.g.Player2.Update();
-                                }
-                            }
-                            hud.StartUpdate();
-                            currentMap.Update();
-                            camera.StartUpdate(player, game, currentMap);
-                            player.Enemies = currentMap.EnemiesInMap;
-
-                            string portalTest = currentMap.CheckPortals();
-                            if (portalTest != "null")
-                            {
-                                nextMap = portalTest;
-                                state = GameState.ChangingMaps;
-                            }
-                        }
+                        UpdateArena();
                         break;
                 }
             }

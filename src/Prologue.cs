@@ -111,23 +111,7 @@ namespace CynoNix
                             state = GameState.Cutscene;
                         }
 
-                        if (!TalkingToNPC && !makingDecision)
-                        {
-                            player.Update();
-                            hud.StartUpdate();
-                            currentMap.Update();
-                            player.Enemies = currentMap.EnemiesInMap;
-
-                            if (state == GameState.Game)
-                            {
-                                string portalTest = currentMap.CheckPortals();
-                                if (portalTest != "null")
-                                {
-                                    nextMap = portalTest;
-                                    state = GameState.ChangingMaps;
-                                }
-                            }
-                        }
+                        UpdatePlay();
                         break;
                 }
             }
