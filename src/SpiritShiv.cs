@@ -1,44 +1,12 @@
 /*
  * Equipment passive: Shiv's ghost follows the player and shoots at enemies.
  */
-using Microsoft.Xna.Framework.Graphics;
-
 namespace CynoNix
 {
-    public class SpiritShiv : Passive
+    public class SpiritShiv : ElfGhostPassive
     {
-        public SpiritShiv(Game1 g) : base(g)
+        public SpiritShiv(Game1 g) : base(g, "Spirit Shiv", ElfGhostFollower.Type.shiv)
         {
-            name = "Spirit Shiv";
-        }
-
-        ElfGhostFollower ghost;
-        Texture2D sprite;
-
-        /// <summary>
-        /// The ghost appears beside the player and attacks at once.
-        /// </summary>
-        public override void LoadPassive()
-        {
-            base.LoadPassive();
-            sprite = game.Content.Load<Texture2D>(@"SpriteSheets\Passives\Spirit Shiv");
-            ghost = new ElfGhostFollower(ElfGhostFollower.Type.shiv, true);
-            ghost.position = game.Player.Position;
-            ghost.StartAttacking();
-        }
-
-        public override void Update()
-        {
-            ghost.Update();
-            foreach (Enemy enemy in game.CurrentChapter.CurrentMap.EnemiesInMap)
-            {
-                ghost.CheckEnemyCollisions(enemy);
-            }
-        }
-
-        public override void Draw(SpriteBatch s)
-        {
-            ghost.DrawPassive(s, sprite);
         }
     }
 }
