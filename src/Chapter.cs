@@ -451,6 +451,44 @@ namespace CynoNix
             }
         }
 
+        /// <summary>
+        /// Adds the NPC and lays its saved state over it, from the chapter's list in the loaded save.
+        /// </summary>
+        protected void AddNPC(string name, NPC npc, List<NPCWrapper> savedNPCs)
+        {
+            nPCs.Add(name, npc);
+            if (savedNPCs != null)
+            {
+                for (int i = 0; i < savedNPCs.Count; i++)
+                {
+                    if (name == savedNPCs[i].npcName)
+                    {
+                        npc.Dialogue = savedNPCs[i].dialogue;
+                        npc.DialogueState = savedNPCs[i].dialogueState;
+                        npc.FacingRight = savedNPCs[i].facingRight;
+                        if (savedNPCs[i].questName != null)
+                        {
+                            npc.QuestDialogue = savedNPCs[i].questDialogue;
+                            npc.Quest = game.AllQuests[savedNPCs[i].questName];
+                            npc.AcceptedQuest = savedNPCs[i].acceptedQuest;
+                        }
+                        else
+                        {
+                            npc.QuestDialogue = null;
+                            npc.Quest = null;
+                            npc.AcceptedQuest = false;
+                        }
+                        npc.MapName = savedNPCs[i].mapName;
+                        npc.canTalk = savedNPCs[i].canTalk;
+                        npc.PositionX = savedNPCs[i].positionX;
+                        npc.PositionY = savedNPCs[i].positionY;
+                        npc.RecX = savedNPCs[i].positionX;
+                        npc.RecY = savedNPCs[i].positionY;
+                    }
+                }
+            }
+        }
+
         public virtual void SetCurrentScene()
         {
         }

@@ -270,37 +270,7 @@ namespace CynoNix
         /// </summary>
         public void AddNPC(string name, NPC npc)
         {
-            nPCs.Add(name, npc);
-            if (game.saveData.chapterOneNPCWrappers != null)
-            {
-                for (int i = 0; i < game.saveData.chapterOneNPCWrappers.Count; i++)
-                {
-                    if (name == game.saveData.chapterOneNPCWrappers[i].npcName)
-                    {
-                        npc.Dialogue = game.saveData.chapterOneNPCWrappers[i].dialogue;
-                        npc.DialogueState = game.saveData.chapterOneNPCWrappers[i].dialogueState;
-                        npc.FacingRight = game.saveData.chapterOneNPCWrappers[i].facingRight;
-                        if (game.saveData.chapterOneNPCWrappers[i].questName != null)
-                        {
-                            npc.QuestDialogue = game.saveData.chapterOneNPCWrappers[i].questDialogue;
-                            npc.Quest = game.AllQuests[game.saveData.chapterOneNPCWrappers[i].questName];
-                            npc.AcceptedQuest = game.saveData.chapterOneNPCWrappers[i].acceptedQuest;
-                        }
-                        else
-                        {
-                            npc.QuestDialogue = null;
-                            npc.Quest = null;
-                            npc.AcceptedQuest = false;
-                        }
-                        npc.MapName = game.saveData.chapterOneNPCWrappers[i].mapName;
-                        npc.canTalk = game.saveData.chapterOneNPCWrappers[i].canTalk;
-                        npc.PositionX = game.saveData.chapterOneNPCWrappers[i].positionX;
-                        npc.PositionY = game.saveData.chapterOneNPCWrappers[i].positionY;
-                        npc.RecX = game.saveData.chapterOneNPCWrappers[i].positionX;
-                        npc.RecY = game.saveData.chapterOneNPCWrappers[i].positionY;
-                    }
-                }
-            }
+            AddNPC(name, npc, game.saveData.chapterOneNPCWrappers);
         }
     }
 }

@@ -629,37 +629,7 @@ namespace CynoNix
         /// </summary>
         public void AddNPC(string name, NPC npc)
         {
-            nPCs.Add(name, npc);
-            if (game.saveData.chapterThreeNPCWrappers != null)
-            {
-                for (int i = 0; i < game.saveData.chapterThreeNPCWrappers.Count; i++)
-                {
-                    if (name == game.saveData.chapterThreeNPCWrappers[i].npcName)
-                    {
-                        npc.Dialogue = game.saveData.chapterThreeNPCWrappers[i].dialogue;
-                        npc.DialogueState = game.saveData.chapterThreeNPCWrappers[i].dialogueState;
-                        npc.FacingRight = game.saveData.chapterThreeNPCWrappers[i].facingRight;
-                        if (game.saveData.chapterThreeNPCWrappers[i].questName != null)
-                        {
-                            npc.QuestDialogue = game.saveData.chapterThreeNPCWrappers[i].questDialogue;
-                            npc.Quest = game.AllQuests[game.saveData.chapterThreeNPCWrappers[i].questName];
-                            npc.AcceptedQuest = game.saveData.chapterThreeNPCWrappers[i].acceptedQuest;
-                        }
-                        else
-                        {
-                            npc.QuestDialogue = null;
-                            npc.Quest = null;
-                            npc.AcceptedQuest = false;
-                        }
-                        npc.MapName = game.saveData.chapterThreeNPCWrappers[i].mapName;
-                        npc.canTalk = game.saveData.chapterThreeNPCWrappers[i].canTalk;
-                        npc.PositionX = game.saveData.chapterThreeNPCWrappers[i].positionX;
-                        npc.PositionY = game.saveData.chapterThreeNPCWrappers[i].positionY;
-                        npc.RecX = game.saveData.chapterThreeNPCWrappers[i].positionX;
-                        npc.RecY = game.saveData.chapterThreeNPCWrappers[i].positionY;
-                    }
-                }
-            }
+            AddNPC(name, npc, game.saveData.chapterThreeNPCWrappers);
         }
     }
 }

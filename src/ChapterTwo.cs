@@ -183,37 +183,7 @@ namespace CynoNix
         /// </summary>
         public void AddNPC(string name, NPC npc)
         {
-            nPCs.Add(name, npc);
-            if (game.saveData.chapterTwoNPCWrappers != null)
-            {
-                for (int i = 0; i < game.saveData.chapterTwoNPCWrappers.Count; i++)
-                {
-                    if (name == game.saveData.chapterTwoNPCWrappers[i].npcName)
-                    {
-                        npc.Dialogue = game.saveData.chapterTwoNPCWrappers[i].dialogue;
-                        npc.DialogueState = game.saveData.chapterTwoNPCWrappers[i].dialogueState;
-                        npc.FacingRight = game.saveData.chapterTwoNPCWrappers[i].facingRight;
-                        if (game.saveData.chapterTwoNPCWrappers[i].questName != null)
-                        {
-                            npc.QuestDialogue = game.saveData.chapterTwoNPCWrappers[i].questDialogue;
-                            npc.Quest = game.AllQuests[game.saveData.chapterTwoNPCWrappers[i].questName];
-                            npc.AcceptedQuest = game.saveData.chapterTwoNPCWrappers[i].acceptedQuest;
-                        }
-                        else
-                        {
-                            npc.QuestDialogue = null;
-                            npc.Quest = null;
-                            npc.AcceptedQuest = false;
-                        }
-                        npc.MapName = game.saveData.chapterTwoNPCWrappers[i].mapName;
-                        npc.canTalk = game.saveData.chapterTwoNPCWrappers[i].canTalk;
-                        npc.PositionX = game.saveData.chapterTwoNPCWrappers[i].positionX;
-                        npc.PositionY = game.saveData.chapterTwoNPCWrappers[i].positionY;
-                        npc.RecX = game.saveData.chapterTwoNPCWrappers[i].positionX;
-                        npc.RecY = game.saveData.chapterTwoNPCWrappers[i].positionY;
-                    }
-                }
-            }
+            AddNPC(name, npc, game.saveData.chapterTwoNPCWrappers);
         }
     }
 }
