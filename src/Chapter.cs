@@ -380,6 +380,10 @@ namespace CynoNix
             player.ResetStatus();
             camera.centerTarget = new Vector2(player.PositionX + player.Rec.Width / 2, player.PositionY + player.Rec.Height / 2);
             camera.center = camera.centerTarget;
+            if (game.coOpMode)
+            {
+                ((Player2)game.Player2).StandBeside(player);
+            }
         }
 
         /// <summary>

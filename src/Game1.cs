@@ -271,7 +271,6 @@ namespace CynoNix
             Camera = new Camera();
             cursor = new Cursor(this);
             player2GamePad = new Player2MyGamePad();
-            player2GamePad.SetPlayerIndex(PlayerIndex.Two);
 
             CreateGameObjects();
 
@@ -700,7 +699,30 @@ namespace CynoNix
                 return;
             }
 
+            if (!coOpMode && CurrentChapter.state == Chapter.GameState.Game)
+            {
+                JoinSecondPlayer();
+            }
+
             CurrentChapter.Update();
+        }
+
+        /// <summary>
+        /// Start on any gamepad but the first one joins a second player: the pad's index goes to
+        /// the second player's pad, co-op turns on and Player2 stands beside the first player.
+        /// </summary>
+        void JoinSecondPlayer()
+        {
+            for (PlayerIndex i = PlayerIndex.Two; i <= PlayerIndex.Four; i++)
+            {
+                if (GamePad.GetState(i).Buttons.Start == ButtonState.Pressed)
+                {
+                    player2GamePad.SetPlayerIndex(i);
+                    coOpMode = true;
+                    ((CynoNix.Player2)Player2).StandBeside(Player);
+                    return;
+                }
+            }
         }
 
         protected override void Draw(GameTime gameTime)
@@ -782,7 +804,9 @@ namespace CynoNix
             CurrentChapter = null;
             currentGameEffect = null;
             gameTimeDataWithoutPause = new GameTime();
+            coOpMode = false;
             MyGamePad.ResetStates();
+            Player2MyGamePad.ResetStates();
             mainMenu.ResetMenu();
         }
 

@@ -29,5 +29,19 @@ namespace CynoNix
         }
 
         protected override bool SwitchSkillSetPressed() { return Player2MyGamePad.SwitchSkillSetPressed(); }
+
+        /// <summary>
+        /// Puts him on the first player's floor, 100 to the side of him that faces the map's
+        /// middle, so he never lands in the wall beside a door at the map's edge.
+        /// </summary>
+        public void StandBeside(Player p)
+        {
+            int side = p.VitalRec.Center.X < game.CurrentChapter.CurrentMap.mapRec.Center.X ? 1 : -1;
+            PositionX = p.PositionX + side * 100;
+            PositionY = p.PositionY;
+            FacingRight = p.FacingRight;
+            ResetStatus();
+            UpdatePosition();
+        }
     }
 }
