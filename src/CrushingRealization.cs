@@ -2,6 +2,7 @@
  * A heavy punch on Super Smash's moves, without the fire: it crushes and launches instead of
  * burning.
  */
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace CynoNix
@@ -22,6 +23,14 @@ namespace CynoNix
             SetPlayerLevelRequirements();
             SetExperienceToLevel();
             nextRankOfSkill = Clone();
+        }
+
+        // Drawn from this skill's own sheet: the base Draw needs the Super Daryl frames that only
+        // chapter five loads.
+        public override void Draw(SpriteBatch s)
+        {
+            if (animationLength > 0)
+                s.Draw(Game1.skillAnimations[drawName], player.Rec, GetSourceRec(), Color.White, 0, Vector2.Zero, player.FacingRight ? SpriteEffects.None : SpriteEffects.FlipHorizontally, 0);
         }
     }
 }
