@@ -580,14 +580,15 @@ namespace CynoNix
 
         /// <summary>
         /// Fills checkObjectRecs with the solid platforms overlapping checkRec and stops the
-        /// player's horizontal movement when there are any.
+        /// player's horizontal movement when there are any. The skills' boxes reach a little below
+        /// the feet, so a platform whose top is not above the feet is floor, not a wall.
         /// </summary>
         public void StopMovementAtNonpassableObjects(Rectangle checkRec)
         {
             checkObjectRecs.Clear();
             foreach (Platform p in game.CurrentChapter.CurrentMap.Platforms)
             {
-                if (!p.Passable && !p.enemyOnly && checkRec.Intersects(p.Rec))
+                if (!p.Passable && !p.enemyOnly && checkRec.Intersects(p.Rec) && p.Rec.Top < player.VitalRec.Bottom)
                 {
                     checkObjectRecs.Add(p.Rec);
                 }
