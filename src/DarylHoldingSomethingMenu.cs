@@ -77,7 +77,8 @@ namespace CynoNix
 
         public void SetTextToDraw(List<Texture2D> pages, int appearDelay, float alphaStep)
         {
-            imagePages = pages;
+            // A copy: LoadContent clears the list, and the caller shows its own list again.
+            imagePages = new List<Texture2D>(pages);
             this.appearDelay = appearDelay;
             this.alphaStep = alphaStep;
         }
