@@ -77,6 +77,8 @@ namespace CynoNix
             public List<LockerComboWrapper> lockerCombos;
             public List<StolenItem> stolenItems;
             public int photosTurnedIn;
+            public List<string> specialsOnSale;
+            public bool newSkillInShop;
 
             public SaveGame() { }
         }
@@ -220,6 +222,8 @@ namespace CynoNix
             data.lockerCombos = game.Notebook.ComboPage.LockerCombos.Select(c => new LockerComboWrapper(c.Key, c.Value)).ToList();
             data.stolenItems = game.stolenItems.ToList();
             data.photosTurnedIn = game.photoManager.photosTurnedIn;
+            data.specialsOnSale = game.YourLocker.specialsOnSale.Select(s => s.Name).ToList();
+            data.newSkillInShop = game.YourLocker.newSkillInShop;
 
             using (IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
             {
@@ -429,6 +433,8 @@ namespace CynoNix
             game.stolenItems.Clear();
             game.stolenItems.AddRange(data.stolenItems);
             game.photoManager.photosTurnedIn = data.photosTurnedIn;
+            game.YourLocker.specialsOnSale = data.specialsOnSale.Select(n => SkillManager.AllSkills[n]).ToList();
+            game.YourLocker.newSkillInShop = data.newSkillInShop;
 
             game.chapterState = (Game1.ChapterState)data.chapterState;
             game.CurrentChapter = AllChapters()[data.chapterState];
