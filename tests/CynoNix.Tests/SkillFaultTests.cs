@@ -1,0 +1,183 @@
+using System;
+using System.IO;
+using System.IO.IsolatedStorage;
+using System.Linq;
+using CynoNix;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace CynoNix.Tests
+{
+    [Collection("Game")]
+    public class SkillFaultTests
+    {
+        readonly GameFixture f;
+
+        public SkillFaultTests(GameFixture fixture)
+        {
+            f = fixture;
+            f.ToMainMenu();
+        }
+
+        Chapter Current { get { return f.Game.CurrentChapter; } }
+        Player P { get { return f.Game.Player; } }
+
+        /// <summary>
+        /// New Game, the opening daydream skipped with Back held, then play in the Dark Alleyway.
+        /// </summary>
+        void StartPlaying()
+        {
+            f.Press(Keys.Enter);
+            f.Frames(2);
+            for (int i = 0; i < 20 && Current.state != Chapter.GameState.Game; i++)
+                f.Press(80, Keys.Back);
+            Assert.Equal(Chapter.GameState.Game, Current.state);
+            f.Frames(5);
+        }
+
+        /// <summary>Faces the open side of the alley: the way with more floor ahead.</summary>
+        void FaceTheLongerWay()
+        {
+            Platform floor = Current.CurrentMap.Platforms[0];
+            bool right = floor.Rec.Right - P.VitalRec.Center.X > P.VitalRec.Center.X - floor.Rec.Left;
+            f.Press(right ? Keys.Right : Keys.Left);
+            f.Frames(10);
+        }
+
+        [Fact]
+        public void DashKnockUpAndSmashSkillsDrawAndMoveWhenUsedOnTheFloor()
+        {
+            StartPlaying();
+            foreach (string name in new[] { "Cutting Corners", "Mopping Up", "Crushing Realization" })
+                P.LearnedSkills.Add(SkillManager.AllSkills[name]);
+            foreach (Skill skill in P.LearnedSkills.ToList())
+            {
+                string name = skill.Name;
+                // Put on Q at Your Locker, as the locker's skill list does.
+                f.Game.YourLocker.Open(P);
+                f.Press(Keys.Enter);
+                for (int i = 0; i < P.LearnedSkills.IndexOf(skill); i++)
+                    f.Press(Keys.Right);
+                f.Press(Keys.Q);
+                f.Press(Keys.Back);
+                f.Press(Keys.Back);
+                Assert.Same(skill, P.EquippedSkills[0]);
+                FaceTheLongerWay();
+
+                float x = P.PositionX;
+                f.Press(Keys.Q);
+                Assert.True(skill.animationLength > 0, name);
+                f.Frames(40);
+                Assert.Equal(Chapter.GameState.Game, Current.state);
+                if (skill is SuperDash)
+                    Assert.True(Math.Abs(P.PositionX - x) > 200, "the dash stopped at the floor");
+            }
+        }
+
+        [Fact]
+        public void QuickRetortSlidesThePlayerAlongTheFloor()
+        {
+            StartPlaying();
+            // Given as the Hair of Gold scene gives it.
+            P.learnedSpecials.Add(SkillManager.AllSkills["Quick Retort"]);
+            P.utilitySkill = SkillManager.AllSkills["Quick Retort"];
+            P.utilitySkill.LoadContent(true);
+            P.utilitySkill.Equipped = true;
+            FaceTheLongerWay();
+
+            float x = P.PositionX;
+            // A short tap of sprint uses the utility skill.
+            f.Press(3, Controls.sprint.key);
+            f.Frames(20);
+            Assert.True(Math.Abs(P.PositionX - x) > 200, "the slide stopped at the floor");
+            Assert.NotNull(P.CurrentPlat);
+        }
+
+        [Fact]
+        public void TheQuadStatueShowsItsFourPagesEachTimeItIsRead()
+        {
+            StartPlaying();
+            f.Game.ChapterFive.CurrentMap = Current.CurrentMap;
+            f.Game.ChapterFive.StartingPortal = Current.StartingPortal;
+            f.Game.ChapterFive.state = Chapter.GameState.Game;
+            f.Game.chapterState = Game1.ChapterState.chapterFive;
+            f.Game.CurrentChapter = f.Game.ChapterFive;
+            f.Frames(1);
+            MapClass quad = Game1.mapManager.maps["The Quad 2"];
+            Current.CurrentMap.ForceToNewMap(Current.CurrentMap.Portals.Keys.First(), quad.Portals.Keys.First());
+            Chapter.skipMapFade = true;
+            f.Frames(3);
+            Assert.Same(quad, Current.CurrentMap);
+
+            NoteStand statue = (NoteStand)quad.InteractiveObjects["2"];
+            P.PositionX = statue.Rec.Center.X - P.Rec.Width / 2;
+            P.UpdatePosition();
+            f.Frames(40);
+            for (int read = 0; read < 2; read++)
+            {
+                f.Press(Keys.F);
+                Assert.Equal(Chapter.GameState.darylHoldingSomething, Current.state);
+                int pages = 1;
+                f.Frames(10);
+                // Enter turns the page, and on the last page puts the statue's text away.
+                for (; pages < 10 && Current.state == Chapter.GameState.darylHoldingSomething; pages++)
+                    f.Press(Keys.Enter);
+                Assert.Equal(Chapter.GameState.Game, Current.state);
+                Assert.Equal(5, pages);
+                f.Frames(60);
+            }
+        }
+
+        [Fact]
+        public void SpecialsOnSaleAtYourLockerSurviveASaveAndLoad()
+        {
+            StartPlaying();
+            // On sale as the Hair of Gold scene puts them, with the locker's NEW mark.
+            f.Game.YourLocker.specialsOnSale.Add(SkillManager.AllSkills["Sliding By"]);
+            f.Game.YourLocker.specialsOnSale.Add(SkillManager.AllSkills["Drill Down"]);
+            f.Game.YourLocker.newSkillInShop = true;
+
+            SaveLoadManager saves = f.Game.SaveLoadManager;
+            SaveFile slot = saves.saveFiles.Last();
+            byte[] kept = null;
+            using (IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
+            {
+                if (store.FileExists(slot.fileName))
+                {
+                    using (Stream stream = store.OpenFile(slot.fileName, FileMode.Open, FileAccess.Read))
+                    using (MemoryStream copy = new MemoryStream())
+                    {
+                        stream.CopyTo(copy);
+                        kept = copy.ToArray();
+                    }
+                }
+            }
+            try
+            {
+                saves.selectedSaveFile = slot;
+                saves.Save();
+                f.ToMainMenu();
+                Assert.Empty(f.Game.YourLocker.specialsOnSale);
+                f.Game.SaveLoadManager.LoadGame(slot);
+                f.Frames(2);
+
+                Assert.Equal(new[] { "Sliding By", "Drill Down" }, f.Game.YourLocker.specialsOnSale.Select(s => s.Name));
+                Assert.True(f.Game.YourLocker.newSkillInShop);
+            }
+            finally
+            {
+                using (IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
+                {
+                    store.DeleteFile(slot.fileName);
+                    if (kept != null)
+                    {
+                        using (Stream stream = store.OpenFile(slot.fileName, FileMode.Create, FileAccess.Write))
+                            stream.Write(kept);
+                    }
+                }
+                f.Game.SaveLoadManager = new SaveLoadManager(f.Game);
+                f.ToMainMenu();
+            }
+        }
+    }
+}
