@@ -2,7 +2,6 @@
  * A heavy punch on Super Smash's moves, without the fire: it crushes and launches instead of
  * burning.
  */
-using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace CynoNix
@@ -29,8 +28,7 @@ namespace CynoNix
         // chapter five loads.
         public override void Draw(SpriteBatch s)
         {
-            if (animationLength > 0)
-                s.Draw(Game1.skillAnimations[drawName], player.Rec, GetSourceRec(), Color.White, 0, Vector2.Zero, player.FacingRight ? SpriteEffects.None : SpriteEffects.FlipHorizontally, 0);
+            DrawOwnSheet(s);
         }
     }
 }

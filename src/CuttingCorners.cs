@@ -1,7 +1,6 @@
 /*
  * A slashing dash: Super Dash's charge that cuts the first enemy it meets.
  */
-using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace CynoNix
@@ -26,8 +25,7 @@ namespace CynoNix
         // chapter five loads.
         public override void Draw(SpriteBatch s)
         {
-            if (animationLength > 0)
-                s.Draw(Game1.skillAnimations[drawName], player.Rec, GetSourceRec(), Color.White, 0, Vector2.Zero, player.FacingRight ? SpriteEffects.None : SpriteEffects.FlipHorizontally, 0);
+            DrawOwnSheet(s);
         }
     }
 }

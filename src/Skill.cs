@@ -231,6 +231,13 @@ namespace CynoNix
 
         public virtual void DrawBehindPlayer(SpriteBatch s) { }
 
+        /// <summary>Draws the skill's own sheet over the player while it runs, flipped to his facing.</summary>
+        protected void DrawOwnSheet(SpriteBatch s)
+        {
+            if (animationLength > 0)
+                s.Draw(Game1.skillAnimations[drawName], player.Rec, GetSourceRec(), Color.White, 0, Vector2.Zero, player.FacingRight ? SpriteEffects.None : SpriteEffects.FlipHorizontally, 0);
+        }
+
         public virtual Rectangle GetSourceRec()
         {
             return new Rectangle(playerWidth * moveFrame, 0, playerWidth, playerHeight);
