@@ -7,6 +7,10 @@ the '#begin placeholders' and '#end placeholders' lines; the rest of Content.mgc
 Textures the code uses as a plain colour (white filter, black background...) get that colour; the
 others a translucent grey, so that layout stays visible. Each video that VideoPlayer_Daryl loads gets a
 placeholder .xnb for the video stand-in (stubs/Video): a 3-second blank clip, copied as it is.
+Paths built at run time are read from their builders too: each LoadNPC call's face (and sprite, when
+it loads its own) with one face per extra face name, and each frame key "prefix" + index into a
+dictionary that ContentLoader.LoadContent fills from a folder, up to the highest value the index
+reaches in its file (the largest number its variables are compared with or set to).
 Run it again when new paths are loaded.
 """
 import glob, os, re, struct, zlib
@@ -16,13 +20,91 @@ SRC = os.path.dirname(HERE)
 LOAD = re.compile(r'Load<Texture2D>\(\s*((?:@?"[^"]*"\s*\+?\s*)+)\)')
 VIDEO = re.compile(r'new VideoPlayer_Daryl\([^,]+,\s*((?:@?"[^"]*"\s*\+?\s*)+)\)')
 PART = re.compile(r'(@?)"([^"]*)"')
+NPC = re.compile(r'\bLoadNPC\(([^;]*)\);')
+FOLDER = re.compile(r'(\w+)\s*=\s*ContentLoader\.LoadContent\([^,]+,\s*((?:@?"[^"]*"\s*\+?\s*)+)\)')
+ADDALL = re.compile(r'AddAll\(ContentLoader\.LoadContent\([^,]+,\s*((?:@?"[^"]*"\s*\+?\s*)+)\)\)')
+FRAME = re.compile(r'(\w+)\[\s*"([^"]*)"\s*\+([^\]\["]+)\]')
 
 
 def literal(expr):
     out = ""
     for at, s in PART.findall(expr):
         out += s if at else s.replace("\\\\", "\\")
-    return out.replace("\\", "/").strip("/")
+    return re.sub("/+", "/", out.replace("\\", "/")).strip("/")
+
+
+def npc_paths(text):
+    """NPCFaces/<name>, NPCFaces/<name> <face> for each extra face name, NPC/<name> for an own sprite."""
+    out = set()
+    for m in NPC.finditer(text):
+        args = m.group(1)
+        name = re.match(r'\s*(?:name:\s*)?"([^"]*)"', args)
+        if not name:
+            continue
+        name = name.group(1)
+        out.add("NPCFaces/" + name)
+        faces = re.search(r'new List<string>\s*(?:\(\))?\s*\{(.*?)\}\s*\}?\s*(?:,|$)', args)
+        for face in re.findall(r'"([^"]*)"', faces.group(1) if faces else ""):
+            out.add("NPCFaces/%s %s" % (name, face))
+        if re.search(r',\s*true\s*$', args):
+            out.add("NPC/" + name)
+    return out
+
+
+def highest(expr, text):
+    """The highest value of a frame index expression, its variables taken from 0 to the largest number
+    they are compared with or set to in the file (None when a variable has no such number)."""
+    expr = re.sub(r'\.ToString\(\)', '', expr).strip()
+    names = sorted(set(re.findall(r'[A-Za-z_]\w*', expr)))
+    bounds = {}
+    for v in names:
+        nums = re.findall(r'\b%s\s*(?:[<>!=]=?|=)\s*(\d+)\b' % v, text)
+        nums += re.findall(r'\b(\d+)\s*[<>!=]=?\s*%s\b' % v, text)
+        if not nums:
+            return None
+        bounds[v] = max(int(n) for n in nums)
+    py = re.sub(r'\(\s*([^()?]+?)\s*\?\s*([^():]+?)\s*:\s*([^()]+?)\s*\)', r'((\2) if (\1) else (\3))', expr)
+    py = py.replace("&&", " and ").replace("||", " or ")
+    best = 0
+    def walk(i, env):
+        nonlocal best
+        if i == len(names):
+            try:
+                best = max(best, int(eval(py, {}, env)))
+            except Exception:
+                best = max([best] + list(env.values()))
+            return
+        for n in range(bounds[names[i]] + 1):
+            walk(i + 1, dict(env, **{names[i]: n}))
+    walk(0, {})
+    return best
+
+
+def frame_paths(texts, known):
+    """Frames prefix0..prefixN for each dictionary[prefix + index] into a folder ContentLoader fills."""
+    folders = {}
+    for text in texts:
+        for m in FOLDER.finditer(text):
+            folders.setdefault(m.group(1), set()).add(literal(m.group(2)))
+        for m in ADDALL.finditer(text):
+            folders.setdefault("EnemySpriteSheets", set()).add(literal(m.group(1)))
+    holding = {}
+    for p in known:
+        m = re.match(r'(.*)/(.*?)\d+$', p)
+        if m:
+            holding.setdefault(m.group(2), set()).add(m.group(1))
+    out = set()
+    for text in texts:
+        for m in FRAME.finditer(text):
+            dictionary, prefix, expr = m.groups()
+            top = highest(expr, text)
+            candidates = folders.get(dictionary, set())
+            targets = candidates & holding.get(prefix, set()) or (candidates if len(candidates) == 1 else set())
+            if top is None or not targets:
+                continue
+            for folder in targets:
+                out.update("%s/%s%d" % (folder, prefix, n) for n in range(top + 1))
+    return out
 
 
 def colour(path):
@@ -60,18 +142,21 @@ def video_xnb(milliseconds=3000, width=64, height=36):
 
 
 def main():
-    paths, videos = set(), set()
-    for f in glob.glob(os.path.join(SRC, "**", "*.cs"), recursive=True):
+    paths, videos, texts = set(), set(), []
+    for f in sorted(glob.glob(os.path.join(SRC, "**", "*.cs"), recursive=True)):
         with open(f, encoding="utf-8", errors="replace") as fh:
             text = fh.read()
+        texts.append(text)
         for m in LOAD.finditer(text):
             paths.add(literal(m.group(1)))
         for m in VIDEO.finditer(text):
             videos.add(literal(m.group(1)))
+        paths.update(npc_paths(text))
     extra = os.path.join(HERE, "placeholders.txt")
     if os.path.exists(extra):
         with open(extra, encoding="utf-8") as fh:
             paths.update(l.strip().replace("\\", "/") for l in fh if l.strip() and not l.startswith("#"))
+    paths.update(frame_paths(texts, paths))
     paths.discard("")
     # mgcb keeps the importer, processor and its parameters for every /build line that follows.
     entries = ["/importer:TextureImporter", "/processor:TextureProcessor", "/processorParam:ColorKeyEnabled=False",
