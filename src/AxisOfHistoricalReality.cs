@@ -1,5 +1,6 @@
 /*
- * The Axis of Historical Reality level: a floor across the room.
+ * The Axis of Historical Reality level: a floor across the room, the way back to the Stone Fort
+ * Wasteland and, in chapter two, Mr. Robatto's history fight, whose end closes the chapter.
  */
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
@@ -9,6 +10,8 @@ namespace CynoNix
 {
     public class AxisOfHistoricalReality : MapClass
     {
+        public static Portal toWasteland;
+
         public AxisOfHistoricalReality(List<Texture2D> bg, Game1 g, ref Player play) : base(bg, g, ref play)
         {
             mapHeight = 720;
@@ -30,6 +33,17 @@ namespace CynoNix
         {
             base.LoadContent();
             background.Add(content.Load<Texture2D>(@"Maps\History\Axis of Historical Reality\background"));
+
+            if (game.chapterState == Game1.ChapterState.chapterTwo && !game.ChapterTwo.ChapterBooleans["defeatedRobatto"])
+            {
+                EnemyContentLoader.MrRobattoBoss(content, 0);
+                RobattoBoss enemy = new RobattoBoss(new Vector2(1100, platforms[0].RecY - 309), "Mr. Robatto", game,
+                    ref player, this, 0, RobattoBoss.FightState.history);
+                enemy.facingRight = false;
+                enemy.SetHealthBarAtMax();
+                game.CurrentChapter.CurrentBoss = enemy;
+                game.CurrentChapter.BossFight = true;
+            }
         }
 
         public override void Update()
@@ -42,11 +56,13 @@ namespace CynoNix
         public override void SetPortals()
         {
             base.SetPortals();
+            toWasteland = new Portal(150, platforms[0], mapName, Portal.DoorType.Door);
         }
 
         public override void SetDestinationPortals()
         {
             base.SetDestinationPortals();
+            portals.Add(toWasteland, StoneFortWasteland.toAxis);
         }
     }
 }

@@ -392,6 +392,7 @@ namespace CynoNix
         public override void SetDestinationPortals()
         {
             base.SetDestinationPortals();
+            portals.Add(toPrincess, PrincessLockerRoom.ToJanitor);
         }
 
         public override void Draw(SpriteBatch s)

@@ -243,7 +243,7 @@ namespace CynoNix
                 AddNPC("Paul", paul);
 
                 alan = new NPC(game.NPCSprites["Alan"], new List<string>() { "Don't forget to check the Employee Task List by our locker." }, bookSprayQuest,
-                    new Rectangle(2730, 292, 516, 388), player, game.Font, game, "North Hall", "Alan", false);
+                    new Rectangle(2600, 292, 516, 388), player, game.Font, game, "North Hall", "Alan", false);
                 alan.FacingRight = true;
                 AddNPC("Alan", alan);
             }

@@ -1,7 +1,7 @@
 /*
  * Plays after Daryl knocks the Janitor out in the boxing ring. The beaten Janitor stays stunned
  * while he admits defeat, then the fight is over: the boss is cleared, Daryl takes the Book Spray
- * the match was fought for and play goes on.
+ * the match was fought for and chapter two begins in the Janitor's Closet.
  */
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
@@ -33,7 +33,12 @@ namespace CynoNix
             player.AddStoryItem("Book Spray", "a can of Book Spray", 1);
             player.playerState = Player.PlayerState.standing;
             game.CurrentChapter.state = Chapter.GameState.Game;
-            game.CurrentChapter.CurrentMap.PlayBackgroundMusic();
+
+            // His defeat ends chapter one: chapter two starts in his closet, as the later chapters do.
+            game.ChapterTwo.CurrentMap = game.CurrentChapter.CurrentMap;
+            game.chapterState = Game1.ChapterState.chapterTwo;
+            game.CurrentChapter = game.ChapterTwo;
+            game.CurrentChapter.CurrentMap.ForceToNewMap(BoxingRing.toPrincess, JanitorCloset.ToArtHall);
         }
 
         public override void Play()

@@ -220,6 +220,8 @@ namespace CynoNix
         {
             base.Defeat();
             game.CheckAchievementUnlock(AchievementManager.Achievement.With_Honors);
+            if (fightState == FightState.frankenstein)
+                game.ChapterThree.ChapterBooleans["monicaDown"] = true;
         }
 
         public override void Draw(SpriteBatch s)

@@ -1,8 +1,9 @@
 /*
  * The Princess' Room, inside a locker: the way up to the Janitor's Closet, the tear to the South
- * Hall, and the princess's machine. Three levers work it: one raises or drops the bars of her
- * cage, one runs the conveyor belt and one opens the time portal at the belt's end. The belt
- * carries the bomb or the ship towards the portal; MoveBomb and MoveShip return how far it got.
+ * Hall, her hairbrush (the Hair of Gold) and the princess's machine. Three levers work it: one
+ * raises or drops the bars of her cage, one runs the conveyor belt and one opens the time portal
+ * at the belt's end. The belt carries the bomb or the ship towards the portal; MoveBomb and
+ * MoveShip return how far it got.
  */
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
@@ -48,6 +49,7 @@ namespace CynoNix
             };
             bars = new Rectangle(350, mapRec.Y, 600, platforms[0].RecY - mapRec.Y);
             ResetAnimationStates();
+            storyItems.Add("1", new HairOfGoldItem(1100, platforms[0].RecY - 70));
 
             currentBackgroundMusic = Sound.MusicNames.princessroom;
         }
@@ -75,6 +77,11 @@ namespace CynoNix
             base.Update();
             PlayBackgroundMusic();
             PlayAmbience();
+
+            // In chapter one, from the Hair of Gold's delivery until the Janitor is beaten, the
+            // way up leads into his closet set up as the boxing ring.
+            portals[toJanitor] = game.chapterState == Game1.ChapterState.chapterOne && game.ChapterOne.ChapterBooleans["finishedHairOfGoldQuest"]
+                && !game.ChapterOne.ChapterBooleans["janitorCutscenePlayed"] ? BoxingRing.toPrincess : JanitorCloset.ToPrincess;
         }
 
         public override void SetPortals()

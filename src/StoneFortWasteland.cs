@@ -1,5 +1,6 @@
 /*
- * The Stone Fort Wasteland level: a floor across the room and the way to the Bathroom.
+ * The Stone Fort Wasteland level: a floor across the room, the way to the Bathroom and the way on
+ * to the Axis of Historical Reality.
  */
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
@@ -10,6 +11,7 @@ namespace CynoNix
     public class StoneFortWasteland : MapClass
     {
         public static Portal toBathroom;
+        public static Portal toAxis;
 
         public StoneFortWasteland(List<Texture2D> bg, Game1 g, ref Player play) : base(bg, g, ref play)
         {
@@ -45,12 +47,14 @@ namespace CynoNix
         {
             base.SetPortals();
             toBathroom = new Portal(150, platforms[0], mapName, Portal.DoorType.Door);
+            toAxis = new Portal(1250, platforms[0], mapName, Portal.DoorType.Door);
         }
 
         public override void SetDestinationPortals()
         {
             base.SetDestinationPortals();
             portals.Add(toBathroom, Bathroom.ToLastMap);
+            portals.Add(toAxis, AxisOfHistoricalReality.toWasteland);
         }
     }
 }

@@ -1,0 +1,184 @@
+using System;
+using System.Linq;
+using CynoNix;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace CynoNix.Tests
+{
+    [Collection("Game")]
+    public class ChapterSwitchTests
+    {
+        readonly GameFixture f;
+
+        public ChapterSwitchTests(GameFixture fixture)
+        {
+            f = fixture;
+            f.ToMainMenu();
+        }
+
+        Game1 Game { get { return f.Game; } }
+        Chapter Current { get { return f.Game.CurrentChapter; } }
+        Player Player { get { return f.Game.Player; } }
+
+        /// <summary>
+        /// Runs frames, tapping Enter now and then to read dialogue on, until the condition holds.
+        /// </summary>
+        bool PlayUntil(Func<bool> done, int maxFrames, bool tapEnter = true)
+        {
+            for (int i = 0; i < maxFrames; i += 10)
+            {
+                if (done())
+                    return true;
+                if (tapEnter)
+                    f.Press(Keys.Enter);
+                f.Frames(8);
+            }
+            return done();
+        }
+
+        /// <summary>
+        /// New game with the opening skipped, then the chapter made current on the map in use, as
+        /// the switch scenes do.
+        /// </summary>
+        void NewGameIn(Chapter chapter, Game1.ChapterState chapterState)
+        {
+            f.Press(Keys.Enter);
+            f.Frames(2);
+            f.Press(70, Keys.Back);
+            Assert.Equal(Chapter.GameState.Game, Current.state);
+            chapter.CurrentMap = Current.CurrentMap;
+            Game.chapterState = chapterState;
+            Game.CurrentChapter = chapter;
+        }
+
+        /// <summary>
+        /// Places the player at the given door of its map.
+        /// </summary>
+        void GoTo(Portal door)
+        {
+            Current.CurrentMap.ForceToNewMap(door, door);
+            Assert.True(PlayUntil(() => Current.CurrentMap.MapName == door.MapName && Current.state != Chapter.GameState.ChangingMaps, 300, false));
+        }
+
+        void StandBy(int x)
+        {
+            Player.PositionX += x - Player.VitalRec.Center.X;
+            Player.UpdatePosition();
+            f.Frames(40);
+        }
+
+        /// <summary>
+        /// Walks to the door, presses F and waits for the next map.
+        /// </summary>
+        void WalkThrough(Portal door, string nextMap)
+        {
+            StandBy(door.PortalRec.Center.X);
+            f.Press(Keys.F);
+            Assert.True(PlayUntil(() => Current.CurrentMap.MapName == nextMap && Current.state != Chapter.GameState.ChangingMaps, 300, false));
+        }
+
+        /// <summary>
+        /// Walks up to the NPC, presses F and reads the conversation through with Enter.
+        /// </summary>
+        void TalkTo(NPC npc, int offset)
+        {
+            StandBy(npc.Rec.Center.X + offset);
+            f.Press(Keys.F);
+            Assert.True(npc.Talking);
+            Assert.True(PlayUntil(() => !npc.Talking, 3000));
+        }
+
+        [Fact]
+        public void AlanGivesHisBookSprayQuestWhenTalkedToFromEitherSide()
+        {
+            NewGameIn(Game.ChapterOne, Game1.ChapterState.chapterOne);
+            GoTo(NorthHall.toScienceIntroRoom);
+            NPC alan = Current.NPCs["Alan"], paul = Current.NPCs["Paul"];
+
+            TalkTo(alan, -60);
+            Assert.False(paul.Talking);
+            Assert.Contains(Game.ChapterOne.bookSprayQuest, Game.CurrentQuests);
+            Assert.True(alan.AcceptedQuest);
+
+            StandBy(alan.Rec.Center.X + 60);
+            f.Press(Keys.F);
+            Assert.True(alan.Talking);
+            Assert.False(paul.Talking);
+        }
+
+        [Fact]
+        public void TheHairOfGoldIsTakenFromThePrincessRoomAndHandedToPaul()
+        {
+            NewGameIn(Game.ChapterOne, Game1.ChapterState.chapterOne);
+            GoTo(NorthHall.toScienceIntroRoom);
+            NPC paul = Current.NPCs["Paul"];
+            Quest hairOfGold = paul.Quest;
+            TalkTo(paul, 60);
+            Assert.Contains(hairOfGold, Game.CurrentQuests);
+
+            // Her hairbrush lies on the floor of her room.
+            GoTo(JanitorCloset.ToPrincess);
+            WalkThrough(JanitorCloset.ToPrincess, "Princess' Room");
+            StoryItem brush = Current.CurrentMap.StoryItems.Values.Single();
+            StandBy((int)brush.position.X + 35);
+            f.Press(Keys.F);
+            Assert.Equal(1, Player.StoryItems["Hair of Gold"]);
+            f.Frames(2);
+            Assert.True(hairOfGold.CompletedQuest);
+
+            // Paul takes it, which plays his scene.
+            GoTo(NorthHall.toScienceIntroRoom);
+            StandBy(paul.Rec.Center.X + 60);
+            f.Press(Keys.F);
+            Assert.Equal("FinishingHairOfGold", Current.currentScene.GetType().Name);
+            Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Game, 3000));
+            Assert.True(Current.ChapterBooleans["finishedHairOfGoldQuest"]);
+            Assert.False(Player.StoryItems.ContainsKey("Hair of Gold"));
+            Assert.Same(SkillManager.AllSkills["Quick Retort"], Player.utilitySkill);
+            Assert.Same(Game.ChapterOne.DaddysLittlePrincess, Current.NPCs["The Princess"].Quest);
+
+            // Back in her room, the way up now leads into the boxing ring, where the Janitor waits.
+            GoTo(PrincessLockerRoom.ToJanitor);
+            WalkThrough(PrincessLockerRoom.ToJanitor, "Boxing Ring");
+            Assert.True(PlayUntil(() => Current.BossFight, 300, false));
+            Assert.Equal("JanitorBoss", Current.CurrentBoss.GetType().Name);
+        }
+
+        [Fact]
+        public void TheJanitorsDefeatEndsChapterOneAndChapterTwoStartsInHisCloset()
+        {
+            NewGameIn(Game.ChapterOne, Game1.ChapterState.chapterOne);
+            GoTo(BoxingRing.toPrincess);
+            Assert.True(PlayUntil(() => Current.BossFight && Current.state == Chapter.GameState.Game, 600, false));
+
+            // He falls (his fight is CombatTests' business); his own death starts his defeat scene.
+            Current.CurrentBoss.Health = 0;
+            Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Cutscene, 300, false));
+            Assert.Equal("JanitorCutscene", Current.currentScene.GetType().Name);
+            Assert.True(PlayUntil(() => Current == Game.ChapterTwo && Current.state == Chapter.GameState.Game, 3000));
+            Assert.Equal(Game1.ChapterState.chapterTwo, Game.chapterState);
+            Assert.Equal("Janitor's Closet", Current.CurrentMap.MapName);
+            Assert.True(Player.VitalRec.Intersects(JanitorCloset.ToArtHall.PortalRec));
+            Assert.False(Game.ChapterOne.BossFight);
+            Assert.True(Player.StoryItems.ContainsKey("Book Spray"));
+        }
+
+        [Fact]
+        public void RobattosFallInTheHistoryAxisEndsChapterTwoAndChapterThreeOpens()
+        {
+            NewGameIn(Game.ChapterTwo, Game1.ChapterState.chapterTwo);
+            GoTo(StoneFortWasteland.toAxis);
+            WalkThrough(StoneFortWasteland.toAxis, "Axis of Historical Reality");
+            Assert.True(Current.BossFight);
+            RobattoBoss robatto = Assert.IsType<RobattoBoss>(Current.CurrentBoss);
+
+            // He falls; his own death hands over to the chapter's end.
+            robatto.Health = 0;
+            Assert.True(PlayUntil(() => Current == Game.ChapterThree, 6000));
+            Assert.True(Game.ChapterTwo.ChapterBooleans["defeatedRobatto"]);
+            Assert.Equal(Game1.ChapterState.chapterThree, Game.chapterState);
+            Assert.Equal("ChapterThreeOpening", Current.currentScene.GetType().Name);
+        }
+    }
+}
