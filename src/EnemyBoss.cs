@@ -1,7 +1,8 @@
 /*
  * A boss that fights and falls like an enemy: it has the boss HUD and is hit through the boss
  * API, but when its health runs out it goes up in smoke, grants experience, drops money and
- * health, unlocks its bio and leaves the fight, which goes on with the other boss.
+ * health and unlocks its bio. It stays in its boss slot, down, while the fight goes on with the
+ * other boss: the scene that ends the fight clears the slots.
  */
 using Microsoft.Xna.Framework;
 
@@ -49,19 +50,6 @@ namespace CynoNix
                 player.UnlockEnemyBio(name, displayName ?? name, false);
             }
 
-            if (game.CurrentChapter.SecondBoss == this)
-            {
-                game.CurrentChapter.SecondBoss = null;
-            }
-            else if (game.CurrentChapter.CurrentBoss == this)
-            {
-                game.CurrentChapter.CurrentBoss = game.CurrentChapter.SecondBoss;
-                game.CurrentChapter.SecondBoss = null;
-                if (game.CurrentChapter.CurrentBoss == null)
-                {
-                    game.CurrentChapter.BossFight = false;
-                }
-            }
         }
     }
 }

@@ -61,6 +61,15 @@ namespace CynoNix.Tests
             Assert.True(PlayUntil(() => Current.CurrentMap.MapName == door.MapName && Current.state != Chapter.GameState.ChangingMaps, 300, false));
         }
 
+        /// <summary>
+        /// The door of the map that leads to the other map.
+        /// </summary>
+        static Portal Door(string map, string to)
+        {
+            MapClass m = Game1.mapManager.maps[map];
+            return m.Portals.Keys.First(k => m.Portals[k].MapName == to);
+        }
+
         void StandBy(int x)
         {
             Player.PositionX += x - Player.VitalRec.Center.X;
@@ -179,6 +188,56 @@ namespace CynoNix.Tests
             Assert.True(Game.ChapterTwo.ChapterBooleans["defeatedRobatto"]);
             Assert.Equal(Game1.ChapterState.chapterThree, Game.chapterState);
             Assert.Equal("ChapterThreeOpening", Current.currentScene.GetType().Name);
+        }
+            [Fact]
+        public void BothBossesDownInTheLiteratureAxisEndChapterThreeAndChapterFourOpens()
+        {
+            NewGameIn(Game.ChapterThree, Game1.ChapterState.chapterThree);
+            GoTo(Door("Axis of Literature", "Frankenstein's Lab"));
+            Assert.True(PlayUntil(() => Current.BossFight && Current.state == Chapter.GameState.Game, 3000));
+            RobattoBoss robatto = Assert.IsType<RobattoBoss>(Current.CurrentBoss);
+
+            // Dr. Frankenstein comes in and turns into the Literature Guardian.
+            Assert.True(PlayUntil(() => Current.SecondBoss != null, 3000, false));
+
+            // Both fall; their own deaths end the chapter.
+            robatto.Health = 0;
+            Current.SecondBoss.Health = 0;
+            Assert.True(PlayUntil(() => Current == Game.ChapterFour, 6000));
+            Assert.True(Game.ChapterThree.ChapterBooleans["monicaDown"]);
+            Assert.Equal(Game1.ChapterState.chapterFour, Game.chapterState);
+            Assert.Equal("ChapterFourOpening", Current.currentScene.GetType().Name);
+        }
+
+        [Fact]
+        public void TheWayDownOutsideTheInfernoAxisEndsChapterFourAndChapterFiveOpens()
+        {
+            NewGameIn(Game.ChapterFour, Game1.ChapterState.chapterFour);
+            Portal down = Door("Treachery", "Outside Inferno Axis");
+            GoTo(down);
+            WalkThrough(down, "Outside Inferno Axis");
+            Assert.True(PlayUntil(() => Current.currentScene != null && Current.currentScene.GetType().Name == "CH4EndPart1", 3000, false));
+            Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Game, 3000));
+            for (int i = 0; i < 100 && Current.state == Chapter.GameState.Game; i++)
+                f.Press(5, Keys.Right);
+            Assert.Equal("CH4EndPart2", Current.currentScene.GetType().Name);
+            Assert.True(PlayUntil(() => Current == Game.ChapterFive, 6000));
+            Assert.Equal(Game1.ChapterState.chapterFive, Game.chapterState);
+            Assert.Equal("ChapterFiveOpening2", Current.currentScene.GetType().Name);
+        }
+
+        [Fact]
+        public void EliDefeatedPlaysTheEndingAndItsCreditsReturnToTheMainMenu()
+        {
+            NewGameIn(Game.ChapterFive, Game1.ChapterState.chapterFive);
+            GoTo(ElisOffice.toLibraryFour);
+
+            // Eli thrown back in after his third heal is down, as ElisOffice marks it.
+            Game.ChapterFive.ChapterBooleans["eliDefeated"] = true;
+            f.Frames(2);
+            Assert.Equal("GameEnd", Current.currentScene.GetType().Name);
+            Assert.True(PlayUntil(() => Current == null, 20000));
+            Assert.Null(Game.CurrentChapter);
         }
     }
 }
