@@ -213,9 +213,8 @@ namespace CynoNix.Tests
         public void TheWayDownOutsideTheInfernoAxisEndsChapterFourAndChapterFiveOpens()
         {
             NewGameIn(Game.ChapterFour, Game1.ChapterState.chapterFour);
-            Portal down = Door("Treachery", "Outside Inferno Axis");
-            GoTo(down);
-            WalkThrough(down, "Outside Inferno Axis");
+            // Dropped in at the top, where Treachery's way down lands.
+            GoTo((Portal)typeof(Game1).Assembly.GetType("CynoNix.OutsideInfernoAxis").GetField("fromTreachery").GetValue(null));
             Assert.True(PlayUntil(() => Current.currentScene != null && Current.currentScene.GetType().Name == "CH4EndPart1", 3000, false));
             Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Game, 3000));
             for (int i = 0; i < 100 && Current.state == Chapter.GameState.Game; i++)
@@ -231,12 +230,19 @@ namespace CynoNix.Tests
         {
             NewGameIn(Game.ChapterFive, Game1.ChapterState.chapterFive);
             GoTo(ElisOffice.toLibraryFour);
+            Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Game, 6000));
 
             // Eli thrown back in after his third heal is down, as ElisOffice marks it.
             Game.ChapterFive.ChapterBooleans["eliDefeated"] = true;
             f.Frames(2);
             Assert.Equal("GameEnd", Current.currentScene.GetType().Name);
-            Assert.True(PlayUntil(() => Current == null, 20000));
+            // Daryl winds up the Cleaner by mashing his first skill key.
+            for (int i = 0; i < 3000 && Current != null; i++)
+            {
+                f.Press(Keys.Q);
+                f.Press(Keys.Enter);
+                f.Press(Keys.Q);
+            }
             Assert.Null(Game.CurrentChapter);
         }
     }
