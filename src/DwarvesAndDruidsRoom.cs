@@ -1,5 +1,6 @@
 /*
- * The Dwarves & Druids Club level: a floor across the room and the way to Realm of the Beta Boss.
+ * The Dwarves & Druids Club level: a floor across the room and the ways to Realm of the Beta Boss and
+ * South Hall.
  */
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
@@ -9,7 +10,7 @@ namespace CynoNix
 {
     public class DwarvesAndDruidsRoom : MapClass
     {
-        public static Portal toBetaBoss;
+        public static Portal toBetaBoss, toSouthHall;
 
         public DwarvesAndDruidsRoom(List<Texture2D> bg, Game1 g, ref Player play) : base(bg, g, ref play)
         {
@@ -45,12 +46,14 @@ namespace CynoNix
         {
             base.SetPortals();
             toBetaBoss = new Portal(150, platforms[0], mapName, Portal.DoorType.Door);
+            toSouthHall = new Portal(1400, platforms[0], mapName, Portal.DoorType.Door);
         }
 
         public override void SetDestinationPortals()
         {
             base.SetDestinationPortals();
             portals.Add(toBetaBoss, RealmofTheBetaBoss.toDDRoom);
+            portals.Add(toSouthHall, SouthHall.toDDRoom);
         }
     }
 }

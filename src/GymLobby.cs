@@ -1,6 +1,7 @@
 /*
  * The Gym Lobby level, the D&D Quest Hall: a floor across the room, the Keeper of the Quests and the
- * Weapons Master, and the way to the Bathroom. fromGym is a spot other code moves the player to.
+ * Weapons Master, and the ways to the Bathroom and The Far Side. fromGym is a spot other code moves
+ * the player to.
  */
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
@@ -10,7 +11,7 @@ namespace CynoNix
 {
     public class GymLobby : MapClass
     {
-        public static Portal fromGym, toBathroom;
+        public static Portal fromGym, toBathroom, toFarSide;
 
         public GymLobby(List<Texture2D> bg, Game1 g, ref Player play) : base(bg, g, ref play)
         {
@@ -56,12 +57,14 @@ namespace CynoNix
             base.SetPortals();
             fromGym = new Portal(150, platforms[0], mapName, Portal.DoorType.none);
             toBathroom = new Portal(1300, platforms[0], mapName, Portal.DoorType.Door);
+            toFarSide = new Portal(3000, platforms[0], mapName, Portal.DoorType.Door);
         }
 
         public override void SetDestinationPortals()
         {
             base.SetDestinationPortals();
             portals.Add(toBathroom, Bathroom.ToLastMap);
+            portals.Add(toFarSide, TheFarSide.toGymLobby);
         }
     }
 }

@@ -45,6 +45,15 @@ namespace CynoNix
             { "Biology 102", 3 }, { "Biology 102 - Rift", 3 }, { "Outside the Castle", 3 },
             { "The Tower - Rift", 3 }, { "Computer Science 103", 4 }
         };
+
+        /// <summary>
+        /// Levels whose own code stands the player at a fixed spot get their floor's top under his
+        /// feet there: ChallengeRound stands him at y 322 in the Gymnasium, feet at 642.
+        /// </summary>
+        static readonly Dictionary<string, int> floorTops = new Dictionary<string, int>()
+        {
+            { "Gymnasium", 642 }
+        };
         #endregion
 
         #region Fields
@@ -167,13 +176,15 @@ namespace CynoNix
 
         #region Layout
         /// <summary>
-        /// platforms[0] is a solid floor across the whole level, 90 above the bottom of mapRec.
+        /// platforms[0] is a solid floor across the whole level, 90 above the bottom of mapRec unless
+        /// floorTops sets its top.
         /// </summary>
         public virtual void AddPlatforms()
         {
             int floors = floorCounts.ContainsKey(mapName) ? floorCounts[mapName] : 1;
+            int top = floorTops.ContainsKey(mapName) ? floorTops[mapName] : mapRec.Bottom - 90;
             for (int i = 0; i < floors; i++)
-                platforms.Add(new Platform(Game1.whiteFilter, new Rectangle(mapRec.X, mapRec.Bottom - 90, mapWidth, 50), false, false, true, Platform.PlatformType.Room));
+                platforms.Add(new Platform(Game1.whiteFilter, new Rectangle(mapRec.X, top, mapWidth, 50), false, false, true, Platform.PlatformType.Room));
         }
 
         /// <summary>

@@ -71,6 +71,11 @@ namespace CynoNix
         public PoolesBoy poolesBoy;
         public RememberingThePassword rememberingThePassword;
         public SurpriseBiology surpriseBiology;
+        DorksAndDroolersTwo dorksAndDroolersTwo;
+        ReconstructionAsp reconstructionAsp;
+        EliminateAsp eliminateAsp;
+        ReconstructionAntivirus reconstructionAntivirus;
+        EliminateAntivirusUltimate eliminateAntivirusUltimate;
 
         public PhoneCallCutscene mustacheQuestScene;
         PhoneCallCutscene watsonFoundFrankensteinClues, gettingKarinInfoScene, gettingBovaInfoScene, findingMonicasRoomScene,
@@ -112,11 +117,16 @@ namespace CynoNix
             poolesBoy = new PoolesBoy(false);
             rememberingThePassword = new RememberingThePassword(false);
             surpriseBiology = new SurpriseBiology(false);
+            dorksAndDroolersTwo = new DorksAndDroolersTwo(false);
+            reconstructionAsp = new ReconstructionAsp(false);
+            eliminateAsp = new EliminateAsp(false);
+            reconstructionAntivirus = new ReconstructionAntivirus(false);
+            eliminateAntivirusUltimate = new EliminateAntivirusUltimate(false);
 
             foreach (Quest q in new List<Quest> { aSecondChanceAtLove, aStudyInBluePart2, aStudyInBluePart4, allElvesGoToHeaven, backgroundCheck,
                 baltoQuits, bioTear, desertDimensions, elvenSpirits, elfProblems, finalRift, aStudyInBluePart3, thePainsOfTaxEvasion, brovasRebuttal, brovasRebuttalPart2, financialRestructuring, flowersForWobbles,
                 infiltrationTrenchcoatKid, irreconcilableDifferences, localAdvertising, localAdvertisingAgain, lockerLoser, poolesBoy,
-                rememberingThePassword, surpriseBiology })
+                rememberingThePassword, surpriseBiology, dorksAndDroolersTwo, reconstructionAsp, eliminateAsp, reconstructionAntivirus, eliminateAntivirusUltimate })
             {
                 game.AllQuests.Add(q.QuestName, q);
             }
@@ -254,6 +264,13 @@ namespace CynoNix
                 AddNPC("Weapons Master", new NPC(game.NPCSprites["Weapons Master"], new List<string>() { "Train hard, and no weapon shall fail you." },
                     new Rectangle(1000, 290, 516, 388), player, game.Font, game, "Gym Lobby", "Weapons Master", false));
                 nPCs["Weapons Master"].FacingRight = true;
+            }
+
+            // The Skill Sorceress keeps to the guild's realm behind the Dwarves & Druids Club.
+            if (!nPCs.ContainsKey("Skill Sorceress"))
+            {
+                AddNPC("Skill Sorceress", new NPC(game.NPCSprites["Skill Sorceress"], new List<string>() { "" },
+                    new Rectangle(400, 290, 516, 388), player, game.Font, game, "Realm of the Beta Boss", "Skill Sorceress", false));
             }
 
             if (!nPCs.ContainsKey("Music Teacher"))
@@ -553,6 +570,26 @@ namespace CynoNix
                 StartScene(SideQuestScenes.finishingOmarQuestTwo, nPCs["Omar the Elf"]);
             }
 
+            // The Skill Sorceress hands out the Beta Boss Reconstruction Engine's adventures in turn:
+            // the Asp, slain in the history chapter, from chapter three on; the Antivirus Ultimate,
+            // slain in chapter three, from chapter four on. Taking one unlocks the engine; finishing
+            // one shows its gate in the realm.
+            NPC sorceress = nPCs["Skill Sorceress"];
+            Quest adventure = new List<Quest> { reconstructionAsp, eliminateAsp, reconstructionAntivirus, eliminateAntivirusUltimate }.FirstOrDefault(q => !q.GivenRewards);
+            if (sorceress.Quest == null && !sorceress.Talking && adventure != null
+                && game.chapterState >= (adventure == reconstructionAsp || adventure == eliminateAsp ? Game1.ChapterState.chapterThree : Game1.ChapterState.chapterFour))
+            {
+                sorceress.AddQuest(adventure);
+            }
+            if (game.CurrentQuests.Contains(reconstructionAsp) || game.CurrentQuests.Contains(reconstructionAntivirus))
+            {
+                game.betaBossManager.betaBossBooleans["betaBossEngineQuestUnlocked"] = true;
+            }
+            if (reconstructionAsp.GivenRewards || reconstructionAntivirus.GivenRewards)
+            {
+                game.betaBossManager.betaBossBooleans["betaBossEngineQuestCompleted"] = true;
+            }
+
             // The Keeper of the Quests opens the Quest Hall; the first time with its introduction.
             if (nPCs["Keeper of the Quests"].Talking && chapter.CurrentMap.MapName == nPCs["Keeper of the Quests"].MapName)
             {
@@ -703,6 +740,8 @@ namespace CynoNix
             nPCs["Paul"].MapName = "North Hall";
             nPCs["Alan"].MapName = "North Hall";
             nPCs["Alan"].AddQuest(infiltrationTrenchcoatKid);
+            // The Employee Task List is Paul and Alan's; Paul hands on its D&D task.
+            nPCs["Paul"].AddQuest(dorksAndDroolersTwo);
             nPCs["Portal Repair Specialist"].AddQuest(bioTear);
             if (game.ChapterTwo.ChapterBooleans["finishedHistoryWatson"])
                 nPCs["Dr. Watson"].AddQuest(aStudyInBluePart3);

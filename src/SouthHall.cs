@@ -1,6 +1,7 @@
 /*
  * The South Hall of the school, laid out like its chapter-five copy: a floor across the hall, the
- * door to the Main Lobby at its east end and Gabe's locker, which his quest opens.
+ * door to the Main Lobby at its east end, the door down to the Dwarves & Druids Club at its west end
+ * and Gabe's locker, which his quest opens.
  * mapName is also reachable by class, as the key other code looks the level up by.
  */
 using System.Collections.Generic;
@@ -12,6 +13,7 @@ namespace CynoNix
     public class SouthHall : MapClass
     {
         static Portal toMainLobby;
+        public static Portal toDDRoom;
         public static Portal ToMainLobby { get { return toMainLobby; } }
         public static new string mapName = "South Hall";
         public StudentLocker gabesLocker;
@@ -53,12 +55,14 @@ namespace CynoNix
         {
             base.SetPortals();
             toMainLobby = new Portal(4800, platforms[0], mapName, Portal.DoorType.Door);
+            toDDRoom = new Portal(800, platforms[0], mapName, Portal.DoorType.Door);
         }
 
         public override void SetDestinationPortals()
         {
             base.SetDestinationPortals();
             portals.Add(toMainLobby, MainLobby.toSouthHall);
+            portals.Add(toDDRoom, DwarvesAndDruidsRoom.toSouthHall);
         }
     }
 }

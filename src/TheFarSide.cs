@@ -1,5 +1,5 @@
 /*
- * The The Far Side level: a floor across the room and the way to The Quad.
+ * The The Far Side level: a floor across the room and the ways to The Quad and the Gym Lobby.
  */
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
@@ -9,7 +9,7 @@ namespace CynoNix
 {
     public class TheFarSide : MapClass
     {
-        public static Portal toTheQuad;
+        public static Portal toTheQuad, toGymLobby;
 
         public TheFarSide(List<Texture2D> bg, Game1 g, ref Player play) : base(bg, g, ref play)
         {
@@ -44,13 +44,16 @@ namespace CynoNix
         public override void SetPortals()
         {
             base.SetPortals();
-            toTheQuad = new Portal(50, platforms[0], mapName, Portal.DoorType.none);
+            // As in its chapter-five copy, The Quad lies east and the west end faces the Gym Lobby.
+            toTheQuad = new Portal(2200, platforms[0], mapName, Portal.DoorType.none);
+            toGymLobby = new Portal(150, platforms[0], mapName, Portal.DoorType.Door);
         }
 
         public override void SetDestinationPortals()
         {
             base.SetDestinationPortals();
             portals.Add(toTheQuad, TheQuad.toFarSide);
+            portals.Add(toGymLobby, GymLobby.toFarSide);
         }
     }
 }
