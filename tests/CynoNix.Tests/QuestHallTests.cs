@@ -1,0 +1,286 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CynoNix;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace CynoNix.Tests
+{
+    /// <summary>
+    /// The Quest Hall in the Gym Lobby and the beta-boss realm, reached through the school's doors.
+    /// </summary>
+    [Collection("Game")]
+    public class QuestHallTests
+    {
+        readonly GameFixture f;
+
+        public QuestHallTests(GameFixture fixture)
+        {
+            f = fixture;
+            f.ToMainMenu();
+        }
+
+        Game1 Game { get { return f.Game; } }
+        Chapter Current { get { return f.Game.CurrentChapter; } }
+        Player P { get { return f.Game.Player; } }
+        Dictionary<string, NPC> NPCs { get { return f.Game.SideQuestManager.nPCs; } }
+
+        bool RunUntil(Func<bool> done, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++)
+                f.Frames(1);
+            return done();
+        }
+
+        /// <summary>New game, then the given chapter made current in the hall the door stands in.</summary>
+        void PlayInHall(Chapter chapter, Game1.ChapterState chapterState, Portal door)
+        {
+            Start.Playing(f);
+            chapter.CurrentMap = Current.CurrentMap;
+            chapter.StartingPortal = Current.StartingPortal;
+            chapter.state = Chapter.GameState.Game;
+            Game.chapterState = chapterState;
+            Game.CurrentChapter = chapter;
+            f.Frames(1);
+            Current.CurrentMap.ForceToNewMap(Current.CurrentMap.Portals.Keys.First(), door);
+            Assert.True(RunUntil(() => Current.CurrentMap.MapName == door.MapName && Current.state == Chapter.GameState.Game, 300));
+            f.Frames(20);
+        }
+
+        /// <summary>Walks to the given x with the arrow keys.</summary>
+        void WalkTo(int x)
+        {
+            Keys way = x < P.VitalRec.Center.X ? Controls.left.key : Controls.right.key;
+            Assert.True(RunUntil(() =>
+            {
+                f.Press(1, way);
+                return way == Controls.left.key ? P.VitalRec.Center.X <= x : P.VitalRec.Center.X >= x;
+            }, 1500));
+            f.Frames(10);
+        }
+
+        /// <summary>Walks into the door, presses Interact and waits in the map behind it.</summary>
+        void GoThrough(Portal door, string nextMap)
+        {
+            Assert.Equal(door.MapName, Current.CurrentMap.MapName);
+            WalkTo(door.PortalRec.Center.X);
+            Assert.True(P.VitalRec.Intersects(door.PortalRec));
+            f.Press(Controls.interact.key);
+            Assert.True(RunUntil(() => Current.CurrentMap.MapName == nextMap && Current.state == Chapter.GameState.Game, 400));
+            f.Frames(20);
+        }
+
+        /// <summary>
+        /// Talks to an NPC and reads its lines on with Enter until the conversation ends or a
+        /// scene or menu takes over.
+        /// </summary>
+        void TalkTo(NPC npc)
+        {
+            WalkTo(npc.Rec.Center.X + 40);
+            f.Press(Controls.interact.key);
+            Assert.True(npc.Talking || Current.state != Chapter.GameState.Game);
+            Assert.True(RunUntil(() =>
+            {
+                if (npc.Talking)
+                    f.Press(Keys.Enter);
+                return !npc.Talking;
+            }, 600));
+        }
+
+        /// <summary>From the Main Lobby through The Quad and The Far Side into the Gym Lobby.</summary>
+        void WalkToTheGymLobby()
+        {
+            PlayInHall(Game.ChapterOne, Game1.ChapterState.chapterOne, MainLobby.toSouthHall);
+            GoThrough(MainLobby.toTheQuad, "The Quad");
+            GoThrough(TheQuad.toFarSide, "The Far Side");
+            GoThrough(TheFarSide.toGymLobby, "Gym Lobby");
+        }
+
+        void OpenQuestHall()
+        {
+            NPC keeper = NPCs["Keeper of the Quests"];
+            WalkTo(keeper.Rec.Center.X + 40);
+            f.Press(Controls.interact.key);
+            Assert.Equal(Chapter.GameState.Cutscene, Current.state);
+            for (int i = 0; i < 10 && Current.state == Chapter.GameState.Cutscene; i++)
+                f.Press(80, Keys.Back);
+            Assert.Equal(Chapter.GameState.arenaMenu, Current.state);
+        }
+
+        /// <summary>
+        /// Fights the round with the loadout's first two skills: turns toward the nearest enemy,
+        /// walks up to it and attacks, reading any round dialogue on with Enter.
+        /// </summary>
+        string dbg = ""; int fr;
+        void FightRound(DwarvesDruidsChallenge c)
+        {
+            Keys[] skills = { Controls.secondSkill.key, Controls.secondSkill.key };
+            int n = 0;
+            Assert.True(RunUntil(() =>
+            {
+                Enemy e = Current.CurrentMap.EnemiesInMap.OrderBy(x => Math.Abs(x.VitalRec.Center.X - P.VitalRec.Center.X)).FirstOrDefault();
+                if (e == null)
+                {
+                    f.Frames(1);
+                    return c.state != DwarvesDruidsChallenge.State.game;
+                }
+                int d = e.VitalRec.Center.X - P.VitalRec.Center.X;
+                bool right = d > 0;
+                if (fr++ % 30 == 0) dbg += $"[{n} hp{P.Health} {string.Join(",", Current.CurrentMap.EnemiesInMap.Select(x => x.Health + "@" + (x.VitalRec.Center.X - P.VitalRec.Center.X) + "/" + (x.VitalRec.Bottom - P.VitalRec.Bottom)))} {P.playerState} {c.state} cd{P.EquippedSkills[0].GetType().Name}]";
+                Projectile glob = Current.CurrentMap.Projectiles.FirstOrDefault(x => !x.dead && Math.Abs(x.Rec.Center.X - P.VitalRec.Center.X) < 260
+                    && (x.Rec.Center.X < P.VitalRec.Center.X) == (x.cp.X > 0));
+                if (glob != null && P.playerState != Player.PlayerState.jumping)
+                    f.Press(6, Controls.jump.key);
+                else if (Math.Abs(d) > 400 || P.FacingRight != right)
+                    f.Press(2, right ? Controls.right.key : Controls.left.key);
+                else
+                    f.Press(2, Math.Abs(d) < 220 ? Controls.secondSkill.key : Controls.firstSkill.key);
+                return c.state != DwarvesDruidsChallenge.State.game;
+            }, 5000));
+        }
+
+        [Fact]
+        public void DoorsFromTheSchoolHallsLeadToTheKeeperOfTheQuests()
+        {
+            WalkToTheGymLobby();
+            OpenQuestHall();
+            Assert.Equal(DwarvesDruidsMenu.State.main, Game.dwarvesDruidsMenu.state);
+        }
+
+        /// <summary>
+        /// Battle training entered through the Quest Hall swaps in the guild's loadout; its first
+        /// round is fought with it, the rewards panel and roulette pay out, and the player stands in
+        /// the Gym Lobby again with his own gear, skills and level. Rounds after the first are left
+        /// out of the chain to keep the run short.
+        /// </summary>
+        [Fact]
+        public void BattleTrainingsFirstRoundIsFoughtWithItsLoadoutThenPaysOutAndGivesThePlayerBack()
+        {
+            WalkToTheGymLobby();
+            P.Money = 50;
+            List<Skill> ownSkills = P.EquippedSkills.ToList();
+            int textbooks = P.Textbooks;
+            OpenQuestHall();
+            f.Press(Keys.Down);
+            f.Press(Keys.Enter);
+            f.Press(Keys.Enter);
+            Assert.True(RunUntil(() => Current.state == Chapter.GameState.arena, 400));
+            BeginnersTraining c = Assert.IsType<BeginnersTraining>(Game.dwarvesDruidsChallengeManager.currentChallenge);
+            Assert.Equal("Gymnasium", Current.CurrentMap.MapName);
+            Assert.Equal(5, P.Level);
+            Assert.IsType<Marker>(P.EquippedWeapon);
+            Assert.Equal(c.requiredSkills.Take(3), P.EquippedSkills.Take(3));
+            c.startingRound.nextRound = null;
+
+            Assert.True(RunUntil(() =>
+            {
+                if (NPCs["Weapons Master"].Talking)
+                    f.Press(Keys.Enter);
+                return c.state == DwarvesDruidsChallenge.State.game;
+            }, 1500));
+            f.Frames(2);
+            // Stood at the round's start point, the player lands on the Gymnasium's floor.
+            Assert.Equal(Player.PlayerState.standing, P.playerState);
+            Assert.True(P.VitalRec.Bottom <= Game1.mapManager.maps["Gymnasium"].Platforms[0].Rec.Top);
+            Assert.Equal(3, Current.CurrentMap.EnemiesInMap.Count);
+            {
+                Skill q = P.EquippedSkills[0];
+                Enemy e0 = Current.CurrentMap.EnemiesInMap.OrderBy(x => Math.Abs(x.VitalRec.Center.X - P.VitalRec.Center.X)).First();
+                bool r0 = e0.VitalRec.Center.X > P.VitalRec.Center.X;
+                for (int i = 0; i < 200 && Math.Abs(e0.VitalRec.Center.X - P.VitalRec.Center.X) > 320; i++) f.Press(1, r0 ? Keys.Right : Keys.Left);
+                string s = $"face{P.FacingRight} d{e0.VitalRec.Center.X - P.VitalRec.Center.X} pv{P.VitalRec} ";
+                f.Press(1, Keys.Q);
+                for (int i = 0; i < 40; i++) { var l = (System.Collections.IList)Start.Field(q, "lightningBolts"); foreach (var o in l) { var lr = (Rectangle)Start.Field(o, "lightningRec"); int lt = (int)Start.Field(o, "lightningTime"); if (lt == 7) s += $" bolt{lr} ev{e0.VitalRec} hp{e0.Health} hb{e0.CanBeHit} resp{e0.Respawning};"; } f.Frames(1); }
+                Assert.True(false, "Q " + s + " hp" + e0.Health);
+            }
+            FightRound(c);
+            Assert.True(false, $"DBG {dbg} map={Current.CurrentMap.MapName} {c.state} hp={P.Health} en={Current.CurrentMap.EnemiesInMap.Count} cs={Current.state} round={c.currentRoundIndex} pstate={P.playerState} y={P.VitalRec.Bottom}");
+
+            Assert.True(RunUntil(() =>
+            {
+                if (NPCs["Weapons Master"].Talking)
+                    f.Press(Keys.Enter);
+                return c.state == DwarvesDruidsChallenge.State.roulette;
+            }, 1500));
+            Assert.True(c.completed);
+            Assert.True(RunUntil(() => { f.Press(Keys.Enter); return c.rewardOne != null; }, 400));
+            Assert.Equal(textbooks + 1, P.Textbooks);
+            Assert.True(RunUntil(() => { f.Press(Keys.Enter); return Current.state != Chapter.GameState.arena; }, 400));
+            Assert.True(RunUntil(() => Current.state == Chapter.GameState.Game, 300));
+
+            Assert.Equal("Gym Lobby", Current.CurrentMap.MapName);
+            Assert.Equal(1, P.Level);
+            Assert.Null(P.EquippedWeapon);
+            Assert.Equal(ownSkills, P.EquippedSkills);
+            Assert.Equal(30 + (c.rewardOne.GetType().Name == "Money" ? 15 : 0), P.Money);
+        }
+
+        /// <summary>
+        /// In chapter four, with the Asp's adventures behind him, the Skill Sorceress in the realm
+        /// behind the Dwarves & Druids Club hands out the Antivirus Ultimate's reconstruction; with
+        /// its materials brought back she pays its talisman and unlocks it; the engine's gate shows
+        /// and takes the talisman, the Antivirus beaten behind its portal gives its reward key, and
+        /// the key opens a reward lock.
+        /// </summary>
+        [Fact]
+        public void TheSkillSorceresssReconstructionOpensTheGateToItsBetaBossWhoseKeyOpensARewardLock()
+        {
+            foreach (string done in new[] { "Reconstruction: History Reptile", "Eliminate Pyramid Asp" })
+                Game.AllQuests[done].GivenRewards = true;
+            PlayInHall(Game.ChapterFour, Game1.ChapterState.chapterFour, SouthHall.ToMainLobby);
+            GoThrough(SouthHall.toDDRoom, "Dwarves & Druids Club");
+            GoThrough(DwarvesAndDruidsRoom.toBetaBoss, "Realm of the Beta Boss");
+            MapClass realm = Current.CurrentMap;
+            BetaBossManager beta = Game.betaBossManager;
+            NPC sorceress = NPCs["Skill Sorceress"];
+            Assert.Equal("Reconstruction: Antivirus Ultimate", sorceress.Quest.QuestName);
+
+            TalkTo(sorceress);
+            Quest q = Assert.Single(Game.CurrentSideQuests, x => x.QuestName == "Reconstruction: Antivirus Ultimate");
+            Assert.True(beta.betaBossBooleans["betaBossEngineQuestUnlocked"]);
+            Assert.False(beta.betaBossBooleans["AntivirusUnlocked"]);
+
+            // The materials, as drops and finds would bring them.
+            P.AddStoryItem("Super Fluid Conductor", "a Super Fluid Conductor", 1);
+            P.AddLoot("Microchip", 15);
+            f.Frames(2);
+            Assert.True(q.CompletedQuest);
+            TalkTo(sorceress);
+            Assert.True(q.GivenRewards);
+            Assert.True(beta.betaBossBooleans["AntivirusUnlocked"]);
+            Assert.Equal(1, P.EnemyDrops["Antivirus Talisman"]);
+            f.Frames(2);
+            Assert.True(beta.betaBossBooleans["betaBossEngineQuestCompleted"]);
+            Assert.False(realm.InteractiveObjects["1"].IsHidden);
+            Assert.Equal("Eliminate Antivirus Ultimate", sorceress.Quest.QuestName);
+
+            WalkTo(1054 - 130 + 37 + 28);
+            f.Press(Controls.interact.key);
+            Assert.Equal(Chapter.GameState.betaBossTalismanMenu, Current.state);
+            f.Press(Keys.Right);
+            f.Press(Keys.Right);
+            f.Press(Keys.Enter);
+            Assert.Equal(Chapter.GameState.Game, Current.state);
+            Assert.False(P.EnemyDrops.ContainsKey("Antivirus Talisman") && P.EnemyDrops["Antivirus Talisman"] > 0);
+            f.Frames(2);
+            Portal gate = Assert.Single(realm.Portals.Keys, p => p.Type == Portal.DoorType.Portal && p.IsUseable);
+            GoThrough(gate, realm.Portals[gate].MapName);
+            MapClass lab = Current.CurrentMap;
+
+            // The boss is struck down as SideGamesTests strikes it; the fight is no part of this path.
+            WalkTo(1000);
+            Enemy boss = Assert.Single(lab.EnemiesInMap, e => e is MamaBoard);
+            Assert.True(RunUntil(() => boss.CanBeHit, 600));
+            boss.TakeHit(100000, Vector2.Zero, boss.VitalRec, AttackType.AttackTypes.none, AttackType.RangedOrMelee.Melee);
+            Assert.True(RunUntil(() => P.StoryItems.ContainsKey("Antivirus Reward Key"), 1500));
+            Assert.Equal(1, beta.betaBossDefeats["Antivirus"]);
+
+            Rectangle weaponLock = (Rectangle)Start.Field(lab, "weaponLockRec");
+            WalkTo(weaponLock.Center.X);
+            Assert.True(RunUntil(() => { f.Press(1, Controls.interact.key); return beta.betaBossBooleans["AntivirusWeapon"]; }, 120));
+            Assert.Equal(0, P.StoryItems.ContainsKey("Antivirus Reward Key") ? P.StoryItems["Antivirus Reward Key"] : 0);
+        }
+    }
+}
