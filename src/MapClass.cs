@@ -38,12 +38,13 @@ namespace CynoNix
         static HashSet<KeyValuePair<string, string>> npcFacesLoaded = new HashSet<KeyValuePair<string, string>>();
 
         /// <summary>
-        /// Levels whose own code stands things on platforms above index 0 get that many floors.
+        /// Levels whose own code stands things on platforms above index 0 get that many floors; those
+        /// that fill their enemies in a loop that spawns only on another platform than the last get two.
         /// </summary>
         static readonly Dictionary<string, int> floorCounts = new Dictionary<string, int>()
         {
             { "Biology 102", 3 }, { "Biology 102 - Rift", 3 }, { "Outside the Castle", 3 },
-            { "The Tower - Rift", 3 }, { "Computer Science 103", 4 }
+            { "The Tower - Rift", 3 }, { "Computer Science 103", 4 }, { "Shattered Stone Fortress", 2 }, { "Not a Battlefield", 2 }
         };
         #endregion
 
@@ -241,6 +242,9 @@ namespace CynoNix
 
             foreach (KeyValuePair<string, InteractiveObject> o in interactiveObjects)
                 o.Value.StopSound();
+            // The level's emitters go back to the pool, which AssignSoundObject would otherwise scan
+            // forever once all are taken.
+            Sound.UnassignAllSoundObjects();
 
             background.Clear();
             content.Unload();
