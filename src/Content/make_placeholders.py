@@ -10,7 +10,7 @@ placeholder .xnb for the video stand-in (stubs/Video): a 3-second blank clip, co
 Paths built at run time are read from their builders too: each LoadNPC call's face (and sprite, when
 it loads its own) with one face per extra face name, and each frame key "prefix" + index into a
 dictionary that ContentLoader.LoadContent fills from a folder, up to the highest value the index
-reaches in its file (the largest number its variables are compared with or set to).
+reaches in its file (the largest number its variables are compared with, set to, or given as HelperMethods.UpdateAnimation's last frame).
 Run it again when new paths are loaded.
 """
 import glob, os, re, struct, zlib
@@ -60,6 +60,7 @@ def highest(expr, text):
     for v in names:
         nums = re.findall(r'\b%s\s*(?:[<>!=]=?|=)\s*(\d+)\b' % v, text)
         nums += re.findall(r'\b(\d+)\s*[<>!=]=?\s*%s\b' % v, text)
+        nums += re.findall(r'UpdateAnimation\(ref \w+,\s*\w+,\s*ref %s,\s*(\d+)\)' % v, text)
         if not nums:
             return None
         bounds[v] = max(int(n) for n in nums)

@@ -78,7 +78,7 @@ namespace CynoNix.Tests
                 }
                 catch (Exception e)
                 {
-                    failures.Add(name + ": " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace.Split('\n')[0].Trim());
+                    failures.Add(name + ": " + e.GetType().Name + ": " + e.Message + " " + string.Join(" < ", e.StackTrace.Split('\n').Where(l => l.Contains("CynoNix.")).Take(2).Select(l => l.Trim())));
                     // A throw inside Draw leaves the batch begun; end it so the next map starts clean.
                     try { Game.spriteBatch.End(); } catch (InvalidOperationException) { }
                 }
