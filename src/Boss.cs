@@ -464,9 +464,12 @@ namespace CynoNix
         {
         }
 
+        /// <summary>
+        /// Each boss draws its own body; one that doesn't (the Time Knight's chariot, which its map
+        /// draws) shows only its burn.
+        /// </summary>
         public virtual void Draw(SpriteBatch s)
         {
-            s.Draw(game.EnemySpriteSheets[name], rec, null, Color.White * alpha, 0, Vector2.Zero, facingRight ? SpriteEffects.None : SpriteEffects.FlipHorizontally, 0);
             if (!burnManager.finished)
             {
                 burnManager.Draw(s);

@@ -17,7 +17,7 @@ import glob, os, re, struct, zlib
 
 HERE = os.path.dirname(os.path.abspath(__file__))
 SRC = os.path.dirname(HERE)
-LOAD = re.compile(r'Load<Texture2D>\(\s*((?:@?"[^"]*"\s*\+?\s*)+)\)')
+LOAD = re.compile(r'Load\s*<\s*Texture2D\s*>\s*\(\s*((?:@?"[^"]*"\s*\+?\s*)+)\)')
 VIDEO = re.compile(r'new VideoPlayer_Daryl\([^,]+,\s*((?:@?"[^"]*"\s*\+?\s*)+)\)')
 PART = re.compile(r'(@?)"([^"]*)"')
 NPC = re.compile(r'\bLoadNPC\(([^;]*)\);')

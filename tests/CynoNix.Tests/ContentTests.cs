@@ -50,6 +50,9 @@ namespace CynoNix.Tests
             Game.CurrentChapter = chapter;
             Game.chapterState = (Game1.ChapterState)Array.IndexOf(new Chapter[] { Game.Prologue, Game.ChapterOne, Game.ChapterTwo, Game.ChapterThree, Game.ChapterFour, Game.ChapterFive }, chapter);
             chapter.currentScene = null;
+            // A boss fight left unfinished in the last map ends with it.
+            chapter.BossFight = false;
+            chapter.CurrentBoss = chapter.SecondBoss = null;
             if (map.Portals.Count > 0)
                 chapter.StartingPortal = map.Portals.Keys.First();
             chapter.NextMap = name;
