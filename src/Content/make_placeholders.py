@@ -10,7 +10,8 @@ placeholder .xnb for the video stand-in (stubs/Video): a 3-second blank clip, co
 Paths built at run time are read from their builders too: each LoadNPC call's face (and sprite, when
 it loads its own) with one face per extra face name, and each frame key "prefix" + index into a
 dictionary that ContentLoader.LoadContent fills from a folder, up to the highest value the index
-reaches in its file (the largest number its variables are compared with, set to, or given as HelperMethods.UpdateAnimation's last frame).
+reaches in its file (the largest number its variables are compared with, set to, or given as HelperMethods.UpdateAnimation's last frame),
+and each key enumValue.ToString() + "suffix" into such a dictionary, one per value of the enum named like the variable.
 Run it again when new paths are loaded.
 """
 import glob, os, re, struct, zlib
@@ -24,6 +25,8 @@ NPC = re.compile(r'\bLoadNPC\(([^;]*)\);')
 FOLDER = re.compile(r'(\w+)\s*=\s*ContentLoader\.LoadContent\([^,]+,\s*((?:@?"[^"]*"\s*\+?\s*)+)\)')
 ADDALL = re.compile(r'AddAll\(ContentLoader\.LoadContent\([^,]+,\s*((?:@?"[^"]*"\s*\+?\s*)+)\)\)')
 FRAME = re.compile(r'(\w+)\[\s*"([^"]*)"\s*\+([^\]\["]+)\]')
+ENUM_KEY = re.compile(r'(\w+)\[\s*[\w.]*?(\w+)\.ToString\(\)\s*\+\s*"([^"]*)"\s*\]')
+ENUM = re.compile(r'enum\s+(\w+)\s*\{([^}]*)\}')
 
 
 def literal(expr):
@@ -95,7 +98,15 @@ def frame_paths(texts, known):
         if m:
             holding.setdefault(m.group(2), set()).add(m.group(1))
     out = set()
+    enums = {}
     for text in texts:
+        for m in ENUM.finditer(text):
+            enums[m.group(1).lower()] = re.findall(r'\w+', re.sub(r'=\s*\w+', '', m.group(2)))
+    for text in texts:
+        for m in ENUM_KEY.finditer(text):
+            dictionary, variable, suffix = m.groups()
+            for folder in folders.get(dictionary, set()):
+                out.update("%s/%s%s" % (folder, value, suffix) for value in enums.get(variable.lower(), []))
         for m in FRAME.finditer(text):
             dictionary, prefix, expr = m.groups()
             top = highest(expr, text)
