@@ -530,7 +530,9 @@ namespace CynoNix
             if (p.CheckIfHit(attackRec) && p.InvincibleTime <= 0)
             {
                 p.TakeDamage(damage, level, DamageType.normal);
-                p.KnockPlayerBack(kb, knockback);
+                // Spared for 25 ticks, as CastleCreep's own copy of this check does: the knockback
+                // argument (3 where an enemy gives it) is too short to outlast the swing that hit.
+                p.KnockPlayerBack(kb, 25);
                 p.HitPauseTimer = hitPause;
                 hitPauseTimer = hitPause;
                 Game1.camera.ShakeCamera(shakeTime, shakeMag);

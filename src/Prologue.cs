@@ -59,9 +59,29 @@ namespace CynoNix
             lastMap = "Dark Alleyway";
             CurrentMap.LoadContent();
             player.ResetStatus();
+            EquipBeginnerSkills();
             prologueScenes = PrologueScenes.DaydreamStart;
             state = GameState.Cutscene;
             currentScene = null;
+        }
+
+        /// <summary>
+        /// The daydream's detective fights with the beginner's loadout that the first Battle
+        /// Training asks for, slot for slot; the alley's signs teach them and the Depository of
+        /// Doom maxes them.
+        /// </summary>
+        void EquipBeginnerSkills()
+        {
+            string[] names = { "Shocking Statements CH.2", "Discuss Differences", "Cutting Corners", "Fowl Mouth" };
+            for (int i = 0; i < names.Length; i++)
+            {
+                Skill s = SkillManager.AllSkills[names[i]];
+                if (!player.LearnedSkills.Contains(s))
+                    player.LearnedSkills.Add(s);
+                s.LoadContent(true);
+                s.Equipped = true;
+                player.EquippedSkills[i] = s;
+            }
         }
 
         public override void Update()
