@@ -530,9 +530,10 @@ namespace CynoNix
             if (p.CheckIfHit(attackRec) && p.InvincibleTime <= 0)
             {
                 p.TakeDamage(damage, level, DamageType.normal);
-                // Spared for 25 ticks, as CastleCreep's own copy of this check does: the knockback
-                // argument (3 where an enemy gives it) is too short to outlast the swing that hit.
-                p.KnockPlayerBack(kb, 25);
+                // Spared for KnockPlayerBack's 45 ticks, as most of the enemies' own hit checks
+                // give: the knockback argument (3 where an enemy gives it) is too short to outlast
+                // the swing that hit.
+                p.KnockPlayerBack(kb);
                 p.HitPauseTimer = hitPause;
                 hitPauseTimer = hitPause;
                 Game1.camera.ShakeCamera(shakeTime, shakeMag);
@@ -816,9 +817,10 @@ namespace CynoNix
                 velocity.Y = 20;
             }
 
-            if (knockedBack && currentPlat != null)
+            if (knockedBack)
             {
-                // Ground friction slows a knockback slide.
+                // A knockback slows in the air as on the ground, so a chained skill's next hit
+                // still reaches the enemy it launched.
                 velocity.X *= .85f;
                 if (Math.Abs(velocity.X) < .5f)
                 {

@@ -29,9 +29,9 @@ namespace CynoNix.Tests
         /// to the nearest enemy it can reach and attacks it with the skill keys, and with no enemy
         /// in reach walks into the door and presses Interact.
         /// </summary>
-        bool PlayUntil(Func<bool> done, int maxSteps, Func<Portal> door = null)
+        bool PlayUntil(Func<bool> done, int maxSteps, Func<Rectangle> door = null)
         {
-            Keys[] skills = { Keys.W, Keys.Q, Keys.W, Keys.R };
+            Keys[] skills = { Keys.W };
             int lastHp = P.Health;
             for (int step = 0; step < maxSteps; step++)
             {
@@ -40,7 +40,7 @@ namespace CynoNix.Tests
                 if (P.playerState == Player.PlayerState.dead)
                     return false;
                 if (P.Health != lastHp) { log.WriteLine("  step " + step + " hp " + lastHp + "->" + P.Health + " enemies " + string.Join(",", Current.CurrentMap.EnemiesInMap.Select(e => e.health + "@" + (e.VitalRec.Center.X - P.VitalRec.Center.X) + "/" + e.enemyState))); lastHp = P.Health; }
-                if (step % 10 == 0 && Current.CurrentMap.EnemiesInMap.Count > 0) log.WriteLine("  s" + step + " " + string.Join(",", Current.CurrentMap.EnemiesInMap.Select(e => e.health + "@" + (e.VitalRec.Center.X - P.VitalRec.Center.X) + "/" + e.enemyState)) + " pstate " + P.playerState + " facing " + P.FacingRight);
+                if (false && Current.CurrentMap.EnemiesInMap.Count > 0) log.WriteLine("  s" + step + " " + string.Join(",", Current.CurrentMap.EnemiesInMap.Select(e => e.health + "@" + (e.VitalRec.Center.X - P.VitalRec.Center.X) + "/" + e.enemyState)) + " pstate " + P.playerState + " facing " + P.FacingRight);
                 if (step % 100 == 0)
                     log.WriteLine(step + ": " + Current.CurrentMap.MapName + " " + Current.state + " hp " + P.Health + " x " + P.VitalRec.Center.X + " y " + P.VitalRec.Bottom + " enemies " + Current.CurrentMap.EnemiesInMap.Count);
                 if (Current.state != Chapter.GameState.Game)
@@ -51,15 +51,15 @@ namespace CynoNix.Tests
                 }
                 Enemy target = Current.CurrentMap.EnemiesInMap.Where(e => !e.Respawning && Math.Abs(e.VitalRec.Bottom - P.VitalRec.Bottom) < 150)
                     .OrderBy(e => Math.Abs(e.VitalRec.Center.X - P.VitalRec.Center.X)).FirstOrDefault();
-                Rectangle goal = target != null ? target.VitalRec : door != null ? door().PortalRec : P.VitalRec;
+                Rectangle goal = target != null ? target.VitalRec : door != null ? door() : P.VitalRec;
                 int dx = goal.Center.X - P.VitalRec.Center.X;
                 Keys toward = dx < 0 ? Keys.Left : Keys.Right;
-                if (target != null && Math.Abs(dx) < 180)
+                if (target != null && Math.Abs(dx) < 280)
                 {
                     if (P.FacingRight != dx > 0)
                         f.Press(1, toward);
-                    f.Press(skills[step % skills.Length]);
-                    f.Frames(2);
+                    f.Press(1, skills[step % skills.Length], toward);
+                    f.Press(2, toward);
                 }
                 else if (target == null && door != null && P.VitalRec.Intersects(goal))
                 {
@@ -82,7 +82,11 @@ namespace CynoNix.Tests
             Assert.IsType<DarkAlleyway>(Current.CurrentMap);
             Assert.Equal(new[] { "Shocking Statements CH.2", "Discuss Differences", "Cutting Corners", "Fowl Mouth" }, P.EquippedSkills.Select(s => s.Name));
 
-            Assert.True(PlayUntil(() => Current.CurrentMap is OldWarehouse, 3000, () => DarkAlleyway.toOldWarehouse));
+            Assert.True(PlayUntil(() => Current.CurrentMap is OldWarehouse, 3000, () => DarkAlleyway.toOldWarehouse.PortalRec));
+            // Octopaul speaks up once Daryl has passed him and walks back.
+            Assert.True(PlayUntil(() => P.Rec.Center.X > 2460, 500, () => new Rectangle(2600, 0, 10, 720)));
+            Assert.True(PlayUntil(() => f.Game.Prologue.ChapterBooleans["octopaulScenePlayed"], 500, () => new Rectangle(1450, 0, 10, 720)));
+            Assert.True(PlayUntil(() => Current.CurrentMap is DetectiveDocks, 6000, () => OldWarehouse.toDocks.PortalRec));
         }
     }
 }
