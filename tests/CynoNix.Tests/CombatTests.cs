@@ -58,7 +58,9 @@ namespace CynoNix.Tests
         Skill EquipOnQ(string name)
         {
             Skill skill = SkillManager.AllSkills[name];
-            P.LearnedSkills.Add(skill);
+            // First in the locker's list (the prologue has taught some skills already).
+            P.LearnedSkills.Remove(skill);
+            P.LearnedSkills.Insert(0, skill);
             f.Game.YourLocker.Open(P);
             f.Press(Keys.Enter);
             f.Press(Keys.Q);
