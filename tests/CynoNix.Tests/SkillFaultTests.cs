@@ -49,10 +49,10 @@ namespace CynoNix.Tests
         {
             StartPlaying();
             foreach (string name in new[] { "Cutting Corners", "Mopping Up", "Crushing Realization" })
-                P.LearnedSkills.Add(SkillManager.AllSkills[name]);
-            foreach (Skill skill in P.LearnedSkills.ToList())
             {
-                string name = skill.Name;
+                Skill skill = SkillManager.AllSkills[name];
+                if (!P.LearnedSkills.Contains(skill))
+                    P.LearnedSkills.Add(skill);
                 // Put on Q at Your Locker, as the locker's skill list does.
                 f.Game.YourLocker.Open(P);
                 f.Press(Keys.Enter);
