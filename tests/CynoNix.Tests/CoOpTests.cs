@@ -62,14 +62,6 @@ namespace CynoNix.Tests
             Assert.True(GamePad.GetState(PlayerIndex.Two).IsConnected);
         }
 
-        void StartPlaying()
-        {
-            f.Press(Keys.Enter);
-            f.Frames(2);
-            f.Press(70, Keys.Back);
-            f.Frames(40);
-        }
-
         /// <summary>Moves to another map the way the scenes do (ForceToNewMap with the fade skipped).</summary>
         void GoTo(Portal from, Portal to)
         {
@@ -89,7 +81,7 @@ namespace CynoNix.Tests
         [Fact]
         public void StartOnASecondPadJoinsPlayerTwoWhoMovesTakesAHitAndArrivesWithPlayerOne()
         {
-            StartPlaying();
+            Tests.Start.Playing(f);
             PlugInTwoPads();
             PadFrames(5);
             Assert.False(f.Game.coOpMode);
@@ -129,7 +121,7 @@ namespace CynoNix.Tests
         [Fact]
         public void StartOnTheFirstPlayersPadPausesAndJoinsNoOne()
         {
-            StartPlaying();
+            Tests.Start.Playing(f);
             PlugInTwoPads();
             PressOnPad(firstPad, Start);
             Assert.Equal(Chapter.GameState.paused, Chapter.state);

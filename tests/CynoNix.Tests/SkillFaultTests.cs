@@ -22,19 +22,6 @@ namespace CynoNix.Tests
         Chapter Current { get { return f.Game.CurrentChapter; } }
         Player P { get { return f.Game.Player; } }
 
-        /// <summary>
-        /// New Game, the opening daydream skipped with Back held, then play in the Dark Alleyway.
-        /// </summary>
-        void StartPlaying()
-        {
-            f.Press(Keys.Enter);
-            f.Frames(2);
-            for (int i = 0; i < 20 && Current.state != Chapter.GameState.Game; i++)
-                f.Press(80, Keys.Back);
-            Assert.Equal(Chapter.GameState.Game, Current.state);
-            f.Frames(5);
-        }
-
         /// <summary>Faces the open side of the alley: the way with more floor ahead.</summary>
         void FaceTheLongerWay()
         {
@@ -47,7 +34,7 @@ namespace CynoNix.Tests
         [Fact]
         public void DashKnockUpAndSmashSkillsDrawAndMoveWhenUsedOnTheFloor()
         {
-            StartPlaying();
+            Start.Playing(f);
             foreach (string name in new[] { "Cutting Corners", "Mopping Up", "Crushing Realization" })
             {
                 Skill skill = SkillManager.AllSkills[name];
@@ -77,7 +64,7 @@ namespace CynoNix.Tests
         [Fact]
         public void QuickRetortSlidesThePlayerAlongTheFloor()
         {
-            StartPlaying();
+            Start.Playing(f);
             // Given as the Hair of Gold scene gives it.
             P.learnedSpecials.Add(SkillManager.AllSkills["Quick Retort"]);
             P.utilitySkill = SkillManager.AllSkills["Quick Retort"];
@@ -96,7 +83,7 @@ namespace CynoNix.Tests
         [Fact]
         public void TheQuadStatueShowsItsFourPagesEachTimeItIsRead()
         {
-            StartPlaying();
+            Start.Playing(f);
             f.Game.ChapterFive.CurrentMap = Current.CurrentMap;
             f.Game.ChapterFive.StartingPortal = Current.StartingPortal;
             f.Game.ChapterFive.state = Chapter.GameState.Game;
@@ -131,7 +118,7 @@ namespace CynoNix.Tests
         [Fact]
         public void SpecialsOnSaleAtYourLockerSurviveASaveAndLoad()
         {
-            StartPlaying();
+            Start.Playing(f);
             // On sale as the Hair of Gold scene puts them, with the locker's NEW mark.
             f.Game.YourLocker.specialsOnSale.Add(SkillManager.AllSkills["Sliding By"]);
             f.Game.YourLocker.specialsOnSale.Add(SkillManager.AllSkills["Drill Down"]);
