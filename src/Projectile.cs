@@ -118,7 +118,7 @@ namespace CynoNix
                 return;
             }
             p.TakeDamage(damage, level, GameObject.DamageType.normal);
-            p.KnockPlayerBack(new Vector2(cp.X < 0 ? -Math.Abs(knockback.X) : Math.Abs(knockback.X), knockback.Y), 25);
+            p.KnockPlayerBack(new Vector2(cp.X < 0 ? -Math.Abs(knockback.X) : Math.Abs(knockback.X), knockback.Y));
             p.HitPauseTimer = hitPauseTime;
             Game1.camera.ShakeCamera(3, cameraShake, false);
             MyGamePad.SetRumble(3, cameraShake / 10f);

@@ -47,7 +47,9 @@ namespace CynoNix
             maxTimeInAir = time;
             normalizedVelocity = normVel;
             rotation = rot;
-            damage = dam;
+            // The damage passed in is a multiplier on the owner's strength, as a skill's own hits
+            // take it (Shocking Statements' bolts, Reaching Out's hands).
+            damage = dam * owner.totalStrength;
             knockback = kb;
             hitPauseTime = hitPause;
             cameraShake = shake;

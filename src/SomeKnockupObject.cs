@@ -18,12 +18,11 @@ namespace CynoNix
         private List<FauxPowMole> moles;
 
         /// <summary>
-        /// The ring fills r and launches with kb; it only hurts when doesDamage, scaling the
-        /// skill's damage by the player's strength. Bigger rings (higher moleType) bring more
-        /// moles.
+        /// The ring fills r and launches with kb; it only hurts when doesDamage. Bigger rings
+        /// (higher moleType) bring more moles.
         /// </summary>
         public SomeKnockupObject(Texture2D tex, Rectangle r, float dam, Vector2 kb, string bankName, int damageToObjects, string skillName, int moleType, Player player, Skill skill, bool doesDamage)
-            : base(tex, r, 0, Vector2.Zero, 0, doesDamage ? dam * player.totalStrength : 0, kb, 1, 2, 2, 0, Game1.g, true, 1000, new Rectangle(), player.FacingRight,
+            : base(tex, r, 0, Vector2.Zero, 0, doesDamage ? dam : 0, kb, 1, 2, 2, 0, Game1.g, true, 1000, new Rectangle(), player.FacingRight,
                   AttackType.AttackTypes.Blunt, AttackType.RangedOrMelee.Ranged, bankName + "_hit", damageToObjects, skillName, player, skill)
         {
             this.moleType = moleType;

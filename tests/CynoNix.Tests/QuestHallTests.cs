@@ -110,11 +110,13 @@ namespace CynoNix.Tests
         }
 
         /// <summary>
-        /// Fights with the loadout's skills: Shocking Statements from afar, Discuss Differences up
-        /// close, turning toward the nearest enemy and jumping over its globs.
+        /// Fights with the loadout's skills: Discuss Differences up close until it tires, then
+        /// Shocking Statements from a step back while it rests, turning toward the nearest enemy
+        /// and jumping over its globs.
         /// </summary>
         void FightRound(DwarvesDruidsChallenge c)
         {
+            Skill discuss = P.EquippedSkills[1];
             Assert.True(RunUntil(() =>
             {
                 Enemy e = Current.CurrentMap.EnemiesInMap.OrderBy(x => Math.Abs(x.VitalRec.Center.X - P.VitalRec.Center.X)).FirstOrDefault();
@@ -125,11 +127,15 @@ namespace CynoNix.Tests
                 }
                 int d = e.VitalRec.Center.X - P.VitalRec.Center.X;
                 bool right = d > 0;
+                bool tired = (int)Start.Field(discuss, "tiredLevel") >= 10
+                    && (right ? P.VitalRec.Center.X : Current.CurrentMap.MapWidth - P.VitalRec.Center.X) > 400;
                 Projectile glob = Current.CurrentMap.Projectiles.FirstOrDefault(x => !x.dead && Math.Abs(x.Rec.Center.X - P.VitalRec.Center.X) < 260
                     && (x.Rec.Center.X < P.VitalRec.Center.X) == (x.cp.X > 0));
                 if (glob != null && P.playerState != Player.PlayerState.jumping)
                     f.Press(6, Controls.jump.key);
-                else if (Math.Abs(d) > 400 || P.FacingRight != right)
+                else if (tired && Math.Abs(d) < 250)
+                    f.Press(2, right ? Controls.left.key : Controls.right.key);
+                else if (Math.Abs(d) > 420 || P.FacingRight != right)
                     f.Press(2, right ? Controls.right.key : Controls.left.key);
                 else
                     f.Press(2, Math.Abs(d) < 220 ? Controls.secondSkill.key : Controls.firstSkill.key);
@@ -210,7 +216,7 @@ namespace CynoNix.Tests
         /// Battle training's first round is cleared by fighting with its loadout; the rewards panel
         /// and the roulette pay out and the player is back in the Gym Lobby with the rewards.
         /// </summary>
-        [Fact(Skip = "Not winnable by keys yet: the loadout's Shocking Statements bolts never hurt, Discuss Differences does 25 a hit against three 330-health Erls that take the player's 190 health within seconds")]
+        [Fact(Skip = "Not yet won by keys: with the bolts now hurting, this loop beats two of the three 330-health Erls and leaves the third at about 50 health when the player's 190 runs out")]
         public void BattleTrainingsFirstRoundClearedByFightingPaysOutInTheGymLobby()
         {
             int textbooks = P.Textbooks;
