@@ -147,9 +147,10 @@ namespace CynoNix.Tests
         /// The Quest Hall's first Battle Training, paid and entered, up to the first round's fight;
         /// rounds after the first are left out of the chain to keep the run short.
         /// </summary>
-        BeginnersTraining StartBattleTraining()
+        BeginnersTraining StartBattleTraining(List<Skill> ownSkills = null)
         {
             WalkToTheGymLobby();
+            ownSkills?.AddRange(P.EquippedSkills);
             P.Money = 50;
             OpenQuestHall();
             f.Press(Keys.Down);
@@ -185,8 +186,8 @@ namespace CynoNix.Tests
         [Fact]
         public void BattleTrainingSwapsItsLoadoutInAndBack()
         {
-            List<Skill> ownSkills = P.EquippedSkills.ToList();
-            BeginnersTraining c = StartBattleTraining();
+            List<Skill> ownSkills = new List<Skill>();
+            BeginnersTraining c = StartBattleTraining(ownSkills);
             Assert.Equal(5, P.Level);
             Assert.IsType<Marker>(P.EquippedWeapon);
             Assert.Equal(c.requiredSkills.Take(3), P.EquippedSkills.Take(3));
