@@ -48,7 +48,7 @@ namespace CynoNix.Tests
                 Start.Playing(f);
                 Player player = f.Game.Player;
                 Skill skill = SkillManager.AllSkills["Self Destruct"];
-                player.LearnedSkills.Add(skill);
+                player.LearnedSkills.Insert(0, skill);
                 f.Game.YourLocker.Open(player);
                 f.Press(Keys.Enter);
                 f.Press(Keys.Q);
