@@ -45,6 +45,15 @@ namespace CynoNix
             { "Biology 102", 3 }, { "Biology 102 - Rift", 3 }, { "Outside the Castle", 3 },
             { "The Tower - Rift", 3 }, { "Computer Science 103", 4 }
         };
+
+        /// <summary>
+        /// Levels whose floor stands at the art's ground with a hole in it, which the level's own
+        /// platform covers until its story opens the way down.
+        /// </summary>
+        static readonly Dictionary<string, Rectangle[]> floorPieces = new Dictionary<string, Rectangle[]>()
+        {
+            { "Treachery", new[] { new Rectangle(0, 273, 2850, 50), new Rectangle(3500, 273, 980, 50) } }
+        };
         #endregion
 
         #region Fields
@@ -167,10 +176,17 @@ namespace CynoNix
 
         #region Layout
         /// <summary>
-        /// platforms[0] is a solid floor across the whole level, 90 above the bottom of mapRec.
+        /// platforms[0] is a solid floor across the whole level, 90 above the bottom of mapRec, unless
+        /// floorPieces gives the level its own.
         /// </summary>
         public virtual void AddPlatforms()
         {
+            if (floorPieces.ContainsKey(mapName))
+            {
+                foreach (Rectangle r in floorPieces[mapName])
+                    platforms.Add(new Platform(Game1.whiteFilter, r, false, false, true, Platform.PlatformType.Room));
+                return;
+            }
             int floors = floorCounts.ContainsKey(mapName) ? floorCounts[mapName] : 1;
             for (int i = 0; i < floors; i++)
                 platforms.Add(new Platform(Game1.whiteFilter, new Rectangle(mapRec.X, mapRec.Bottom - 90, mapWidth, 50), false, false, true, Platform.PlatformType.Room));
