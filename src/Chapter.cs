@@ -71,10 +71,6 @@ namespace CynoNix
         /// The state of the last finished Update, so a map change knows where it came from.
         /// </summary>
         GameState lastState;
-        /// <summary>
-        /// The state the last Update began in; a scene is only drawn once an Update has played it.
-        /// </summary>
-        GameState stateAtUpdate;
         GameState stateAfterMapChange;
         int enteringMapTimer;
         int fallingOffMapTimer;
@@ -110,7 +106,7 @@ namespace CynoNix
         #region Update
         public virtual void Update()
         {
-            GameState stateAtStart = stateAtUpdate = state;
+            GameState stateAtStart = state;
             switch (state)
             {
                 case GameState.Game:
@@ -535,8 +531,7 @@ namespace CynoNix
 
             if (drawState == GameState.Cutscene)
             {
-                // A trigger after this Update's scene pick leaves the last scene in currentScene.
-                if (currentScene != null && (state != GameState.Cutscene || stateAtUpdate == GameState.Cutscene))
+                if (currentScene != null)
                 {
                     currentScene.Draw(s);
                 }

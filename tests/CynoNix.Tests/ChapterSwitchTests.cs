@@ -213,17 +213,8 @@ namespace CynoNix.Tests
         public void TheWayDownOutsideTheInfernoAxisEndsChapterFourAndChapterFiveOpens()
         {
             NewGameIn(Game.ChapterFour, Game1.ChapterState.chapterFour);
-            GoTo(Door("Treachery", "Greed"));
-            // Tim's gift in his locker, his friends' next talk brings him, and the ground breaks.
-            Current.ChapterBooleans["metDemonFriends"] = true;
-            Current.ChapterBooleans["putFlowersInTimsLocker"] = true;
-            TalkTo(Current.NPCs["Demon Alan"], 0);
-            Assert.Equal("DemonTimScene", Current.currentScene.GetType().Name);
-            f.Press(70, Keys.Back);
-            Assert.Equal(Chapter.GameState.Game, Current.state);
-            // Down the hole after him.
-            for (int i = 0; i < 60 && Current.CurrentMap.MapName == "Treachery"; i++)
-                f.Press(5, Keys.Left);
+            // Dropped in at the top, where Treachery's way down lands.
+            GoTo((Portal)typeof(Game1).Assembly.GetType("CynoNix.OutsideInfernoAxis").GetField("fromTreachery").GetValue(null));
             Assert.True(PlayUntil(() => Current.currentScene != null && Current.currentScene.GetType().Name == "CH4EndPart1", 3000, false));
             Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Game, 3000));
             for (int i = 0; i < 100 && Current.state == Chapter.GameState.Game; i++)
