@@ -23,8 +23,9 @@ namespace CynoNix.Tests
 
         /// <summary>
         /// Plays by keys as a person would until done holds: reads dialogue on with Enter, walks up
-        /// to the nearest enemy it can reach and chains the combo key on it, and with no enemy
-        /// in reach walks into the door and presses Interact.
+        /// to the nearest enemy it can reach, bolts it with the first skill from afar and chains
+        /// the combo key on it close by, picks up health when hurt, and with no enemy in reach
+        /// walks into the door and presses Interact.
         /// </summary>
         bool PlayUntil(Func<bool> done, int maxSteps, Func<Rectangle> door = null)
         {
@@ -42,14 +43,25 @@ namespace CynoNix.Tests
                 }
                 Enemy target = Current.CurrentMap.EnemiesInMap.Where(e => !e.Respawning && Math.Abs(e.VitalRec.Bottom - P.VitalRec.Bottom) < 150)
                     .OrderBy(e => Math.Abs(e.VitalRec.Center.X - P.VitalRec.Center.X)).FirstOrDefault(e => door == null || Math.Abs(e.VitalRec.Center.X - P.VitalRec.Center.X) < 700);
+                HealthDrop drop = P.Health < P.totalMaxHealth ? Current.CurrentMap.HealthDrops.Where(h => Math.Abs(h.rec.Bottom - P.VitalRec.Bottom) < 150)
+                    .OrderBy(h => Math.Abs(h.rec.Center.X - P.VitalRec.Center.X)).FirstOrDefault() : null;
                 Rectangle goal = target != null ? target.VitalRec : door != null ? door() : P.VitalRec;
                 int dx = goal.Center.X - P.VitalRec.Center.X;
+                if (drop != null && (target == null || Math.Abs(dx) > 280))
+                {
+                    goal = drop.rec;
+                    dx = goal.Center.X - P.VitalRec.Center.X;
+                    target = null;
+                }
                 Keys toward = dx < 0 ? Keys.Left : Keys.Right;
-                if (target != null && Math.Abs(dx) < 280)
+                Skill ready = target == null ? null : new[] { P.EquippedSkills[0] }
+                    .FirstOrDefault(s => s.currentCooldown <= 0 && Math.Abs(dx) < 450 && Math.Abs(dx) > 280);
+                if (ready != null || target != null && Math.Abs(dx) < 280)
                 {
                     if (P.FacingRight != dx > 0)
                         f.Press(1, toward);
-                    f.Press(1, Controls.secondSkill.key, toward);
+                    Keys skill = ready == P.EquippedSkills[0] ? Controls.firstSkill.key : ready != null ? Controls.fourthSkill.key : Controls.secondSkill.key;
+                    f.Press(1, skill, toward);
                     f.Press(2, toward);
                 }
                 else if (target == null && door != null && P.VitalRec.Intersects(goal))
@@ -64,8 +76,10 @@ namespace CynoNix.Tests
         }
 
         [Fact]
-        public void NewGameEquipsTheBeginnerSkillsAndTheAlleysGuardsAreBeatenByKeys()
+        public void NewGameEquipsTheBeginnerSkillsAndTheProloguesFightsAreWonByKeys()
         {
+            // Seeded here too, so the play does not hang on the tests that ran before.
+            Game1.randomNumberGen = new Random(1);
             f.Press(Keys.Enter);
             f.Frames(2);
             f.Press(70, Keys.Back);
@@ -73,9 +87,14 @@ namespace CynoNix.Tests
             Assert.IsType<DarkAlleyway>(Current.CurrentMap);
             Assert.Equal(new[] { "Shocking Statements CH.2", "Discuss Differences", "Cutting Corners", "Fowl Mouth" }, P.EquippedSkills.Select(s => s.Name));
 
-            // Both pairs of guards beaten with the combo key alone, and the door opens.
+            // Both pairs of guards beaten, and the door opens.
             Assert.True(PlayUntil(() => Current.CurrentMap is OldWarehouse, 3000, () => DarkAlleyway.toOldWarehouse.PortalRec));
             Assert.True(P.Health > 0);
+
+            // The warehouse: past Octopaul and back starts his scene, then both waves.
+            Assert.True(PlayUntil(() => P.VitalRec.Center.X > 2500, 300, () => OldWarehouse.toDocks.PortalRec));
+            Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Cutscene, 300, () => new Rectangle(1440, 0, 20, 720)));
+            Assert.True(PlayUntil(() => Current.CurrentMap is DetectiveDocks, 6000, () => OldWarehouse.toDocks.PortalRec));
         }
     }
 }
