@@ -22,22 +22,6 @@ namespace CynoNix.Tests
         Player Player { get { return f.Game.Player; } }
 
         /// <summary>
-        /// Runs frames, tapping Enter now and then to read dialogue on, until the condition holds.
-        /// </summary>
-        bool PlayUntil(Func<bool> done, int maxFrames, bool tapEnter = true)
-        {
-            for (int i = 0; i < maxFrames; i += 10)
-            {
-                if (done())
-                    return true;
-                if (tapEnter)
-                    f.Press(Keys.Enter);
-                f.Frames(8);
-            }
-            return done();
-        }
-
-        /// <summary>
         /// New game with the opening skipped, then the chapter made current on the map in use, as
         /// the switch scenes do.
         /// </summary>
@@ -58,7 +42,7 @@ namespace CynoNix.Tests
         void GoTo(Portal door)
         {
             Current.CurrentMap.ForceToNewMap(door, door);
-            Assert.True(PlayUntil(() => Current.CurrentMap.MapName == door.MapName && Current.state != Chapter.GameState.ChangingMaps, 300, false));
+            Assert.True(f.PlayUntil(() => Current.CurrentMap.MapName == door.MapName && Current.state != Chapter.GameState.ChangingMaps, 300, false));
         }
 
         /// <summary>
@@ -84,7 +68,7 @@ namespace CynoNix.Tests
         {
             StandBy(door.PortalRec.Center.X);
             f.Press(Keys.F);
-            Assert.True(PlayUntil(() => Current.CurrentMap.MapName == nextMap && Current.state != Chapter.GameState.ChangingMaps, 300, false));
+            Assert.True(f.PlayUntil(() => Current.CurrentMap.MapName == nextMap && Current.state != Chapter.GameState.ChangingMaps, 300, false));
         }
 
         /// <summary>
@@ -95,7 +79,7 @@ namespace CynoNix.Tests
             StandBy(npc.Rec.Center.X + offset);
             f.Press(Keys.F);
             Assert.True(npc.Talking);
-            Assert.True(PlayUntil(() => !npc.Talking, 3000));
+            Assert.True(f.PlayUntil(() => !npc.Talking, 3000));
         }
 
         [Fact]
@@ -141,7 +125,7 @@ namespace CynoNix.Tests
             StandBy(paul.Rec.Center.X + 60);
             f.Press(Keys.F);
             Assert.Equal("FinishingHairOfGold", Current.currentScene.GetType().Name);
-            Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Game, 3000));
+            Assert.True(f.PlayUntil(() => Current.state == Chapter.GameState.Game, 3000));
             Assert.True(Current.ChapterBooleans["finishedHairOfGoldQuest"]);
             Assert.False(Player.StoryItems.ContainsKey("Hair of Gold"));
             Assert.Same(SkillManager.AllSkills["Quick Retort"], Player.utilitySkill);
@@ -150,7 +134,7 @@ namespace CynoNix.Tests
             // Back in her room, the way up now leads into the boxing ring, where the Janitor waits.
             GoTo(PrincessLockerRoom.ToJanitor);
             WalkThrough(PrincessLockerRoom.ToJanitor, "Boxing Ring");
-            Assert.True(PlayUntil(() => Current.BossFight, 300, false));
+            Assert.True(f.PlayUntil(() => Current.BossFight, 300, false));
             Assert.Equal("JanitorBoss", Current.CurrentBoss.GetType().Name);
         }
 
@@ -159,13 +143,13 @@ namespace CynoNix.Tests
         {
             NewGameIn(Game.ChapterOne, Game1.ChapterState.chapterOne);
             GoTo(BoxingRing.toPrincess);
-            Assert.True(PlayUntil(() => Current.BossFight && Current.state == Chapter.GameState.Game, 600, false));
+            Assert.True(f.PlayUntil(() => Current.BossFight && Current.state == Chapter.GameState.Game, 600, false));
 
             // He falls (his fight is CombatTests' business); his own death starts his defeat scene.
             Current.CurrentBoss.Health = 0;
-            Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Cutscene, 300, false));
+            Assert.True(f.PlayUntil(() => Current.state == Chapter.GameState.Cutscene, 300, false));
             Assert.Equal("JanitorCutscene", Current.currentScene.GetType().Name);
-            Assert.True(PlayUntil(() => Current == Game.ChapterTwo && Current.state == Chapter.GameState.Game, 3000));
+            Assert.True(f.PlayUntil(() => Current == Game.ChapterTwo && Current.state == Chapter.GameState.Game, 3000));
             Assert.Equal(Game1.ChapterState.chapterTwo, Game.chapterState);
             Assert.Equal("Janitor's Closet", Current.CurrentMap.MapName);
             Assert.True(Player.VitalRec.Intersects(JanitorCloset.ToArtHall.PortalRec));
@@ -184,7 +168,7 @@ namespace CynoNix.Tests
 
             // He falls; his own death hands over to the chapter's end.
             robatto.Health = 0;
-            Assert.True(PlayUntil(() => Current == Game.ChapterThree, 6000));
+            Assert.True(f.PlayUntil(() => Current == Game.ChapterThree, 6000));
             Assert.True(Game.ChapterTwo.ChapterBooleans["defeatedRobatto"]);
             Assert.Equal(Game1.ChapterState.chapterThree, Game.chapterState);
             Assert.Equal("ChapterThreeOpening", Current.currentScene.GetType().Name);
@@ -194,16 +178,16 @@ namespace CynoNix.Tests
         {
             NewGameIn(Game.ChapterThree, Game1.ChapterState.chapterThree);
             GoTo(Door("Axis of Literature", "Frankenstein's Lab"));
-            Assert.True(PlayUntil(() => Current.BossFight && Current.state == Chapter.GameState.Game, 3000));
+            Assert.True(f.PlayUntil(() => Current.BossFight && Current.state == Chapter.GameState.Game, 3000));
             RobattoBoss robatto = Assert.IsType<RobattoBoss>(Current.CurrentBoss);
 
             // Dr. Frankenstein comes in and turns into the Literature Guardian.
-            Assert.True(PlayUntil(() => Current.SecondBoss != null, 3000, false));
+            Assert.True(f.PlayUntil(() => Current.SecondBoss != null, 3000, false));
 
             // Both fall; their own deaths end the chapter.
             robatto.Health = 0;
             Current.SecondBoss.Health = 0;
-            Assert.True(PlayUntil(() => Current == Game.ChapterFour, 6000));
+            Assert.True(f.PlayUntil(() => Current == Game.ChapterFour, 6000));
             Assert.True(Game.ChapterThree.ChapterBooleans["monicaDown"]);
             Assert.Equal(Game1.ChapterState.chapterFour, Game.chapterState);
             Assert.Equal("ChapterFourOpening", Current.currentScene.GetType().Name);
@@ -215,12 +199,12 @@ namespace CynoNix.Tests
             NewGameIn(Game.ChapterFour, Game1.ChapterState.chapterFour);
             // Dropped in at the top, where Treachery's way down lands.
             GoTo((Portal)typeof(Game1).Assembly.GetType("CynoNix.OutsideInfernoAxis").GetField("fromTreachery").GetValue(null));
-            Assert.True(PlayUntil(() => Current.currentScene != null && Current.currentScene.GetType().Name == "CH4EndPart1", 3000, false));
-            Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Game, 3000));
+            Assert.True(f.PlayUntil(() => Current.currentScene != null && Current.currentScene.GetType().Name == "CH4EndPart1", 3000, false));
+            Assert.True(f.PlayUntil(() => Current.state == Chapter.GameState.Game, 3000));
             for (int i = 0; i < 100 && Current.state == Chapter.GameState.Game; i++)
                 f.Press(5, Keys.Right);
             Assert.Equal("CH4EndPart2", Current.currentScene.GetType().Name);
-            Assert.True(PlayUntil(() => Current == Game.ChapterFive, 6000));
+            Assert.True(f.PlayUntil(() => Current == Game.ChapterFive, 6000));
             Assert.Equal(Game1.ChapterState.chapterFive, Game.chapterState);
             Assert.Equal("ChapterFiveOpening2", Current.currentScene.GetType().Name);
         }
@@ -230,7 +214,7 @@ namespace CynoNix.Tests
         {
             NewGameIn(Game.ChapterFive, Game1.ChapterState.chapterFive);
             GoTo(ElisOffice.toLibraryFour);
-            Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Game, 6000));
+            Assert.True(f.PlayUntil(() => Current.state == Chapter.GameState.Game, 6000));
 
             // Eli thrown back in after his third heal is down, as ElisOffice marks it.
             Game.ChapterFive.ChapterBooleans["eliDefeated"] = true;

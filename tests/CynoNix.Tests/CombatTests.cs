@@ -32,13 +32,6 @@ namespace CynoNix.Tests
             }
         }
 
-        bool RunUntil(Func<bool> done, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !done(); i++)
-                f.Frames(1);
-            return done();
-        }
-
         /// <summary>
         /// New Game, the opening daydream skipped with Back held, then play in the Dark Alleyway.
         /// </summary>
@@ -83,7 +76,7 @@ namespace CynoNix.Tests
             int x = right ? player.VitalRec.Right - 60 : player.VitalRec.Left - 170;
             Goblin g = new Goblin(new Vector2(x, map.Platforms[0].RecY - 215), "Goblin", f.Game, ref player, map, level);
             map.AddEnemyToEnemyList(g);
-            Assert.True(RunUntil(() => !g.Respawning && g.CurrentPlat != null, 120));
+            Assert.True(f.RunUntil(() => !g.Respawning && g.CurrentPlat != null, 120));
             return g;
         }
 
@@ -129,7 +122,7 @@ namespace CynoNix.Tests
                 P.PositionX += loot.Rec.Center.X - P.VitalRec.Center.X;
                 P.PositionY += loot.Rec.Center.Y - P.VitalRec.Center.Y;
                 P.UpdatePosition();
-                Assert.True(RunUntil(() => P.EnemyDrops.ContainsKey("Goblin Rubles"), 60));
+                Assert.True(f.RunUntil(() => P.EnemyDrops.ContainsKey("Goblin Rubles"), 60));
                 Assert.Equal(1, P.EnemyDrops["Goblin Rubles"]);
             }
             finally
@@ -145,11 +138,11 @@ namespace CynoNix.Tests
             Goblin goblin = GoblinInFront(Enemy.EnemyLevel.five);
             goblin.Hostile = true;
             int health = P.Health;
-            Assert.True(RunUntil(() => P.Health < health, 300), "the goblin never hit");
+            Assert.True(f.RunUntil(() => P.Health < health, 300), "the goblin never hit");
             Assert.True(P.KnockedBack);
 
             P.Health = 1;
-            Assert.True(RunUntil(() => Current.state == Chapter.GameState.dead, 900), "no death screen");
+            Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.dead, 900), "no death screen");
             Assert.Equal(Player.PlayerState.dead, P.playerState);
             Assert.Equal(0, P.Health);
             f.Frames(5);
@@ -247,7 +240,7 @@ namespace CynoNix.Tests
 
             // A hostile goblin's hit throws the player away from it.
             left.Hostile = true;
-            Assert.True(RunUntil(() => P.KnockedBack, 300));
+            Assert.True(f.RunUntil(() => P.KnockedBack, 300));
             Assert.True(P.VelocityX > 0);
         }
         [Fact]
@@ -262,7 +255,7 @@ namespace CynoNix.Tests
             Current.CurrentMap.ForceToNewMap(DarkAlleyway.toOldWarehouse, BoxingRing.toPrincess);
 
             // The bell rings the first round in, and both fighters stand in their corners.
-            Assert.True(RunUntil(() => Current.BossFight && Current.state == Chapter.GameState.Game && P.VitalRec.X > 800, 600));
+            Assert.True(f.RunUntil(() => Current.BossFight && Current.state == Chapter.GameState.Game && P.VitalRec.X > 800, 600));
             Boss janitor = Current.CurrentBoss;
             Assert.Equal("JanitorBoss", janitor.GetType().Name);
             int fullBar = janitor.healthBarRec.Width;
@@ -289,7 +282,7 @@ namespace CynoNix.Tests
 
             // His defeat scene, skipped, ends the fight and hands over the Book Spray.
             f.Press(80, Keys.Back);
-            Assert.True(RunUntil(() => Current.state == Chapter.GameState.Game, 300));
+            Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.Game, 300));
             Assert.False(Current.BossFight);
             Assert.Null(Current.CurrentBoss);
             Assert.True(P.StoryItems.ContainsKey("Book Spray"));

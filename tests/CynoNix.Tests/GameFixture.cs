@@ -35,6 +35,30 @@ namespace CynoNix.Tests
                 Game.RunOneFrame();
         }
 
+        /// <summary>Runs frames until the condition holds or maxFrames have run.</summary>
+        public bool RunUntil(Func<bool> done, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++)
+                Frames(1);
+            return done();
+        }
+
+        /// <summary>
+        /// Runs frames, tapping Enter now and then to read dialogue on, until the condition holds.
+        /// </summary>
+        public bool PlayUntil(Func<bool> done, int maxFrames, bool tapEnter = true)
+        {
+            for (int i = 0; i < maxFrames; i += 10)
+            {
+                if (done())
+                    return true;
+                if (tapEnter)
+                    Press(Keys.Enter);
+                Frames(8);
+            }
+            return done();
+        }
+
         /// <summary>Holds the keys down for the given frames, then releases them for one frame.</summary>
         public void Press(int frames, params Keys[] pressed)
         {

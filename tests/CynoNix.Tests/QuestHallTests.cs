@@ -27,13 +27,6 @@ namespace CynoNix.Tests
         Player P { get { return f.Game.Player; } }
         Dictionary<string, NPC> NPCs { get { return f.Game.SideQuestManager.nPCs; } }
 
-        bool RunUntil(Func<bool> done, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !done(); i++)
-                f.Frames(1);
-            return done();
-        }
-
         /// <summary>New game, then the given chapter made current in the hall the door stands in.</summary>
         void PlayInHall(Chapter chapter, Game1.ChapterState chapterState, Portal door)
         {
@@ -45,7 +38,7 @@ namespace CynoNix.Tests
             Game.CurrentChapter = chapter;
             f.Frames(1);
             Current.CurrentMap.ForceToNewMap(Current.CurrentMap.Portals.Keys.First(), door);
-            Assert.True(RunUntil(() => Current.CurrentMap.MapName == door.MapName && Current.state == Chapter.GameState.Game, 300));
+            Assert.True(f.RunUntil(() => Current.CurrentMap.MapName == door.MapName && Current.state == Chapter.GameState.Game, 300));
             f.Frames(20);
         }
 
@@ -53,7 +46,7 @@ namespace CynoNix.Tests
         void WalkTo(int x)
         {
             Keys way = x < P.VitalRec.Center.X ? Controls.left.key : Controls.right.key;
-            Assert.True(RunUntil(() =>
+            Assert.True(f.RunUntil(() =>
             {
                 f.Press(1, way);
                 return way == Controls.left.key ? P.VitalRec.Center.X <= x : P.VitalRec.Center.X >= x;
@@ -68,7 +61,7 @@ namespace CynoNix.Tests
             WalkTo(door.PortalRec.Center.X);
             Assert.True(P.VitalRec.Intersects(door.PortalRec));
             f.Press(Controls.interact.key);
-            Assert.True(RunUntil(() => Current.CurrentMap.MapName == nextMap && Current.state == Chapter.GameState.Game, 400));
+            Assert.True(f.RunUntil(() => Current.CurrentMap.MapName == nextMap && Current.state == Chapter.GameState.Game, 400));
             f.Frames(20);
         }
 
@@ -81,7 +74,7 @@ namespace CynoNix.Tests
             WalkTo(npc.Rec.Center.X + 40);
             f.Press(Controls.interact.key);
             Assert.True(npc.Talking || Current.state != Chapter.GameState.Game);
-            Assert.True(RunUntil(() =>
+            Assert.True(f.RunUntil(() =>
             {
                 if (npc.Talking)
                     f.Press(Keys.Enter);
@@ -117,7 +110,7 @@ namespace CynoNix.Tests
         void FightRound(DwarvesDruidsChallenge c)
         {
             Skill discuss = P.EquippedSkills[1];
-            Assert.True(RunUntil(() =>
+            Assert.True(f.RunUntil(() =>
             {
                 Enemy e = Current.CurrentMap.EnemiesInMap.OrderBy(x => Math.Abs(x.VitalRec.Center.X - P.VitalRec.Center.X)).FirstOrDefault();
                 if (e == null)
@@ -156,11 +149,11 @@ namespace CynoNix.Tests
             f.Press(Keys.Down);
             f.Press(Keys.Enter);
             f.Press(Keys.Enter);
-            Assert.True(RunUntil(() => Current.state == Chapter.GameState.arena, 400));
+            Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.arena, 400));
             BeginnersTraining c = Assert.IsType<BeginnersTraining>(Game.dwarvesDruidsChallengeManager.currentChallenge);
             Assert.Equal("Gymnasium", Current.CurrentMap.MapName);
             c.startingRound.nextRound = null;
-            Assert.True(RunUntil(() =>
+            Assert.True(f.RunUntil(() =>
             {
                 if (NPCs["Weapons Master"].Talking)
                     f.Press(Keys.Enter);
@@ -196,7 +189,7 @@ namespace CynoNix.Tests
             Assert.Equal(3, Current.CurrentMap.EnemiesInMap.Count);
 
             Enemy e = Current.CurrentMap.EnemiesInMap.OrderBy(x => Math.Abs(x.VitalRec.Center.X - P.VitalRec.Center.X)).First();
-            Assert.True(RunUntil(() =>
+            Assert.True(f.RunUntil(() =>
             {
                 int d = e.VitalRec.Center.X - P.VitalRec.Center.X;
                 f.Press(2, Math.Abs(d) > 200 || P.FacingRight != d > 0 ? (d > 0 ? Controls.right.key : Controls.left.key) : Controls.secondSkill.key);
@@ -206,7 +199,7 @@ namespace CynoNix.Tests
             f.Press(Keys.Escape);
             f.Press(Keys.Enter);
             f.Press(Keys.Enter);
-            Assert.True(RunUntil(() => Current.state == Chapter.GameState.Game, 400));
+            Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.Game, 400));
             Assert.Equal("Gym Lobby", Current.CurrentMap.MapName);
             Assert.Equal(1, P.Level);
             Assert.Null(P.EquippedWeapon);
@@ -223,17 +216,17 @@ namespace CynoNix.Tests
             int textbooks = P.Textbooks;
             BeginnersTraining c = StartBattleTraining();
             FightRound(c);
-            Assert.True(RunUntil(() =>
+            Assert.True(f.RunUntil(() =>
             {
                 if (NPCs["Weapons Master"].Talking)
                     f.Press(Keys.Enter);
                 return c.state == DwarvesDruidsChallenge.State.roulette;
             }, 1500));
             Assert.True(c.completed);
-            Assert.True(RunUntil(() => { f.Press(Keys.Enter); return c.rewardOne != null; }, 400));
+            Assert.True(f.RunUntil(() => { f.Press(Keys.Enter); return c.rewardOne != null; }, 400));
             Assert.Equal(textbooks + 1, P.Textbooks);
-            Assert.True(RunUntil(() => { f.Press(Keys.Enter); return Current.state != Chapter.GameState.arena; }, 400));
-            Assert.True(RunUntil(() => Current.state == Chapter.GameState.Game, 300));
+            Assert.True(f.RunUntil(() => { f.Press(Keys.Enter); return Current.state != Chapter.GameState.arena; }, 400));
+            Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.Game, 300));
             Assert.Equal("Gym Lobby", Current.CurrentMap.MapName);
             Assert.Equal(30 + (c.rewardOne.GetType().Name == "Money" ? 15 : 0), P.Money);
         }
@@ -293,14 +286,14 @@ namespace CynoNix.Tests
             // The boss is struck down as SideGamesTests strikes it; the fight is no part of this path.
             WalkTo(1000);
             Enemy boss = Assert.Single(lab.EnemiesInMap, e => e is MamaBoard);
-            Assert.True(RunUntil(() => boss.CanBeHit, 600));
+            Assert.True(f.RunUntil(() => boss.CanBeHit, 600));
             boss.TakeHit(100000, Vector2.Zero, boss.VitalRec, AttackType.AttackTypes.none, AttackType.RangedOrMelee.Melee);
-            Assert.True(RunUntil(() => P.StoryItems.ContainsKey("Antivirus Reward Key"), 1500));
+            Assert.True(f.RunUntil(() => P.StoryItems.ContainsKey("Antivirus Reward Key"), 1500));
             Assert.Equal(1, beta.betaBossDefeats["Antivirus"]);
 
             Rectangle weaponLock = (Rectangle)Start.Field(lab, "weaponLockRec");
             WalkTo(weaponLock.Center.X);
-            Assert.True(RunUntil(() => { f.Press(1, Controls.interact.key); return beta.betaBossBooleans["AntivirusWeapon"]; }, 120));
+            Assert.True(f.RunUntil(() => { f.Press(1, Controls.interact.key); return beta.betaBossBooleans["AntivirusWeapon"]; }, 120));
             Assert.Equal(0, P.StoryItems.ContainsKey("Antivirus Reward Key") ? P.StoryItems["Antivirus Reward Key"] : 0);
         }
     }

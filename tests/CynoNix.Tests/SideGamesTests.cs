@@ -25,17 +25,10 @@ namespace CynoNix.Tests
         DDChallengeManager Manager { get { return f.Game.dwarvesDruidsChallengeManager; } }
         NPC WeaponsMaster { get { return f.Game.SideQuestManager.nPCs["Weapons Master"]; } }
 
-        bool RunUntil(Func<bool> done, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !done(); i++)
-                f.Frames(1);
-            return done();
-        }
-
         /// <summary>Runs frames, reading the Weapons Master's lines on with Enter, until done.</summary>
         bool RunReadingUntil(Func<bool> done, int maxFrames)
         {
-            return RunUntil(() =>
+            return f.RunUntil(() =>
             {
                 if (WeaponsMaster.Talking)
                     f.Press(Keys.Enter);
@@ -55,7 +48,7 @@ namespace CynoNix.Tests
             Game.CurrentChapter = Game.ChapterOne;
             MapClass map = Game1.mapManager.maps[door.MapName];
             Current.CurrentMap.ForceToNewMap(Current.CurrentMap.Portals.Keys.First(), door);
-            Assert.True(RunUntil(() => Current.CurrentMap == map && Current.state == Chapter.GameState.Game, 300));
+            Assert.True(f.RunUntil(() => Current.CurrentMap == map && Current.state == Chapter.GameState.Game, 300));
         }
 
         void StandAt(int centerX)
@@ -95,7 +88,7 @@ namespace CynoNix.Tests
             P.Money = 50;
             OpenQuestHall();
             ChooseFirstTraining();
-            Assert.True(RunUntil(() => Current.state == Chapter.GameState.arena, 400));
+            Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.arena, 400));
             Assert.Equal("Gymnasium", Current.CurrentMap.MapName);
             Assert.IsType<BeginnersTraining>(Manager.currentChallenge);
         }
@@ -103,7 +96,7 @@ namespace CynoNix.Tests
         /// <summary>Kills every enemy of the map until the round is cleared.</summary>
         void ClearRound(DwarvesDruidsChallenge c)
         {
-            Assert.True(RunUntil(() =>
+            Assert.True(f.RunUntil(() =>
             {
                 foreach (Enemy e in Current.CurrentMap.EnemiesInMap)
                     e.Health = 0;
@@ -160,7 +153,7 @@ namespace CynoNix.Tests
             OpenQuestHall();
             ChooseFirstTraining();
             Assert.Equal(30, P.Money);
-            Assert.True(RunUntil(() => Current.state == Chapter.GameState.arena, 400));
+            Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.arena, 400));
             Assert.Equal("Gymnasium", Current.CurrentMap.MapName);
             BeginnersTraining c = Assert.IsType<BeginnersTraining>(Manager.currentChallenge);
             Assert.Equal(5, P.Level);
@@ -190,11 +183,11 @@ namespace CynoNix.Tests
 
             Assert.True(RunReadingUntil(() => c.state == DwarvesDruidsChallenge.State.roulette, 1500));
             Assert.True(c.completed);
-            Assert.True(RunUntil(() => { f.Press(Keys.Enter); return c.rewardOne != null; }, 400));
+            Assert.True(f.RunUntil(() => { f.Press(Keys.Enter); return c.rewardOne != null; }, 400));
             Assert.Equal(textbooks + 1, P.Textbooks);
             Assert.Contains(c.rewardOne, c.possibleRewards);
-            Assert.True(RunUntil(() => { f.Press(Keys.Enter); return Current.state != Chapter.GameState.arena; }, 400));
-            Assert.True(RunUntil(() => Current.state == Chapter.GameState.Game, 300));
+            Assert.True(f.RunUntil(() => { f.Press(Keys.Enter); return Current.state != Chapter.GameState.arena; }, 400));
+            Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.Game, 300));
 
             Assert.Equal("Gym Lobby", Current.CurrentMap.MapName);
             Assert.Equal(8, P.Level);
@@ -221,7 +214,7 @@ namespace CynoNix.Tests
             f.Press(Keys.Enter);
             Assert.Equal(Chapter.GameState.arena, Current.state);
             Assert.Equal(DwarvesDruidsChallenge.State.quitting, c.state);
-            Assert.True(RunUntil(() => Current.state == Chapter.GameState.Game, 400));
+            Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.Game, 400));
             Assert.Equal("Gym Lobby", Current.CurrentMap.MapName);
             Assert.Empty(Game1.mapManager.maps["Gymnasium"].EnemiesInMap);
             Assert.Equal(DwarvesDruidsChallenge.State.none, c.state);
@@ -313,14 +306,14 @@ namespace CynoNix.Tests
 
             StandAt(gate.PortalRec.Center.X);
             f.Press(Keys.F);
-            Assert.True(RunUntil(() => Current.CurrentMap == bossMap && Current.state == Chapter.GameState.Game, 300));
+            Assert.True(f.RunUntil(() => Current.CurrentMap == bossMap && Current.state == Chapter.GameState.Game, 300));
 
             StandAt(1000);
             Enemy boss = Assert.Single(bossMap.EnemiesInMap.OfType<MamaBoard>());
             Assert.False(P.StoryItems.ContainsKey("Antivirus Reward Key"));
-            Assert.True(RunUntil(() => boss.CanBeHit, 600));
+            Assert.True(f.RunUntil(() => boss.CanBeHit, 600));
             boss.TakeHit(100000, Vector2.Zero, boss.VitalRec, AttackType.AttackTypes.none, AttackType.RangedOrMelee.Melee);
-            Assert.True(RunUntil(() => P.StoryItems.ContainsKey("Antivirus Reward Key"), 1500));
+            Assert.True(f.RunUntil(() => P.StoryItems.ContainsKey("Antivirus Reward Key"), 1500));
             Assert.Equal(1, P.StoryItems["Antivirus Reward Key"]);
             Assert.True(beta.betaBossBooleans["AntivirusDestroyed"]);
             Assert.Equal(1, beta.betaBossDefeats["Antivirus"]);

@@ -21,22 +21,6 @@ namespace CynoNix.Tests
         Chapter Current { get { return f.Game.CurrentChapter; } }
         Player Player { get { return f.Game.Player; } }
 
-        /// <summary>
-        /// Runs frames, tapping Enter now and then to read dialogue on, until the condition holds.
-        /// </summary>
-        bool PlayUntil(Func<bool> done, int maxFrames, bool tapEnter = true)
-        {
-            for (int i = 0; i < maxFrames; i += 10)
-            {
-                if (done())
-                    return true;
-                if (tapEnter)
-                    f.Press(Keys.Enter);
-                f.Frames(8);
-            }
-            return done();
-        }
-
         void NewGameSkippingTheOpening()
         {
             f.Press(Keys.Enter);
@@ -53,7 +37,7 @@ namespace CynoNix.Tests
             NewGameSkippingTheOpening();
             Game.Prologue.prologueScenes = Prologue.PrologueScenes.DaydreamFinalShowdownEnd;
             Current.state = Chapter.GameState.Cutscene;
-            Assert.True(PlayUntil(() => Current == Game.ChapterOne && Current.state == Chapter.GameState.Game, 1500));
+            Assert.True(f.PlayUntil(() => Current == Game.ChapterOne && Current.state == Chapter.GameState.Game, 1500));
         }
 
         /// <summary>
@@ -72,7 +56,7 @@ namespace CynoNix.Tests
         {
             MapClass map = Game1.mapManager.maps[mapName];
             Current.CurrentMap.ForceToNewMap(Current.CurrentMap.Portals.Keys.First(), map.Portals.Keys.First());
-            Assert.True(PlayUntil(() => Current.CurrentMap == map && Current.state == Chapter.GameState.Game, 300, false));
+            Assert.True(f.PlayUntil(() => Current.CurrentMap == map && Current.state == Chapter.GameState.Game, 300, false));
         }
 
         void StandBy(int x)
@@ -91,7 +75,7 @@ namespace CynoNix.Tests
             f.Press(Keys.F);
             Assert.True(npc.Talking);
             Assert.True(Current.TalkingToNPC);
-            Assert.True(PlayUntil(() => !npc.Talking, 3000));
+            Assert.True(f.PlayUntil(() => !npc.Talking, 3000));
             Assert.False(Current.TalkingToNPC);
         }
 
@@ -103,7 +87,7 @@ namespace CynoNix.Tests
             Assert.Equal(Chapter.GameState.Cutscene, Current.state);
             Assert.Equal("DaydreamStart", Current.currentScene.GetType().Name);
 
-            Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Game, 6000));
+            Assert.True(f.PlayUntil(() => Current.state == Chapter.GameState.Game, 6000));
             Assert.Equal("Dark Alleyway", Current.CurrentMap.MapName);
             float x = Player.PositionX;
             f.Press(30, Keys.Right);
@@ -135,8 +119,8 @@ namespace CynoNix.Tests
             f.Press(Keys.F);
             Assert.True(paul.Talking);
             Assert.Equal(0, paul.DialogueState);
-            Assert.True(PlayUntil(() => paul.DialogueState == 1, 600));
-            Assert.True(PlayUntil(() => !paul.Talking, 1200));
+            Assert.True(f.PlayUntil(() => paul.DialogueState == 1, 600));
+            Assert.True(f.PlayUntil(() => !paul.Talking, 1200));
 
             Assert.Contains(hairOfGold, Game.CurrentQuests);
             Assert.True(paul.AcceptedQuest);
@@ -169,7 +153,7 @@ namespace CynoNix.Tests
             f.Press(Keys.F);
             Assert.Equal(Chapter.GameState.Cutscene, Current.state);
             Assert.Equal("FinishingOmarQuestOne", Current.currentScene.GetType().Name);
-            Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Game, 3000));
+            Assert.True(f.PlayUntil(() => Current.state == Chapter.GameState.Game, 3000));
             Assert.DoesNotContain(quest, Game.CurrentQuests);
             Assert.True(Current.CompletedSideQuests.ContainsKey(quest.QuestName));
             Assert.True(quest.GivenRewards);
