@@ -91,13 +91,14 @@ namespace CynoNix.Tests
     
         /// <summary>
         /// A bomb the Science Guardian drops in the Axis of Science, and the bot bomb of the
-        /// corrupted H.A.M.M.E.L.T., charge, explode and go dead, each frame drawn on the way.
+        /// corrupted H.A.M.M.E.L.T., charge, explode and go dead, each frame drawn on the way
+        /// (in chapter two, where no boss there can end the player's run first).
         /// </summary>
         [Fact]
         public void ScienceGuardBombsExplodeToTheirEnd()
         {
             Start.Playing(f);
-            Enter(Game.ChapterFour, "Axis of Science");
+            Enter(Game.ChapterTwo, "Axis of Science");
             Game.CurrentChapter.state = Chapter.GameState.Game;
             MapClass map = Game.CurrentChapter.CurrentMap;
             ScienceGuardBomb karin = new ScienceGuardBomb(map.mapRec.X + 50, map.mapRec.Y + 150, 1, 300, 300, 30, ScienceGuardBomb.Type.karin);
