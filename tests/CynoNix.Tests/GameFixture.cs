@@ -26,6 +26,10 @@ namespace CynoNix.Tests
             Game = new Game1();
             // Seeded, so that every run rolls the same spawns, attacks and drops.
             Game1.randomNumberGen = new Random(1);
+            // One Update per frame stepped, however slow the machine: a fixed time step would run
+            // extra Updates to catch up with the clock, and a key held for n frames would then
+            // count more than n times.
+            Game.IsFixedTimeStep = false;
             Game.RunOneFrame();
         }
 
