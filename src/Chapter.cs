@@ -111,6 +111,9 @@ namespace CynoNix
             {
                 case GameState.Game:
                 case GameState.arena:
+                    // A scene hands back with state = Game: none is in hand in play, so one a
+                    // trigger starts after this Update's scene pick is not drawn as the last one.
+                    currentScene = null;
                     effectsManager.Update();
                     UpdateNotifications();
                     if (state == GameState.arena)
@@ -529,12 +532,10 @@ namespace CynoNix
         {
             GameState drawState = state == GameState.paused ? previousState : state;
 
-            if (drawState == GameState.Cutscene)
+            // Until the next Update picks the scene a trigger or a scene set, the world is drawn.
+            if (drawState == GameState.Cutscene && currentScene != null)
             {
-                if (currentScene != null)
-                {
-                    currentScene.Draw(s);
-                }
+                currentScene.Draw(s);
                 return;
             }
 
