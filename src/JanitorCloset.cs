@@ -1,6 +1,7 @@
 /*
  * The Janitor's Closet: the door back to the East Hall (the art hall), the way down to the
- * Princess' Room, and a burst of confetti that the celebration scene sets off.
+ * Princess' Room, the can of Book Spray Alan asks for, and a burst of confetti that the
+ * celebration scene sets off.
  */
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
@@ -29,6 +30,7 @@ namespace CynoNix
             AddBounds();
             AddNPCs();
             SetPortals();
+            storyItems.Add("1", new BookSpray(1000, platforms[0].RecY - Game1.emptyBox.Height));
 
             confetti = new List<ConfettiPiece>();
             for (int i = 0; i < 60; i++)

@@ -83,7 +83,7 @@ namespace CynoNix.Tests
         }
 
         [Fact]
-        public void AlanGivesHisBookSprayQuestWhenTalkedToFromEitherSide()
+        public void AlanGivesHisBookSprayQuestFromEitherSideAndTakesTheCanFromTheJanitorsCloset()
         {
             NewGameIn(Game.ChapterOne, Game1.ChapterState.chapterOne);
             GoTo(NorthHall.toScienceIntroRoom);
@@ -98,6 +98,19 @@ namespace CynoNix.Tests
             f.Press(Keys.F);
             Assert.True(alan.Talking);
             Assert.False(paul.Talking);
+            Assert.True(f.PlayUntil(() => !alan.Talking, 3000));
+
+            // A can lies in the Janitor's Closet; Alan takes it.
+            GoTo(JanitorCloset.ToArtHall);
+            StoryItem spray = Current.CurrentMap.StoryItems.Values.Single();
+            StandBy((int)spray.position.X + 35);
+            f.Press(Keys.F);
+            Assert.Equal(1, Player.StoryItems["Book Spray"]);
+            GoTo(NorthHall.toScienceIntroRoom);
+            TalkTo(alan, -60);
+            Assert.DoesNotContain(Game.ChapterOne.bookSprayQuest, Game.CurrentQuests);
+            Assert.True(Game.ChapterOne.bookSprayQuest.GivenRewards);
+            Assert.False(Player.StoryItems.ContainsKey("Book Spray"));
         }
 
         [Fact]
@@ -197,15 +210,34 @@ namespace CynoNix.Tests
         public void TheWayDownOutsideTheInfernoAxisEndsChapterFourAndChapterFiveOpens()
         {
             NewGameIn(Game.ChapterFour, Game1.ChapterState.chapterFour);
-            // Dropped in at the top, where Treachery's way down lands.
-            GoTo((Portal)typeof(Game1).Assembly.GetType("CynoNix.OutsideInfernoAxis").GetField("fromTreachery").GetValue(null));
-            Assert.True(f.PlayUntil(() => Current.currentScene != null && Current.currentScene.GetType().Name == "CH4EndPart1", 3000, false));
-            Assert.True(f.PlayUntil(() => Current.state == Chapter.GameState.Game, 3000));
+            GoTo(Door("Treachery", "Greed"));
+            // Tim's gift in his locker, his friends' next talk brings him, and the ground breaks.
+            Current.ChapterBooleans["metDemonFriends"] = true;
+            Current.ChapterBooleans["putFlowersInTimsLocker"] = true;
+            TalkTo(Current.NPCs["Demon Alan"], 0);
+            Assert.Equal("DemonTimScene", Current.currentScene.GetType().Name);
+            f.Press(70, Keys.Back);
+            Assert.Equal(Chapter.GameState.Game, Current.state);
+
+            // Down the hole after him, and the fall outside the Inferno Axis ends the chapter.
+            for (int i = 0; i < 60 && Current.CurrentMap.MapName == "Treachery"; i++)
+                f.Press(5, Keys.Left);
+            Assert.True(f.PlayUntil(() => Current.state == Chapter.GameState.Cutscene, 3000, false));
+            f.Frames(1);
+            Assert.Equal("CH4EndPart1", Current.currentScene.GetType().Name);
+            f.Press(70, Keys.Back);
+            Assert.Equal(Chapter.GameState.Game, Current.state);
             for (int i = 0; i < 100 && Current.state == Chapter.GameState.Game; i++)
                 f.Press(5, Keys.Right);
+            f.Frames(1);
             Assert.Equal("CH4EndPart2", Current.currentScene.GetType().Name);
-            Assert.True(f.PlayUntil(() => Current == Game.ChapterFive, 6000));
+            f.Press(70, Keys.Back);
+            f.Frames(1);
+            Assert.Equal("CH4EndPart3", Current.currentScene.GetType().Name);
+            f.Press(70, Keys.Back);
+            Assert.Same(Game.ChapterFive, Current);
             Assert.Equal(Game1.ChapterState.chapterFive, Game.chapterState);
+            f.Frames(1);
             Assert.Equal("ChapterFiveOpening2", Current.currentScene.GetType().Name);
         }
 
