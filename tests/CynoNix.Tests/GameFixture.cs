@@ -21,6 +21,8 @@ namespace CynoNix.Tests
 
         public Game1 Game { get; }
 
+        readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+
         public GameFixture()
         {
             Game = new Game1();
@@ -28,7 +30,7 @@ namespace CynoNix.Tests
             Game1.randomNumberGen = new Random(1);
             // One Update per frame stepped, however slow the machine: a fixed time step would run
             // extra Updates to catch up with the clock, and a key held for n frames would then
-            // count more than n times.
+            // count more than n times. Frames paces the steps instead.
             Game.IsFixedTimeStep = false;
             Game.RunOneFrame();
         }
@@ -36,7 +38,13 @@ namespace CynoNix.Tests
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++)
+            {
+                // At the game's 60 a second, for the videos that play by the clock.
+                while (clock.Elapsed < Game.TargetElapsedTime)
+                    System.Threading.Thread.Sleep(1);
+                clock.Restart();
                 Game.RunOneFrame();
+            }
         }
 
         /// <summary>Runs frames until the condition holds or maxFrames have run.</summary>

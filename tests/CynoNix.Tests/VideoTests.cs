@@ -77,12 +77,8 @@ namespace CynoNix.Tests
             Cutscene scene = f.Game.CurrentChapter.currentScene;
             Assert.Equal(MediaState.Playing, VideoOf(scene).State);
 
-            // The video plays by the clock: frames are stepped at the game's pace of 60 a second.
             for (int i = 0; i < 900 && f.Game.ChapterThree.chapterThreeScenes == ChapterThree.ChapterThreeScenes.ChapterThreeOpening; i++)
-            {
                 f.Frames(1);
-                Thread.Sleep(16);
-            }
             Assert.Equal(ChapterThree.ChapterThreeScenes.ChapterThreeOpeningTwo, f.Game.ChapterThree.chapterThreeScenes);
             f.Frames(1);
             Assert.NotSame(scene, f.Game.CurrentChapter.currentScene);
