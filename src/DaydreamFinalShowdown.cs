@@ -1,7 +1,8 @@
 /*
  * The last stand in the Depository of Doom. The Trenchcoat Kid, holding the princess next to his
  * bomb, taunts Detective Daryl once he walks in; when the taunt closes the bomb clock starts and
- * play returns, with attacking unlocked by the map because finalShowdownScenePlayed is set.
+ * play returns, with attacking unlocked by the map because finalShowdownScenePlayed is set, and
+ * his leader wakes to fight.
  */
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
@@ -53,6 +54,9 @@ namespace CynoNix
             timer = 0;
             (game.CurrentChapter.CurrentMap as DepositoryOfDoom).countdownStarted = true;
             (game.CurrentChapter.CurrentMap as DepositoryOfDoom).countdownTicking = true;
+            // The leader stood by relaxed and out of reach until the kid had spoken; now he fights.
+            (game.CurrentChapter.CurrentMap as DepositoryOfDoom).leader.relaxedStanding = false;
+            (game.CurrentChapter.CurrentMap as DepositoryOfDoom).leader.CanBeHit = true;
             game.CurrentChapter.state = Chapter.GameState.Game;
             player.playerState = Player.PlayerState.standing;
             game.CurrentChapter.CurrentMap.enteringMap = false;

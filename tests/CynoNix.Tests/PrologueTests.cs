@@ -8,7 +8,7 @@ using Xunit;
 namespace CynoNix.Tests
 {
     [Collection("Game")]
-    public class PrologueTests
+    public class PrologueTests : IDisposable
     {
         readonly GameFixture f;
 
@@ -16,6 +16,14 @@ namespace CynoNix.Tests
         {
             f = fixture;
             f.ToMainMenu();
+            // One update a frame: a fixed time step runs extra updates to catch up with real time
+            // when a frame draws slowly, and the fights then went differently from run to run.
+            f.Game.IsFixedTimeStep = false;
+        }
+
+        public void Dispose()
+        {
+            f.Game.IsFixedTimeStep = true;
         }
 
         Chapter Current { get { return f.Game.CurrentChapter; } }
@@ -25,10 +33,12 @@ namespace CynoNix.Tests
         /// Plays by keys as a person would until done holds: reads dialogue on with Enter, walks up
         /// to the nearest enemy it can reach, bolts it with the first skill from afar and chains
         /// the combo key on it close by, picks up health when hurt, and with no enemy in reach
-        /// walks into the door and presses Interact.
+        /// walks into the door and presses Interact. In a rush it heeds only what lies between it
+        /// and the door, and fights only the enemies it runs into.
         /// </summary>
-        bool PlayUntil(Func<bool> done, int maxSteps, Func<Rectangle> door = null)
+        bool PlayUntil(Func<bool> done, int maxSteps, Func<Rectangle> door = null, bool rush = false)
         {
+            Func<Rectangle, bool> ahead = r => !rush || r.Center.X - P.VitalRec.Center.X > 0 == door().Center.X - P.VitalRec.Center.X > 0;
             for (int step = 0; step < maxSteps; step++)
             {
                 if (done())
@@ -41,9 +51,9 @@ namespace CynoNix.Tests
                     f.Frames(4);
                     continue;
                 }
-                Enemy target = Current.CurrentMap.EnemiesInMap.Where(e => !e.Respawning && Math.Abs(e.VitalRec.Bottom - P.VitalRec.Bottom) < 150)
-                    .OrderBy(e => Math.Abs(e.VitalRec.Center.X - P.VitalRec.Center.X)).FirstOrDefault(e => door == null || Math.Abs(e.VitalRec.Center.X - P.VitalRec.Center.X) < 700);
-                HealthDrop drop = P.Health < P.totalMaxHealth ? Current.CurrentMap.HealthDrops.Where(h => Math.Abs(h.rec.Bottom - P.VitalRec.Bottom) < 150)
+                Enemy target = Current.CurrentMap.EnemiesInMap.Where(e => !e.Respawning && Math.Abs(e.VitalRec.Bottom - P.VitalRec.Bottom) < 150 && ahead(e.VitalRec))
+                    .OrderBy(e => Math.Abs(e.VitalRec.Center.X - P.VitalRec.Center.X)).FirstOrDefault(e => door == null || Math.Abs(e.VitalRec.Center.X - P.VitalRec.Center.X) < (rush ? 280 : 700));
+                HealthDrop drop = P.Health < P.totalMaxHealth ? Current.CurrentMap.HealthDrops.Where(h => Math.Abs(h.rec.Bottom - P.VitalRec.Bottom) < 150 && ahead(h.rec))
                     .OrderBy(h => Math.Abs(h.rec.Center.X - P.VitalRec.Center.X)).FirstOrDefault() : null;
                 Rectangle goal = target != null ? target.VitalRec : door != null ? door() : P.VitalRec;
                 int dx = goal.Center.X - P.VitalRec.Center.X;
@@ -95,6 +105,20 @@ namespace CynoNix.Tests
             Assert.True(PlayUntil(() => P.VitalRec.Center.X > 2500, 300, () => OldWarehouse.toDocks.PortalRec));
             Assert.True(PlayUntil(() => Current.state == Chapter.GameState.Cutscene, 300, () => new Rectangle(1440, 0, 20, 720)));
             Assert.True(PlayUntil(() => Current.CurrentMap is DetectiveDocks, 6000, () => OldWarehouse.toDocks.PortalRec));
+
+            // The docks: the first wave beaten on the way to the Depository's door starts the kid's
+            // flight. Of the five he leaves behind, the scene shows the key on the rightmost; Daryl
+            // rushes him, then the door, fighting only what stands in his way, while the rest and
+            // their respawns give chase.
+            Func<Rectangle> depository = () => DetectiveDocks.toDepository.PortalRec;
+            Assert.True(PlayUntil(() => f.Game.Prologue.ChapterBooleans["docksSceneTwoPlayed"], 6000, depository));
+            Assert.True(PlayUntil(() => P.StoryItems.ContainsKey("Warehouse Key"), 6000,
+                () => Current.CurrentMap.EnemiesInMap.OfType<TrenchcoatEnemy>().Where(t => t.hasKey).Select(t => t.VitalRec).FirstOrDefault(), true));
+            Assert.True(PlayUntil(() => Current.CurrentMap is DepositoryOfDoom, 6000, depository, true));
+
+            // The Depository of Doom: the kid's taunt, then his leader beaten with the maxed skills.
+            Assert.True(PlayUntil(() => Current == f.Game.ChapterOne, 9000));
+            Assert.True(f.PlayUntil(() => Current.CurrentMap is NorthHall && Current.state == Chapter.GameState.Game, 600));
         }
     }
 }
