@@ -8,7 +8,7 @@ using Xunit;
 namespace CynoNix.Tests
 {
     [Collection("Game")]
-    public class PrologueTests : IDisposable
+    public class PrologueTests
     {
         readonly GameFixture f;
 
@@ -16,14 +16,6 @@ namespace CynoNix.Tests
         {
             f = fixture;
             f.ToMainMenu();
-            // One update a frame: a fixed time step runs extra updates to catch up with real time
-            // when a frame draws slowly, and the fights then went differently from run to run.
-            f.Game.IsFixedTimeStep = false;
-        }
-
-        public void Dispose()
-        {
-            f.Game.IsFixedTimeStep = true;
         }
 
         Chapter Current { get { return f.Game.CurrentChapter; } }
