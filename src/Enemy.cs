@@ -127,7 +127,7 @@ namespace CynoNix
         void SetStatsForLevel(int lvl)
         {
             level = lvl;
-            maxHealth = health = 30 + level * level * 12;
+            maxHealth = health = (int)(30 + 2 * Math.Pow(level, 2.5));
             tolerance = level * level / 3;
             experienceGiven = 5 + level * level / 2;
             maxHealthDrop = 5 + level / 2;

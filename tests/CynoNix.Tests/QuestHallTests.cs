@@ -210,7 +210,7 @@ namespace CynoNix.Tests
         /// Battle training's first round is cleared by fighting with its loadout; the rewards panel
         /// and the roulette pay out and the player is back in the Gym Lobby with the rewards.
         /// </summary>
-        [Fact(Skip = "Not yet won by keys: with the bolts now hurting, this loop beats two of the three 330-health Erls and leaves the third at about 50 health when the player's 190 runs out")]
+        [Fact]
         public void BattleTrainingsFirstRoundClearedByFightingPaysOutInTheGymLobby()
         {
             int textbooks = P.Textbooks;
