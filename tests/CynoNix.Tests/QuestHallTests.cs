@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.IsolatedStorage;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using CynoNix;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -91,6 +94,24 @@ namespace CynoNix.Tests
             GoThrough(TheFarSide.toGymLobby, "Gym Lobby");
         }
 
+        /// <summary>
+        /// Loads a save kept in Saves beside this file through the game's own load, as the main
+        /// menu's slot list does, from a file of its own in the store.
+        /// </summary>
+        void LoadSave(string name, [CallerFilePath] string here = null)
+        {
+            SaveFile file = new SaveFile() { fileName = name };
+            using (IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
+            {
+                using (Stream stream = store.OpenFile(name, FileMode.Create, FileAccess.Write))
+                    stream.Write(File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(here), "Saves", name)));
+                Game.SaveLoadManager.LoadGame(file);
+                store.DeleteFile(name);
+            }
+            Assert.Equal(Chapter.GameState.Game, Current.state);
+            f.Frames(20);
+        }
+
         void OpenQuestHall()
         {
             NPC keeper = NPCs["Keeper of the Quests"];
@@ -142,9 +163,11 @@ namespace CynoNix.Tests
         /// </summary>
         BeginnersTraining StartBattleTraining(List<Skill> ownSkills = null)
         {
-            WalkToTheGymLobby();
+            // A chapter-one save made at the Gym Lobby's outhouse, with the money picked up so far.
+            LoadSave("GymLobbyChapterOne.xml");
+            GoThrough(Bathroom.ToLastMap, "Gym Lobby");
             ownSkills?.AddRange(P.EquippedSkills);
-            P.Money = 50;
+            float money = P.Money;
             OpenQuestHall();
             f.Press(Keys.Down);
             f.Press(Keys.Enter);
@@ -152,6 +175,7 @@ namespace CynoNix.Tests
             Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.arena, 400));
             BeginnersTraining c = Assert.IsType<BeginnersTraining>(Game.dwarvesDruidsChallengeManager.currentChallenge);
             Assert.Equal("Gymnasium", Current.CurrentMap.MapName);
+            Assert.Equal(money - c.fee, P.Money);
             c.startingRound.nextRound = null;
             Assert.True(f.RunUntil(() =>
             {
@@ -213,8 +237,9 @@ namespace CynoNix.Tests
         [Fact]
         public void BattleTrainingsFirstRoundClearedByFightingPaysOutInTheGymLobby()
         {
-            int textbooks = P.Textbooks;
             BeginnersTraining c = StartBattleTraining();
+            int textbooks = P.Textbooks;
+            float money = P.Money;
             FightRound(c);
             Assert.True(f.RunUntil(() =>
             {
@@ -228,7 +253,7 @@ namespace CynoNix.Tests
             Assert.True(f.RunUntil(() => { f.Press(Keys.Enter); return Current.state != Chapter.GameState.arena; }, 400));
             Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.Game, 300));
             Assert.Equal("Gym Lobby", Current.CurrentMap.MapName);
-            Assert.Equal(30 + (c.rewardOne.GetType().Name == "Money" ? 15 : 0), P.Money);
+            Assert.Equal(money + (c.rewardOne.GetType().Name == "Money" ? 15 : 0), P.Money);
         }
 
         /// <summary>
@@ -296,5 +321,6 @@ namespace CynoNix.Tests
             Assert.True(f.RunUntil(() => { f.Press(1, Controls.interact.key); return beta.betaBossBooleans["AntivirusWeapon"]; }, 120));
             Assert.Equal(0, P.StoryItems.ContainsKey("Antivirus Reward Key") ? P.StoryItems["Antivirus Reward Key"] : 0);
         }
+
     }
 }
