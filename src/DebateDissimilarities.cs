@@ -282,6 +282,8 @@ namespace CynoNix
         public override void LoadContent(bool p1 = true)
         {
             base.LoadContent(p1);
+            levelThreeSprite = rankThreeSprite;
+            levelFourSprite = rankFourSprite;
 
             // The stamina bar sheet holds three 207-px-wide pieces side by side, which Draw uses
             // as background, frame and fill.

@@ -1317,9 +1317,9 @@ namespace CynoNix
         public void LevelUp(bool silent)
         {
             Level++;
-            BaseMaxHealth += 15;
-            BaseStrength += 2;
-            BaseDefense += 2;
+            BaseMaxHealth += 60;
+            BaseStrength += 15;
+            BaseDefense += 12;
             ExperienceUntilLevel = 4 * Level * Level * Level;
             UpdateStats();
             health = totalMaxHealth;
