@@ -188,29 +188,27 @@ namespace CynoNix.Tests
         }
 
         /// <summary>
-        /// Under the monitor the Antivirus's face is on: Discuss Differences up close, in a jump
-        /// now and then, Shocking Statements while it rests.
+        /// Under the monitor the Antivirus's face is on: Discuss Differences up close, Shocking
+        /// Statements while it rests, jumping the saws that come at the player.
         /// </summary>
         void FightAntivirus(Enemy boss)
         {
             Skill discuss = P.EquippedSkills[1];
-            int frame = 0;
             bool done = f.RunUntil(() =>
             {
-                frame++;
-                if (frame % 100 == 0)
-                    File.AppendAllText("/tmp/i18_fight.txt", frame + " boss " + boss.Health + " " + boss.VitalRec + " player " + P.Health + "/" + P.totalMaxHealth + " " + P.VitalRec + " " + P.playerState + " enemies " + Current.CurrentMap.EnemiesInMap.Count + "\n");
                 if (boss.Health <= 0 || P.playerState == Player.PlayerState.dead)
                     return true;
                 int d = boss.VitalRec.Center.X - P.VitalRec.Center.X;
                 bool right = d > 0;
                 bool tired = (int)Start.Field(discuss, "tiredLevel") >= 10;
-                if (Math.Abs(d) > 100)
+                Projectile saw = Current.CurrentMap.Projectiles.FirstOrDefault(x => !x.dead && x.Rec.Bottom > P.VitalRec.Top + 40 && x.Rec.Top < P.VitalRec.Bottom
+                    && Math.Abs(x.Rec.Center.X - P.VitalRec.Center.X) < 300 && (x.Rec.Center.X < P.VitalRec.Center.X) == (x.cp.X > 0));
+                if (saw != null && P.CurrentPlat != null)
+                    f.Press(6, Controls.jump.key);
+                else if (Math.Abs(d) > 100)
                     f.Press(2, right ? Controls.right.key : Controls.left.key);
                 else if (P.FacingRight != right)
                     f.Press(1, right ? Controls.right.key : Controls.left.key);
-                else if (frame % 7 == 0 && P.CurrentPlat != null)
-                    f.Press(3, Controls.jump.key);
                 else
                     f.Press(2, tired ? Controls.firstSkill.key : Controls.secondSkill.key);
                 return false;
@@ -289,14 +287,12 @@ namespace CynoNix.Tests
         }
 
         /// <summary>
-        /// In chapter four, with the Asp's adventures behind him, the Skill Sorceress in the realm
-        /// behind the Dwarves & Druids Club hands out the Antivirus Ultimate's reconstruction; with
-        /// its materials brought back she pays its talisman and unlocks it; the engine's gate shows
-        /// and takes the talisman, the Antivirus beaten behind its portal gives its reward key, and
-        /// the key opens a reward lock.
+        /// From a chapter-four save, the Asp's adventures behind him and the materials in his pack:
+        /// the Skill Sorceress in the realm behind the Dwarves & Druids Club hands out the Antivirus
+        /// Ultimate's reconstruction, finished at once, and pays its talisman and unlocks it; the
+        /// engine's gate shows and takes the talisman, and its portal leads to the Antivirus.
         /// </summary>
-        [Fact(Skip = "Not yet won by keys: at level 30 the bot takes the Antivirus from 43000 to about 37400 before the player's 1840 health runs out")]
-        public void TheSkillSorceresssReconstructionOpensTheGateToItsBetaBossWhoseKeyOpensARewardLock()
+        Enemy ReconstructAndEnterTheAntivirusFight()
         {
             LoadSave("SouthHallChapterFour.xml");
             Assert.Equal("South Hall", Current.CurrentMap.MapName);
@@ -311,8 +307,6 @@ namespace CynoNix.Tests
             Quest q = Assert.Single(Game.CurrentSideQuests, x => x.QuestName == "Reconstruction: Antivirus Ultimate");
             Assert.True(beta.betaBossBooleans["betaBossEngineQuestUnlocked"]);
             Assert.False(beta.betaBossBooleans["AntivirusUnlocked"]);
-
-            // The materials are in his pack already.
             f.Frames(2);
             Assert.True(q.CompletedQuest);
             TalkTo(sorceress);
@@ -335,11 +329,29 @@ namespace CynoNix.Tests
             f.Frames(2);
             Portal gate = Assert.Single(realm.Portals.Keys, p => p.Type == Portal.DoorType.Portal && p.IsUseable);
             GoThrough(gate, realm.Portals[gate].MapName);
-            MapClass lab = Current.CurrentMap;
 
             WalkTo(1000);
-            Enemy boss = Assert.Single(lab.EnemiesInMap, e => e is MamaBoard);
+            Enemy boss = Assert.Single(Current.CurrentMap.EnemiesInMap, e => e is MamaBoard);
             Assert.True(f.RunUntil(() => boss.CanBeHit, 600));
+            return boss;
+        }
+
+        [Fact]
+        public void TheSkillSorceresssReconstructionOpensTheGateToItsBetaBoss()
+        {
+            Enemy boss = ReconstructAndEnterTheAntivirusFight();
+            Assert.Equal(boss.MaxHealth, boss.Health);
+        }
+
+        /// <summary>
+        /// The Antivirus beaten by keys gives its reward key, and the key opens a reward lock.
+        /// </summary>
+        [Fact(Skip = "Not yet won by keys: at level 30 with the beginner skills, the Antivirus (43000 health, tolerance 260) is down to about 37400 when the player's 1840 health runs out, mostly to the Mike Chips it summons")]
+        public void TheBetaBossBeatenByKeysGivesTheKeyThatOpensARewardLock()
+        {
+            Enemy boss = ReconstructAndEnterTheAntivirusFight();
+            MapClass lab = Current.CurrentMap;
+            BetaBossManager beta = Game.betaBossManager;
             FightAntivirus(boss);
             Assert.True(f.RunUntil(() => P.StoryItems.ContainsKey("Antivirus Reward Key"), 1500));
             Assert.Equal(1, beta.betaBossDefeats["Antivirus"]);
@@ -349,7 +361,5 @@ namespace CynoNix.Tests
             Assert.True(f.RunUntil(() => { f.Press(1, Controls.interact.key); return beta.betaBossBooleans["AntivirusWeapon"]; }, 120));
             Assert.Equal(0, P.StoryItems.ContainsKey("Antivirus Reward Key") ? P.StoryItems["Antivirus Reward Key"] : 0);
         }
-
-
     }
 }
