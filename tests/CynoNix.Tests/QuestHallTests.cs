@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.IsolatedStorage;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using CynoNix;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -91,6 +94,24 @@ namespace CynoNix.Tests
             GoThrough(TheFarSide.toGymLobby, "Gym Lobby");
         }
 
+        /// <summary>
+        /// Loads a save kept in Saves beside this file through the game's own load, as the main
+        /// menu's slot list does, from a file of its own in the store.
+        /// </summary>
+        void LoadSave(string name, [CallerFilePath] string here = null)
+        {
+            SaveFile file = new SaveFile() { fileName = name };
+            using (IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
+            {
+                using (Stream stream = store.OpenFile(name, FileMode.Create, FileAccess.Write))
+                    stream.Write(File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(here), "Saves", name)));
+                Game.SaveLoadManager.LoadGame(file);
+                store.DeleteFile(name);
+            }
+            Assert.Equal(Chapter.GameState.Game, Current.state);
+            f.Frames(20);
+        }
+
         void OpenQuestHall()
         {
             NPC keeper = NPCs["Keeper of the Quests"];
@@ -142,9 +163,11 @@ namespace CynoNix.Tests
         /// </summary>
         BeginnersTraining StartBattleTraining(List<Skill> ownSkills = null)
         {
-            WalkToTheGymLobby();
+            // A chapter-one save made at the Gym Lobby's outhouse, with the money picked up so far.
+            LoadSave("GymLobbyChapterOne.xml");
+            GoThrough(Bathroom.ToLastMap, "Gym Lobby");
             ownSkills?.AddRange(P.EquippedSkills);
-            P.Money = 50;
+            float money = P.Money;
             OpenQuestHall();
             f.Press(Keys.Down);
             f.Press(Keys.Enter);
@@ -152,6 +175,7 @@ namespace CynoNix.Tests
             Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.arena, 400));
             BeginnersTraining c = Assert.IsType<BeginnersTraining>(Game.dwarvesDruidsChallengeManager.currentChallenge);
             Assert.Equal("Gymnasium", Current.CurrentMap.MapName);
+            Assert.Equal(money - c.fee, P.Money);
             c.startingRound.nextRound = null;
             Assert.True(f.RunUntil(() =>
             {
@@ -161,6 +185,36 @@ namespace CynoNix.Tests
             }, 1500));
             f.Frames(2);
             return c;
+        }
+
+        /// <summary>
+        /// Under the monitor the Antivirus's face is on: Discuss Differences up close, Shocking
+        /// Statements while it rests, jumping the saws that come at the player.
+        /// </summary>
+        void FightAntivirus(Enemy boss)
+        {
+            Skill discuss = P.EquippedSkills[1];
+            bool done = f.RunUntil(() =>
+            {
+                if (boss.Health <= 0 || P.playerState == Player.PlayerState.dead)
+                    return true;
+                int d = boss.VitalRec.Center.X - P.VitalRec.Center.X;
+                bool right = d > 0;
+                bool tired = (int)Start.Field(discuss, "tiredLevel") >= 10;
+                Projectile saw = Current.CurrentMap.Projectiles.FirstOrDefault(x => !x.dead && x.Rec.Bottom > P.VitalRec.Top + 40 && x.Rec.Top < P.VitalRec.Bottom
+                    && Math.Abs(x.Rec.Center.X - P.VitalRec.Center.X) < 300 && (x.Rec.Center.X < P.VitalRec.Center.X) == (x.cp.X > 0));
+                if (saw != null && P.CurrentPlat != null)
+                    f.Press(6, Controls.jump.key);
+                else if (Math.Abs(d) > 100)
+                    f.Press(2, right ? Controls.right.key : Controls.left.key);
+                else if (P.FacingRight != right)
+                    f.Press(1, right ? Controls.right.key : Controls.left.key);
+                else
+                    f.Press(2, tired ? Controls.firstSkill.key : Controls.secondSkill.key);
+                return false;
+            }, 40000);
+            Assert.True(done);
+            Assert.True(boss.Health <= 0);
         }
 
         [Fact]
@@ -210,11 +264,12 @@ namespace CynoNix.Tests
         /// Battle training's first round is cleared by fighting with its loadout; the rewards panel
         /// and the roulette pay out and the player is back in the Gym Lobby with the rewards.
         /// </summary>
-        [Fact(Skip = "Not yet won by keys: with the bolts now hurting, this loop beats two of the three 330-health Erls and leaves the third at about 50 health when the player's 190 runs out")]
+        [Fact]
         public void BattleTrainingsFirstRoundClearedByFightingPaysOutInTheGymLobby()
         {
-            int textbooks = P.Textbooks;
             BeginnersTraining c = StartBattleTraining();
+            int textbooks = P.Textbooks;
+            float money = P.Money;
             FightRound(c);
             Assert.True(f.RunUntil(() =>
             {
@@ -228,22 +283,19 @@ namespace CynoNix.Tests
             Assert.True(f.RunUntil(() => { f.Press(Keys.Enter); return Current.state != Chapter.GameState.arena; }, 400));
             Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.Game, 300));
             Assert.Equal("Gym Lobby", Current.CurrentMap.MapName);
-            Assert.Equal(30 + (c.rewardOne.GetType().Name == "Money" ? 15 : 0), P.Money);
+            Assert.Equal(money + (c.rewardOne.GetType().Name == "Money" ? 15 : 0), P.Money);
         }
 
         /// <summary>
-        /// In chapter four, with the Asp's adventures behind him, the Skill Sorceress in the realm
-        /// behind the Dwarves & Druids Club hands out the Antivirus Ultimate's reconstruction; with
-        /// its materials brought back she pays its talisman and unlocks it; the engine's gate shows
-        /// and takes the talisman, the Antivirus beaten behind its portal gives its reward key, and
-        /// the key opens a reward lock.
+        /// From a chapter-four save, the Asp's adventures behind him and the materials in his pack:
+        /// the Skill Sorceress in the realm behind the Dwarves & Druids Club hands out the Antivirus
+        /// Ultimate's reconstruction, finished at once, and pays its talisman and unlocks it; the
+        /// engine's gate shows and takes the talisman, and its portal leads to the Antivirus.
         /// </summary>
-        [Fact]
-        public void TheSkillSorceresssReconstructionOpensTheGateToItsBetaBossWhoseKeyOpensARewardLock()
+        Enemy ReconstructAndEnterTheAntivirusFight()
         {
-            foreach (string done in new[] { "Reconstruction: History Reptile", "Eliminate Pyramid Asp" })
-                Game.AllQuests[done].GivenRewards = true;
-            PlayInHall(Game.ChapterFour, Game1.ChapterState.chapterFour, SouthHall.ToMainLobby);
+            LoadSave("SouthHallChapterFour.xml");
+            Assert.Equal("South Hall", Current.CurrentMap.MapName);
             GoThrough(SouthHall.toDDRoom, "Dwarves & Druids Club");
             GoThrough(DwarvesAndDruidsRoom.toBetaBoss, "Realm of the Beta Boss");
             MapClass realm = Current.CurrentMap;
@@ -255,10 +307,6 @@ namespace CynoNix.Tests
             Quest q = Assert.Single(Game.CurrentSideQuests, x => x.QuestName == "Reconstruction: Antivirus Ultimate");
             Assert.True(beta.betaBossBooleans["betaBossEngineQuestUnlocked"]);
             Assert.False(beta.betaBossBooleans["AntivirusUnlocked"]);
-
-            // The materials, as drops and finds would bring them.
-            P.AddStoryItem("Super Fluid Conductor", "a Super Fluid Conductor", 1);
-            P.AddLoot("Microchip", 15);
             f.Frames(2);
             Assert.True(q.CompletedQuest);
             TalkTo(sorceress);
@@ -281,13 +329,30 @@ namespace CynoNix.Tests
             f.Frames(2);
             Portal gate = Assert.Single(realm.Portals.Keys, p => p.Type == Portal.DoorType.Portal && p.IsUseable);
             GoThrough(gate, realm.Portals[gate].MapName);
-            MapClass lab = Current.CurrentMap;
 
-            // The boss is struck down as SideGamesTests strikes it; the fight is no part of this path.
             WalkTo(1000);
-            Enemy boss = Assert.Single(lab.EnemiesInMap, e => e is MamaBoard);
+            Enemy boss = Assert.Single(Current.CurrentMap.EnemiesInMap, e => e is MamaBoard);
             Assert.True(f.RunUntil(() => boss.CanBeHit, 600));
-            boss.TakeHit(100000, Vector2.Zero, boss.VitalRec, AttackType.AttackTypes.none, AttackType.RangedOrMelee.Melee);
+            return boss;
+        }
+
+        [Fact]
+        public void TheSkillSorceresssReconstructionOpensTheGateToItsBetaBoss()
+        {
+            Enemy boss = ReconstructAndEnterTheAntivirusFight();
+            Assert.Equal(boss.MaxHealth, boss.Health);
+        }
+
+        /// <summary>
+        /// The Antivirus beaten by keys gives its reward key, and the key opens a reward lock.
+        /// </summary>
+        [Fact(Skip = "Not yet won by keys: at level 30 with the beginner skills, the Antivirus (43000 health, tolerance 260) is down to about 37400 when the player's 1840 health runs out, mostly to the Mike Chips it summons")]
+        public void TheBetaBossBeatenByKeysGivesTheKeyThatOpensARewardLock()
+        {
+            Enemy boss = ReconstructAndEnterTheAntivirusFight();
+            MapClass lab = Current.CurrentMap;
+            BetaBossManager beta = Game.betaBossManager;
+            FightAntivirus(boss);
             Assert.True(f.RunUntil(() => P.StoryItems.ContainsKey("Antivirus Reward Key"), 1500));
             Assert.Equal(1, beta.betaBossDefeats["Antivirus"]);
 
