@@ -80,11 +80,13 @@ namespace CynoNix
             shieldBarRec = new Rectangle(hudX + 8, hudY - 18, hudWidth - 16, 12);
             hudRecY = hudY;
 
-            // The arena's walls, left then right: the solid platforms taller than they are wide.
+            // The arena's walls, left then right: the solid platforms taller than they are wide,
+            // the nearest on either side of the boss (a ring's ropes, not the map's edges).
             boundaries = cur.Platforms.Where(p => !p.Passable && p.Rec.Height > p.Rec.Width).OrderBy(p => p.Rec.X).ToList();
             if (boundaries.Count > 2)
             {
-                boundaries = new List<Platform>() { boundaries.First(), boundaries.Last() };
+                boundaries = new List<Platform>() { boundaries.LastOrDefault(p => p.Rec.Right <= pos.X) ?? boundaries.First(),
+                    boundaries.FirstOrDefault(p => p.Rec.X >= pos.X) ?? boundaries.Last() };
             }
         }
 
@@ -175,9 +177,13 @@ namespace CynoNix
             healthBarRec.Width = Math.Min(target, healthBarRec.Width + Math.Max(1, MaxBarWidth / 200));
         }
 
+        /// <summary>
+        /// Fills the boss: health to its maximum and the bar full.
+        /// </summary>
         public void SetHealthBarAtMax()
         {
-            healthBarRec.Width = (int)(MaxBarWidth * MathHelper.Clamp((float)health / maxHealth, 0, 1));
+            health = maxHealth;
+            healthBarRec.Width = MaxBarWidth;
         }
 
         /// <summary>
