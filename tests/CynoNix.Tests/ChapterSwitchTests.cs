@@ -1,5 +1,8 @@
 using System;
+using System.IO;
+using System.IO.IsolatedStorage;
 using System.Linq;
+using System.Xml.Linq;
 using CynoNix;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -7,7 +10,7 @@ using Xunit;
 namespace CynoNix.Tests
 {
     [Collection("Game")]
-    public class ChapterSwitchTests
+    public class ChapterSwitchTests : IDisposable
     {
         readonly GameFixture f;
 
@@ -34,6 +37,73 @@ namespace CynoNix.Tests
             chapter.CurrentMap = Current.CurrentMap;
             Game.chapterState = chapterState;
             Game.CurrentChapter = chapter;
+        }
+
+        byte[] keptSlot;
+        bool slotTaken;
+
+        /// <summary>
+        /// A save such as a player holds at this point of the story, loaded by keys from the main
+        /// menu's Load Game: the game's own save of a new game, with the chapter and the level (and
+        /// the base stats its level-ups give) written in. The first slot's file is kept and put back.
+        /// </summary>
+        void PlayFromSave(Game1.ChapterState chapterState, int level)
+        {
+            SaveFile slot = Game.SaveLoadManager.saveFiles[0];
+            using (IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
+            {
+                if (store.FileExists(slot.fileName))
+                {
+                    using (Stream stream = store.OpenFile(slot.fileName, FileMode.Open, FileAccess.Read))
+                    using (MemoryStream copy = new MemoryStream())
+                    {
+                        stream.CopyTo(copy);
+                        keptSlot = copy.ToArray();
+                    }
+                }
+                slotTaken = true;
+                f.Press(Keys.Enter);
+                f.Frames(2);
+                f.Press(70, Keys.Back);
+                Game.SaveLoadManager.selectedSaveFile = slot;
+                Game.SaveLoadManager.Save();
+                XDocument save;
+                using (Stream stream = store.OpenFile(slot.fileName, FileMode.Open, FileAccess.Read))
+                    save = XDocument.Load(stream);
+                XElement data = save.Root;
+                data.Element("chapterState").Value = ((int)chapterState).ToString();
+                data.Element("playerLevel").Value = level.ToString();
+                data.Element("playerBaseMaxHealth").Value = data.Element("playerHealth").Value = (100 + 15 * (level - 1)).ToString();
+                data.Element("playerBaseStrength").Value = (18 + 2 * (level - 1)).ToString();
+                data.Element("playerBaseDefense").Value = (15 + 2 * (level - 1)).ToString();
+                using (Stream stream = store.OpenFile(slot.fileName, FileMode.Create, FileAccess.Write))
+                    save.Save(stream);
+            }
+            f.ToMainMenu();
+            f.Press(Keys.Down);
+            f.Press(Keys.Enter);
+            f.Press(Keys.Enter);
+            f.Frames(2);
+            Assert.Equal(chapterState, Game.chapterState);
+            Assert.Equal(level, Player.Level);
+        }
+
+        public void Dispose()
+        {
+            if (!slotTaken)
+                return;
+            SaveFile slot = Game.SaveLoadManager.saveFiles[0];
+            using (IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
+            {
+                store.DeleteFile(slot.fileName);
+                if (keptSlot != null)
+                {
+                    using (Stream stream = store.OpenFile(slot.fileName, FileMode.Create, FileAccess.Write))
+                        stream.Write(keptSlot);
+                }
+            }
+            Game.SaveLoadManager = new SaveLoadManager(Game);
+            f.ToMainMenu();
         }
 
         /// <summary>
@@ -80,6 +150,66 @@ namespace CynoNix.Tests
             f.Press(Keys.F);
             Assert.True(npc.Talking);
             Assert.True(f.PlayUntil(() => !npc.Talking, 3000));
+        }
+
+        /// <summary>
+        /// Boxes the Janitor by keys: he blocks every blow until his own glove, struck back on its
+        /// way out, knocks him down. Out of reach while he winds up a punch, close in and punching
+        /// otherwise (a block slides him back to his corner, where he throws the glove); in front of
+        /// the glove's reach, punching, while he swings it; and punching while he is down.
+        /// </summary>
+        bool BoxTheJanitor(Boss janitor, int maxSteps)
+        {
+            for (int step = 0; step < maxSteps; step++)
+            {
+                if (Current.state == Chapter.GameState.Cutscene && Current.currentScene.GetType().Name == "JanitorCutscene")
+                    return true;
+                if (Player.playerState == Player.PlayerState.dead)
+                    return false;
+                if (Current.state != Chapter.GameState.Game)
+                {
+                    f.Frames(1);
+                    continue;
+                }
+                string attack = janitor.GetType().GetField("attackState").GetValue(janitor).ToString();
+                int dx = janitor.VitalRec.Center.X - Player.VitalRec.Center.X;
+                int goal;
+                if (attack == "cleaner")
+                    goal = janitor.Rec.X - 560 - Player.VitalRec.Width / 2;
+                else if (janitor.bossState == Boss.BossState.attacking && !janitor.isStunned)
+                    goal = janitor.VitalRec.Center.X - 450;
+                else
+                    goal = janitor.VitalRec.Center.X - 180;
+                int move = goal - Player.VitalRec.Center.X;
+                InteractiveObject glove = Current.CurrentMap.InteractiveObjects["cleanerGlove"];
+                bool punch = attack == "cleaner" ? glove.Rec.Width > 0 && glove.Rec.X < Player.VitalRec.Right + 150
+                    : Math.Abs(dx) < 260 && (janitor.isStunned || janitor.bossState != Boss.BossState.attacking && !(bool)Start.Field(janitor, "blocking"));
+                if (Math.Abs(move) > 15 && !(punch && attack == "cleaner"))
+                    f.Press(2, move > 0 ? Controls.right.key : Controls.left.key);
+                else if (!Player.FacingRight)
+                    f.Press(1, Controls.right.key);
+                else if (!punch)
+                    f.Frames(2);
+                if (punch)
+                    f.Press(2, Strike().key);
+                else if (janitor.isStunned && Math.Abs(dx) > 400 && Player.EquippedSkills[2].currentCooldown <= 0)
+                    f.Press(2, Controls.thirdSkill.key, Controls.right.key);
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The combo key while the player is fresh, else a ready bird row or bolt, else the combo.
+        /// </summary>
+        Controls.KeyBinding Strike()
+        {
+            if ((int)Start.Field(Player.EquippedSkills[1], "tiredLevel") < 10)
+                return Controls.secondSkill;
+            if (Player.EquippedSkills[3].currentCooldown <= 0)
+                return Controls.fourthSkill;
+            if (Player.EquippedSkills[0].currentCooldown <= 0)
+                return Controls.firstSkill;
+            return Controls.secondSkill;
         }
 
         [Fact]
@@ -141,13 +271,13 @@ namespace CynoNix.Tests
         [Fact]
         public void TheJanitorsDefeatEndsChapterOneAndChapterTwoStartsInHisCloset()
         {
-            NewGameIn(Game.ChapterOne, Game1.ChapterState.chapterOne);
+            // At his own level, 10.
+            PlayFromSave(Game1.ChapterState.chapterOne, 10);
             GoTo(BoxingRing.toPrincess);
             Assert.True(f.PlayUntil(() => Current.BossFight && Current.state == Chapter.GameState.Game, 600, false));
 
-            // He falls (his fight is CombatTests' business); his own death starts his defeat scene.
-            Current.CurrentBoss.Health = 0;
-            Assert.True(f.PlayUntil(() => Current.state == Chapter.GameState.Cutscene, 300, false));
+            // He is beaten by keys; his own death starts his defeat scene.
+            Assert.True(BoxTheJanitor(Current.CurrentBoss, 20000));
             Assert.Equal("JanitorCutscene", Current.currentScene.GetType().Name);
             Assert.True(f.PlayUntil(() => Current == Game.ChapterTwo && Current.state == Chapter.GameState.Game, 3000));
             Assert.Equal(Game1.ChapterState.chapterTwo, Game.chapterState);
