@@ -73,9 +73,9 @@ namespace CynoNix.Tests
                 XElement data = save.Root;
                 data.Element("chapterState").Value = ((int)chapterState).ToString();
                 data.Element("playerLevel").Value = level.ToString();
-                data.Element("playerBaseMaxHealth").Value = data.Element("playerHealth").Value = (100 + 15 * (level - 1)).ToString();
-                data.Element("playerBaseStrength").Value = (18 + 2 * (level - 1)).ToString();
-                data.Element("playerBaseDefense").Value = (15 + 2 * (level - 1)).ToString();
+                data.Element("playerBaseMaxHealth").Value = data.Element("playerHealth").Value = (100 + 60 * (level - 1)).ToString();
+                data.Element("playerBaseStrength").Value = (18 + 15 * (level - 1)).ToString();
+                data.Element("playerBaseDefense").Value = (15 + 12 * (level - 1)).ToString();
                 using (Stream stream = store.OpenFile(slot.fileName, FileMode.Create, FileAccess.Write))
                     save.Save(stream);
             }
@@ -316,10 +316,10 @@ namespace CynoNix.Tests
             Assert.Equal(Game1.ChapterState.chapterThree, Game.chapterState);
             Assert.Equal("ChapterThreeOpening", Current.currentScene.GetType().Name);
         }
-            [Fact]
+        [Fact]
         public void BothBossesDownInTheLiteratureAxisEndChapterThreeAndChapterFourOpens()
         {
-            NewGameIn(Game.ChapterThree, Game1.ChapterState.chapterThree);
+            PlayFromSave(Game1.ChapterState.chapterThree, 29);
             GoTo(Door("Axis of Literature", "Frankenstein's Lab"));
             Assert.True(f.PlayUntil(() => Current.BossFight && Current.state == Chapter.GameState.Game, 3000));
             RobattoBoss robatto = Assert.IsType<RobattoBoss>(Current.CurrentBoss);
