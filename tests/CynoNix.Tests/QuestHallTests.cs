@@ -346,7 +346,7 @@ namespace CynoNix.Tests
         /// <summary>
         /// The Antivirus beaten by keys gives its reward key, and the key opens a reward lock.
         /// </summary>
-        [Fact(Skip = "Not yet won by keys: at level 30 with the beginner skills, the Antivirus (43000 health, tolerance 260) is down to about 37400 when the player's 1840 health runs out, mostly to the Mike Chips it summons")]
+        [Fact(Skip = "Not yet won by keys: at level 30 (1840 health, strength 453, defence 363, no gear) with the beginner skills at rank 6, the Antivirus (43000 health, tolerance 260) is down to 35696 when the player dies: 32 Discuss Differences punches of 216 and 4 Shocking Statements hits of 98 landed, while 19 saw hits of 97 took all his health; the Mike Chips (level 26, 6000 health) never touched him")]
         public void TheBetaBossBeatenByKeysGivesTheKeyThatOpensARewardLock()
         {
             Enemy boss = ReconstructAndEnterTheAntivirusFight();
