@@ -78,7 +78,7 @@ namespace CynoNix
                 case ProjType.meteor: return new Point(120, 120);
                 case ProjType.robattoGlove: return new Point(100, 80);
                 case ProjType.hellHandSmall: return new Point(90, 90);
-                case ProjType.saw: return new Point(100, 100);
+                case ProjType.saw: return new Point(365, 365);
                 default: return new Point(50, 50);
             }
         }
