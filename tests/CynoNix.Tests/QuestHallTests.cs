@@ -189,7 +189,8 @@ namespace CynoNix.Tests
 
         /// <summary>
         /// Under the monitor the Antivirus's face is on: Discuss Differences up close, Shocking
-        /// Statements while it rests, jumping the saws that come at the player.
+        /// Statements while it rests; a saw coming at the player is ducked under where it passes
+        /// above a ducking body, jumped where it runs low, else walked away from.
         /// </summary>
         void FightAntivirus(Enemy boss)
         {
@@ -201,10 +202,27 @@ namespace CynoNix.Tests
                 int d = boss.VitalRec.Center.X - P.VitalRec.Center.X;
                 bool right = d > 0;
                 bool tired = (int)Start.Field(discuss, "tiredLevel") >= 10;
-                Projectile saw = Current.CurrentMap.Projectiles.FirstOrDefault(x => !x.dead && x.Rec.Bottom > P.VitalRec.Top + 40 && x.Rec.Top < P.VitalRec.Bottom
-                    && Math.Abs(x.Rec.Center.X - P.VitalRec.Center.X) < 300 && (x.Rec.Center.X < P.VitalRec.Center.X) == (x.cp.X > 0));
-                if (saw != null && P.CurrentPlat != null)
-                    f.Press(6, Controls.jump.key);
+                List<SawProjectile> saws = Current.CurrentMap.Projectiles.OfType<SawProjectile>().Where(x => !x.dead && x.sawState != SawProjectile.SawState.ending).ToList();
+                Func<SawProjectile, Rectangle, int, bool> comes = (x, body, frames) => Enumerable.Range(0, frames / 3 + 1).Any(t =>
+                {
+                    Rectangle r = x.VitalRec;
+                    int step = x.sawState == SawProjectile.SawState.moving ? x.speed * t * 3 : 0;
+                    r.Offset((int)(x.cp.X * step), (int)(x.cp.Y * step));
+                    return r.Intersects(body);
+                });
+                List<SawProjectile> danger = saws.Where(x => comes(x, P.VitalRec, 24)).ToList();
+                if (danger.Count > 0 && P.CurrentPlat != null && !danger.Any(x => comes(x, P.DuckingVitalRec, 24)))
+                    f.Press(Math.Min(60, danger.Max(x => x.sawState != SawProjectile.SawState.moving || x.cp.X == 0 ? 3
+                        : 3 + (x.cp.X < 0 ? x.VitalRec.Right - P.VitalRec.Left : P.VitalRec.Right - x.VitalRec.Left) / x.speed)), Controls.duck.key);
+                else if (danger.Count > 0 && danger.All(x => x.cp.X != 0 && x.VitalRec.Top > P.VitalRec.Bottom - 170))
+                {
+                    if (P.CurrentPlat != null && danger.Any(x => comes(x, P.VitalRec, 9)))
+                        f.Press(8, Controls.jump.key);
+                    else
+                        f.Frames(1);
+                }
+                else if (danger.Count > 0)
+                    f.Press(2, danger[0].VitalRec.Center.X + danger[0].cp.X * 200 > P.VitalRec.Center.X ? Controls.left.key : Controls.right.key);
                 else if (Math.Abs(d) > 100)
                     f.Press(2, right ? Controls.right.key : Controls.left.key);
                 else if (P.FacingRight != right)
@@ -346,7 +364,7 @@ namespace CynoNix.Tests
         /// <summary>
         /// The Antivirus beaten by keys gives its reward key, and the key opens a reward lock.
         /// </summary>
-        [Fact(Skip = "Not yet won by keys: at level 30 (1840 health, strength 453, defence 363, no gear) with the beginner skills at rank 6, the Antivirus (43000 health, tolerance 260) is down to 35696 when the player dies: 32 Discuss Differences punches of 216 and 4 Shocking Statements hits of 98 landed, while 19 saw hits of 97 took all his health; the Mike Chips (level 26, 6000 health) never touched him")]
+        [Fact(Skip = "Not yet won by keys: at level 30 (1840 health, strength 453, defence 363, no gear) with the beginner skills at rank 6, the Antivirus (43000 health, tolerance 260) is down to about 36700 when the player dies, after some 30 Discuss Differences punches of 216: 19 saw hits of 97 take all his health (the saws' rows leave a jump little room), the Mike Chips never touch him")]
         public void TheBetaBossBeatenByKeysGivesTheKeyThatOpensARewardLock()
         {
             Enemy boss = ReconstructAndEnterTheAntivirusFight();
