@@ -162,7 +162,7 @@ namespace CynoNix.Tests
         {
             for (int step = 0; step < maxSteps; step++)
             {
-                if (Current.state == Chapter.GameState.Cutscene && Current.currentScene.GetType().Name == "JanitorCutscene")
+                if (Current.state == Chapter.GameState.Cutscene && Current.currentScene?.GetType().Name == "JanitorCutscene")
                     return true;
                 if (Player.playerState == Player.PlayerState.dead)
                     return false;
@@ -383,12 +383,9 @@ namespace CynoNix.Tests
             f.Frames(2);
             Assert.Equal("GameEnd", Current.currentScene.GetType().Name);
             // Daryl winds up the Cleaner by mashing his first skill key.
-            for (int i = 0; i < 3000 && Current != null; i++)
-            {
-                f.Press(Keys.Q);
-                f.Press(Keys.Enter);
-                f.Press(Keys.Q);
-            }
+            // Each key only while the ending runs: an Enter at the main menu would start a new game.
+            for (int i = 0; i < 9000 && Current != null; i++)
+                f.Press(i % 3 == 1 ? Keys.Enter : Keys.Q);
             Assert.Null(Game.CurrentChapter);
         }
     }
