@@ -50,18 +50,10 @@ namespace CynoNix.Tests
         void PlayFromSave(Game1.ChapterState chapterState, int level)
         {
             SaveFile slot = Game.SaveLoadManager.saveFiles[0];
+            keptSlot = GameFixture.SlotFile(slot);
+            slotTaken = true;
             using (IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
             {
-                if (store.FileExists(slot.fileName))
-                {
-                    using (Stream stream = store.OpenFile(slot.fileName, FileMode.Open, FileAccess.Read))
-                    using (MemoryStream copy = new MemoryStream())
-                    {
-                        stream.CopyTo(copy);
-                        keptSlot = copy.ToArray();
-                    }
-                }
-                slotTaken = true;
                 f.Press(Keys.Enter);
                 f.Frames(2);
                 f.Press(70, Keys.Back);
@@ -92,16 +84,7 @@ namespace CynoNix.Tests
         {
             if (!slotTaken)
                 return;
-            SaveFile slot = Game.SaveLoadManager.saveFiles[0];
-            using (IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
-            {
-                store.DeleteFile(slot.fileName);
-                if (keptSlot != null)
-                {
-                    using (Stream stream = store.OpenFile(slot.fileName, FileMode.Create, FileAccess.Write))
-                        stream.Write(keptSlot);
-                }
-            }
+            GameFixture.PutSlotFileBack(Game.SaveLoadManager.saveFiles[0], keptSlot);
             Game.SaveLoadManager = new SaveLoadManager(Game);
             f.ToMainMenu();
         }

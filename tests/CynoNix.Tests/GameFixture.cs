@@ -47,6 +47,37 @@ namespace CynoNix.Tests
             }
         }
 
+        /// <summary>The save slot's file as it stands in the store, or null when it has none.</summary>
+        public static byte[] SlotFile(SaveFile slot)
+        {
+            using (System.IO.IsolatedStorage.IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
+            {
+                if (!store.FileExists(slot.fileName))
+                    return null;
+                using (System.IO.Stream stream = store.OpenFile(slot.fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                using (System.IO.MemoryStream copy = new System.IO.MemoryStream())
+                {
+                    stream.CopyTo(copy);
+                    return copy.ToArray();
+                }
+            }
+        }
+
+        /// <summary>Writes the slot's file back as SlotFile read it: none when it was null.</summary>
+        public static void PutSlotFileBack(SaveFile slot, byte[] kept)
+        {
+            using (System.IO.IsolatedStorage.IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
+            {
+                if (store.FileExists(slot.fileName))
+                    store.DeleteFile(slot.fileName);
+                if (kept != null)
+                {
+                    using (System.IO.Stream stream = store.OpenFile(slot.fileName, System.IO.FileMode.Create, System.IO.FileAccess.Write))
+                        stream.Write(kept);
+                }
+            }
+        }
+
         /// <summary>Runs frames until the condition holds or maxFrames have run.</summary>
         public bool RunUntil(Func<bool> done, int maxFrames)
         {

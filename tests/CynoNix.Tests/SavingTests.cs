@@ -30,15 +30,7 @@ namespace CynoNix.Tests
                 hadSaveFolder = store.DirectoryExists(saveFolder);
                 foreach (SaveFile slot in Saves.saveFiles)
                 {
-                    if (store.FileExists(slot.fileName))
-                    {
-                        using (Stream stream = store.OpenFile(slot.fileName, FileMode.Open, FileAccess.Read))
-                        using (MemoryStream copy = new MemoryStream())
-                        {
-                            stream.CopyTo(copy);
-                            keptSlots[slot.fileName] = copy.ToArray();
-                        }
-                    }
+                    keptSlots[slot.fileName] = GameFixture.SlotFile(slot);
                     Saves.InitiateDeleteSave(slot);
                 }
             }
@@ -50,15 +42,7 @@ namespace CynoNix.Tests
             using (IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
             {
                 foreach (SaveFile slot in Saves.saveFiles)
-                {
-                    if (store.FileExists(slot.fileName))
-                        store.DeleteFile(slot.fileName);
-                    if (keptSlots.ContainsKey(slot.fileName))
-                    {
-                        using (Stream stream = store.OpenFile(slot.fileName, FileMode.Create, FileAccess.Write))
-                            stream.Write(keptSlots[slot.fileName]);
-                    }
-                }
+                    GameFixture.PutSlotFileBack(slot, keptSlots.GetValueOrDefault(slot.fileName));
                 if (!hadSaveFolder && store.DirectoryExists(saveFolder))
                     store.DeleteDirectory(saveFolder);
             }

@@ -126,19 +126,7 @@ namespace CynoNix.Tests
 
             SaveLoadManager saves = f.Game.SaveLoadManager;
             SaveFile slot = saves.saveFiles.Last();
-            byte[] kept = null;
-            using (IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
-            {
-                if (store.FileExists(slot.fileName))
-                {
-                    using (Stream stream = store.OpenFile(slot.fileName, FileMode.Open, FileAccess.Read))
-                    using (MemoryStream copy = new MemoryStream())
-                    {
-                        stream.CopyTo(copy);
-                        kept = copy.ToArray();
-                    }
-                }
-            }
+            byte[] kept = GameFixture.SlotFile(slot);
             try
             {
                 saves.selectedSaveFile = slot;
@@ -153,15 +141,7 @@ namespace CynoNix.Tests
             }
             finally
             {
-                using (IsolatedStorageFile store = Global.FileManager.GetDefaultIsolatedStorageFileStore())
-                {
-                    store.DeleteFile(slot.fileName);
-                    if (kept != null)
-                    {
-                        using (Stream stream = store.OpenFile(slot.fileName, FileMode.Create, FileAccess.Write))
-                            stream.Write(kept);
-                    }
-                }
+                GameFixture.PutSlotFileBack(slot, kept);
                 f.Game.SaveLoadManager = new SaveLoadManager(f.Game);
                 f.ToMainMenu();
             }
