@@ -148,9 +148,9 @@ namespace CynoNix
                     break;
 
                 case GuardianState.slash:
-                    // Two swings of 5 frames; each hits on its third frame.
+                    // Two swings of 5 frames; each hits on its third frame, on the tick it begins.
                     attackRec = new Rectangle(facingRight ? vitalRec.Center.X : vitalRec.Center.X - 320, rec.Y + 300, 320, 170);
-                    if (moveFrame == 2 || moveFrame == 7)
+                    if ((moveFrame == 2 || moveFrame == 7) && frameDelay == 5)
                     {
                         CheckHitPlayer(attackRec, slashDamage, level, new Vector2(facingRight ? 25 : -25, -5), 3, 3, 3);
                     }
