@@ -355,7 +355,9 @@ namespace CynoNix
 
             if (heldByEnemy)
             {
+                // The holder places the player each frame; his rectangles follow.
                 velocity = Vector2.Zero;
+                UpdatePosition();
                 if (--grabbedTime <= 0)
                     ReleasedByEnemy(PlayerState.standing);
                 return;
