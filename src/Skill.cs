@@ -41,6 +41,11 @@ namespace CynoNix
         public Texture2D rankTwoSprite, rankThreeSprite, rankFourSprite;
         public Keys useKey;
         public KeyboardState current, last;
+        /// <summary>
+        /// The keys this tick and the tick before, for the helpers below; current and last are the
+        /// subclasses' own, which read the keyboard again after base.Update.
+        /// </summary>
+        KeyboardState keysNow, keysBefore;
         public ContentManager content;
         public Game1 game;
         public Player player;
@@ -186,8 +191,8 @@ namespace CynoNix
 
         public virtual void Update()
         {
-            last = current;
-            current = Keyboard.GetState();
+            keysBefore = keysNow;
+            keysNow = Keyboard.GetState();
 
             if (animationLength >= 0)
                 animationLength--;
@@ -614,14 +619,14 @@ namespace CynoNix
         public bool MoveLeftPressed()
         {
             if (IsPlayerOne())
-                return current.IsKeyDown(Controls.left.key) || MyGamePad.MoveLeftPressed();
+                return keysNow.IsKeyDown(Controls.left.key) || MyGamePad.MoveLeftPressed();
             return Player2MyGamePad.MoveLeftPressed();
         }
 
         public bool MoveRightPressed()
         {
             if (IsPlayerOne())
-                return current.IsKeyDown(Controls.right.key) || MyGamePad.MoveRightPressed();
+                return keysNow.IsKeyDown(Controls.right.key) || MyGamePad.MoveRightPressed();
             return Player2MyGamePad.MoveRightPressed();
         }
 
@@ -630,7 +635,7 @@ namespace CynoNix
         /// </summary>
         public bool UseKeyPressed(Keys key)
         {
-            return IsPlayerOne() && current.IsKeyDown(key) && last.IsKeyUp(key);
+            return IsPlayerOne() && keysNow.IsKeyDown(key) && keysBefore.IsKeyUp(key);
         }
 
         /// <summary>
