@@ -188,47 +188,178 @@ namespace CynoNix.Tests
         }
 
         /// <summary>
-        /// Under the monitor the Antivirus's face is on: Discuss Differences up close, Shocking
-        /// Statements while it rests; a saw coming at the player is ducked under where it passes
-        /// above a ducking body, jumped where it runs low, else walked away from.
+        /// The saw's hit square t frames on, as SawProjectile moves it: the slide in and the wait
+        /// while preparing, straight or along its wave while moving, slowing while ending (where
+        /// it hurts only in the first half); null where it does no harm.
+        /// </summary>
+        static Rectangle? SawAt(SawProjectile x, int t)
+        {
+            Vector2 pos = x.Position;
+            float slid = (float)Start.Field(x, "xOffset"), wait = (float)Start.Field(x, "preparingTimer"), end = (float)Start.Field(x, "endingTimer");
+            SawProjectile.SawState state = x.sawState;
+            for (int i = 0; i < t; i++)
+            {
+                float spd = 0;
+                if (state == SawProjectile.SawState.preparing)
+                {
+                    if (slid < 70) { spd = 5; slid += 5; }
+                    else if (++wait >= 40) state = SawProjectile.SawState.moving;
+                }
+                else if (state == SawProjectile.SawState.moving)
+                    spd = x.speed;
+                else
+                {
+                    if (--end <= 30) return null;
+                    spd = end / 60 * x.speed / 2;
+                }
+                pos.X += x.cp.X * spd;
+                if (x.sawPath == SawProjectile.SawPathType.sine && spd > 0 && state != SawProjectile.SawState.preparing)
+                    pos.Y = (int)Start.Field(x, "startPositionY") - (float)Math.Cos(pos.X / 200f) * 300f + 360f;
+                else if (x.sawPath == SawProjectile.SawPathType.cosine && spd > 0 && state != SawProjectile.SawState.preparing)
+                    pos.Y = (int)Start.Field(x, "startPositionY") - (float)Math.Sin(pos.X / 200f) * 300f - 360f;
+                else
+                    pos.Y += x.cp.Y * spd;
+            }
+            if (state == SawProjectile.SawState.ending && end < 31)
+                return null;
+            int w = x.VitalRec.Width + 16;
+            return new Rectangle((int)pos.X + 182 - w / 2, (int)pos.Y + 182 - w / 2, w, w);
+        }
+
+        /// <summary>
+        /// Where the player's body is t frames on when he holds keys for n frames and then lets
+        /// go: walking at 7 a frame, 6 in the air, ducking where he stands, a jump's arc of 19 up
+        /// and .8 of gravity a frame, stopped by the walls.
+        /// </summary>
+        Rectangle BodyAt(int move, bool duck, bool jump, int n, int t, List<Rectangle> walls, bool sprint = false, int floatAt = 0, Rectangle? stop = null, int jumpAt = 0)
+        {
+            Rectangle v = P.VitalRec;
+            float x = v.X, y = v.Y, vx = P.VelocityX, vy = P.VelocityY;
+            bool air = P.CurrentPlat == null, ducking = false;
+            int floor = Current.CurrentMap.Platforms[0].Rec.Top;
+            for (int i = 1; i <= t; i++)
+            {
+                bool held = i <= n;
+                ducking = !air && held && duck;
+                if (!air && jump && i == Math.Max(1, jumpAt)) { vy = -19; air = true; }
+                vx = held && move != 0 ? move * (air ? 6 : sprint ? 10.5f : 7) : (air ? vx * .8f : 0);
+                if (ducking) vx = 0;
+                int fl = i - floatAt;
+                if (floatAt > 0 && fl > 0 && fl <= 26)
+                {
+                    // Cutting Corners holds him where he is, then charges 50 a frame from its third frame.
+                    vx = fl > 12 ? (move != 0 ? move : P.FacingRight ? 1 : -1) * 50 : 0;
+                    if (stop.HasValue && fl > 12 && new Rectangle((int)x + (vx > 0 ? v.Width - 20 : -85), (int)y, 105, v.Height + 20).Intersects(stop.Value))
+                        floatAt = i - 22;
+                    float nx2 = Math.Max(0, Math.Min(2048 - v.Width, x + vx));
+                    if (!walls.Any(w => w.Intersects(new Rectangle((int)nx2, (int)y, v.Width, v.Height))))
+                        x = nx2;
+                    continue;
+                }
+                float nx = Math.Max(0, Math.Min(2048 - v.Width, x + vx));
+                if (!walls.Any(w => w.Intersects(new Rectangle((int)nx, (int)y, v.Width, v.Height))))
+                    x = nx;
+                if (air)
+                {
+                    vy += .8f;
+                    y += vy;
+                    if (y + v.Height >= floor) { y = floor - v.Height; air = false; vy = 0; }
+                }
+            }
+            if (ducking)
+                return new Rectangle((int)x - 15, (int)y + v.Height - 140, 120, 140);
+            if (air)
+                return new Rectangle((int)x, (int)y - 10, v.Width, v.Height - 18);
+            return new Rectangle((int)x, (int)y, v.Width, v.Height);
+        }
+
+        /// <summary>
+        /// Against the Antivirus: every few frames the player's next moves are tried against where
+        /// each saw will be. He strikes the monitor the face is on (Shocking Statements, Discuss
+        /// Differences while not tired, Cutting Corners) only when standing through the swing is
+        /// safe; else he takes the move that keeps him clear longest, toward the face's monitor.
         /// </summary>
         void FightAntivirus(Enemy boss)
         {
-            Skill discuss = P.EquippedSkills[1];
+            Skill shock = P.EquippedSkills[0], discuss = P.EquippedSkills[1], dash = P.EquippedSkills[2];
+            const int H = 70;
             bool done = f.RunUntil(() =>
             {
                 if (boss.Health <= 0 || P.playerState == Player.PlayerState.dead)
                     return true;
-                int d = boss.VitalRec.Center.X - P.VitalRec.Center.X;
-                bool right = d > 0;
-                bool tired = (int)Start.Field(discuss, "tiredLevel") >= 10;
-                List<SawProjectile> saws = Current.CurrentMap.Projectiles.OfType<SawProjectile>().Where(x => !x.dead && x.sawState != SawProjectile.SawState.ending).ToList();
-                Func<SawProjectile, Rectangle, int, bool> comes = (x, body, frames) => Enumerable.Range(0, frames / 3 + 1).Any(t =>
+                if (P.playerState == Player.PlayerState.attacking || P.playerState == Player.PlayerState.attackJumping)
+                    return false;
+                List<SawProjectile> saws = Current.CurrentMap.Projectiles.OfType<SawProjectile>().Where(x => !x.dead).ToList();
+                List<Rectangle> walls = Current.CurrentMap.Platforms.Skip(1).Select(p => p.Rec).ToList();
+                List<Rectangle?>[] ahead = Enumerable.Range(0, H + 1).Select(t => saws.Select(x => SawAt(x, t)).ToList()).ToArray();
+                Func<int, bool, bool, int, bool, int, int, int> clear = (move, duck, jump, n, sprint, floatAt, jumpAt) =>
                 {
-                    Rectangle r = x.VitalRec;
-                    int step = x.sawState == SawProjectile.SawState.moving ? x.speed * t * 3 : 0;
-                    r.Offset((int)(x.cp.X * step), (int)(x.cp.Y * step));
-                    return r.Intersects(body);
-                });
-                List<SawProjectile> danger = saws.Where(x => comes(x, P.VitalRec, 24)).ToList();
-                if (danger.Count > 0 && P.CurrentPlat != null && !danger.Any(x => comes(x, P.DuckingVitalRec, 24)))
-                    f.Press(Math.Min(60, danger.Max(x => x.sawState != SawProjectile.SawState.moving || x.cp.X == 0 ? 3
-                        : 3 + (x.cp.X < 0 ? x.VitalRec.Right - P.VitalRec.Left : P.VitalRec.Right - x.VitalRec.Left) / x.speed)), Controls.duck.key);
-                else if (danger.Count > 0 && danger.All(x => x.cp.X != 0 && x.VitalRec.Top > P.VitalRec.Bottom - 170))
+                    for (int t = 1; t <= H; t++)
+                    {
+                        Rectangle b = BodyAt(move, duck, jump, n, t, walls, sprint, floatAt, boss.VitalRec, jumpAt);
+                        if (t >= P.InvincibleTime && ahead[t].Concat(ahead[t - 1]).Any(r => r.HasValue && r.Value.Intersects(b)))
+                            return t;
+                    }
+                    return H + 1;
+                };
+                Rectangle mon = boss.VitalRec;
+                bool faceRight = mon.Center.X < 700 ? false : mon.Center.X > 1300 ? true : mon.Center.X > P.VitalRec.Center.X;
+                int goal = faceRight ? mon.Left - 90 - P.VitalRec.Width / 2 - 30 : mon.Right + 90 + P.VitalRec.Width / 2 + 30;
+                int off = goal - P.VitalRec.Center.X;
+                if (P.CurrentPlat != null && boss.CanBeHit && Math.Abs(off) < 60 && P.FacingRight == faceRight)
                 {
-                    if (P.CurrentPlat != null && danger.Any(x => comes(x, P.VitalRec, 9)))
-                        f.Press(8, Controls.jump.key);
-                    else
-                        f.Frames(1);
+                    int tired = (int)Start.Field(discuss, "tiredLevel");
+                    Skill use = shock.currentCooldown <= 0 ? shock : tired < 10 ? discuss : dash.currentCooldown <= 0 ? dash : null;
+                    if (use != null && clear(0, false, false, 0, false, use == dash ? 1 : 0, 0) > 45)
+                    {
+                        f.Press(1, use == shock ? Controls.firstSkill.key : use == discuss ? Controls.secondSkill.key : Controls.thirdSkill.key);
+                        return false;
+                    }
                 }
-                else if (danger.Count > 0)
-                    f.Press(2, danger[0].VitalRec.Center.X + danger[0].cp.X * 200 > P.VitalRec.Center.X ? Controls.left.key : Controls.right.key);
-                else if (Math.Abs(d) > 100)
-                    f.Press(2, right ? Controls.right.key : Controls.left.key);
-                else if (P.FacingRight != right)
-                    f.Press(1, right ? Controls.right.key : Controls.left.key);
-                else
-                    f.Press(2, tired ? Controls.firstSkill.key : Controls.secondSkill.key);
+                int best = -1, bestScore = int.MinValue;
+                int[] lengths = { 2, 6, 14, 26, 40 };
+                bool canDash = dash.currentCooldown <= 0;
+                int rise = Current.CurrentMap.Platforms[0].Rec.Top - P.VitalRec.Bottom;
+                var moves = new List<(int move, bool duck, bool jump, int n, bool sprint, int floatAt, int jumpAt)>();
+                foreach (int n in lengths)
+                    for (int m = -1; m <= 1; m++)
+                    {
+                        moves.Add((m, false, false, n, false, 0, 0));
+                        if (P.CurrentPlat != null)
+                        {
+                            moves.Add((m, false, true, n, false, 0, 0));
+                            if (m == 0) moves.Add((0, true, false, n, false, 0, 0));
+                            else if (n >= 14) moves.Add((m, false, false, n, true, 0, 0));
+                            if (canDash && n == 6 && m == 0) moves.Add((0, false, true, 1, false, 12, 0));
+                            // Walking or waiting a while, then jumping: he takes the first steps and thinks again.
+                            if (n < 40) moves.Add((m, false, true, n, false, 0, n + 3));
+                            if (canDash && n == 2 && m == 0) moves.Add((0, false, false, 0, false, 1, 0));
+                        }
+                        else if (canDash && n == 2 && m == 0 && P.VelocityY < 0 && rise > 140)
+                            moves.Add((m, false, false, 0, false, 1, 0));
+                    }
+                for (int i = 0; i < moves.Count; i++)
+                {
+                    var c = moves[i];
+                    int until = clear(c.move, c.duck, c.jump, c.n, c.sprint, c.floatAt, c.jumpAt);
+                    // A jump is his till he lands, a charge in the air till it ends and he lands.
+                    int held = c.floatAt > 1 ? 60 : c.floatAt == 1 ? (P.CurrentPlat != null ? 28 : 48) : c.jump ? Math.Max(1, c.jumpAt) + 46 : c.n + 2;
+                    int score = (until > held ? Math.Min(until, H) : until - H) * 1000;
+                    int end = BodyAt(c.move, c.duck, c.jump, c.n, c.n, walls, c.sprint).Center.X;
+                    score -= Math.Abs(goal - end) + (c.jump ? 50 : 0) + (c.duck ? 5 : 0) + c.n + (c.floatAt > 0 ? 300 : 0);
+                    if (score > bestScore) { bestScore = score; best = i; }
+                }
+                var b0 = moves[best];
+                var keys = new List<Keys>();
+                if (b0.move != 0) keys.Add(b0.move > 0 ? Controls.right.key : Controls.left.key);
+                if (b0.duck) keys.Add(Controls.duck.key);
+                if (b0.jump && b0.jumpAt == 0) keys.Add(Controls.jump.key);
+                if (b0.sprint) keys.Add(Controls.sprint.key);
+                if (b0.floatAt == 1)
+                    keys = new List<Keys> { Controls.thirdSkill.key };
+                if (keys.Count == 0 && Math.Abs(off) < 60 && P.FacingRight != faceRight && P.CurrentPlat != null)
+                    keys.Add(faceRight ? Controls.right.key : Controls.left.key);
+                f.Press(keys.Count == 0 || b0.floatAt > 0 ? 1 : b0.n, keys.ToArray());
                 return false;
             }, 40000);
             Assert.True(done);
@@ -364,7 +495,7 @@ namespace CynoNix.Tests
         /// <summary>
         /// The Antivirus beaten by keys gives its reward key, and the key opens a reward lock.
         /// </summary>
-        [Fact(Skip = "Not yet won by keys: at level 30 (1840 health, strength 453, defence 363, no gear) with the beginner skills at rank 6, the Antivirus (43000 health, tolerance 260) is down to about 36700 when the player dies, after some 30 Discuss Differences punches of 216: 19 saw hits of 97 take all his health (the saws' rows leave a jump little room), the Mike Chips never touch him")]
+        [Fact]
         public void TheBetaBossBeatenByKeysGivesTheKeyThatOpensARewardLock()
         {
             Enemy boss = ReconstructAndEnterTheAntivirusFight();
