@@ -44,8 +44,8 @@ namespace CynoNix.Tests
 
         /// <summary>
         /// A save such as a player holds at this point of the story, loaded by keys from the main
-        /// menu's Load Game: the game's own save of a new game, with the chapter and the level (and
-        /// the base stats its level-ups give) written in. The first slot's file is kept and put back.
+        /// menu's Load Game: the game's own save of a new game levelled up to the given level, with the
+        /// chapter written in. The first slot's file is kept and put back.
         /// </summary>
         void PlayFromSave(Game1.ChapterState chapterState, int level)
         {
@@ -57,6 +57,7 @@ namespace CynoNix.Tests
                 f.Press(Keys.Enter);
                 f.Frames(2);
                 f.Press(70, Keys.Back);
+                Player.LevelUpToLevel(level);
                 Game.SaveLoadManager.selectedSaveFile = slot;
                 Game.SaveLoadManager.Save();
                 XDocument save;
@@ -64,10 +65,6 @@ namespace CynoNix.Tests
                     save = XDocument.Load(stream);
                 XElement data = save.Root;
                 data.Element("chapterState").Value = ((int)chapterState).ToString();
-                data.Element("playerLevel").Value = level.ToString();
-                data.Element("playerBaseMaxHealth").Value = data.Element("playerHealth").Value = (100 + 60 * (level - 1)).ToString();
-                data.Element("playerBaseStrength").Value = (18 + 15 * (level - 1)).ToString();
-                data.Element("playerBaseDefense").Value = (15 + 12 * (level - 1)).ToString();
                 using (Stream stream = store.OpenFile(slot.fileName, FileMode.Create, FileAccess.Write))
                     save.Save(stream);
             }
