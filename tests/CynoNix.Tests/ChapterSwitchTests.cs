@@ -4,6 +4,7 @@ using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Xml.Linq;
 using CynoNix;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -195,6 +196,162 @@ namespace CynoNix.Tests
             return Controls.secondSkill;
         }
 
+        /// <summary>
+        /// Fights Mr. Robatto by keys, reading his state each frame. His punch is his one quick
+        /// blow: strike (dash, bolts, the combo) only while it cannot land before the swing ends,
+        /// and step or jump out of it when it starts. Walk away from the kick's hop and duck the
+        /// kick; jump the grab as it closes; dash into a dive's wind-up when the hit will make
+        /// him fall; keep out of the hall passes' way and off him as he gets up.
+        /// </summary>
+        bool FightRobatto(RobattoBoss robatto, int maxFrames)
+        {
+            Keys left = Controls.left.key, right = Controls.right.key;
+            int frames = 0;
+            void Act(int n, params Keys[] k) { f.Press(n, k); frames += n + 1; }
+            int F(string name) => (int)Start.Field(robatto, name);
+            while (frames < maxFrames)
+            {
+                if (robatto.movementState == RobattoBoss.Movestate.dying)
+                    return true;
+                if (Player.playerState == Player.PlayerState.dead)
+                    return false;
+                int bx = robatto.Rec.X + 310, px = Player.VitalRec.Center.X, dx = bx - px, d = Math.Abs(dx);
+                RobattoBoss.Movestate ms = robatto.movementState;
+                RobattoBoss.AttackState at = robatto.attackState;
+                int af = robatto.attackFrame, vuln = F("vulnerableTime"), flinchCd = F("flinchCooldown"), idle = F("idleTime"), down = F("knockedDownTimer"), hold = F("holdFlinchTimer");
+                if (Current.state != Chapter.GameState.Game || Player.heldByEnemy || Player.IsStunned || Player.KnockedBack
+                    || Player.playerState == Player.PlayerState.attacking || Player.playerState == Player.PlayerState.attackJumping || Player.playerState == Player.PlayerState.jumping)
+                {
+                    f.Frames(1);
+                    frames++;
+                    continue;
+                }
+                Keys toward = dx > 0 ? right : left, away = dx > 0 ? left : right;
+                bool front = robatto.facingRight == dx < 0, attacking = ms == RobattoBoss.Movestate.attacking;
+                int room = dx > 0 ? px - 80 : Current.CurrentMap.MapWidth - 80 - px;
+                Skill bolts = Player.EquippedSkills[0], dash = Player.EquippedSkills[2];
+                int dodge = HallPassDodge();
+
+                // Frames before his punch, his one quick blow, can land; his other moves wind up slowly.
+                int pick = 0;
+                if (robatto.isStunned)
+                    pick = robatto.stunTime;
+                else if (ms == RobattoBoss.Movestate.retreating || ms == RobattoBoss.Movestate.flinchFalling)
+                    pick = 40;
+                else if (ms == RobattoBoss.Movestate.flinching)
+                    pick = vuln > 0 && robatto.currentFlinchHits < 4 ? 40 : hold;
+                else if (ms == RobattoBoss.Movestate.idle && robatto.intentions == RobattoBoss.Intentions.none)
+                    pick = idle / 2;
+                int quiet = Math.Max(pick, robatto.attackCooldown) + 10;
+                if (ms == RobattoBoss.Movestate.knockedDown)
+                    quiet = 95 - down;
+                else if (attacking && at == RobattoBoss.AttackState.grab && robatto.grabState == RobattoBoss.GrabState.windup)
+                    quiet = front ? (2 - af) * 20 + robatto.frameDelay : 40;
+                else if (attacking && !front && at == RobattoBoss.AttackState.basic)
+                    quiet = 30;
+                else if (ms == RobattoBoss.Movestate.moving && robatto.intentions == RobattoBoss.Intentions.grab && d < 500)
+                    quiet = 45;
+                else if (attacking || ms == RobattoBoss.Movestate.jumping || ms == RobattoBoss.Movestate.moving && robatto.intentions != RobattoBoss.Intentions.basic)
+                    quiet = 0;
+
+                bool chase = ms == RobattoBoss.Movestate.jumping, basic = robatto.intentions == RobattoBoss.Intentions.basic;
+                int land = Math.Max(100, Math.Min(Current.CurrentMap.MapWidth - 100, bx + (robatto.facingRight ? 1 : -1) * (int)(10 * (24 - robatto.VelocityY) / .8f)));
+                int fromLand = px - land, roomOut = fromLand > 0 ? Current.CurrentMap.MapWidth - 80 - px : px - 80;
+                bool Flinchable(int delay) => vuln > delay || vuln == 0 && flinchCd <= 0;
+                Keys[] jumpOver = { Controls.jump.key, d <= 210 || room < 300 ? toward : away };
+                if (dodge != 0)
+                    Act(3, dodge > 0 ? right : left, Controls.sprint.key);
+                else if (attacking && at == RobattoBoss.AttackState.flyingKickHop)
+                    Act(d < 440 && room > 40 ? 2 : 0, away);
+                else if (attacking && at == RobattoBoss.AttackState.flyingKick && (front || d < 200))
+                    Act(Math.Min(60, (d + 45) / 20 + 6), Controls.duck.key);
+                else if (attacking && at == RobattoBoss.AttackState.flyingKick && Flinchable(20) && dash.currentCooldown <= 0 && d < 600)
+                    Act(1, toward, Controls.thirdSkill.key);
+                else if (attacking && at == RobattoBoss.AttackState.grabDive && robatto.grabState == RobattoBoss.GrabState.windup && front && Flinchable(25) && dash.currentCooldown <= 0 && d < 750)
+                    Act(1, toward, Controls.thirdSkill.key);
+                else if (attacking && at == RobattoBoss.AttackState.grabDive && robatto.grabState != RobattoBoss.GrabState.roll && front && room > 150)
+                    Act(12, away, Controls.sprint.key);
+                else if (attacking && at == RobattoBoss.AttackState.jumpThrow)
+                {
+                    int behind = bx + (robatto.facingRight ? -90 : 90) - px;
+                    bool passesOut = Current.CurrentMap.Projectiles.Any(x => x is HallPass && !x.dead);
+                    if (Flinchable(20) && d < 250 && robatto.VitalRec.Bottom > Player.VitalRec.Top + 60 && Player.FacingRight == dx > 0)
+                        Act(1, Controls.secondSkill.key);
+                    else if (passesOut)
+                        Act(0);
+                    else if (front && af == 0 && d + 250 < (robatto.facingRight ? 640 : 780) && room > 60)
+                        Act(3, away, Controls.sprint.key);
+                    else if (!front && Math.Abs(behind) > 20)
+                        Act(3, behind > 0 ? right : left, Controls.sprint.key);
+                    else
+                        Act(0);
+                }
+                else if ((attacking && at == RobattoBoss.AttackState.gettingUp || ms == RobattoBoss.Movestate.knockedDown && quiet < 0) && d < 320)
+                    Act(2, away);
+                else if (attacking && at == RobattoBoss.AttackState.basic && front && d < 360 && d >= 290 && room > 50)
+                    Act(8, away);
+                else if (attacking && at == RobattoBoss.AttackState.basic && front && d < 360)
+                    Act(44, jumpOver);
+                else if (attacking && at == RobattoBoss.AttackState.grab && robatto.grabState == RobattoBoss.GrabState.windup && front && quiet <= 12 && d < 330)
+                    Act(44, Controls.jump.key, d < 230 || room < 200 ? toward : away);
+                else if (chase && Math.Abs(fromLand) < 420)
+                    Act(12, (fromLand > 0) == (roomOut > 420 - Math.Abs(fromLand)) ? right : left, Controls.sprint.key);
+                else if (quiet >= (attacking && at == RobattoBoss.AttackState.grab ? 36 : 30))
+                {
+                    if (Player.FacingRight != dx > 0)
+                        Act(1, toward);
+                    else if (dash.currentCooldown <= 0 && d < 650)
+                        Act(1, Controls.thirdSkill.key);
+                    else if (bolts.currentCooldown <= 0 && d >= 250 && d <= 330)
+                        Act(1, Controls.firstSkill.key);
+                    else if (d > 320)
+                        Act(2, toward);
+                    else
+                        Act(1, Strike().key);
+                }
+                else if (quiet < 30 && front && d < 300 && room > 40 && ms != RobattoBoss.Movestate.knockedDown)
+                    Act(2, away);
+                else if (basic && front && d > 250)
+                    Act(0);
+                else if (d > 320 && !chase)
+                    Act(2, toward);
+                else if (Player.FacingRight != dx > 0)
+                    Act(1, toward);
+                else
+                    Act(0);
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Where to walk (0 stay, +1 right, -1 left) so that no hall pass in the air meets the
+        /// player on its way down; 0 too when none flies.
+        /// </summary>
+        int HallPassDodge()
+        {
+            Projectile[] passes = Current.CurrentMap.Projectiles.Where(x => x is HallPass && !x.dead).ToArray();
+            bool Clear(int move)
+            {
+                for (int t = 1; t < 45; t++)
+                {
+                    Rectangle body = Player.VitalRec;
+                    body.X = Math.Max(0, Math.Min(Current.CurrentMap.MapWidth - body.Width, body.X + move * t * 15 / 2));
+                    body.Inflate(6, 0);
+                    foreach (Projectile pass in passes)
+                    {
+                        Rectangle at = pass.Rec;
+                        at.Offset((int)(pass.cp.X * 23 * t), (int)(pass.cp.Y * 23 * t));
+                        if (at.Y <= 710 && at.Intersects(body))
+                            return false;
+                    }
+                }
+                return true;
+            }
+            if (passes.Length == 0 || Clear(0))
+                return 0;
+            return Clear(1) ? 1 : Clear(-1) ? -1 : 0;
+        }
+
         [Fact]
         public void AlanGivesHisBookSprayQuestFromEitherSideAndTakesTheCanFromTheJanitorsCloset()
         {
@@ -286,14 +443,15 @@ namespace CynoNix.Tests
         [Fact]
         public void RobattosFallInTheHistoryAxisEndsChapterTwoAndChapterThreeOpens()
         {
-            NewGameIn(Game.ChapterTwo, Game1.ChapterState.chapterTwo);
+            // At his own level, 22.
+            PlayFromSave(Game1.ChapterState.chapterTwo, 22);
             GoTo(StoneFortWasteland.toAxis);
             WalkThrough(StoneFortWasteland.toAxis, "Axis of Historical Reality");
             Assert.True(Current.BossFight);
             RobattoBoss robatto = Assert.IsType<RobattoBoss>(Current.CurrentBoss);
 
-            // He falls; his own death hands over to the chapter's end.
-            robatto.Health = 0;
+            // He is beaten by keys; his own death hands over to the chapter's end.
+            Assert.True(FightRobatto(robatto, 24000));
             Assert.True(f.PlayUntil(() => Current == Game.ChapterThree, 6000));
             Assert.True(Game.ChapterTwo.ChapterBooleans["defeatedRobatto"]);
             Assert.Equal(Game1.ChapterState.chapterThree, Game.chapterState);
