@@ -9,8 +9,10 @@ others a translucent grey, so that layout stays visible. Each video that VideoPl
 placeholder .xnb for the video stand-in (stubs/Video): a 3-second blank clip, copied as it is.
 Paths built at run time are read from their builders too: each LoadNPC call's face (and sprite, when
 it loads its own) with one face per extra face name, and each frame key "prefix" + index into a
-dictionary that ContentLoader.LoadContent fills from a folder, up to the highest value the index
-reaches in its file (the largest number its variables are compared with, set to, or given as HelperMethods.UpdateAnimation's last frame),
+dictionary that ContentLoader.LoadContent fills from a folder (or into a variable first, temp = "prefix" + index
+or number.ToString() + index, then dictionary[temp]), up to the highest value the index reaches in its file
+(the largest number its variables are compared with, set to, drawn below by Next(low, high), or given as
+HelperMethods.UpdateAnimation's last frame),
 and each key enumValue.ToString() + "suffix" into such a dictionary, one per value of the enum named like the variable.
 Run it again when new paths are loaded.
 """
@@ -25,6 +27,7 @@ NPC = re.compile(r'\bLoadNPC\(([^;]*)\);')
 FOLDER = re.compile(r'(\w+)\s*=\s*ContentLoader\.LoadContent\([^,]+,\s*((?:@?"[^"]*"\s*\+?\s*)+)\)')
 ADDALL = re.compile(r'AddAll\(ContentLoader\.LoadContent\([^,]+,\s*((?:@?"[^"]*"\s*\+?\s*)+)\)\)')
 FRAME = re.compile(r'(\w+)\[\s*"([^"]*)"\s*\+([^\]\["]+)\]')
+KEY = re.compile(r'(\w+)\s*=\s*(?:"([^"]*)"|(\w+)\.ToString\(\))\s*\+([^;"]+);')
 ENUM_KEY = re.compile(r'(\w+)\[\s*[\w.]*?(\w+)\.ToString\(\)\s*\+\s*"([^"]*)"\s*\]')
 ENUM = re.compile(r'enum\s+(\w+)\s*\{([^}]*)\}')
 
@@ -64,6 +67,7 @@ def highest(expr, text):
         nums = re.findall(r'\b%s\s*(?:[<>!=]=?|=)\s*(\d+)\b' % v, text)
         nums += re.findall(r'\b(\d+)\s*[<>!=]=?\s*%s\b' % v, text)
         nums += re.findall(r'UpdateAnimation\(ref \w+,\s*\w+,\s*ref %s,\s*(\d+)\)' % v, text)
+        nums += [int(n) - 1 for n in re.findall(r'\b%s\s*=\s*[\w.]*\.Next\(\s*\d+\s*,\s*(\d+)\s*\)' % v, text)]
         if not nums:
             return None
         bounds[v] = max(int(n) for n in nums)
@@ -107,8 +111,11 @@ def frame_paths(texts, known):
             dictionary, variable, suffix = m.groups()
             for folder in folders.get(dictionary, set()):
                 out.update("%s/%s%s" % (folder, value, suffix) for value in enums.get(variable.lower(), []))
-        for m in FRAME.finditer(text):
-            dictionary, prefix, expr = m.groups()
+        keys = FRAME.findall(text)
+        for var, prefix, number, expr in KEY.findall(text):
+            prefixes = [prefix] if not number else [str(n) for n in range((highest(number, text) or 0) + 1)]
+            keys += [(d, p, expr) for d in set(re.findall(r'(\w+)\[\s*%s\s*\]' % var, text)) for p in prefixes]
+        for dictionary, prefix, expr in keys:
             top = highest(expr, text)
             candidates = folders.get(dictionary, set())
             targets = candidates & holding.get(prefix, set()) or (candidates if len(candidates) == 1 else set())
