@@ -32,6 +32,7 @@ namespace CynoNix
         GuardianState guardianState = GuardianState.idle;
         int tauntTime, stateTimer, slashDamage, smashDamage, smashCooldown = 300;
         Rectangle attackRec;
+        bool smashLanded;
 
         /// <summary>
         /// tauntTime is how long the opening taunt of StartInTaunt lasts.
@@ -128,6 +129,7 @@ namespace CynoNix
                         guardianState = GuardianState.smashTeleport;
                         moveFrame = 0;
                         canBeHurt = false;
+                        smashLanded = false;
                         PlaySound("lit_smash_attack_exit");
                     }
                     else if (distanceFromPlayer < 300 && --stateTimer <= 0)
@@ -179,7 +181,9 @@ namespace CynoNix
                     break;
 
                 case GuardianState.smash:
-                    CheckHitPlayer(vitalRec, smashDamage, level, new Vector2(player.VitalRec.Center.X < vitalRec.Center.X ? -20 : 20, -8), 2, 2, 2);
+                    // One smash lands once, also on a player held by the other boss (who is not
+                    // knocked clear of it).
+                    smashLanded = smashLanded || CheckHitPlayer(vitalRec, smashDamage, level, new Vector2(player.VitalRec.Center.X < vitalRec.Center.X ? -20 : 20, -8), 2, 2, 2);
                     break;
 
                 case GuardianState.smashRecover:
