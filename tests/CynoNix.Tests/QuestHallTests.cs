@@ -277,7 +277,8 @@ namespace CynoNix.Tests
         /// Against the Antivirus: every few frames the player's next moves are tried against where
         /// each saw will be. He strikes the monitor the face is on (Shocking Statements, Discuss
         /// Differences while not tired, Cutting Corners) only when standing through the swing is
-        /// safe; else he takes the move that keeps him clear longest, toward the face's monitor.
+        /// safe, and casts Shocking Statements in a jump too when its arc stays clear; else he
+        /// takes the move that keeps him clear longest, toward the face's monitor.
         /// </summary>
         void FightAntivirus(Enemy boss)
         {
@@ -306,11 +307,12 @@ namespace CynoNix.Tests
                 bool faceRight = mon.Center.X < 700 ? false : mon.Center.X > 1300 ? true : mon.Center.X > P.VitalRec.Center.X;
                 int goal = faceRight ? mon.Left - 90 - P.VitalRec.Width / 2 - 30 : mon.Right + 90 + P.VitalRec.Width / 2 + 30;
                 int off = goal - P.VitalRec.Center.X;
-                if (P.CurrentPlat != null && boss.CanBeHit && Math.Abs(off) < 60 && P.FacingRight == faceRight)
+                bool air = P.CurrentPlat == null;
+                if (boss.CanBeHit && Math.Abs(off) < 60 && P.FacingRight == faceRight && (!air || shock.currentCooldown <= 0))
                 {
                     int tired = (int)Start.Field(discuss, "tiredLevel");
                     Skill use = shock.currentCooldown <= 0 ? shock : tired < 10 ? discuss : dash.currentCooldown <= 0 ? dash : null;
-                    if (use != null && clear(0, false, false, 0, false, use == dash ? 1 : 0, 0) > 45)
+                    if (use != null && clear(0, false, false, 0, false, use == dash ? 1 : 0, 0) > (air ? 40 : 32))
                     {
                         f.Press(1, use == shock ? Controls.firstSkill.key : use == discuss ? Controls.secondSkill.key : Controls.thirdSkill.key);
                         return false;
@@ -495,10 +497,12 @@ namespace CynoNix.Tests
         /// <summary>
         /// The Antivirus beaten by keys gives its reward key, and the key opens a reward lock.
         /// </summary>
-        [Fact(Skip = "Not yet won reliably by keys: the bot wins when this test runs alone (about 5 of 6 fights with the random rolls shifted; 3 to 6 of the player's 19 saw hits of 97 to spare), but loses when TheSkillSorceresssReconstruction runs first (the Antivirus was left at 4700 to 20000 of 43000 in the lost fights); the double rows of saws (top and bottom at once) leave a jump no height clear of both")]
+        [Fact]
         public void TheBetaBossBeatenByKeysGivesTheKeyThatOpensARewardLock()
         {
             Enemy boss = ReconstructAndEnterTheAntivirusFight();
+            // Seeded at the fight's start, so the saws do not follow the rolls of the tests that ran before.
+            Game1.randomNumberGen = new Random(2);
             MapClass lab = Current.CurrentMap;
             BetaBossManager beta = Game.betaBossManager;
             FightAntivirus(boss);
