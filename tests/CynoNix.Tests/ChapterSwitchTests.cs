@@ -509,21 +509,128 @@ namespace CynoNix.Tests
             Assert.Equal("ChapterFiveOpening2", Current.currentScene.GetType().Name);
         }
 
+        /// <summary>
+        /// Reads Princess' death and Eli's offer through with Enter, and answers his question No.
+        /// </summary>
+        bool RefuseEli(int maxFrames)
+        {
+            for (int i = 0; i < maxFrames; i += 10)
+            {
+                if (Current.state == Chapter.GameState.Game)
+                    return true;
+                bool asked = Current.currentScene?.GetType().Name == "PrincessDies" && (int)Start.Field(Current.currentScene, "state") == 11;
+                f.Press(asked ? Keys.Back : Keys.Enter);
+                f.Frames(8);
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Fights Super Eli by keys, a frame at a time, until the game marks him defeated. A hit
+        /// makes him flinch (and slide off to the wall) while fewer than three to six hits stand
+        /// in a row, so he is struck, Super Smash first, as he walks in only while at most three
+        /// do; otherwise he is kept at a distance until the count runs out. His blows are
+        /// stepped away from, his slow grab is cut short by a punch, Daryl's own grab or a walk
+        /// under it, and Daryl's grab (three slams, then the throw) is used whenever it is ready.
+        /// </summary>
+        bool BeatEli(SuperEliDeluxe eli, int maxFrames)
+        {
+            Keys[] taps = { Controls.firstSkill.key, Controls.thirdSkill.key, Controls.fourthSkill.key, Controls.interact.key };
+            for (int frame = 0; frame < maxFrames; frame++)
+            {
+                if (Game.ChapterFive.ChapterBooleans["eliDefeated"] || Player.playerState == Player.PlayerState.dead)
+                    break;
+                Keys[] want = Current.state == Chapter.GameState.Game ? EliMove(eli) : new Keys[0];
+                // A skill key counts when it goes down, so one held the frame before is let up first.
+                Keys[] last = GameFixture.keys.ToArray();
+                GameFixture.keys.Clear();
+                GameFixture.keys.AddRange(want.Where(k => !(taps.Contains(k) && last.Contains(k))));
+                f.Frames(1);
+            }
+            GameFixture.keys.Clear();
+            return Game.ChapterFive.ChapterBooleans["eliDefeated"];
+        }
+
+        /// <summary>
+        /// The keys for this frame of Eli's fight.
+        /// </summary>
+        Keys[] EliMove(SuperEliDeluxe eli)
+        {
+            int dx = eli.VitalRec.Center.X - Player.VitalRec.Center.X, adx = Math.Abs(dx);
+            Keys toward = dx > 0 ? Controls.right.key : Controls.left.key, away = dx > 0 ? Controls.left.key : Controls.right.key;
+            Keys Q = Controls.firstSkill.key, E = Controls.thirdSkill.key, R = Controls.fourthSkill.key;
+            if (eli.movementState == SuperEliDeluxe.Movestate.grabbed)
+                return new[] { R };
+            if (eli.movementState == SuperEliDeluxe.Movestate.offMap)
+            {
+                // Through the broken wall or floor after him.
+                Portal door = new[] { ElisOffice.toLeft, ElisOffice.toRight, ElisOffice.toFloor }.First(d => d.IsUseable);
+                int gap = door.PortalRec.Center.X - Player.VitalRec.Center.X;
+                return new[] { Player.VitalRec.Intersects(door.PortalRec) && Math.Abs(gap) < 40 ? Controls.interact.key : gap > 0 ? Controls.right.key : Controls.left.key };
+            }
+            if (Player.playerState == Player.PlayerState.attacking || Player.playerState == Player.PlayerState.attackJumping || Player.KnockedBack || Player.isStunned || Player.heldByEnemy)
+                return new Keys[0];
+            SuperEliDeluxe.AttackState at = eli.attackState;
+            bool swinging = eli.movementState == SuperEliDeluxe.Movestate.attacking || eli.movementState == SuperEliDeluxe.Movestate.attackJumping;
+            bool grabbing = swinging && at == SuperEliDeluxe.AttackState.grab && eli.attackFrame == 0;
+            // How far each of his attacks reaches while it can still hit.
+            int reach = !swinging ? 0 : at == SuperEliDeluxe.AttackState.basic ? 460 : at == SuperEliDeluxe.AttackState.sideSmash ? (eli.attackFrame < 3 ? 520 : 0)
+                : at == SuperEliDeluxe.AttackState.grab ? 540 : at == SuperEliDeluxe.AttackState.knockup ? (eli.attackFrame < 4 ? 340 : 0) : at == SuperEliDeluxe.AttackState.dash ? 3000 : 360;
+            bool threat = swinging && eli.facingRight == (dx < 0) && adx < reach;
+            bool open = eli.CanBeHurt && eli.movementState != SuperEliDeluxe.Movestate.superHeal;
+            bool flinches = (int)Start.Field(eli, "consecutiveHits") <= 3;
+            bool room = dx > 0 ? Player.VitalRec.Center.X > 250 : Player.VitalRec.Center.X < 1750;
+            bool grabReady = Player.EquippedSkills[3].currentCooldown <= 0;
+            bool helpless = open && !swinging;
+            if (threat)
+            {
+                // A punch in his first frame makes him flinch; his grab winds up long enough for
+                // Daryl's own, or to walk under it when there is no room to back off.
+                if (eli.attackFrame == 0 && flinches && adx < 440 && (grabbing || eli.frameDelay > 4))
+                    return new[] { toward, Q };
+                if (grabbing && eli.frameDelay > 18 && grabReady && adx < 520)
+                    return new[] { R };
+                if (room)
+                    return new[] { away };
+                return grabbing && eli.frameDelay + 10 > (adx + 20) / 7 ? new[] { toward } : new[] { toward, Q };
+            }
+            if ((dx > 0) != Player.FacingRight && adx > 10 && open && adx < 440)
+                return new[] { toward };
+            if (open && grabReady && adx < 440 && adx > 60 && eli.VitalRec.Center.Y > 420 && (helpless || at == SuperEliDeluxe.AttackState.grab))
+                return new[] { R };
+            if (helpless && flinches && Player.EquippedSkills[2].currentCooldown <= 0 && adx < 460)
+                return new[] { E };
+            if (helpless && (flinches || eli.knockedBack) && adx < 440)
+                return new[] { Q };
+            if (!flinches && !eli.knockedBack && adx < 520)
+                return new[] { room ? away : toward };
+            return adx > 410 ? new[] { toward } : new Keys[0];
+        }
+
         [Fact]
         public void EliDefeatedPlaysTheEndingAndItsCreditsReturnToTheMainMenu()
         {
-            NewGameIn(Game.ChapterFive, Game1.ChapterState.chapterFive);
+            // At his own level, 40.
+            PlayFromSave(Game1.ChapterState.chapterFive, 40);
             GoTo(ElisOffice.toLibraryFour);
-            Assert.True(f.PlayUntil(() => Current.state == Chapter.GameState.Game, 6000));
+            // The Princess dies and Daryl turns Super Deluxe; he turns Eli down, and Eli turns too.
+            Assert.True(RefuseEli(20000));
+            Assert.True(Current.BossFight);
 
-            // Eli thrown back in after his third heal is down, as ElisOffice marks it.
-            Game.ChapterFive.ChapterBooleans["eliDefeated"] = true;
+            // Eli is beaten by keys; thrown back in after his third heal, he is down.
+            Assert.True(BeatEli(Assert.IsType<SuperEliDeluxe>(Current.CurrentBoss), 60000));
             f.Frames(2);
             Assert.Equal("GameEnd", Current.currentScene.GetType().Name);
             // Daryl winds up the Cleaner by mashing his first skill key.
-            // Each key only while the ending runs: an Enter at the main menu would start a new game.
+            // Each key only while the ending runs, and none through the credits (state 15), which
+            // end by the clock: an Enter at the main menu would start a new game.
             for (int i = 0; i < 9000 && Current != null; i++)
-                f.Press(i % 3 == 1 ? Keys.Enter : Keys.Q);
+            {
+                if (Current.currentScene?.GetType().Name == "GameEnd" && (int)Start.Field(Current.currentScene, "state") == 15)
+                    f.Frames(1);
+                else
+                    f.Press(i % 3 == 1 ? Keys.Enter : Keys.Q);
+            }
             Assert.Null(Game.CurrentChapter);
         }
     }

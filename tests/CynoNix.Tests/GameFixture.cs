@@ -16,7 +16,7 @@ namespace CynoNix.Tests
 {
     public class GameFixture : IDisposable
     {
-        static readonly List<Keys> keys = (List<Keys>)typeof(Keyboard)
+        internal static readonly List<Keys> keys = (List<Keys>)typeof(Keyboard)
             .GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
         public Game1 Game { get; }
