@@ -497,9 +497,12 @@ namespace CynoNix.Tests
         /// <summary>
         /// The Antivirus beaten by keys gives its reward key, and the key opens a reward lock.
         /// </summary>
-        [Fact(Skip = "Not yet won reliably by keys: seeded at the fight's start, the bot wins its class runs (8 of 9 seeds tried, 94 to 870 health left), but lost in a full-suite run: state built before the fight by the tests that ran first still shifts the random rolls")]
+        [Fact]
         public void TheBetaBossBeatenByKeysGivesTheKeyThatOpensARewardLock()
         {
+            // Seeded before a reset of its own too, so the maps it builds roll the same whatever ran before.
+            Game1.randomNumberGen = new Random(2);
+            f.ToMainMenu();
             Enemy boss = ReconstructAndEnterTheAntivirusFight();
             // Seeded at the fight's start, so the saws do not follow the rolls of the tests that ran before.
             Game1.randomNumberGen = new Random(2);
