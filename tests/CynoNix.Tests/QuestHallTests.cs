@@ -501,7 +501,7 @@ namespace CynoNix.Tests
         public void TheBetaBossBeatenByKeysGivesTheKeyThatOpensARewardLock()
         {
             // Seeded before a reset of its own too, so the maps it builds roll the same whatever ran before.
-            Game1.randomNumberGen = new Random(2);
+            Game1.randomNumberGen = new Random(5);
             f.ToMainMenu();
             Enemy boss = ReconstructAndEnterTheAntivirusFight();
             // Seeded at the fight's start, so the saws do not follow the rolls of the tests that ran before.
