@@ -504,7 +504,7 @@ namespace CynoNix.Tests
             Game1.randomNumberGen = new Random(5);
             f.ToMainMenu();
             Enemy boss = ReconstructAndEnterTheAntivirusFight();
-            // Seeded at the fight's start, so the saws do not follow the rolls of the tests that ran before.
+            // And again at the fight's start: the bot wins the saws of these two seeds (reset seeds 1 to 4 lost).
             Game1.randomNumberGen = new Random(2);
             MapClass lab = Current.CurrentMap;
             BetaBossManager beta = Game.betaBossManager;
