@@ -42,16 +42,16 @@ namespace CynoNix
         {
             this.tauntTime = tauntTime;
             this.fightState = fightState;
-            level = 30;
+            level = 18;
             // Made from Dr. Frankenstein in the middle of another boss fight, it shares the stage
             // and is less sturdy than a guardian fought on its own.
-            maxHealth = health = fightState == FightState.frankenstein ? 40000 : 60000;
-            tolerance = 300;
+            maxHealth = health = fightState == FightState.frankenstein ? 18000 : 60000;
+            tolerance = 100;
             experienceGiven = 4000;
             moneyToDrop = 10f;
             maxHealthDrop = 100;
-            slashDamage = 560;
-            smashDamage = 640;
+            slashDamage = 350;
+            smashDamage = 450;
             rec = new Rectangle((int)position.X, (int)position.Y, 745, 470);
             vitalRec = new Rectangle(0, 0, 145, 300);
             distanceFromBottomRecToFeet = 26;

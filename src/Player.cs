@@ -1320,9 +1320,9 @@ namespace CynoNix
         public void LevelUp(bool silent)
         {
             Level++;
-            BaseMaxHealth += 60;
-            BaseStrength += 15;
-            BaseDefense += 12;
+            BaseMaxHealth += 60 + 5 * Level;
+            BaseStrength += 15 + Level;
+            BaseDefense += 12 + Level;
             ExperienceUntilLevel = 4 * Level * Level * Level;
             UpdateStats();
             health = totalMaxHealth;
