@@ -84,6 +84,7 @@ namespace CynoNix
                         if(moveframe == 37)
                         {
                             state = State.dead;
+                            dead = true;
                             ClearSoundObject();
                         }
                     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
@@ -472,6 +473,35 @@ namespace CynoNix.Tests
             Assert.True(Game.ChapterThree.ChapterBooleans["monicaDown"]);
             Assert.Equal(Game1.ChapterState.chapterFour, Game.chapterState);
             Assert.Equal("ChapterFourOpening", Current.currentScene.GetType().Name);
+        }
+
+        /// <summary>
+        /// In chapter four Karin throws her bombs from the fight's start in the Axis of Science; the
+        /// player stands, and each bomb that has charged and exploded to its end is gone from the map.
+        /// </summary>
+        [Fact]
+        public void KarinsBombsLeaveTheAxisOfScienceOnceExploded()
+        {
+            PlayFromSave(Game1.ChapterState.chapterFour, 30);
+            Portal toAxis = Door("The Break Room", "Axis of Science");
+            GoTo(toAxis);
+            WalkThrough(toAxis, "Axis of Science");
+            // Her entrance scene, skipped, starts the fight, seeded from there.
+            Assert.Equal("CH4ScienceAxisScene", Current.currentScene.GetType().Name);
+            Game1.randomNumberGen = new Random(1);
+            f.Press(70, Keys.Back);
+            Assert.Equal(Chapter.GameState.Game, Current.state);
+            Assert.Equal("ScienceGuardian", Current.CurrentBoss.GetType().Name);
+
+            // Two bombs that went dead at their last explosion frame (one that hits the player goes then).
+            List<ScienceGuardBomb> bombs = new List<ScienceGuardBomb>();
+            Func<ScienceGuardBomb[]> spent = () => bombs.Where(b => b.state == ScienceGuardBomb.State.dead).ToArray();
+            Assert.True(f.RunUntil(() =>
+            {
+                bombs.AddRange(Current.CurrentMap.Projectiles.OfType<ScienceGuardBomb>().Except(bombs));
+                return spent().Length >= 2;
+            }, 600));
+            Assert.Empty(Current.CurrentMap.Projectiles.Intersect(spent()));
         }
 
         [Fact]
