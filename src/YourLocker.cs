@@ -1,9 +1,11 @@
 /*
  * Daryl's own locker: here the player swaps the skills in the four slots, ranks skills up with
- * skill experience (SXP), buys the specials on sale with SXP and converts textbooks into SXP. It
- * also draws the skill summary panel the notebook's skill page shows.
+ * skill experience (SXP), buys the specials on sale with SXP, puts a learned special in the
+ * utility slot and converts textbooks into SXP. It also draws the skill summary panel the
+ * notebook's skill page shows.
  */
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -46,9 +48,13 @@ namespace CynoNix
             Sound.PlayGlobalSoundEvent("ui_inventory_open");
         }
 
+        /// <summary>
+        /// The skills section lists the learned skills; the specials section the specials on sale,
+        /// then the learned ones.
+        /// </summary>
         List<Skill> CurrentList()
         {
-            return section == Section.skills ? player.LearnedSkills : specialsOnSale;
+            return section == Section.skills ? player.LearnedSkills : new List<Skill>(specialsOnSale.Concat(player.learnedSpecials));
         }
 
         public void Update()
@@ -108,13 +114,15 @@ namespace CynoNix
             Skill skill = list[selected];
             if (section == Section.specials)
             {
-                if (HelperMethods.Menu_EnterPressed() && player.SkillExperience >= skill.costToBuy)
+                if (HelperMethods.Menu_EnterPressed() && specialsOnSale.Contains(skill) && player.SkillExperience >= skill.costToBuy)
                 {
                     player.SkillExperience -= skill.costToBuy;
                     player.learnedSpecials.Add(skill);
                     specialsOnSale.Remove(skill);
                     Sound.PlayGlobalSoundEvent("ui_trenchcoat_buy");
                 }
+                else if (HelperMethods.KeyPressed(Controls.sprint.key) && player.learnedSpecials.Contains(skill) && player.utilitySkill != skill)
+                    EquipUtility(skill);
                 return;
             }
 
@@ -177,6 +185,22 @@ namespace CynoNix
             Sound.PlayGlobalSoundEvent("ui_equip_clothes");
         }
 
+        /// <summary>
+        /// Puts a learned special in the utility slot, which the sprint input uses in play.
+        /// </summary>
+        void EquipUtility(Skill skill)
+        {
+            if (!(player.utilitySkill is BlankSkill))
+            {
+                player.utilitySkill.UnloadContent(player is Player1);
+                player.utilitySkill.Equipped = false;
+            }
+            skill.LoadContent(player is Player1);
+            skill.Equipped = true;
+            player.utilitySkill = skill;
+            Sound.PlayGlobalSoundEvent("ui_equip_clothes");
+        }
+
         public void Draw(SpriteBatch s)
         {
             s.Draw(Game1.whiteFilter, new Rectangle(0, 0, 1280, (int)Game1.virtualResolution.Y), Game1.backgroundBlack * 0.85f);
@@ -204,7 +228,9 @@ namespace CynoNix
                 s.Draw(icon, cell, Color.White);
                 if (player.EquippedSkills.Contains(list[i]))
                     Game1.OutlineFont(Game1.CalibriBold_Small, s, (player.EquippedSkills.IndexOf(list[i]) + 1).ToString(), 1, cell.X + 2, cell.Y, Color.Black, Color.Gold);
-                if (section == Section.specials)
+                if (player.utilitySkill == list[i])
+                    Game1.OutlineFont(Game1.CalibriBold_Small, s, Controls.sprint.controlString, 1, cell.X + 2, cell.Y, Color.Black, Color.Gold);
+                if (specialsOnSale.Contains(list[i]))
                     Game1.OutlineFont(Game1.CalibriBold_Small, s, list[i].costToBuy + " SXP", 1, cell.X, cell.Bottom, Color.Black, player.SkillExperience >= list[i].costToBuy ? Color.White : Color.Red);
                 if (inSection && i == selected)
                     s.Draw(Game1.selectArrow, new Vector2(cell.Center.X - Game1.selectArrow.Width / 2, cell.Y - Game1.selectArrow.Height), Color.White);
@@ -215,6 +241,8 @@ namespace CynoNix
                 DrawSkillSummaryInLocker(s, list[selected]);
                 if (section == Section.skills)
                     Game1.OutlineFont(Game1.CalibriBold_Small, s, "Enter: put SXP into this skill.   " + Controls.firstSkill.controlString + "/" + Controls.secondSkill.controlString + "/" + Controls.thirdSkill.controlString + "/" + Controls.fourthSkill.controlString + ": equip to that slot.", 1, 300, 430, Color.Black, Color.White);
+                else
+                    Game1.OutlineFont(Game1.CalibriBold_Small, s, "Enter: buy this special.   " + Controls.sprint.controlString + ": equip a learned special to the utility slot.", 1, 300, 430, Color.Black, Color.White);
             }
         }
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
 using CynoNix;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -78,6 +79,46 @@ namespace CynoNix.Tests
             f.Frames(20);
             Assert.True(Math.Abs(P.PositionX - x) > 200, "the slide stopped at the floor");
             Assert.NotNull(P.CurrentPlat);
+        }
+
+        [Fact]
+        public void ASpecialBoughtAtYourLockerIsEquippedThereForTheUtilitySlotAndSlides()
+        {
+            Start.Playing(f);
+            // On sale as the Hair of Gold scene puts them; Sliding By costs no SXP.
+            f.Game.YourLocker.specialsOnSale.Add(SkillManager.AllSkills["Sliding By"]);
+            f.Game.YourLocker.specialsOnSale.Add(SkillManager.AllSkills["Drill Down"]);
+            // Seeded, so the docks' guards roll the same whatever tests ran before.
+            Game1.randomNumberGen = new Random(1);
+            // In at the docks' door, the kid's line read, then right onto the locker beside it.
+            Current.CurrentMap.ForceToNewMap(DarkAlleyway.toOldWarehouse, DetectiveDocks.toOldWarehouse);
+            Chapter.skipMapFade = true;
+            Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.Cutscene, 60));
+            Assert.True(f.PlayUntil(() => Current.state == Chapter.GameState.Game, 600));
+            Rectangle locker = Current.CurrentMap.InteractiveObjects["1"].Rec;
+            for (int i = 0; i < 120 && (!P.VitalRec.Intersects(locker) || P.VitalRec.Intersects(DetectiveDocks.toOldWarehouse.PortalRec)); i++)
+                f.Press(1, Controls.right.key);
+            f.Press(Controls.interact.key);
+            Assert.Equal(Chapter.GameState.yourLocker, Current.state);
+
+            // Specials: Enter buys the first, which moves behind those on sale; sprint equips it.
+            f.Press(Keys.Down);
+            f.Press(Keys.Enter);
+            f.Press(Keys.Enter);
+            f.Press(Keys.Right);
+            f.Press(Controls.sprint.key);
+            f.Press(Keys.Back);
+            f.Press(Keys.Back);
+            Skill sliding = SkillManager.AllSkills["Sliding By"];
+            Assert.Contains(sliding, P.learnedSpecials);
+            Assert.Same(sliding, P.utilitySkill);
+
+            float x = P.PositionX;
+            // A short tap of sprint uses the utility skill.
+            f.Press(3, Controls.sprint.key);
+            Assert.True(sliding.animationLength > 0, "no slide");
+            f.Frames(20);
+            Assert.True(P.PositionX - x > 200, "the slide stopped short");
         }
 
         [Fact]
