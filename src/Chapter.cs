@@ -642,16 +642,11 @@ namespace CynoNix
                 s.Draw(Game1.lowHealthTint, new Rectangle(0, 0, 1280, (int)Game1.virtualResolution.Y), Color.White * tintAlpha);
             }
 
-            foreach (NPC npc in nPCs.Values)
-            {
-                if (npc.Talking)
-                    npc.DrawDialogue(s);
-            }
-            foreach (NPC npc in game.SideQuestManager.nPCs.Values)
-            {
-                if (npc.Talking)
-                    npc.DrawDialogue(s);
-            }
+            // The scroll in HelperMethods is one line's, so one talking NPC's line is drawn; in the
+            // arena the challenge draws its speaker's line itself.
+            NPC talker = nPCs.Values.Concat(game.SideQuestManager.nPCs.Values).FirstOrDefault(npc => npc.Talking);
+            if (talker != null && drawState != GameState.arena)
+                talker.DrawDialogue(s);
             effectsManager.DrawDialogue(s);
             if (makingDecision || drawState == GameState.sideQuestDecision)
             {

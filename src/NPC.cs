@@ -129,8 +129,12 @@ namespace CynoNix
             rec.Y = (int)position.Y;
         }
 
+        /// <summary>
+        /// Empties the lines and ends any conversation, as a skipped scene's clean-up relies on.
+        /// </summary>
         public void ClearDialogue()
         {
+            talking = false;
             dialogue.Clear();
             randomDialogue.Clear();
             dialogueState = 0;
