@@ -158,10 +158,11 @@ namespace CynoNix.Tests
         }
 
         /// <summary>
-        /// The Quest Hall's first Battle Training, paid and entered, up to the first round's fight;
-        /// rounds after the first are left out of the chain to keep the run short.
+        /// The Quest Hall's first challenge that the speaker runs (the Keeper's Adventures, the
+        /// Weapons Master's Battle Training a row below), paid and entered, up to the first round's
+        /// fight; rounds after the first are left out of the chain to keep the run short.
         /// </summary>
-        BeginnersTraining StartBattleTraining(List<Skill> ownSkills = null)
+        T StartChallenge<T>(string speaker, List<Skill> ownSkills = null) where T : DwarvesDruidsChallenge
         {
             // A chapter-one save made at the Gym Lobby's outhouse, with the money picked up so far.
             LoadSave("GymLobbyChapterOne.xml");
@@ -169,22 +170,43 @@ namespace CynoNix.Tests
             ownSkills?.AddRange(P.EquippedSkills);
             float money = P.Money;
             OpenQuestHall();
-            f.Press(Keys.Down);
+            if (speaker == "Weapons Master")
+                f.Press(Keys.Down);
             f.Press(Keys.Enter);
             f.Press(Keys.Enter);
             Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.arena, 400));
-            BeginnersTraining c = Assert.IsType<BeginnersTraining>(Game.dwarvesDruidsChallengeManager.currentChallenge);
+            T c = Assert.IsType<T>(Game.dwarvesDruidsChallengeManager.currentChallenge);
             Assert.Equal("Gymnasium", Current.CurrentMap.MapName);
             Assert.Equal(money - c.fee, P.Money);
             c.startingRound.nextRound = null;
             Assert.True(f.RunUntil(() =>
             {
-                if (NPCs["Weapons Master"].Talking)
+                if (NPCs[speaker].Talking)
                     f.Press(Keys.Enter);
                 return c.state == DwarvesDruidsChallenge.State.game;
             }, 1500));
             f.Frames(2);
             return c;
+        }
+
+        /// <summary>
+        /// Clears the challenge's first round by fighting, reads the speaker's closing lines, claims
+        /// the roulette's reward and waits back in the Gym Lobby.
+        /// </summary>
+        void ClearFirstRound(DwarvesDruidsChallenge c, string speaker)
+        {
+            FightRound(c);
+            Assert.True(f.RunUntil(() =>
+            {
+                if (NPCs[speaker].Talking)
+                    f.Press(Keys.Enter);
+                return c.state == DwarvesDruidsChallenge.State.roulette;
+            }, 1500));
+            Assert.True(c.completed);
+            Assert.True(f.RunUntil(() => { f.Press(Keys.Enter); return c.rewardOne != null; }, 400));
+            Assert.True(f.RunUntil(() => { f.Press(Keys.Enter); return Current.state != Chapter.GameState.arena; }, 400));
+            Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.Game, 300));
+            Assert.Equal("Gym Lobby", Current.CurrentMap.MapName);
         }
 
         /// <summary>
@@ -385,7 +407,7 @@ namespace CynoNix.Tests
         public void BattleTrainingSwapsItsLoadoutInAndBack()
         {
             List<Skill> ownSkills = new List<Skill>();
-            BeginnersTraining c = StartBattleTraining(ownSkills);
+            BeginnersTraining c = StartChallenge<BeginnersTraining>("Weapons Master", ownSkills);
             Assert.Equal(5, P.Level);
             Assert.IsType<Marker>(P.EquippedWeapon);
             Assert.Equal(c.requiredSkills.Take(3), P.EquippedSkills.Take(3));
@@ -418,23 +440,25 @@ namespace CynoNix.Tests
         [Fact]
         public void BattleTrainingsFirstRoundClearedByFightingPaysOutInTheGymLobby()
         {
-            BeginnersTraining c = StartBattleTraining();
+            BeginnersTraining c = StartChallenge<BeginnersTraining>("Weapons Master");
             int textbooks = P.Textbooks;
             float money = P.Money;
-            FightRound(c);
-            Assert.True(f.RunUntil(() =>
-            {
-                if (NPCs["Weapons Master"].Talking)
-                    f.Press(Keys.Enter);
-                return c.state == DwarvesDruidsChallenge.State.roulette;
-            }, 1500));
-            Assert.True(c.completed);
-            Assert.True(f.RunUntil(() => { f.Press(Keys.Enter); return c.rewardOne != null; }, 400));
+            ClearFirstRound(c, "Weapons Master");
             Assert.Equal(textbooks + 1, P.Textbooks);
-            Assert.True(f.RunUntil(() => { f.Press(Keys.Enter); return Current.state != Chapter.GameState.arena; }, 400));
-            Assert.True(f.RunUntil(() => Current.state == Chapter.GameState.Game, 300));
-            Assert.Equal("Gym Lobby", Current.CurrentMap.MapName);
             Assert.Equal(money + (c.rewardOne.GetType().Name == "Money" ? 15 : 0), P.Money);
+        }
+
+        /// <summary>
+        /// The Keeper's first introduction, skipped with Back, leaves nobody talking, so The Evil
+        /// Druid's first round cleared by fighting ends with the Keeper's closing lines, the
+        /// roulette and its reward.
+        /// </summary>
+        [Fact(Skip = "The chapter-one save's level-1 player (100 health) dies in about 160 frames against the four level-5 Erl the Flasks (141 health each, 19 a blow) before one falls; unskip once the round is won by keys. Levelled to 12 for a check run, it reached the roulette with the mend and stuck on the Keeper's last line without it (stringNum 75, scroll 23).")]
+        public void TheEvilDruidsFirstRoundAfterTheSkippedIntroPaysOutInTheGymLobby()
+        {
+            TheEvilDruid c = StartChallenge<TheEvilDruid>("Keeper of the Quests");
+            ClearFirstRound(c, "Keeper of the Quests");
+            Assert.Contains(c.rewardOne, c.possibleRewards);
         }
 
         /// <summary>
