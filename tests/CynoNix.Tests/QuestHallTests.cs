@@ -162,10 +162,12 @@ namespace CynoNix.Tests
         /// Weapons Master's Battle Training a row below), paid and entered, up to the first round's
         /// fight; rounds after the first are left out of the chain to keep the run short.
         /// </summary>
-        T StartChallenge<T>(string speaker, List<Skill> ownSkills = null) where T : DwarvesDruidsChallenge
+        T StartChallenge<T>(string speaker, List<Skill> ownSkills = null, int level = 1) where T : DwarvesDruidsChallenge
         {
-            // A chapter-one save made at the Gym Lobby's outhouse, with the money picked up so far.
+            // A chapter-one save made at the Gym Lobby's outhouse, with the money picked up so far,
+            // levelled as the game levels a player when a challenge asks for more than level 1.
             LoadSave("GymLobbyChapterOne.xml");
+            P.LevelUpToLevel(level);
             GoThrough(Bathroom.ToLastMap, "Gym Lobby");
             ownSkills?.AddRange(P.EquippedSkills);
             float money = P.Money;
@@ -453,10 +455,11 @@ namespace CynoNix.Tests
         /// Druid's first round cleared by fighting ends with the Keeper's closing lines, the
         /// roulette and its reward.
         /// </summary>
-        [Fact(Skip = "The chapter-one save's level-1 player (100 health) dies in about 160 frames against the four level-5 Erl the Flasks (141 health each, 19 a blow) before one falls; unskip once the round is won by keys. Levelled to 12 for a check run, it reached the roulette with the mend and stuck on the Keeper's last line without it (stringNum 75, scroll 23).")]
+        [Fact]
         public void TheEvilDruidsFirstRoundAfterTheSkippedIntroPaysOutInTheGymLobby()
         {
-            TheEvilDruid c = StartChallenge<TheEvilDruid>("Keeper of the Quests");
+            // At the challenge's recommended level, 5.
+            TheEvilDruid c = StartChallenge<TheEvilDruid>("Keeper of the Quests", level: 5);
             ClearFirstRound(c, "Keeper of the Quests");
             Assert.Contains(c.rewardOne, c.possibleRewards);
         }
