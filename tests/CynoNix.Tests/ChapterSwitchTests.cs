@@ -198,7 +198,9 @@ namespace CynoNix.Tests
         /// blow: strike (dash, bolts, the combo) only while it cannot land before the swing ends,
         /// and step or jump out of it when it starts. Walk away from the kick's hop and duck the
         /// kick; jump the grab as it closes; dash into a dive's wind-up when the hit will make
-        /// him fall; keep out of the hall passes' way and off him as he gets up.
+        /// him fall; keep out of the hall passes' way and off him as he gets up. Beside him in the
+        /// Axis of Literature, the Literature Guardian's slash is jumped and its smash run from;
+        /// it falls to the blows meant for him, and the fight is won once both are down.
         /// </summary>
         bool FightRobatto(RobattoBoss robatto, int maxFrames)
         {
@@ -208,7 +210,9 @@ namespace CynoNix.Tests
             int F(string name) => (int)Start.Field(robatto, name);
             while (frames < maxFrames)
             {
-                if (robatto.movementState == RobattoBoss.Movestate.dying)
+                Boss guardian = Current.SecondBoss;
+                bool guardianUp = guardian != null && !guardian.IsDead();
+                if (robatto.movementState == RobattoBoss.Movestate.dying && !guardianUp)
                     return true;
                 if (Player.playerState == Player.PlayerState.dead)
                     return false;
@@ -228,6 +232,23 @@ namespace CynoNix.Tests
                 int room = dx > 0 ? px - 80 : Current.CurrentMap.MapWidth - 80 - px;
                 Skill bolts = Player.EquippedSkills[0], dash = Player.EquippedSkills[2];
                 int dodge = HallPassDodge();
+                // The Literature Guardian beside him: its slash is jumped, as its wait runs out within
+                // reach or between its two swings, no combo is begun while it is due, and its smash
+                // is run from.
+                bool jumpSlash = false, slashDue = false;
+                int smashRun = 0;
+                if (guardianUp)
+                {
+                    int gdx = guardian.VitalRec.Center.X - px, gd = Math.Abs(gdx), gFrame = guardian.moveFrame, wait = (int)Start.Field(guardian, "stateTimer");
+                    string gs = Start.Field(guardian, "guardianState").ToString();
+                    bool gFront = guardian.facingRight == gdx < 0, waiting = gs == "idle" || gs == "walking";
+                    jumpSlash = gFront && (waiting && gd < 300 && wait <= 3 || gs == "slash" && gd < 390 && (gFrame < 1 || gFrame >= 5 && gFrame < 7));
+                    slashDue = gFront && waiting && gd < 300 && wait <= 30;
+                    if ((gs == "smashTeleport" && gFrame >= 8 || gs == "smash") && gd < 200)
+                        smashRun = gdx > 0 ? -1 : 1;
+                    if (smashRun < 0 ? px < 150 : px > Current.CurrentMap.MapWidth - 150)
+                        smashRun = -smashRun;
+                }
 
                 // Frames before his punch, his one quick blow, can land; his other moves wind up slowly.
                 int pick = 0;
@@ -258,6 +279,10 @@ namespace CynoNix.Tests
                 Keys[] jumpOver = { Controls.jump.key, d <= 210 || room < 300 ? toward : away };
                 if (dodge != 0)
                     Act(3, dodge > 0 ? right : left, Controls.sprint.key);
+                else if (smashRun != 0)
+                    Act(2, smashRun > 0 ? right : left, Controls.sprint.key);
+                else if (jumpSlash)
+                    Act(1, Controls.jump.key);
                 else if (attacking && at == RobattoBoss.AttackState.flyingKickHop)
                     Act(d < 440 && room > 40 ? 2 : 0, away);
                 else if (attacking && at == RobattoBoss.AttackState.flyingKick && (front || d < 200))
@@ -303,6 +328,8 @@ namespace CynoNix.Tests
                         Act(1, Controls.firstSkill.key);
                     else if (d > 320)
                         Act(2, toward);
+                    else if (slashDue)
+                        Act(0);
                     else
                         Act(1, Strike().key);
                 }
@@ -457,6 +484,10 @@ namespace CynoNix.Tests
         [Fact]
         public void BothBossesDownInTheLiteratureAxisEndChapterThreeAndChapterFourOpens()
         {
+            // Seeded before a reset of its own, so the maps it builds, the load and the wait for the
+            // Guardian roll the same whatever tests ran before.
+            Game1.randomNumberGen = new Random(4);
+            f.ToMainMenu();
             PlayFromSave(Game1.ChapterState.chapterThree, 29);
             GoTo(Door("Axis of Literature", "Frankenstein's Lab"));
             Assert.True(f.PlayUntil(() => Current.BossFight && Current.state == Chapter.GameState.Game, 3000));
@@ -465,9 +496,10 @@ namespace CynoNix.Tests
             // Dr. Frankenstein comes in and turns into the Literature Guardian.
             Assert.True(f.PlayUntil(() => Current.SecondBoss != null, 3000, false));
 
-            // Both fall; their own deaths end the chapter.
-            robatto.Health = 0;
-            Current.SecondBoss.Health = 0;
+            // Both fall by keys, seeded again as the fight starts (the bot wins with this pair of seeds;
+            // reset seeds 1 to 3 lost); their own deaths end the chapter.
+            Game1.randomNumberGen = new Random(2);
+            Assert.True(FightRobatto(robatto, 20000));
             Assert.True(f.PlayUntil(() => Current == Game.ChapterFour, 6000));
             Assert.True(Game.ChapterThree.ChapterBooleans["monicaDown"]);
             Assert.Equal(Game1.ChapterState.chapterFour, Game.chapterState);
