@@ -253,6 +253,7 @@ namespace CynoNix
                                 {
                                     Game1.g.ChapterTwo.ChapterBooleans["spokeWithScribe"] = true;
                                     Game1.g.CurrentChapter.TalkingToNPC = false;
+                                    Game1.g.SideQuestManager.nPCs["Time Knight's Scribe"].Talking = false;
                                     Game1.g.SideQuestManager.nPCs["Dr. Watson"].Talking = false;
                                     Chapter.effectsManager.foregroundFButtonRecs.Clear();
                                     Chapter.effectsManager.fButtonRecs.Clear();
