@@ -525,12 +525,13 @@ namespace CynoNix
             // we may get callbacks for other games' stats arriving, ignore them
             if ((ulong)m_GameID == pCallback.m_nGameID)
             {
-                // On a failed result m_bStatsValid stays false. Because m_bRequestedStats is
-                // already true, Update does not request again, so no stores happen after this.
+                // On a failed result m_bStatsValid stays false and m_bRequestedStats is cleared,
+                // so Update requests the stats again.
                 if (EResult.k_EResultOK == pCallback.m_eResult)
                 {
                     Console.WriteLine("Received stats and achievements from Steam\n");
 
+                    bool statsWereValid = m_bStatsValid;
                     m_bStatsValid = true;
 
                     // load achievements
@@ -539,9 +540,16 @@ namespace CynoNix
                         // The out argument writes straight into the Achievement_t field.
                         // Enumerating the dictionary while writing fields of its values is allowed
                         // because no entry is added or replaced.
+                        bool wasAchieved = ach.Value.m_bAchieved;
                         bool ret = SteamUserStats.GetAchievement(ach.Value.m_eAchievementID.ToString(), out ach.Value.m_bAchieved);
                         if (ret)
                         {
+                            // An award unlocked locally before the stats arrived is set again so
+                            // the next Update stores it.
+                            if (!statsWereValid && wasAchieved && !ach.Value.m_bAchieved)
+                            {
+                                UnlockAchievement(ach.Value);
+                            }
                             // Display text is refreshed only when the award exists on the server;
                             // otherwise the local defaults stay.
                             ach.Value.m_strName = SteamUserStats.GetAchievementDisplayAttribute(ach.Value.m_eAchievementID.ToString(), "name");
@@ -556,6 +564,7 @@ namespace CynoNix
                 else
                 {
                     Console.WriteLine("RequestStats - failed, " + pCallback.m_eResult);
+                    m_bRequestedStats = false;
                 }
             }
         }
