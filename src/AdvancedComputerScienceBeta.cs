@@ -427,7 +427,7 @@ namespace CynoNix
                 }
             }
 
-            else if (zoomLevel > .74f)
+            else
             {
                 zoomLevel -= .002f;
                 if (zoomLevel < .74f)
