@@ -116,15 +116,15 @@ namespace CynoNix
                     // and before the fade-out is well under way.
                     if (timer < 210 && timer > 70)
                     {
-                        // Any player touching the hazard zone triggers this check, but the stun
-                        // lands only on a player who also overlaps rec, the puff rectangle.
+                        // Any player touching the hazard zone triggers this check, and the stun
+                        // lands on each player who overlaps the hazard zone.
                         if (Game1.g.Player.CheckIfHit(cloudVitalRec) || Game1.g.Player2.CheckIfHit(cloudVitalRec))
                         {
-                            if (Game1.g.Player.CheckIfHit(rec))
+                            if (Game1.g.Player.CheckIfHit(cloudVitalRec))
                             {
                                 Game1.g.Player.StunDaryl(180, false);
                             }
-                            if (Game1.g.Player2.CheckIfHit(rec))
+                            if (Game1.g.Player2.CheckIfHit(cloudVitalRec))
                             {
                                 Game1.g.Player2.StunDaryl(180, false);
                             }
