@@ -905,13 +905,13 @@ namespace CynoNix
                     break;
                 case MovementState.moving:
                     // When UpateSnakeMove returns true, the segment is over and the index
-                    // advances. With maxMovesThisCycle 5, segments 0..5 run and ChooseAction
-                    // follows once the index reaches 6.
+                    // advances. With maxMovesThisCycle 5, segments 0..4 run and ChooseAction
+                    // follows once the index reaches 5.
                     if (currentSnakeMove.UpateSnakeMove())
                     {
                         currentSnakeMove.Reset();
                         currentSnakeMoveIndex++;
-                        if (currentSnakeMoveIndex > maxMovesThisCycle)
+                        if (currentSnakeMoveIndex >= maxMovesThisCycle)
                         {
                             ResetAnimations();
                             ChooseAction();
@@ -1294,7 +1294,7 @@ namespace CynoNix
         /// </summary>
         public void SetSnakeMovement()
         {
-            if(currentSnakeMoveIndex < maxMovesThisCycle)
+            if(currentSnakeMoveIndex < maxMovesThisCycle - 1)
             {
                 // The first segment gets 120 for the third argument, later ones 5. The index + 1
                 // lookahead is at most 9, inside the ten-entry list.
