@@ -688,7 +688,7 @@ namespace CynoNix
                     
                     // JP is drawn until his out animation reaches frame 4, the frame at which
                     // PlayJPTeleportOut clears his MapName.
-                    if(jpOutFrame < 4)
+                    if(jpOutFrame < 4 && game.ChapterThree.NPCs["JP"].MapName != "None")
                     {
                         game.ChapterThree.NPCs["JP"].Draw(s);
                     }
