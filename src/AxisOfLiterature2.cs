@@ -500,10 +500,11 @@ namespace CynoNix
             }
 
             //Portal
-            if (titsArriveTimer <= 0 && (player.VitalRec.Center.X < 1600 || player.VitalRec.Center.X > 1150) || titsPortalAlpha > 0)
+            if (titsArriveTimer <= 0 && (player.VitalRec.Center.X < 1600 && player.VitalRec.Center.X > 1150) || titsPortalAlpha > 0)
             {
-                // && binds tighter than ||, so this runs once titsArriveTimer is spent, and also
-                // on every update while titsPortalAlpha is above zero.
+                // && binds tighter than ||, so this runs once titsArriveTimer is spent while the
+                // player is between x 1150 and 1600, and also on every update while
+                // titsPortalAlpha is above zero.
                 UpdateTitsRip();
             }
 
