@@ -298,6 +298,11 @@ namespace CynoNix
             player.Health = player.totalMaxHealth;
 
             toAxis.IsUseable = false;
+
+            for (int k = 0; k < treasureChests.Count; k++)
+            {
+                treasureChests.ElementAt(k).Value.isHidden = true;
+            }
         }
 
 		/// <summary>
