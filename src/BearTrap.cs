@@ -279,6 +279,10 @@ namespace CynoNix
             // 40 above the trap down to its bottom.
             vitalRec = new Rectangle(rec.X, rec.Y, rec.Width, rec.Height + 40);
             mapName = mapname;
+            if (soundObject == null)
+            {
+                soundObject = Sound.AssignSoundObject(this);
+            }
             // Higher levels hit more often and stay open longer: 6 hits and 1000 ticks, 7 and
             // 1300, 8 and 1600.
             switch(transformLevel)
