@@ -65,10 +65,10 @@ namespace CynoNix {
                     camera.StartUpdate(player, game, game.CurrentChapter.CurrentMap);
                     if (player.CurrentPlat != null)
                     {
-                        // The mismatch check places the NPC once. It always lands 150 pixels left
-                        // of and above the player, facing right; only the player's facing depends
-                        // on which half of the map they are in. With MapWidth 4000, a player
-                        // centred at X 2500 is past 2000 and turns left.
+                        // The mismatch check places the NPC once. It lands 150 pixels above the
+                        // player and 150 pixels to the side nearer the map's centre, and the two
+                        // face each other. With MapWidth 4000, a player centred at X 2500 is past
+                        // 2000 and turns left.
                         if (babeRuth.MapName != game.CurrentChapter.CurrentMap.MapName)
                         {
                             babeRuth.MapName = game.CurrentChapter.CurrentMap.MapName;
@@ -80,8 +80,8 @@ namespace CynoNix {
                                 player.FacingRight = false;
                             }
                             else {
-                                babeRuth.PositionX = player.RecX - 150;
-                                babeRuth.FacingRight = true;
+                                babeRuth.PositionX = player.RecX + 150;
+                                babeRuth.FacingRight = false;
                                 babeRuth.PositionY = player.RecY - 150;
                                 player.FacingRight = true;
                             }
