@@ -154,7 +154,7 @@ namespace CynoNix
             interactiveObjects.Add("6", banana3);
 
             banana4 = new Banana(game, 6092, mapRec.Y + 1069);
-            banana3.facingRight = false;
+            banana4.facingRight = false;
             interactiveObjects.Add("7", banana4);
 
             b1 = new Bubbles(2025, mapRec.Y + 731, game);
