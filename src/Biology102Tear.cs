@@ -626,6 +626,8 @@ namespace CynoNix
             b3.Update();
 
             foreBubbles.Update();
+
+            HelperMethods.UpdateAnimation(ref ripDelay, 1, ref ripFrame, 31);
         }
 
         /// <summary>
