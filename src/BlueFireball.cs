@@ -24,7 +24,7 @@ namespace CynoNix {
         angle += 360;
       }
       if (angle > 90 && angle < 270) {
-        effect = SpriteEffects.FlipHorizontally;
+        effect = SpriteEffects.FlipVertically;
       }
       s.Draw(texture, rec, GetSourceRectangle(), Color.White, (float)(angle * (Math.PI / 180)), new Vector2(68, 28), effect, 0f);
     }
