@@ -494,7 +494,7 @@ namespace CynoNix
                 s.Draw(crowd["fore1-3"], new Vector2(55, this.mapRec.Y + 980 + jump1.yOffset * mod), Color.White);
                 s.Draw(crowd["fore1-2"], new Vector2(55, this.mapRec.Y + 980 + jump2.yOffset * mod), Color.White);
                 s.Draw(crowd["fore1-1"], new Vector2(55 + slide1.xOffset * mod, this.mapRec.Y + 980 + jump3.yOffset * mod), Color.White);
-                s.Draw(crowd["fore2-3"], new Vector2(55, this.mapRec.Y + 980 + jump2.yOffset / 2), Color.White);
+                s.Draw(crowd["fore2-3"], new Vector2(55, this.mapRec.Y + 980 + jump2.yOffset * mod / 2), Color.White);
                 s.Draw(crowd["fore2-2"], new Vector2(55 + slide2.xOffset * mod, this.mapRec.Y + 980 + jump3.yOffset * mod), Color.White);
                 s.Draw(crowd["fore2-1"], new Vector2(55 + slide1.xOffset * mod, this.mapRec.Y + 980), Color.White);
                 s.Draw(crowd["fore3-3"], new Vector2(55 + slide1.xOffset * mod / 2, this.mapRec.Y + 980 + jump1.yOffset * mod), Color.White);
