@@ -48,9 +48,9 @@ namespace CynoNix
         {
             if (!thingOnFire.immuneToFire)
             {
-                // While a burn is active, a new call always restarts it. Once finished,
-                // damagePerTick has been reset to 0, so any non-negative damage starts a new burn.
-                if (!finished || damagePerTick <= damage)
+                // While a burn is active, a new call restarts it only if its damage is not weaker.
+                // Once finished, damagePerTick has been reset to 0, and any call starts a new burn.
+                if (finished || damagePerTick <= (int)(damage * thingOnFire.fireDamageMultiplier))
                 {
                     timeLeft = maxTime;
                     finished = false;
