@@ -73,7 +73,7 @@ namespace CynoNix
 
         public override void PickUpCollectible(bool silent = false)
         {
-            base.PickUpCollectible(false);
+            base.PickUpCollectible(silent);
             // Both the inventory entry and the popup require a non-silent pickup.
             if (silent == false)
             {
