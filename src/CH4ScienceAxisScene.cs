@@ -41,6 +41,7 @@ namespace CynoNix
       game.CurrentChapter.CurrentMap.leavingMapTimer = game.CurrentChapter.maxMapFadeTime + 1;
       player.playerState = Player.PlayerState.standing;
       game.CurrentChapter.CurrentMap.enteringMap = false;
+      UnloadContent();
     }
 
     public override void LoadContent()
