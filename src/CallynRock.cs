@@ -116,6 +116,10 @@ namespace CynoNix
             if (!this.burningOut) {
                 this.burnoutDelay = (float)delay;
                 this.burningOut = true;
+                if (this.burnoutDelay <= 0f) {
+                    frameTimer = 5;
+                    frameState = 0;
+                }
             }
         }
 
