@@ -208,9 +208,9 @@ namespace CynoNix
                 damageRec = new Rectangle(3710, 116, 123, 58);
             }
             Point size = new Point(123, 58);
-            // Reads the current facing, not rightSideFirst: true for knives spawned above 12 while
-            // facing right, or at 12 and below while facing left.
-            bool right = (animationLength > 12 && player.FacingRight) || (animationLength <= 12 && !player.FacingRight);
+            // Reads rightSideFirst, not the current facing: true for knives spawned above 12 when
+            // facing right at Use, or at 12 and below when facing left at Use.
+            bool right = (animationLength > 12 && rightSideFirst) || (animationLength <= 12 && !rightSideFirst);
             // Each branch fires when the countdown equals one value, and rightSideFirst mirrors
             // the schedule. Facing right at Use, the knives at x offsets 234, 267 and 266 come at
             // 23, 20 and 17, and those at 180, 151 and 159 come at 12, 9 and 6. Facing left, the
