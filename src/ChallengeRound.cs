@@ -296,12 +296,11 @@ namespace CynoNix
                     RespawnEnemies();
                     currentWave++;
                 }
-                else
+                else if (!roundCompleted)
                 {
                     // Starts as completed and is cleared again by any chest that still holds
                     // something; the indexer assignment adds the chest's entry or overwrites it.
                     roundCompleted = true;
-                    Sound.PlayGlobalSoundEvent("popup_d_and_d_clear");
 
                     foreach (TreasureChestInRound t in chests)
                     {
@@ -310,6 +309,9 @@ namespace CynoNix
                         else
                             game.dwarvesDruidsChallengeManager.treasureChestsOpened[t.chestID] = true;
                     }
+
+                    if (roundCompleted)
+                        Sound.PlayGlobalSoundEvent("popup_d_and_d_clear");
                 }
             }
 
