@@ -1058,6 +1058,7 @@ namespace CynoNix
             game.AllQuests.Remove(makingTheRounds.QuestName);
             game.AllQuests.Remove(uhOh.QuestName);
             InitializeChapter();
+            preAnnouncementTimer = 180;
             // resetting is true so the new NPCs keep their constructor state instead of being
             // reloaded from the save.
             AddCH5NPCs(true);
