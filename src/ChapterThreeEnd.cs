@@ -150,7 +150,6 @@ namespace CynoNix
 
                     // State 0 keeps the player on the full update rather than the cutscene update
                     // while the screen fades out over 120.
-                    Chapter.effectsManager.Update();
                     player.Update();
                     FadeOut(120);
                     break;
