@@ -102,7 +102,7 @@ namespace CynoNix
                 tankThree.Health = tankThree.MaxHealth;
             }
 
-            tankTwo.Health = 14;
+            tankTwo.Health = tankTwo.MaxHealth;
 
             // The textbook sits in front of tank three and stays locked until Update sees tank
             // three finished.
