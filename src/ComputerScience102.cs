@@ -152,7 +152,7 @@ namespace CynoNix
                     {
                         // Draws until three distinct values are held; repeats are discarded, so
                         // the loop runs at least three times.
-                        int randSwitch = Game1.randomNumberGen.Next(5);
+                        int randSwitch = Game1.randomNumberGen.Next(6);
 
                         if (!this.correctSwitches.Contains(randSwitch))
                         {
