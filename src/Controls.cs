@@ -1056,7 +1056,7 @@ namespace CynoNix
 
                 case GamePadButtons.select:
                     k.gamePadControlString = "View Button";
-                    k.controlButton = Buttons.BigButton;
+                    k.controlButton = Buttons.Back;
                     break;
 
                 case GamePadButtons.start:
@@ -1080,7 +1080,9 @@ namespace CynoNix
                     break;
 
                 default:
-                    // Nothing to handle
+                    // empty: no button is bound
+                    k.gamePadControlString = "Empty";
+                    k.controlButton = default(Buttons);
                     break;
             }
         }
