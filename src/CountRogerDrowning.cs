@@ -22,6 +22,7 @@ namespace CynoNix {
             base.SkipCutscene();
             chris.ClearDialogue();
             countRoger.ClearDialogue();
+            countRoger.Alpha = 1;
             countRoger.MapName = "Outside the Castle";
             state = 0;
             timer = 0;
