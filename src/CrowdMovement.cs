@@ -70,7 +70,7 @@ namespace CynoNix
             {
                 // Unlike the jump, the slide swings across zero, from -maxOffset to +maxOffset.
                 xOffset -= (int)(speed * excitement);
-                if (Math.Abs(xOffset) >= maxOffset)
+                if (xOffset <= -maxOffset)
                 {
                     left = false;
                 }
