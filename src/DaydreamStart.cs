@@ -783,7 +783,7 @@ namespace CynoNix
                         }
                         else
                         {
-                            s.DrawString(Game1.arial, "a game they tried their very best on", new Vector2(640 - Game1.arial.MeasureString("A game they tried their very best on").X * 0.9f / 2, 360 - Game1.arial.MeasureString("A game they tried their very best on").Y * 0.9f / 2), Color.White * textAlpha, 0, Vector2.Zero, 0.9f, SpriteEffects.None, 0);
+                            s.DrawString(Game1.arial, "a game they tried their very best on", new Vector2(640 - Game1.arial.MeasureString("a game they tried their very best on").X * 0.9f / 2, 360 - Game1.arial.MeasureString("a game they tried their very best on").Y * 0.9f / 2), Color.White * textAlpha, 0, Vector2.Zero, 0.9f, SpriteEffects.None, 0);
                         }
                     }
 
