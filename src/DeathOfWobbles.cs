@@ -43,9 +43,10 @@ namespace CynoNix
             
             game.ChapterFour.ChapterBooleans["wobblesDead"] = true;
             gardener.MapName = "Napoleon's Camp";
-            gardener.Position = new Vector2(player.PositionX + 150, 314);
+            gardener.Position = new Vector2(player.PositionX + 150, 320);
             gardener.UpdateRecAndPosition();
             gardener.FacingRight = false;
+            (game.CurrentChapter.CurrentMap as NapoleonsCamp).wobblesDying = false;
             game.Camera.SetCenterInstantly(player);
 
             state = 0;
