@@ -198,7 +198,7 @@ namespace CynoNix
                         }
                         else
                         {
-                            return new Rectangle(1019 * (moveFrame - 1), 2054, 1019, 516);
+                            return new Rectangle(1019 * (moveFrame - 1), 2064, 1019, 516);
                         }
                         
                 }
