@@ -77,7 +77,8 @@ namespace CynoNix
         }
 
         /// <summary>
-        /// Rewinds the countdowns and the fade and locks both portals. The chapter flag is not
+        /// Rewinds the countdowns and the fade, locks the door, and locks the tear unless the
+        /// portal has already opened. The chapter flag is not
         /// cleared here, so once the portal has opened, Update keeps taking the post-opening
         /// branch.
         /// </summary>
@@ -90,7 +91,7 @@ namespace CynoNix
             postPortalDialogueTimer = 0;
             maxPortalTimer = 4500;
 
-            toAxis.IsUseable = false;
+            toAxis.IsUseable = game.ChapterFive.ChapterBooleans["detetionPortalOpened"];
             fromOffice.IsUseable = false;
         }
 
