@@ -106,10 +106,10 @@ namespace CynoNix
                     // a platform top of 630 and an enemy height of 100, monsterY is 520 and the
                     // bottom edge is 620.
                     monsterY = platforms[platformNum].Rec.Y - FuriousFerocactusObj.Rec.Height - 10;
-                    HelperMethods.Clamp<int>(monsterX, 300, mapWidth - 500);
+                    monsterX = HelperMethods.Clamp<int>(monsterX, 300, mapWidth - 500);
                     FuriousFerocactusObj.Position = new Vector2(monsterX, monsterY);
                     FuriousFerocactusObj.TimeBeforeSpawn = 30;
-                    Rectangle checkRec = new Rectangle(FuriousFerocactusObj.RecX, monsterY, FuriousFerocactusObj.Rec.Width, FuriousFerocactusObj.Rec.Height); //used to stop enemies from spawning on top of the player
+                    Rectangle checkRec = new Rectangle(monsterX, monsterY, FuriousFerocactusObj.Rec.Width, FuriousFerocactusObj.Rec.Height); //used to stop enemies from spawning on top of the player
                     if (checkRec.Intersects(player.Rec) == false)
                     {
                         // The rectangles are refreshed only for an accepted enemy, so its
@@ -125,10 +125,10 @@ namespace CynoNix
                 base.RespawnGroundEnemies();
                 SexySaguaro SexySaguaroObj = new SexySaguaro(pos, "Sexy Saguaro", game, ref player, this, Enemy.EnemyLevel.basic);
                 monsterY = platforms[platformNum].Rec.Y - SexySaguaroObj.Rec.Height - 10;
-                HelperMethods.Clamp<int>(monsterX, 300, mapWidth - 500);
+                monsterX = HelperMethods.Clamp<int>(monsterX, 300, mapWidth - 500);
                 SexySaguaroObj.Position = new Vector2(monsterX, monsterY);
                 SexySaguaroObj.TimeBeforeSpawn = 30;
-                Rectangle checkRec = new Rectangle(SexySaguaroObj.RecX, monsterY, SexySaguaroObj.Rec.Width, SexySaguaroObj.Rec.Height); //used to stop enemies from spawning on top of the player
+                Rectangle checkRec = new Rectangle(monsterX, monsterY, SexySaguaroObj.Rec.Width, SexySaguaroObj.Rec.Height); //used to stop enemies from spawning on top of the player
                 if (checkRec.Intersects(player.Rec) == false)
                 {
                     SexySaguaroObj.UpdateRectangles();
