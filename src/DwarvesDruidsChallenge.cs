@@ -511,13 +511,13 @@ namespace CynoNix
 					object obj = this.rouletteReward1;
 					// Rerolls until the pick differs from the previous object, so the box visibly
 					// changes each cycle. The first pick always ends at once because the previous
-					// value is null. possibleRewards must hold at least two different objects or
-					// the loop cannot end, and if it is empty the indexer throws.
+					// value is null. If possibleRewards holds no other object, the repeated pick
+					// is kept, and if it is empty the indexer throws.
 					do
 					{
 						this.rouletteReward1 = this.possibleRewards[Game1.randomNumberGen.Next(this.possibleRewards.Count)];
 					}
-					while (this.rouletteReward1 == obj);
+					while (this.rouletteReward1 == obj && this.possibleRewards.Exists(r => r != obj));
 				}
 				if (this.rewardsClaimed == 0)
 				{
@@ -552,12 +552,12 @@ namespace CynoNix
 					{
 						this.rouletteReward1 = this.possibleRewards[Game1.randomNumberGen.Next(this.possibleRewards.Count)];
 					}
-					while (this.rouletteReward1 == obj2);
+					while (this.rouletteReward1 == obj2 && this.possibleRewards.Exists(r => r != obj2));
 					do
 					{
 						this.rouletteReward2 = this.possibleRewards[Game1.randomNumberGen.Next(this.possibleRewards.Count)];
 					}
-					while (this.rouletteReward2 == obj3);
+					while (this.rouletteReward2 == obj3 && this.possibleRewards.Exists(r => r != obj3));
 				}
 				if (this.rewardsClaimed == 0)
 				{
@@ -599,17 +599,17 @@ namespace CynoNix
 					{
 						this.rouletteReward1 = this.possibleRewards[Game1.randomNumberGen.Next(this.possibleRewards.Count)];
 					}
-					while (this.rouletteReward1 == obj4);
+					while (this.rouletteReward1 == obj4 && this.possibleRewards.Exists(r => r != obj4));
 					do
 					{
 						this.rouletteReward2 = this.possibleRewards[Game1.randomNumberGen.Next(this.possibleRewards.Count)];
 					}
-					while (this.rouletteReward2 == obj5);
+					while (this.rouletteReward2 == obj5 && this.possibleRewards.Exists(r => r != obj5));
 					do
 					{
 						this.rouletteReward3 = this.possibleRewards[Game1.randomNumberGen.Next(this.possibleRewards.Count)];
 					}
-					while (this.rouletteReward3 == obj6);
+					while (this.rouletteReward3 == obj6 && this.possibleRewards.Exists(r => r != obj6));
 				}
 				if (this.rewardsClaimed == 0)
 				{
