@@ -1145,7 +1145,7 @@ namespace CynoNix
                             {
                                 if (reward is Textbook)
                                 {
-                                    s.Draw(Game1.equipmentTextures["Textbook"], this.questRewards[i].ButtonRec, Color.White);
+                                    s.Draw((reward as Textbook).threePack ? Game1.equipmentTextures["Textbook Three Pack"] : Game1.equipmentTextures["Textbook"], this.questRewards[i].ButtonRec, Color.White);
                                 }
                                 else if (reward is LockerCombo)
                                 {
