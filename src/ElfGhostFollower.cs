@@ -399,6 +399,8 @@ namespace CynoNix
                 // superSpeed check and MoveSteering read, so it has to run before them.
                 Vector2 steeringForce = calcSteeringForce();
                 ClampSteeringForce(steeringForce);
+                if (steeringForce.Length() > maxForce)
+                    steeringForce = Vector2.Normalize(steeringForce) * maxForce;
                 Vector2 acceleration = steeringForce / mass;
                 // Only 6% of the force reaches the velocity each update, so a force of 100 adds 6.
                 velocity = velocity + (acceleration *= 0.06f);
@@ -551,7 +553,7 @@ namespace CynoNix
                 // Update removes them on its next pass.
                 foreach (ElfProjectile elf in shots)
                 {
-                    if (elf.rec.Intersects(en.VitalRec) && en.CanBeHit && distanceToPlayer < 900)
+                    if (!elf.dead && !enemiesThatCantBeHitYet.Contains(en) && elf.rec.Intersects(en.VitalRec) && en.CanBeHit && distanceToPlayer < 900)
                     {
                         en.TakeHit(damage, new Vector2(1, 1), Rectangle.Intersect(en.VitalRec, elf.rec), AttackType.AttackTypes.none, AttackType.RangedOrMelee.none, false);
                         Chapter.effectsManager.AddDamageFX(Rectangle.Intersect(elf.rec, en.VitalRec), true, Skill.SkillEffectType.Impact, 0);
