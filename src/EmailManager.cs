@@ -20,6 +20,7 @@ namespace CynoNix
         /// Shared by every sending thread; it stays null until Intialize runs.
         /// </summary>
         private static SmtpClient client;
+        private static readonly object sendLock = new object();
         public static bool initialized = false;
 
         public static void Intialize()
@@ -79,16 +80,16 @@ namespace CynoNix
             // turns it into one unbroken token, so every report from the same save carries the
             // same ID.
             mail.Subject = "SDD CH1 Demo Results (ID: " + Game1.g.saveData.initialSaveCreateTime.ToString().Replace("/", "").Replace(":", "").Replace(" ", "") + ")";
-            // The body is formatted on the worker thread, so it reflects the game state at the
-            // moment this thread runs.
-            mail.Body = FormatStatsEmail();
-
             // Any exception from the send, a timeout included, is discarded and the report is lost
             // without notice; the finally block still disposes the message.
             try
             {
-               
-                client.Send(mail);
+                // The body is formatted on the worker thread, so it reflects the game state at the
+                // moment this thread runs.
+                mail.Body = FormatStatsEmail();
+
+                lock (sendLock)
+                    client.Send(mail);
             }
             catch (Exception)
             {
@@ -112,7 +113,8 @@ namespace CynoNix
             try
             {
 
-                client.Send(mail);
+                lock (sendLock)
+                    client.Send(mail);
             }
             catch (Exception)
             {
