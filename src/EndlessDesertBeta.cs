@@ -525,7 +525,7 @@ namespace CynoNix
             if (flashAlpha > 0)
             {
                 flashAlpha -= .01f;
-                Sound.SetReverbCrossfade(1-backgroundAlpha);
+                Sound.SetReverbCrossfade(1-Math.Min(flashAlpha, 1));
             }
             else if (!exitPortal.IsUseable)
             {
