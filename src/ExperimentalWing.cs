@@ -428,7 +428,7 @@ namespace CynoNix
             interactiveObjects.Add("53", new SlugEyeBarrel(game, 5006, mapRec.Y + 3052 - 10, Game1.interactiveObjects["Barrel"], true, 2, "Slug Eyes", 1.46f, false, SlugEyeBarrel.Type.one));
             interactiveObjects.Add("54", new SlugEyeBarrel(game, 4833, mapRec.Y + 3052 - 10, Game1.interactiveObjects["Barrel"], true, 2, "Slug Eyes", 1.46f, false, SlugEyeBarrel.Type.one));
             interactiveObjects.Add("55", new SlugEyeBarrel(game, 4511, mapRec.Y + 3075 - 36, Game1.interactiveObjects["Barrel"], true, 2, "Slug Eyes", 1.46f, false, SlugEyeBarrel.Type.three));
-            interactiveObjects.Add("56", new SlugEyeBarrel(game, 4455, mapRec.Y + 308 - 411, Game1.interactiveObjects["Barrel"], true, 2, "Slug Eyes", 1.46f, false, SlugEyeBarrel.Type.two));
+            interactiveObjects.Add("56", new SlugEyeBarrel(game, 4455, mapRec.Y + 3084 - 41, Game1.interactiveObjects["Barrel"], true, 2, "Slug Eyes", 1.46f, false, SlugEyeBarrel.Type.two));
             interactiveObjects.Add("57", new SlugEyeBarrel(game, 4424, mapRec.Y + 3047 - 10, Game1.interactiveObjects["Barrel"], true, 2, "Slug Eyes", 1.46f, false, SlugEyeBarrel.Type.one));
             interactiveObjects.Add("58", new SlugEyeBarrel(game, 4352, mapRec.Y + 3075 - 36, Game1.interactiveObjects["Barrel"], true, 2, "Slug Eyes", 1.46f, false, SlugEyeBarrel.Type.three));
             interactiveObjects.Add("59", new SlugEyeBarrel(game, 4190, mapRec.Y + 3082 - 41, Game1.interactiveObjects["Barrel"], true, 2, "Slug Eyes", 1.46f, false, SlugEyeBarrel.Type.two));
