@@ -106,6 +106,7 @@ namespace CynoNix
 
                 case 4:
                     camera.StartUpdate(player, game, game.CurrentChapter.CurrentMap);
+                    (game.CurrentChapter.CurrentBoss as ThePrincessPhaseTwo).CutsceneLaugh();
                     if(firstFrameOfTheState)
                     {
                         // Both words start off screen: the first at -650 on the left and the
