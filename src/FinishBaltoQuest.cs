@@ -308,10 +308,10 @@ namespace CynoNix
                     if (paul.Talking)
                         paul.UpdateInteraction();
 
-                    // The trenchcoat keeps running until trenchcoatPos.X reaches 3604. Starting
-                    // from 3024 in steps of 5, it lands exactly on 3604 after 116 steps. Once it
-                    // stops, the state still waits for paul's line to be dismissed.
-                    if (trenchcoatPos.X < 3604)
+                    // The trenchcoat keeps running until trenchcoatPos.X reaches 3654, the draw
+                    // limit. Starting from 3024 in steps of 5, it lands exactly on 3654 after 126
+                    // steps. Once it stops, the state still waits for paul's line to be dismissed.
+                    if (trenchcoatPos.X < 3654)
                     {
                         HelperMethods.UpdateAnimation(ref trenchDelay, 5, ref trenchFrame, 7);
                         fakeBalto.Move(new Vector2(6, 0), Platform.PlatformType.Room, 1, 5);
