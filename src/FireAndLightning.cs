@@ -22,7 +22,7 @@ namespace CynoNix
         public FireAndLightning()
         {
             requiredAccessoryOne = new JawHandkerchief();
-            requiredAccessoryOne = new IceNecklace();
+            requiredAccessoryTwo = new IceNecklace();
 
             requiredOutfit = new FakeGhostSuit();
 
