@@ -58,6 +58,7 @@ namespace CynoNix
 			// Putting state and timer back to 0 lets the scene start from its first state if it
 			// plays again. Switching the chapter to Game returns control to normal play.
 			state = 0;
+			talkingState = 0;
 			timer = 0;
 			game.CurrentChapter.state = Chapter.GameState.Game;
 			player.playerState = Player.PlayerState.standing;
@@ -236,6 +237,7 @@ namespace CynoNix
                             // The scene ends here, leaving the janitor with his follow-up line and
                             // the computer with the new quest already accepted.
                             state = 0;
+                            talkingState = 0;
                             timer = 0;
                             game.CurrentChapter.state = Chapter.GameState.Game;
                             player.playerState = Player.PlayerState.standing;
