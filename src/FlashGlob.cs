@@ -26,11 +26,11 @@ namespace CynoNix {
       PlatformCollisionLogic(plats);
       if (!exploding) {
         rotation += rotationAmount;
-        if (rotationAmount > 360) {
-          rotationAmount = 0;
+        if (rotation > 360) {
+          rotation -= 360;
         }
-        else if (rotationAmount < 0) {
-          rotationAmount = 360;
+        else if (rotation < 0) {
+          rotation += 360;
         }
       }
     }
