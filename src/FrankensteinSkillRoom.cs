@@ -203,8 +203,9 @@ namespace CynoNix
         public override void ResetMapAssetsOnEnter()
         {
             base.ResetMapAssetsOnEnter();
-            // No waves on entry; only the skill pickup in Update turns spawning on.
-            spawnEnemies = false;
+            // No waves on entry unless the skill was taken and the room is not yet cleared;
+            // otherwise only the skill pickup in Update turns spawning on.
+            spawnEnemies = game.ChapterThree.ChapterBooleans["invincibilitySkillPickedUp"] && !game.ChapterThree.ChapterBooleans["invincibilityRoomCleared"];
         }
 
         public override void PlayBackgroundMusic()
