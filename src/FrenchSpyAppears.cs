@@ -97,6 +97,7 @@ namespace CynoNix
                 case 1:
                     if (firstFrameOfTheState)
                     {
+                        watson.ClearDialogue();
                         watson.Dialogue.Add("-aryl? Hello? Is this thing on?");
                         watson.Dialogue.Add("Ah yes, there we go. Glad to see that this new state-of-the-art British technology is working as intended! Now, on to more important matters.");
                         watson.Dialogue.Add("我 似 乎 听 到 一 个 人 说 他 是 间 谍 … … {italics}操 着 法 国 口 音 的 间 谍 ？ {normal}一 定 {normal}是 那 个 无 赖 {italics}！ 看 看 你 能 发 现 什 么 !");
