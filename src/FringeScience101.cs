@@ -443,8 +443,12 @@ namespace CynoNix
                     // after construction, so it is built at y 0 and then moved.
                     monsterY = platforms[platformNum].Rec.Y - monster.Rec.Height - 1;
                     monster.Position = new Vector2(monsterX, monsterY);
-                    AddEnemyToEnemyList(monster);
-                    enemyNamesAndNumberInMap["Virus"]++;
+                    Rectangle rec = new Rectangle(monster.RecX, monsterY, monster.Rec.Width, monster.Rec.Height);
+                    if (!rec.Intersects(player.Rec))
+                    {
+                        AddEnemyToEnemyList(monster);
+                        enemyNamesAndNumberInMap["Virus"]++;
+                    }
                 }
                 else if (enemyTier == 1 && enemyNamesAndNumberInMap["Mike Chip"] < enemyAmount)
                 {
@@ -716,7 +720,7 @@ namespace CynoNix
                         platAlpha1 = 1;
                     }
 
-                    s.Draw(platformTex, new Vector2(firstSteps[i].RecX - 30, firstSteps[i].RecY - 25), Color.White);
+                    s.Draw(platformTex, new Vector2(firstSteps[i].RecX - 30, firstSteps[i].RecY - 25), Color.White * platAlpha1);
                 }
             }
             if (game.ChapterThree.ChapterBooleans["fringeScience101SecondPlatCleared"])
