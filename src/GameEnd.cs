@@ -455,9 +455,9 @@ namespace CynoNix
                     currentMap.JanitorExcited();
                     game.Camera.ShakeCamera(2, 1, false);
 
-                    // A single key press or a held A button ends the wait, plays the punch and
+                    // A single key press or A button press ends the wait, plays the punch and
                     // starts the strike.
-                    if (HelperMethods.KeyPressed(Controls.firstSkill.key) || MyGamePad.AHeld())
+                    if (HelperMethods.KeyPressed(Controls.firstSkill.key) || MyGamePad.APressed())
                     {
                         Sound.PlaySoundEventForPlayer(Sound.SoundNames.daryl_cleaner_punch.ToString());
 
