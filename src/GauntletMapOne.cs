@@ -204,6 +204,7 @@ namespace CynoNix
                             Sound.PlayGlobalSoundEvent("door_bars_close");
                             this.game.Camera.ShakeCamera(5, 15);
                             toHallway.IsUseable = false;
+                            break;
                         }
                     }
                 }
