@@ -197,6 +197,7 @@ namespace CynoNix
                             Sound.PlayGlobalSoundEvent("door_bars_close");
                             game.Camera.ShakeCamera(5, 15f, false);
                             toMapOne.IsUseable = false;
+                            break;
                         }
                     }
                 }
