@@ -51,9 +51,9 @@ namespace CynoNix
             switch (state)
             {
                 case State.flying:
-                    // Frames are 75 by 131. The column starts at x 2120 and shifts by moveFrame;
+                    // Frames are 75 by 131. The column starts at x 2120 and shifts by moveframe;
                     // the row is chosen by transformLevel, so level 2 starts at y 262.
-                    return new Rectangle((2120 + (moveFrame * 75)), (transformLevel * 131), 75, 131);
+                    return new Rectangle((2120 + (moveframe * 75)), (transformLevel * 131), 75, 131);
                 default:
                     return new Rectangle();
             }
