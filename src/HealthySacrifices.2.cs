@@ -438,14 +438,14 @@ namespace CynoNix
                 // stretched to 120 square around the projectile's center.
                 if (ownerSkill.SkillRank >= ownerSkill.transformLevels[1])
                     s.Draw((ownerSkill as HealthySacrifices).rankThreeSprite,
-                   new Rectangle(rec.Center.X - 37, rec.Center.Y - 37, 120, 120), new Rectangle(moveframe * 75, 398, 75, 75), Color.White);
+                   new Rectangle(rec.Center.X - 60, rec.Center.Y - 60, 120, 120), new Rectangle(moveframe * 75, 398, 75, 75), Color.White);
                 else
                     if (ownerSkill.SkillRank >= ownerSkill.transformLevels[0])
                     s.Draw((ownerSkill as HealthySacrifices).rankTwoSprite,
-                   new Rectangle(rec.Center.X - 37, rec.Center.Y - 37, 120, 120), new Rectangle(moveframe * 75, 398, 75, 75), Color.White);
+                   new Rectangle(rec.Center.X - 60, rec.Center.Y - 60, 120, 120), new Rectangle(moveframe * 75, 398, 75, 75), Color.White);
                 else
                     s.Draw(Game1.skillAnimations["Healthy Sacrifices"],
-                   new Rectangle(rec.Center.X - 37, rec.Center.Y - 37, 120, 120), new Rectangle(moveframe * 75, 398, 75, 75), Color.White);
+                   new Rectangle(rec.Center.X - 60, rec.Center.Y - 60, 120, 120), new Rectangle(moveframe * 75, 398, 75, 75), Color.White);
             }
         }
 
