@@ -28,6 +28,7 @@ namespace CynoNix
         /// so the 1.2 and 1.4 multipliers never compound.
         /// </summary>
         private int healthToRemove;
+        private bool castUnpaid;
         private int numShots;
         private int pierceAmount;
         private int damageToObjectsShot;
@@ -196,6 +197,7 @@ namespace CynoNix
             // 20 reuse the count without paying again.
             if (animationLength == 22) 
             {
+                castUnpaid = false;
                 // The player must have strictly more health than the cost. Otherwise nothing is
                 // taken and numShots is set to 1, which the clamp below then lifts to minShot.
                 if (player.Health > healthToRemove)
@@ -212,7 +214,12 @@ namespace CynoNix
                 else
                 {
                     numShots = 1;
+                    castUnpaid = true;
                 }
+            }
+            else if (castUnpaid && (animationLength == 21 || animationLength == 20))
+            {
+                numShots = 1;
             }
 
 
