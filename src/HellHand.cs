@@ -117,7 +117,7 @@ namespace CynoNix
             // = 1476.
             for (int i = 0; i < hands.Count; i++)
             {
-                if (i % 2 != 0)
+                if (i % 2 != 0 && hands[i].active)
                 {
                     if (facingRight)
                         s.Draw(texture, hands[i].rec, new Rectangle(246 * hands[i].frame, 0, 246, 245), Color.White* 0.6f);
@@ -128,7 +128,7 @@ namespace CynoNix
 
             for (int i = 0; i < hands.Count; i++)
             {
-                if (i % 2 == 0)
+                if (i % 2 == 0 && hands[i].active)
                 {
                     if (facingRight)
                         s.Draw(texture, hands[i].rec, new Rectangle(246 * hands[i].frame, 0, 246, 245), Color.White);
