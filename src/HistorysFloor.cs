@@ -329,9 +329,9 @@ namespace CynoNix
                 gearRotation -= 0.025f;
             }
 
-            if (gearRotation == 360)
+            if (gearRotation <= -MathHelper.TwoPi)
             {
-                gearRotation = 0;
+                gearRotation += MathHelper.TwoPi;
             }
         }
 
