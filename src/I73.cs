@@ -53,7 +53,7 @@ namespace CynoNix
                 // frec is rebuilt at the same spot every frame. Rectangle equality is by value, so
                 // the Contains checks keep it from being added twice and let it be found for
                 // removal.
-                frec = new Rectangle(rec.X + rec.Width / 2 - 43 / 2 + horizontalOffset, rec.Y - 65 + Game1.npcHeightFromRecTop[name] - 30 + 350, 43, 65);
+                frec = new Rectangle(rec.X + rec.Width / 2 - 43 / 2 + horizontalOffset, rec.Y - 65 + Game1.npcHeightFromRecTop[name] - 30, 43, 65);
                 if (drawFButton && canTalk)
                 {
                     if (!Chapter.effectsManager.fButtonRecs.Contains(frec))
