@@ -357,6 +357,12 @@ namespace CynoNix
         {
             base.UnloadContent();
 
+            if (i73Screaming)
+            {
+                Sound.PlaySoundEvent(game.ChapterThree.NPCs["I-73"].soundObject, "i73_scream_stop");
+            }
+            i73Screaming = false;
+
             UnloadNPC("Mustachioed Portal Repair Specialist", null, "student_male", false);
             UnloadNPC("Dr. Watson", null, "student_male", false);
             UnloadNPC("I-73", new List<string> { "Screaming" }, "", true);
