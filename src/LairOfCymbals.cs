@@ -155,6 +155,7 @@ namespace CynoNix
                 bottomCymbalOffset = -300;
                 foreach (var p in topPlatforms)
                 {
+                    p.type = Platform.PlatformType.Cymbal_Open;
                     p.RecY -= 300;
                 }
             }
@@ -260,10 +261,11 @@ namespace CynoNix
                     // 140) × .08 = -12.8, giving -152.8. The platforms move (int)-12.8 = -12,
                     // because the cast truncates toward zero.
                     var i = (-300f - bottomCymbalOffset) * .08f;
+                    var previousOffset = (int) bottomCymbalOffset;
                     bottomCymbalOffset += i;
                     foreach (var p in topPlatforms)
                     {
-                        p.RecY += (int) i;
+                        p.RecY += (int) bottomCymbalOffset - previousOffset;
                     }
                 }
 
@@ -271,6 +273,10 @@ namespace CynoNix
                 // so crossing -299 is treated as done and snapped.
                 if (bottomCymbalOffset <= -299)
                 {
+                    foreach (var p in topPlatforms)
+                    {
+                        p.RecY += -300 - (int) bottomCymbalOffset;
+                    }
                     bottomCymbalOffset = -300;
                     // Update runs every frame, so this check makes the bottom cymbal and its four
                     // small ledges get added only once.
