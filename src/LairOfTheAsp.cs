@@ -294,6 +294,7 @@ namespace CynoNix
                 {
                     game.CurrentChapter.CurrentMap.ZoomLevel = 1f;
                 }
+                game.Camera.zoom = game.CurrentChapter.CurrentMap.ZoomLevel;
             }
 
             // Applied every frame, so the vertical lock always follows the current target.
