@@ -60,6 +60,8 @@ namespace CynoNix
             // updated in the same call.
             for(int i = 0; i < hands.Count; i++)
             {
+                if (!hands[i].active)
+                    continue;
                 Hand temp = hands[i];
                 temp.frameDelay--;
                 // This tests the stored delay, which still holds its value from before this
@@ -171,7 +173,7 @@ namespace CynoNix
             {
                 // Back hands are drawn first at 60 percent opacity, so the full-size front hands
                 // drawn next overlap them.
-                if(i % 2 != 0)
+                if(i % 2 != 0 && hands[i].active)
                 {
                     if (facingRight)
                     {
@@ -188,7 +190,7 @@ namespace CynoNix
             }
             for (int i = 0; i < hands.Count; i++)
             {
-                if (i % 2 == 0)
+                if (i % 2 == 0 && hands[i].active)
                 {
                     if (facingRight)
                     {
