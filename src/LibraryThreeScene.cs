@@ -281,6 +281,7 @@ namespace CynoNix
                         specialTimer++;
                         if(specialTimer == 90)
                         {
+                            specialTimer = 0;
 
                             state++;
                             timer = 0;
