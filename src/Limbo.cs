@@ -153,10 +153,10 @@ namespace CynoNix
         {
             base.UpdateMapAnimations();
 
-            // Above y 1625 the offset drops 2 per frame while it is above -125. Starting from -100
+            // Above y mapRec.Y + 1625 the offset drops 2 per frame while it is above -125. Starting from -100
             // it steps to -124, then to -126, and stops there. Lower down it climbs 2 per frame
             // and is clamped at exactly 0.
-            if(player.VitalRec.Y < 1625)
+            if(player.VitalRec.Y < mapRec.Y + 1625)
             {
                 if(cameraOffset.Y > -125)
                     cameraOffset.Y -= 2;
