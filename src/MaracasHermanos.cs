@@ -91,7 +91,10 @@ namespace CynoNix
 
             // attackCooldown is reset to ce after every swing, knockback, StopAttack and first
             // provocation, and Update lowers it by one per tick.
-            ce = 100;
+            if (lv != EnemyLevel.fifteen)
+            {
+                ce = 100;
+            }
             UpdateNameAndLevelString();
             rectanglePaddingLeftRight = 170;//THIS IS IMPORTANT FOR ENEMY - PLAYER COLLISION
         }
@@ -128,7 +131,7 @@ namespace CynoNix
                     }
                     else
                     {
-                        return new Rectangle(467 * (attackFrame - 8), 206, 467, 203);
+                        return new Rectangle(467 * (attackFrame - 8), 406, 467, 203);
                     }
             }
             // Any other state returns an empty rectangle.
