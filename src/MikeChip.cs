@@ -225,7 +225,7 @@ namespace CynoNix
                             }
                             else
                             {
-                                return new Rectangle(0, 618, 309, 309);
+                                return new Rectangle(0, 618, 293, 309);
                             }
                         case AttackState.attack:
                             // The charge cycles columns 1 to 3 of row 618 because Attack wraps
