@@ -733,7 +733,7 @@ namespace CynoNix
             {
                 // While burning, the layers are drawn again tinted by the burn colour and opacity,
                 // and the burn manager draws its own effect last.
-                s.Draw(game.EnemySpriteSheets[name], new Vector2(rec.X + rec.Width / 2, rec.Y + rec.Height / 2), new Rectangle(648, 0, 332, 332), burnManager.fireColor * alpha * burnManager.fireAlpha, 0f, new Vector2(rec.Width / 2, rec.Height / 2),
+                s.Draw(game.EnemySpriteSheets[name], new Vector2(rec.X + rec.Width / 2, rec.Y + rec.Height / 2), new Rectangle(664, 0, 332, 332), burnManager.fireColor * alpha * burnManager.fireAlpha, 0f, new Vector2(rec.Width / 2, rec.Height / 2),
                      1, SpriteEffects.None, 0);
 
                 //fire
@@ -741,7 +741,7 @@ namespace CynoNix
                      1, SpriteEffects.None, 0);
 
                 //wheels
-                s.Draw(game.EnemySpriteSheets[name], new Vector2(rec.X + rec.Width / 2, rec.Y + rec.Height / 2), new Rectangle(324, 0, 332, 332), shotColor * alpha, wheelRotation * (float)(Math.PI / 180), new Vector2(rec.Width / 2, rec.Height / 2),
+                s.Draw(game.EnemySpriteSheets[name], new Vector2(rec.X + rec.Width / 2, rec.Y + rec.Height / 2), new Rectangle(332, 0, 332, 332), shotColor * alpha, wheelRotation * (float)(Math.PI / 180), new Vector2(rec.Width / 2, rec.Height / 2),
                     1, SpriteEffects.None, 0);
 
                 //gun
