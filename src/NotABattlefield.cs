@@ -668,12 +668,12 @@ namespace CynoNix
 
             PlayBackgroundMusic();
             PlayAmbience();
-            // These calls pass one argument and none, so they bind to the inherited overloads, not
-            // to the enteringMap methods in this class.
+            // These calls pass enteringMap as false, so they use the respawn methods in this class
+            // with their normal spawn delays.
             if (enemiesInMap.Count < enemyAmount && spawnEnemies)
             {
-                RespawnFlyingEnemies(hammeltRec);
-                RespawnGroundEnemies();
+                RespawnFlyingEnemies(hammeltRec, false);
+                RespawnGroundEnemies(false);
             }
 
             // Once the list first reaches 15 and the rewards are not yet given, respawning stops,
