@@ -499,7 +499,7 @@ namespace CynoNix
             {
                 splashFrameDelay--;
 
-                if (splashFrameDelay == 0)
+                if (splashFrameDelay <= 0)
                 {
                     splashFrame++;
                     splashFrameDelay = 4;
@@ -1063,7 +1063,7 @@ namespace CynoNix
                         knockback = new Vector2(20f, -8f);
 
                         // Player 1 damage
-                        if (Game1.g.Player.CheckIfHit(explosionRec))
+                        if (Game1.g.Player.CheckIfHit(explosionRec) && Game1.g.Player.InvincibleTime <= 0)
                         {
                             if (Game1.g.Player.VitalRec.Center.X > explosionRec.Center.X)
                             {
@@ -1087,7 +1087,7 @@ namespace CynoNix
                         }
 
                         // Player 2 damage
-                        if (Game1.g.coOpMode && Game1.g.Player2.CheckIfHit(explosionRec))
+                        if (Game1.g.coOpMode && Game1.g.Player2.CheckIfHit(explosionRec) && Game1.g.Player2.InvincibleTime <= 0)
                         {
 
                             if (Game1.g.Player2.VitalRec.Center.X > explosionRec.Center.X)
