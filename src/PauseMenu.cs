@@ -382,7 +382,7 @@ namespace CynoNix
             s.Draw(Game1.whiteFilter, new Rectangle(x, y + y2 - 3, x2, 3), Color.White);
             s.Draw(Game1.whiteFilter, new Rectangle(x, y, 3, y2), Color.White);
             s.Draw(Game1.whiteFilter, new Rectangle(x + x2 - 3, y, 3, y2), Color.White);
-            s.Draw(Game1.whiteFilter, new Rectangle(x, y + 3, x2 - 3, y2 - 6), new Color(251, 113, 39) * 0.5f);
+            s.Draw(Game1.whiteFilter, new Rectangle(x + 3, y + 3, x2 - 6, y2 - 6), new Color(251, 113, 39) * 0.5f);
 
         }
 
