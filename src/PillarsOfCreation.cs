@@ -496,9 +496,10 @@ namespace CynoNix
                 RespawnFlyingEnemies(skySpawnRec, false);
                 RespawnGroundEnemies(false);
             }
-            // Completion is tested through the first task of the first sign, the Ferocactus count.
+            // Completion is tested through both tasks of the first sign, the Ferocactus and buzzard counts.
             // CompletedQuest is set again on every frame the check holds.
-            if (CheckMapQuestTask(mapQuestSigns.ElementAt(0).Value.mapQuestTasks[0]))
+            if (CheckMapQuestTask(mapQuestSigns.ElementAt(0).Value.mapQuestTasks[0])
+                && CheckMapQuestTask(mapQuestSigns.ElementAt(0).Value.mapQuestTasks[1]))
             {
                 mapQuestSigns.ElementAt(0).Value.CompletedQuest = true;
             }
