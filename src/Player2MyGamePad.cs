@@ -33,6 +33,11 @@ namespace CynoNix
 		private static float currentRumbleAmount;
 
 		/// <summary>
+		/// Pad that SetRumble drives, kept in step with playerIndex by SetPlayerIndex.
+		/// </summary>
+		private static PlayerIndex rumblePlayerIndex;
+
+		/// <summary>
 		/// Shared by both right-stick vertical queries. It is set to 15 when either one fires and
 		/// lowered by one on each UpdateGamePad.
 		/// </summary>
@@ -47,6 +52,7 @@ namespace CynoNix
 		public void SetPlayerIndex(PlayerIndex playerIndex)
 		{
 			this.playerIndex = playerIndex;
+			rumblePlayerIndex = playerIndex;
 		}
 
 		public void UpdateGamePad()
@@ -104,7 +110,7 @@ namespace CynoNix
 				{
 					amount = 1f;
 				}
-				GamePad.SetVibration(PlayerIndex.One, amount, amount);
+				GamePad.SetVibration(rumblePlayerIndex, amount, amount);
 				rumbleTime = time;
 				currentRumbleAmount = amount;
 			}
