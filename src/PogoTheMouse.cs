@@ -174,8 +174,8 @@ namespace CynoNix
 					return new Rectangle(740 + moveFrame * 370, 253, 370, 253);
 
 				case EnemyState.attacking:
-					if (movementState == MovementState.landing) return new Rectangle(0, 506, 370, 253);
-					if (movementState == MovementState.startingJump) return new Rectangle(370, 506, 370, 253);
+					if (attackState == AttackState.landing) return new Rectangle(0, 506, 370, 253);
+					if (attackState == AttackState.startingJump) return new Rectangle(370, 506, 370, 253);
 					return new Rectangle(740 + attackFrame * 370, 506, 370, 253);
 
 				default:
