@@ -131,7 +131,7 @@ namespace CynoNix
                     Rectangle headRec = new Rectangle(rec.X + 5, rec.Y, rec.Width, 10);
 
                     //foot collision
-                    if (headRec.Intersects(top) || footecR.Intersects(bottom))
+                    if (footecR.Intersects(top))
                     {
                         if( inAir )
                         {
