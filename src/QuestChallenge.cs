@@ -322,7 +322,10 @@ namespace CynoNix
                                 // A random quote is picked for the roulette screen.
                                 rewardQuote = game.dwarvesDruidsChallengeManager.rewardQuotes[Game1.randomNumberGen.Next(game.dwarvesDruidsChallengeManager.rewardQuotes.Count)];
 
-                                game.SideQuestManager.nPCs["Keeper of the Quests"].Dialogue = currentRound.normalNPCDialogue;
+                                if (currentRound.normalNPCDialogue != null)
+                                {
+                                    game.SideQuestManager.nPCs["Keeper of the Quests"].Dialogue = currentRound.normalNPCDialogue;
+                                }
 
                                 // completed is set when the roulette opens, before any reward has
                                 // been claimed.
