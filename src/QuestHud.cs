@@ -34,8 +34,8 @@ namespace CynoNix
         private bool viewingMapQuest;
 
         /// <summary>
-        /// Holds the first qualifying sign from the map. Once set, it is not replaced until a check
-        /// fails and resets it to null.
+        /// Holds the first qualifying sign from the map. Each passing check sets it to the current
+        /// map's sign, and a failed check resets it to null.
         /// </summary>
         private MapQuestSign mapQuest; 
 
@@ -182,7 +182,7 @@ namespace CynoNix
                     {
                         if (game.CurrentChapter.CurrentMap.MapQuestSigns.ElementAt(0).Value.ShowOnHUD == true)
                         {
-                            if (mapQuest == null)
+                            if (mapQuest != game.CurrentChapter.CurrentMap.MapQuestSigns.ElementAt(0).Value)
                             {
                                 mapQuest = game.CurrentChapter.CurrentMap.MapQuestSigns.ElementAt(0).Value;
                             }
