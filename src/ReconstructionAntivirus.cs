@@ -82,9 +82,10 @@ namespace CynoNix
             Chapter.effectsManager.NotificationQueue.Enqueue(new QuestCompleteNotification(this));
             base.RewardPlayer();
             // These amounts repeat the counts from the constructor, so any change to itemsToGather
-            // needs the same change here. Both are taken with RemoveStoryItem.
+            // needs the same change here. The Conductor is taken with RemoveStoryItem and the
+            // Microchips, an enemy drop, with RemoveDrops.
             Game1.g.Player.RemoveStoryItem("Super Fluid Conductor", 1);
-            Game1.g.Player.RemoveStoryItem("Microchip", 15);
+            Game1.g.Player.RemoveDrops("Microchip", 15);
             // Sets the "AntivirusUnlocked" entry in betaBossManager's flags.
             Game1.g.betaBossManager.betaBossBooleans["AntivirusUnlocked"] = true;
         }
