@@ -55,7 +55,7 @@ namespace CynoNix
             janitor.AcceptQuestRemotely(janitor.Quest);
             princess.ClearDialogue();
             princess.Dialogue.Add("太 阳 将 会 变 得 非 常 {italics}可 爱 {normal}， 达 里 尔 ！ ");
-            Sound.PlaySoundEvent(princess.soundObject, "object_repair_end"); 
+            Sound.PlaySoundEvent(princess.soundObject, "object_repair_stop"); 
             game.ChapterFour.ChapterBooleans["sentShipIntoPast"] = true;
             game.ChapterFour.ChapterBooleans["givenShipToPrincess"] = true;
             // Casts the current map to PrincessLockerRoom, so this must run on that map.
