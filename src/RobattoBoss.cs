@@ -736,12 +736,12 @@ namespace CynoNix
                 if (Math.Abs(velocity.Y) < 4)
                 {
                     velocity.Y = 0;
-                    hangInAir = true;
-                    hangInAirTime = 1;
                     if (!hangInAir)
                     {
                         PlaySound("robatto_air_throw");
                     }
+                    hangInAir = true;
+                    hangInAirTime = 1;
                 }
 
                 // Keeping hangInAirTime at 1 stops ImplementGravity from counting to its 10-frame
@@ -1245,7 +1245,7 @@ namespace CynoNix
                     }
                     // A caught player is not held yet. The dive keeps going, the flag makes the
                     // roll drag the player, and the hold begins only when the roll ends.
-                    if (player.CheckIfHit(attackRec))
+                    if (!grabbedDarylInDive && player.CheckIfHit(attackRec))
                     {
                         grabbedDarylInDive = true;
                         player.GetGrabbedByEnemy(maxGrabDuration);
@@ -1711,7 +1711,7 @@ namespace CynoNix
                         if (attackFrame > 4)
                         {
                             attackFrame = 0;
-                            basicAttackState++;
+                            basicAttackState = 0;
                             movementState = Movestate.idle;
                             moveFrame = 0;
                             flinchCooldown = maxFlinchCooldown;
@@ -1808,6 +1808,9 @@ namespace CynoNix
                     case AttackState.basic:
                         basicAttackState = 0;
                         attackCooldown = maxAttackCooldown * 2;
+                        break;
+                    case AttackState.grab:
+                        grabState = GrabState.windup;
                         break;
                     case AttackState.flyingKick:
                         flyingKickDistance = 0;
@@ -2513,6 +2516,7 @@ namespace CynoNix
                             }
                             else if (attackState == AttackState.jumpThrow)
                             {
+                                jumpThrowCooldown = maxJumpThrowCooldown;
                                 attackState = AttackState.none;
                                 movementState = Movestate.idle;
                                 flyingKickDistance = 0;
