@@ -69,14 +69,14 @@ namespace CynoNix
 
             robatto.PositionX = 764;
             robatto.MapName = "none";
-            robatto.PositionX = 864;
+            robatto.PositionX = 764;
             robatto.PositionY = 420;
             robatto.UpdateRecAndPosition();
             robatto.FacingRight = true;
             player.FacingRight = false;
 
             // The boss goes 37 units left of and 49 below the NPC's position. With the NPC at
-            // (864, 420), the boss lands at (827, 469).
+            // (764, 420), the boss lands at (727, 469).
             boss = new RobattoBoss(new Vector2(robatto.PositionX - 37, robatto.PositionY + 49), "Mr. Robatto", game, ref player, game.CurrentChapter.CurrentMap, 0, RobattoBoss.FightState.literature);
             game.CurrentChapter.CurrentBoss = boss;
             game.CurrentChapter.BossFight = true;
