@@ -512,8 +512,9 @@ namespace CynoNix
             // X.
             PlayBackgroundMusic();
             PlayAmbience();
-            // Completion is set from the check on the first task, the ground kills.
-            if (CheckMapQuestTask(mapQuestSigns.ElementAt(0).Value.mapQuestTasks[0]))
+            // Completion is set from the checks on both tasks, the ground and ceiling kills.
+            if (CheckMapQuestTask(mapQuestSigns.ElementAt(0).Value.mapQuestTasks[0])
+                && CheckMapQuestTask(mapQuestSigns.ElementAt(0).Value.mapQuestTasks[1]))
             {
                 mapQuestSigns.ElementAt(0).Value.CompletedQuest = true;
             }
