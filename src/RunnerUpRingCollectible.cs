@@ -80,7 +80,7 @@ namespace CynoNix
 
         public override void PickUpCollectible(bool silent = false)
         {
-            base.PickUpCollectible(false);
+            base.PickUpCollectible(silent);
 
             // The inventory add and the popup are both skipped for a silent pickup.
             if (silent == false)
