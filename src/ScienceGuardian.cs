@@ -844,7 +844,7 @@ namespace CynoNix
             // removes it.
             if (!finished)
             {
-                s.Draw(sprite, rec, Color.White);
+                s.Draw(sprite, rec, null, Color.White, 0, Vector2.Zero, facingRight ? SpriteEffects.None : SpriteEffects.FlipHorizontally, 0);
             }
         }
     }
