@@ -60,13 +60,13 @@ namespace CynoNix
         public void SetMaxRow(int numberOfItems, bool addRow=true)
         {
             // With one column each item is its own row, so 5 items give maxRow 4. With 3 columns,
-            // 10 items give 10 / 3 + 1 = 4, and the extra row holds the leftover item.
+            // 10 items give (10 - 1) / 3 = 3, and that last row holds the leftover item.
             if(numberOfColumns == 1)
             {
                 maxRow = numberOfItems - 1;
             } else
             {
-                maxRow = (numberOfItems / numberOfColumns) + (addRow ? 1 : 0);
+                maxRow = addRow ? (numberOfItems - 1) / numberOfColumns : numberOfItems / numberOfColumns;
             }
             // With no items the single-column case gives -1, so this clamps it to row 0.
             if(maxRow < 0) 
@@ -213,6 +213,10 @@ namespace CynoNix
                     currentColumnSelected = 0;
                     currentRowSelected++;
                     updatedSelectedRow = true;
+                    if (currentRowSelected - topVisibleRowNum >= numberOfRows)
+                    {
+                        topVisibleRowNum = currentRowSelected - (numberOfRows - 1);
+                    }
                 }
                 else
                 {
@@ -234,6 +238,10 @@ namespace CynoNix
                     currentColumnSelected = numberOfColumns - 1;
                     currentRowSelected--;
                     updatedSelectedRow = true;
+                    if (currentRowSelected < topVisibleRowNum)
+                    {
+                        topVisibleRowNum = currentRowSelected;
+                    }
                 }
                 else
                 {
