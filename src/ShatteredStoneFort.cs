@@ -663,7 +663,7 @@ namespace CynoNix
             }
 
             //Save zoom level
-            if (player.Rec.Y >= 1700)
+            if (player.Rec.Y >= -1700)
             {
                 zoomLevelNow = 0.75f;
             }
