@@ -255,9 +255,9 @@ namespace CynoNix
                 player.MoveDuringAttackJump(0);
             }
 
-            // The counter is decremented before the frame is chosen, so the 9 set below first
-            // shows as 8. Frame 0 covers 8 and 7, frame 1 covers 6 to 4, and frame 2 covers 3 to
-            // 1. Nothing is drawn at 0.
+            // The counter is decremented before the frame is chosen, and the tick that sets 9
+            // below also sets frame 0. Frame 0 covers 9 to 7, frame 1 covers 6 to 4, and frame 2
+            // covers 3 to 1. Nothing is drawn at 0.
             if (dischargeTime > 0)
                 dischargeTime--;
 
@@ -284,6 +284,7 @@ namespace CynoNix
                 justPressed = false;
 
                 dischargeTime = 9;
+                dischargeFrame = 0;
             }
 
             if (currentCooldown > 0)
