@@ -215,6 +215,7 @@ namespace CynoNix
             omarTheElf.ClearDialogue();
             player.playerState = Player.PlayerState.standing;
         
+            shivTheElf.Alpha = 1f;
             shivTheElf.AddQuest(game.SideQuestManager.allElvesGoToHeaven);
             shivTheElf.AcceptQuestRemotely(shivTheElf.Quest);
 
