@@ -171,11 +171,11 @@ namespace CynoNix
 
                         break;
                     case State.personal:
-                        // The swap fires when the second set is unlocked and either player one
-                        // presses the keyboard key or MyGamePad reports the swap button. It also
-                        // fires when the page belongs to a player who is not Player1 and
+                        // The swap fires only when the second set is unlocked, and then either when
+                        // player one presses the keyboard key or MyGamePad reports the swap button,
+                        // or when the page belongs to a player who is not Player1 and
                         // Player2MyGamePad reports it.
-                        if ((game.ChapterThree.ChapterBooleans["unlockedSecondSkillSet"] && ((CheckPlayerOne() && HelperMethods.KeyPressed(Controls.swapSkillSet.key)) || MyGamePad.SwitchSkillSetPressed())) || (!CheckPlayerOne() && Player2MyGamePad.SwitchSkillSetPressed()))
+                        if (game.ChapterThree.ChapterBooleans["unlockedSecondSkillSet"] && ((CheckPlayerOne() && (HelperMethods.KeyPressed(Controls.swapSkillSet.key) || MyGamePad.SwitchSkillSetPressed())) || (!CheckPlayerOne() && Player2MyGamePad.SwitchSkillSetPressed())))
                         {
                             Sound.PlayGlobalSoundEvent("ui_page_arrow_click");
                             player.SwitchSkillSets();
