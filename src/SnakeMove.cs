@@ -689,7 +689,7 @@ namespace CynoNix
                                         damageRec.Y = (int)position.Y + 280 + 70 * frame;
                                         damageRec.Width = 100;
                                         damageRec.Height = 100;
-                                        knockBack.X = 40;
+                                        knockBack.X = -40;
                                         knockBack.Y = 10;
                                         if (frame > 6)
                                         {
