@@ -388,13 +388,13 @@ namespace CynoNix
         /// Hands an emitter to ob. The scan starts at currentSoundObjectIndex and takes the first
         /// emitter that is free or whose user is done: a dead Enemy, Projectile, SkillProjectile or
         /// ElfProjectile, a finished Cannonball, or any Sparkles at all. A taken-over emitter is
-        /// rebound through SetObject and its old owner is not told. On reaching index Count minus 2
-        /// the loop index is reset to 0, so the scan goes on from the start of the pool.
+        /// rebound through SetObject and its old owner is not told. After the last index the scan
+        /// goes on from index 0, and it gives up after one full pass over the pool.
         /// </summary>
         public static WwiseSoundObject AssignSoundObject(Object ob)
         {
             // store the last known index to avoid doing a bunch of redundant checks every time
-            for (int i = currentSoundObjectIndex; i < soundObjects.Count; ++i)
+            for (int n = 0, i = currentSoundObjectIndex; n < soundObjects.Count; ++n, ++i)
             {
                 if (soundObjects[i].free ||
                         ((soundObjects[i].currentUser is Enemy && (soundObjects[i].currentUser as Enemy).dead) ||
@@ -414,8 +414,8 @@ namespace CynoNix
                 }
 
                 // loop back around if we hit the limit
-                if (i == soundObjects.Count - 2)
-                    i = 0;
+                if (i == soundObjects.Count - 1)
+                    i = -1;
             }
 
             // Reached when the loop ends without a match, for example with the empty pool of a
@@ -996,7 +996,9 @@ namespace CynoNix
                 {
                     while (musicPlaying.Count > 2)
                     {
-                        StopTrack(musicPlaying.ElementAt(0).Key);
+                        string oldestTrack = musicPlaying.ElementAt(0).Key;
+                        StopTrack(oldestTrack);
+                        musicPlaying.Remove(oldestTrack);
                     }
                 }
             }
