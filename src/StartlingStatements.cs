@@ -112,6 +112,7 @@ namespace CynoNix
                     break;
             }
 
+            numberOfHits = lightningAmount;
             SetExperienceToLevel();
             // Stun chance and duration are reassigned after each level up, so every rank keeps 10
             // and 120.
