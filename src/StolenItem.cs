@@ -58,7 +58,7 @@ namespace CynoNix
 		public StolenItem(string mapName, bool textbookStolen)
 		{
 			this.mapName = mapName;
-			this.textbookStolen = true;
+			this.textbookStolen = textbookStolen;
 		}
 	}
 }
