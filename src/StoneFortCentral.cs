@@ -285,7 +285,7 @@ namespace CynoNix
                 leftForeGlitch1 = content.Load<Texture2D>(@"Maps\History\CentralFort\leftForeGlitch1");
                 leftForeGlitch2 = content.Load<Texture2D>(@"Maps\History\CentralFort\leftForeGlitch2");
                 rightForeGlitch1 = content.Load<Texture2D>(@"Maps\History\CentralFort\rightForeGlitch1");
-                rightForeGlitch2 = content.Load<Texture2D>(@"Maps\History\CentralFort\rightForeGlitch1");
+                rightForeGlitch2 = content.Load<Texture2D>(@"Maps\History\CentralFort\rightForeGlitch2");
 
                 rift1 = content.Load<Texture2D>(@"Maps\History\CentralFort\rift1");
                 rift2 = content.Load<Texture2D>(@"Maps\History\CentralFort\rift2");
