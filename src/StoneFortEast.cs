@@ -864,6 +864,15 @@ namespace CynoNix
                         {
                             monsterX = commander.VitalRec.Center.X + 600;
                         }
+
+                        if (monsterX < 0)
+                        {
+                            monsterX = 10;
+                        }
+                        else if (monsterX > mapWidth)
+                        {
+                            monsterX = mapWidth - bomber.Rec.Width - 10;
+                        }
                     }
 
                     bomber.Position = new Vector2(monsterX, monsterY);
