@@ -300,7 +300,7 @@ namespace CynoNix
                     {
                         p = Game1.g.Player;
                     }
-                    if (p.CheckIfHit(checkPlatRec) && p.InvincibleTime <= 0)
+                    if (p.CheckIfHit(checkPlatRec) && p.InvincibleTime <= 0 && moveFrame > 2)
                     {
                         animationLength = 5;
                         player.VelocityX = 0;
