@@ -280,7 +280,7 @@ namespace CynoNix
                                         timesHealed++;
                                     }
                                 }
-                                else
+                                else if (health > 0)
                                 {
                                     Move(currentMap.MapWidth);
                                     UpdateCooldowns();
@@ -550,7 +550,8 @@ namespace CynoNix
             movementState = Movestate.thrown;
         }
         /// <summary>
-        /// Lowers every cooldown and idle counter by one per tick, stopping each at zero.
+        /// Lowers every cooldown and idle counter by one per tick, stopping each at zero; while
+        /// the boss is idle, Move counts idleTime down instead.
         /// </summary>
         public void UpdateCooldowns()
         {
@@ -574,7 +575,7 @@ namespace CynoNix
             {
                 attackCooldown--;
             }
-            if (idleTime > 0)
+            if (idleTime > 0 && movementState != Movestate.idle)
             {
                 idleTime--;
             }
