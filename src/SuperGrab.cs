@@ -108,7 +108,11 @@ namespace CynoNix
                 if (player.playerState != Player.PlayerState.attacking)
                 {
                     StopSkill();
-                    (game.CurrentChapter.CurrentBoss as SuperEliDeluxe).movementState = SuperEliDeluxe.Movestate.idle;
+                    SuperEliDeluxe heldBoss = game.CurrentChapter.CurrentBoss as SuperEliDeluxe;
+                    if (heldBoss != null)
+                    {
+                        heldBoss.movementState = SuperEliDeluxe.Movestate.idle;
+                    }
                 }
                 switch (state)
                 {
