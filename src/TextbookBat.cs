@@ -66,6 +66,7 @@ namespace CynoNix
             this.UpdateNameAndLevelString();
 
             textbookType = Game1.randomNumberGen.Next(2);
+            this.enemyLevel = lv;
         }
 
         /// <summary>
