@@ -24,9 +24,9 @@ namespace CynoNix
     {
         #region Variables
         /// <summary>
-        /// Starts true, and this class only ever sets it true, in RideZamboni.
+        /// Starts false, and this class only ever sets it true, in RideZamboni.
         /// </summary>
-        bool zamboni = true;
+        bool zamboni = false;
         #endregion
 
         #region Initialization
