@@ -225,7 +225,7 @@ namespace CynoNix
         {
             // Move only calls this after the first hit, and TakeHit loads attackCooldown at that
             // point, so the countdown starts from there.
-            if (attackCooldown >= 0)
+            if (attackCooldown > 0)
             {
                 attackCooldown--;
                 if (attackCooldown <= 0)
