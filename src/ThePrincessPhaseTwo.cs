@@ -638,6 +638,7 @@ namespace CynoNix
             if (attackFrame == 0 && frameDelay == 4)
             {
                 teleportRec.Location = new Point(3429, currentMap.mapRec.Y + 1186);
+                lightningWavePos = 1800;
                 frameDelay--;
                 PlaySound("princess_teleport_enter");
                 PositionX = teleportRec.X;
@@ -653,7 +654,7 @@ namespace CynoNix
                 frameDelay = 4;
                 // Reaching frame 11 loops back to 7, so the laugh repeats until the wave sets
                 // frame 11 itself. Frame 14 finishes the attack and sets lightningWavePos to 1800
-                // for next time. The very first wave starts from the field's default of 0.
+                // for next time. The arrival teleport also sets it to 1800.
                 if (attackFrame == 5)
                     PlaySound("princess_laugh_start");
                 else if (attackFrame == 11)
@@ -1056,7 +1057,7 @@ new Vector2(5, -5), 1, 0, 15, Projectile.ProjType.pharaohOrb, level, player));
                         attackFrame += 1;
                         frameDelay = 4;
                         if (dashAgain)
-                            if (attackFrame == 20)
+                            if (attackFrame == 21)
                                 attackFrame = 24;
 
                     }
@@ -1196,12 +1197,12 @@ new Vector2(5, -5), 1, 0, 15, Projectile.ProjType.pharaohOrb, level, player));
                 {
                     attackFrame += 1;
                     frameDelay = 4;
-                }
-                if (attackFrame == 5)
-                    PlaySound("princess_piano_wind_up");
-                else if (attackFrame == pianoDropFrame + 5)
-                {
-                    PlaySound("princess_piano_fall_start");
+                    if (attackFrame == 5)
+                        PlaySound("princess_piano_wind_up");
+                    else if (attackFrame == pianoDropFrame + 5)
+                    {
+                        PlaySound("princess_piano_fall_start");
+                    }
                 }
 
             }
