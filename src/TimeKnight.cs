@@ -776,6 +776,10 @@ namespace CynoNix
                         }
                     }
                 }
+                else
+                {
+                    timeAfterIntentionsPicked = 0;
+                }
                 // A new action is only drawn from an idle stance with nothing pending, and only
                 // after the idle time runs out.
                 if (movementState == Movestate.idle && intentions == Intentions.none)
