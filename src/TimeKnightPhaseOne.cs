@@ -940,8 +940,8 @@ namespace CynoNix
                 knockingBack = false;
             }
 
-            // Frame 1 with delay 4 happens once per knockback, so the camera shakes only once.
-            if (knockbackFrame == 1 && knockbackDelay == 4)
+            // Frame 1 with delay 3 happens once per knockback, so the camera shakes only once.
+            if (knockbackFrame == 1 && knockbackDelay == 3)
             {
                 game.Camera.ShakeCamera(5, 8, false);
             }
