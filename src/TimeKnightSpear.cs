@@ -85,8 +85,9 @@ namespace CynoNix
 				position += cp * (float)speed;
 				vitalRec.X = (int)position.X - (vitalRec.Width / 2);
 				vitalRec.Y = (int)position.Y - (vitalRec.Height / 2);
+				rec = vitalRec;
 
-				if (timeInAir >= maxTimeInAir || rec.Y > 1000) 
+				if (spearState == SpearState.flying && (timeInAir >= maxTimeInAir || rec.Y > 1000)) 
 				{
 
 					spearState = SpearState.vanishing;
@@ -100,6 +101,8 @@ namespace CynoNix
 					alpha -= 0.015f;
 					if (alpha <= 0.0f) 
 					{
+						this.dead = true;
+						this.active = false;
 						ClearSoundObject();
 						return;
 					}
@@ -147,6 +150,7 @@ namespace CynoNix
 			this.dead = false;
 			this.active = true;
 			this.timeInAir = 0;
+			this.alpha = 1.0f;
 			this.cp = vel;
 			// For vel (1,0) and speed 10 the knockback is (5,-8): the sideways push scales with
 			// speed, the upward kick is fixed.
