@@ -475,6 +475,11 @@ namespace CynoNix
                         MoveRandomly(mapWidth);
                         return;
                     }
+                    else
+                    {
+                        Attack(attackDamage, new Vector2(0, 0), mapWidth);
+                        return;
+                    }
                 }
 
                 if(hostile == true && distanceToTarget <= 2000)
@@ -938,7 +943,10 @@ namespace CynoNix
 
 
 
-            currentlyInMoveState = true;
+            if (enemyState == EnemyState.attacking)
+            {
+                currentlyInMoveState = true;
+            }
 
             // A knockback cancels whichever kick is selected and still charges that kick's full
             // cooldown.
