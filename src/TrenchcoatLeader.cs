@@ -706,7 +706,7 @@ namespace CynoNix
                     }
                     else
                     {
-                        attackRec = new Rectangle(rec.Center.X - 175, rec.Center.Y - 100, 230, 230);
+                        attackRec = new Rectangle(rec.Center.X - 195, rec.Center.Y - 100, 230, 230);
                     }
                     if (facingRight)
                     {
