@@ -113,6 +113,7 @@ namespace CynoNix
                                         shakeNum *= 2;
                                         Game1.g.Camera.ShakeCamera(3, shakeNum, false);
                                         Sound.PlaySoundEvent(soundObject, "patroll_missile_stuck");
+                                        break;
                                     }
                                 }
                             }
