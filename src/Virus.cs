@@ -240,6 +240,10 @@ namespace CynoNix
                     game.stolenItems.Add(stolenItem);
                     hasItem = true;
                 }
+                else
+                {
+                    stolenItem = null;
+                }
             }
         }
 
