@@ -101,7 +101,7 @@ namespace CynoNix
                 this.maxTimeInAir = timeInAir;
                 this.damage = damage;
                 this.damageToObjects = damageToObjects;
-                this.damage *= Game1.g.Player.totalStrength;
+                this.damage *= player.totalStrength;
                 CalculateBoostDamage(ref this.damage);
                 this.timeInAir = 0;
                 this.speed = 24;
