@@ -371,7 +371,7 @@ namespace CynoNix
                             Game1.g.Player.HitPauseTimer = hitPauseTime;
                             Game1.camera.ShakeCamera(3, cameraShake, false);
                             MyGamePad.SetRumble(3, (float)(cameraShake / (float)100) * 10);
-                            Chapter.effectsManager.AddDamageFX(Rectangle.Intersect(rec, Game1.g.Player.VitalRec),
+                            Chapter.effectsManager.AddDamageFX(Rectangle.Intersect(explosionRec, Game1.g.Player.VitalRec),
                                 facingRight, Skill.SkillEffectType.Impact);
                         }
 
@@ -382,7 +382,7 @@ namespace CynoNix
                             Game1.g.Player2.HitPauseTimer = hitPauseTime;
                             Game1.camera.ShakeCamera(3, cameraShake, false);
                             MyGamePad.SetRumble(3, (float)(cameraShake / (float)100) * 10);
-                            Chapter.effectsManager.AddDamageFX(Rectangle.Intersect(rec, Game1.g.Player2.VitalRec),
+                            Chapter.effectsManager.AddDamageFX(Rectangle.Intersect(explosionRec, Game1.g.Player2.VitalRec),
                                 facingRight, Skill.SkillEffectType.Impact);
                         }
                     }
