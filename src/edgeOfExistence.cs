@@ -180,8 +180,8 @@ namespace CynoNix
             base.Update();
             PlayBackgroundMusic();
             PlayAmbience();
-            // Locks on the first hostile enemy found; the loop keeps going, so every hostile enemy
-            // in that frame reaches this branch.
+            // Locks on the first hostile enemy found; the loop stops there, so only one hostile
+            // enemy in that frame reaches this branch.
             if (!lockedDoor)
             {
                 foreach (Enemy e in enemiesInMap)
@@ -191,6 +191,7 @@ namespace CynoNix
                         lockedDoor = true;
                         Sound.PlayGlobalSoundEvent("door_bars_close");
                         game.Camera.ShakeCamera(5, 15f, false);
+                        break;
                     }
                 }
             }
