@@ -312,6 +312,10 @@ namespace CynoNix
             player.Health = player.totalMaxHealth;
 
             exitPortal.IsUseable = false;
+            for (int i = 0; i < treasureChests.Count; i++)
+            {
+                treasureChests.ElementAt(i).Value.isHidden = true;
+            }
         }
 
         public override void SetSoundEmittersOnEnter()
