@@ -302,6 +302,10 @@ namespace CynoNix
             // player leaves at full health.
             exitPortal.IsUseable = false;
             player.Health = player.totalMaxHealth;
+            for (int i = 0; i < treasureChests.Count; i++)
+            {
+                treasureChests.ElementAt(i).Value.isHidden = true;
+            }
 		}
 
         /// <summary>
