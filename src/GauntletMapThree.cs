@@ -176,6 +176,7 @@ namespace CynoNix
                     Sound.PlayGlobalSoundEvent("door_bars_close");
                     game.Camera.ShakeCamera(5, 15f, false);
                    toMapTwo.IsUseable = false;
+                            break;
                         }
                     }
                 }
