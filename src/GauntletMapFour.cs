@@ -190,6 +190,7 @@ namespace CynoNix
                             Sound.PlayGlobalSoundEvent("door_bars_close");
                             game.Camera.ShakeCamera(5, 15f, false);
                             toMapThree.IsUseable = false;
+                            break;
                         }
                     }
                 }
