@@ -224,6 +224,23 @@ namespace CynoNix.Tests
             Assert.Same(map, Chapter.CurrentMap);
         }
 
+        /// <summary>
+        /// Coming back into the Frankenstein skill room with its skill taken and its fight not yet
+        /// won, as a load puts the player there, starts the fight instead of clearing the room.
+        /// </summary>
+        [Fact]
+        public void FrankensteinSkillRoomEnteredWithItsSkillTakenFightsBeforeItIsCleared()
+        {
+            StartPlaying();
+            f.Game.ChapterThree.ChapterBooleans["invincibilitySkillPickedUp"] = true;
+            MapClass room = Game1.mapManager.maps["Frankenstein Skill Room"];
+            Portal door = room.Portals.Keys.First();
+            GoTo(door, door);
+            Assert.Same(room, Chapter.CurrentMap);
+            Assert.False(f.Game.ChapterThree.ChapterBooleans["invincibilityRoomCleared"]);
+            Assert.NotEmpty(Chapter.CurrentMap.EnemiesInMap);
+        }
+
         [Fact]
         public void StoneFortEntryInChapterFourClearsLeftoverEnemiesUntilTheMachineIsFoundThenFillsUp()
         {
