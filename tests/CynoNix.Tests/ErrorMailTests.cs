@@ -179,6 +179,19 @@ namespace CynoNix.Tests
             }
         }
 
+        /// <summary>Two reports started together share the one client, and both arrive.</summary>
+        [Fact]
+        public void TwoErrorMailsStartedTogetherBothArrive()
+        {
+            Thread first = EmailManager.StartSendErrorMail("first report");
+            Thread second = EmailManager.StartSendErrorMail("second report");
+            first.Join();
+            second.Join();
+            string mail = smtp.WaitFor("second report");
+            Assert.Contains("first report", mail);
+            Assert.Contains("second report", mail);
+        }
+
         /// <summary>Quitting to the desktop from play ends a demo run, which mails the player's stats.</summary>
         [Fact]
         public void QuittingADemoRunMailsThePlayersStats()
