@@ -555,6 +555,7 @@ namespace CynoNix
                 {
                     game.CurrentChapter.CurrentMap.ZoomLevel = 1;
                 }
+                game.Camera.zoom = game.CurrentChapter.CurrentMap.ZoomLevel;
             }
             // During the fight the camera follows the lift in target; after the win it only limits
             // the top edge, at 498.
