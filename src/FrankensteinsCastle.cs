@@ -706,6 +706,7 @@ namespace CynoNix
                     {
                         game.CurrentChapter.CurrentMap.ZoomLevel = .95f;
                     }
+                    game.Camera.zoom = game.CurrentChapter.CurrentMap.ZoomLevel;
                 }
             }
             // With target at its 280 limit the lock Y is 240, and with target at 0 it is 520.
