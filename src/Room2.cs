@@ -1024,6 +1024,7 @@ namespace CynoNix
                     {
                         game.CurrentChapter.CurrentMap.ZoomLevel = 1f;
                     }
+                    game.Camera.zoom = game.CurrentChapter.CurrentMap.ZoomLevel;
                 }
             }
             // Inside cameraLowerRec the offset climbs toward 0 by 2 per frame; elsewhere it sinks
