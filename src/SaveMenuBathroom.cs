@@ -236,7 +236,7 @@ static public class SaveMenuBathroom
         s.Draw(Game1.whiteFilter, new Rectangle(boxX, boxY + height - 3, width, 3), Color.White);
         s.Draw(Game1.whiteFilter, new Rectangle(boxX, boxY, 3, height), Color.White);
         s.Draw(Game1.whiteFilter, new Rectangle(boxX + width - 3, boxY, 3, height), Color.White);
-        s.Draw(Game1.whiteFilter, new Rectangle(boxX, boxY + 3, width - 3, height - 6), new Color(251, 113, 39)*0.40f);
+        s.Draw(Game1.whiteFilter, new Rectangle(boxX + 3, boxY + 3, width - 6, height - 6), new Color(251, 113, 39)*0.40f);
     }
 
 
