@@ -260,5 +260,34 @@ namespace CynoNix.Tests
                 map.UnloadContent();
             }
         }
+
+        /// <summary>
+        /// The Pillars of Creation bounty asks for Ferocacti and buzzards: the cacti alone leave it
+        /// open, and it completes once the buzzards are done too.
+        /// </summary>
+        [Fact]
+        public void PillarsOfCreationBountyWaitsForBothItsTasks()
+        {
+            // Seeded, so that no Ferocactus rises under the level-1 player whatever tests ran before.
+            Game1.randomNumberGen = new System.Random(1);
+            StartPlaying();
+            Chapter two = f.Game.ChapterTwo;
+            two.CurrentMap = Chapter.CurrentMap;
+            two.StartingPortal = Chapter.StartingPortal;
+            two.state = Chapter.GameState.Game;
+            f.Game.chapterState = Game1.ChapterState.chapterTwo;
+            f.Game.CurrentChapter = two;
+            f.Frames(1);
+            MapClass map = Game1.mapManager.maps["Pillars of Creation"];
+            GoTo(Chapter.CurrentMap.Portals.Keys.First(), map.Portals.Keys.First());
+            Assert.Same(map, Chapter.CurrentMap);
+            MapQuestSign bounty = map.MapQuestSigns["1"];
+            bounty.mapQuestTasks[0].enemiesKilledForQuest = bounty.mapQuestTasks[0].enemiesToKill;
+            f.Frames(2);
+            Assert.False(bounty.CompletedQuest);
+            bounty.mapQuestTasks[1].enemiesKilledForQuest = bounty.mapQuestTasks[1].enemiesToKill;
+            f.Frames(2);
+            Assert.True(bounty.CompletedQuest);
+        }
     }
 }
