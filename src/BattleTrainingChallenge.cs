@@ -449,7 +449,10 @@ namespace CynoNix
                                     }
                                 }
 
-                                game.SideQuestManager.nPCs["Weapons Master"].Dialogue = currentRound.normalNPCDialogue;
+                                if (currentRound.normalNPCDialogue != null)
+                                {
+                                    game.SideQuestManager.nPCs["Weapons Master"].Dialogue = currentRound.normalNPCDialogue;
+                                }
                                 // Marking completed here means a repeat run skips the first-time
                                 // rewards.
                                 completed = true;
