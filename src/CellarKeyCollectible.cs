@@ -67,7 +67,7 @@ namespace CynoNix
         }
         public override void PickUpCollectible(bool silent = false)
         {
-            base.PickUpCollectible();
+            base.PickUpCollectible(silent);
             if (!silent)
             {
                 Game1.g.Player.AddStoryItemWithoutPopup("Cellar Key");
