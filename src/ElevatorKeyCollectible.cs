@@ -72,7 +72,7 @@ namespace CynoNix
 
         public override void PickUpCollectible(bool silent = false)
         {
-            base.PickUpCollectible(false);
+            base.PickUpCollectible(silent);
 
             // A silent pickup neither adds the key nor shows the found-item popup.
             if (silent == false)
