@@ -71,9 +71,9 @@ namespace CynoNix
 
         public override void PickUpCollectible(bool silent = false)
         {
-            base.PickUpCollectible(false);
-            // The key is added whether or not the pickup is silent. Only the found-item popup
-            // depends on silent.
+            base.PickUpCollectible(silent);
+            // The key is added whether or not the pickup is silent. Only the pickup sound and the
+            // found-item popup depend on silent.
             Game1.g.Player.AddStoryItemWithoutPopup("Glockenspiel Key");
 
             if (silent == false)
