@@ -162,7 +162,7 @@ namespace CynoNix
         }
         public override void PickUpCollectible(bool silent = false)
         {
-            base.PickUpCollectible(false);
+            base.PickUpCollectible(silent);
             // The story item is added without its own popup, and the found-item popup below is
             // shown only when silent is false.
             Game1.g.Player.AddStoryItemWithoutPopup("Photograph", 1);
