@@ -72,7 +72,7 @@ namespace CynoNix
 
         public override void PickUpCollectible(bool silent = false)
         {
-            base.PickUpCollectible(false);
+            base.PickUpCollectible(silent);
 
             // Adding the card and showing the popup both happen only on a non-silent pickup, with
             // the popup given 180 and an empty text.
