@@ -66,8 +66,8 @@ namespace CynoNix
 
         public override void PickUpCollectible(bool silent = false)
         {
-            // The base always gets false; silent only turns off the found-item popup below.
-            base.PickUpCollectible(false);
+            // silent turns off the base's pickup sound and the found-item popup below.
+            base.PickUpCollectible(silent);
             Game1.g.Player.AddStoryItemWithoutPopup("Stone Scale", 1);
             if (!silent)
                 Chapter.effectsManager.AddFoundItem("Stone Scale", Game1.storyItemIcons["Stone Scale"], "", 180);
