@@ -97,9 +97,9 @@ namespace CynoNix
 
         public override void PickUpCollectible(bool silent = false)
         {
-            // The base call always gets false, so here silent only decides whether the found-item
-            // popup shows. The loot is added either way.
-            base.PickUpCollectible(false);
+            // silent decides whether the base's pickup sound and the found-item popup play. The
+            // loot is added either way.
+            base.PickUpCollectible(silent);
 
             if (!silent)
             {
