@@ -117,6 +117,29 @@ namespace CynoNix.Tests
             Assert.Same(Sound.soundObjects[0], Sound.AssignSoundObject(a));
             Sound.UnassignAllSoundObjects();
         }
+
+        /// <summary>
+        /// With every emitter held by a live user the pool has none to give: the search ends with
+        /// null instead of going round for ever.
+        /// </summary>
+        [Fact]
+        public void AFullEmitterPoolGivesNull()
+        {
+            foreach (WwiseSoundObject o in Sound.soundObjects.Values)
+                o.SetObject(new object());
+            try
+            {
+                WwiseSoundObject given = Sound.soundObjects[0];
+                var search = new System.Threading.Thread(() => given = Sound.AssignSoundObject(new object())) { IsBackground = true };
+                search.Start();
+                Assert.True(search.Join(5000), "AssignSoundObject did not return");
+                Assert.Null(given);
+            }
+            finally
+            {
+                Sound.UnassignAllSoundObjects();
+            }
+        }
     }
 
     /// <summary>
