@@ -514,6 +514,27 @@ namespace CynoNix.Tests
             return boss;
         }
 
+        /// <summary>
+        /// The Antivirus Ultimate's reconstruction, finished with the fifteen Microchips the save
+        /// holds as enemy drops, takes them with the Super Fluid Conductor.
+        /// </summary>
+        [Fact]
+        public void TheAntivirusReconstructionTakesItsMicrochips()
+        {
+            LoadSave("SouthHallChapterFour.xml");
+            GoThrough(SouthHall.toDDRoom, "Dwarves & Druids Club");
+            GoThrough(DwarvesAndDruidsRoom.toBetaBoss, "Realm of the Beta Boss");
+            NPC sorceress = NPCs["Skill Sorceress"];
+            Assert.Equal(15, P.EnemyDrops["Microchip"]);
+
+            TalkTo(sorceress);
+            f.Frames(2);
+            TalkTo(sorceress);
+            Assert.True(Game.betaBossManager.betaBossBooleans["AntivirusUnlocked"]);
+            Assert.False(P.EnemyDrops.ContainsKey("Microchip"));
+            Assert.False(P.StoryItems.ContainsKey("Super Fluid Conductor"));
+        }
+
         [Fact]
         public void TheSkillSorceresssReconstructionOpensTheGateToItsBetaBoss()
         {
