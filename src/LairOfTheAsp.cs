@@ -560,10 +560,10 @@ namespace CynoNix
 
         public override void PickUpCollectible(bool silent = false)
         {
-            // The base call always gets false. The silent argument only decides whether the item
+            // The silent argument decides whether the base's pickup sound plays, whether the item
             // goes into the player's story items and whether the 180-frame found-item display
             // appears.
-            base.PickUpCollectible(false);
+            base.PickUpCollectible(silent);
 
             if (!silent)
             {
