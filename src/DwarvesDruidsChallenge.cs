@@ -386,7 +386,7 @@ namespace CynoNix
 			{
 				if (reward is Textbook)
 				{
-					s.Draw(Game1.equipmentTextures["Textbook"], but.ButtonRec, Color.White);
+					s.Draw((reward as Textbook).threePack ? Game1.equipmentTextures["Textbook Three Pack"] : Game1.equipmentTextures["Textbook"], but.ButtonRec, Color.White);
 				}
 				else if (reward is LockerCombo)
 				{
