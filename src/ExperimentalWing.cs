@@ -819,6 +819,7 @@ namespace CynoNix
                 {
                     game.CurrentChapter.CurrentMap.ZoomLevel = 1f;
                 }
+                game.Camera.zoom = game.CurrentChapter.CurrentMap.ZoomLevel;
             }
 
             // The top rectangle is tested first, so its target of -60 wins over the lab's -130
