@@ -601,6 +601,7 @@ namespace CynoNix
                     {
                         game.CurrentChapter.CurrentMap.ZoomLevel = 1f;
                     }
+                    game.Camera.zoom = game.CurrentChapter.CurrentMap.ZoomLevel;
                 }
             }
 
