@@ -342,10 +342,15 @@ namespace CynoNix
                 if (hostile == false || distance > 2000 || IsAbovePlayer(true))
                 {
                     // An attack that has already started is never interrupted by wandering;
-                    // control falls through to the hostile branches, which finish it.
+                    // Attack keeps running it until it ends.
                     if (enemyState != EnemyState.attacking)
                     {
                         MoveRandomly(mapWidth);
+                        return;
+                    }
+                    else
+                    {
+                        Attack(attackDamage, new Vector2(), mapWidth);
                         return;
                     }
 
@@ -786,7 +791,10 @@ namespace CynoNix
 
                     break;
             }
-            currentlyInMoveState = true;
+            if (enemyState == EnemyState.attacking)
+            {
+                currentlyInMoveState = true;
+            }
             // A knockback during any attack frame cancels the attack and still starts the cooldown
             // of that kick, so the boss can't attack again right away.
             if (knockedBack)
