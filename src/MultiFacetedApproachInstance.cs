@@ -81,7 +81,7 @@ namespace CynoNix
             this.damage = damage;
             // The damage passed in is a multiplier on the player's total strength; for example,
             // 1.5 with strength 20 gives 30.
-            this.damage *= Game1.g.Player.totalStrength;
+            this.damage *= player.totalStrength;
             timeInAir = 0;
             knockback = kb;
             hitPauseTime = 2;
