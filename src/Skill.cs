@@ -368,9 +368,9 @@ namespace CynoNix
                 criticalHit = true;
                 damage = (int)(damage * 1.5f);
             }
-            if (Game1.g.Player.skillDamageModifier > 0)
+            if (player.skillDamageModifier > 0)
             {
-                damage = (int)(damage * Game1.g.Player.skillDamageModifier);
+                damage = (int)(damage * player.skillDamageModifier);
             }
             return damage;
         }
