@@ -339,8 +339,8 @@ namespace CynoNix
                 criticalHit = true;
                 damageDealt = (int)(damageDealt * 1.5f);
             }
-            if (Game1.g.Player.skillDamageModifier > 0)
-                damageDealt = (int)(damageDealt * Game1.g.Player.skillDamageModifier);
+            if (owner.skillDamageModifier > 0)
+                damageDealt = (int)(damageDealt * owner.skillDamageModifier);
             return damageDealt;
         }
 
