@@ -472,9 +472,9 @@ namespace CynoNix
                         }
                     }
 
-                    if (Game1.g.Player.skillDamageModifier > 0)
+                    if (player.skillDamageModifier > 0)
                     {
-                        finalDamage = (int)(finalDamage * Game1.g.Player.skillDamageModifier);
+                        finalDamage = (int)(finalDamage * player.skillDamageModifier);
                     }
 
                     enemies[i].TakeHit((int)finalDamage, new Vector2(xVel, kbvel.Y), Rectangle.Intersect(attackRec, enemies[i].VitalRec), SkillType, RangedOrMelee, criticalHit);
@@ -568,9 +568,9 @@ namespace CynoNix
                     }
                 }
 
-                if (Game1.g.Player.skillDamageModifier > 0)
+                if (player.skillDamageModifier > 0)
                 {
-                    finalDamage = (int)(finalDamage * Game1.g.Player.skillDamageModifier);
+                    finalDamage = (int)(finalDamage * player.skillDamageModifier);
                 }
 
                 currentBoss.TakeHit((int)finalDamage, new Vector2(xVel, kbvel.Y), Rectangle.Intersect(attackRec, currentBoss.VitalRec), criticalHit);
@@ -614,9 +614,9 @@ namespace CynoNix
                     }
                 }
 
-                if (Game1.g.Player.skillDamageModifier > 0)
+                if (player.skillDamageModifier > 0)
                 {
-                    finalDamage = (int)(finalDamage * Game1.g.Player.skillDamageModifier);
+                    finalDamage = (int)(finalDamage * player.skillDamageModifier);
                 }
 
                 secondBoss.TakeHit((int)finalDamage, new Vector2(xVel, kbvel.Y), Rectangle.Intersect(attackRec, secondBoss.VitalRec), criticalHit);
