@@ -150,8 +150,8 @@ namespace CynoNix
 
                     // The skill damage modifier applies only when it is positive. A zero or
                     // negative value leaves the damage unchanged instead of wiping it out.
-                    if (Game1.g.Player.skillDamageModifier > 0)
-                        damageDealt = (int)((double)damageDealt * Game1.g.Player.skillDamageModifier);
+                    if (owner.skillDamageModifier > 0)
+                        damageDealt = (int)((double)damageDealt * owner.skillDamageModifier);
 
                     enemies[i].TakeHit((int)damageDealt, new Vector2(knockbackXDirection, knockback.Y),
                         Rectangle.Intersect(rec, enemies[i].VitalRec), skillType, rangedOrMelee, criticalHit);
@@ -324,8 +324,8 @@ namespace CynoNix
                             criticalHit = true;
                             damageDealt = (int)(damageDealt * 1.5f);
                         }
-                    if (Game1.g.Player.skillDamageModifier > 0)
-                        damageDealt = (int)((double)damageDealt * Game1.g.Player.skillDamageModifier);
+                    if (owner.skillDamageModifier > 0)
+                        damageDealt = (int)((double)damageDealt * owner.skillDamageModifier);
 
                     currentBoss.TakeHit((int)(damageDealt), new Vector2(knockbackXDirection, knockback.Y), Rectangle.Intersect(rec, currentBoss.VitalRec), criticalHit);
                     currentBoss.HitPauseTimer = hitPauseTime;
@@ -380,8 +380,8 @@ namespace CynoNix
                             criticalHit = true;
                             damageDealt = (int)(damageDealt * 1.5f);
                         }
-                    if (Game1.g.Player.skillDamageModifier > 0)
-                        damageDealt = (int)((double)damageDealt * Game1.g.Player.skillDamageModifier);
+                    if (owner.skillDamageModifier > 0)
+                        damageDealt = (int)((double)damageDealt * owner.skillDamageModifier);
 
                     secondBoss.TakeHit((int)(damageDealt), new Vector2(knockbackXDirection, knockback.Y), Rectangle.Intersect(rec, secondBoss.VitalRec), criticalHit);
                     secondBoss.HitPauseTimer = hitPauseTime;
