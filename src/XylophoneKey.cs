@@ -364,7 +364,7 @@ namespace CynoNix
                         else
                             knockback.X = -Math.Abs(knockback.X);
 
-                        if (Game1.g.Player.CheckIfHit(explosionRec) == true)
+                        if (Game1.g.Player.CheckIfHit(explosionRec) == true && Game1.g.Player.InvincibleTime <= 0)
                         {
                             Game1.g.Player.TakeDamage(damage, level);
                             Game1.g.Player.KnockPlayerBack(knockback, 45);
@@ -375,7 +375,7 @@ namespace CynoNix
                                 facingRight, Skill.SkillEffectType.Impact);
                         }
 
-                        if(Game1.g.coOpMode && Game1.g.Player2.CheckIfHit(explosionRec) == true)
+                        if(Game1.g.coOpMode && Game1.g.Player2.CheckIfHit(explosionRec) == true && Game1.g.Player2.InvincibleTime <= 0)
                         {
                             Game1.g.Player2.TakeDamage(damage, level);
                             Game1.g.Player2.KnockPlayerBack(knockback, 45);
