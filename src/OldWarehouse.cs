@@ -1082,7 +1082,7 @@ namespace CynoNix
                             Game1.camera.ShakeCamera(5, 5, false);
                             MyGamePad.SetRumble(3, (cameraShake / 100f) * 10f);
 
-                            Chapter.effectsManager.AddDamageFX((Rectangle.Intersect(rec, Game1.g.Player.VitalRec)), facingRight, Skill.SkillEffectType.Impact, 0f);
+                            Chapter.effectsManager.AddDamageFX((Rectangle.Intersect(explosionRec, Game1.g.Player.VitalRec)), facingRight, Skill.SkillEffectType.Impact, 0f);
 
                         }
 
@@ -1107,7 +1107,7 @@ namespace CynoNix
                             Game1.camera.ShakeCamera(5, 5, false);
                             MyGamePad.SetRumble(3, (cameraShake / 100f) * 10f);
 
-                            Chapter.effectsManager.AddDamageFX((Rectangle.Intersect(rec, Game1.g.Player2.VitalRec)), facingRight, Skill.SkillEffectType.Impact, 0f);
+                            Chapter.effectsManager.AddDamageFX((Rectangle.Intersect(explosionRec, Game1.g.Player2.VitalRec)), facingRight, Skill.SkillEffectType.Impact, 0f);
                         }
                     }
 
