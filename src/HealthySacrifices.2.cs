@@ -51,13 +51,13 @@ namespace CynoNix
             if (exploding == false)
             {
                 timeInAir++;
-                // The position builds up in cq as floats and is copied to rec by truncation. For
-                // example, normVel (0.6, 0.8) with speed 5 moves cq by (3, 4) each update, while
-                // cq.X 10.7 gives rec.X 10. Sub-pixel movement is kept in cq instead of being lost
+                // The position builds up in floatPosition as floats and is copied to rec by truncation. For
+                // example, normVel (0.6, 0.8) with speed 5 moves floatPosition by (3, 4) each update, while
+                // floatPosition.X 10.7 gives rec.X 10. Sub-pixel movement is kept in floatPosition instead of being lost
                 // to rounding.
-                cq += normalizedVelocity * speed;
-                rec.X = (int)(cq.X);
-                rec.Y = (int)(cq.Y);
+                floatPosition += normalizedVelocity * speed;
+                rec.X = (int)(floatPosition.X);
+                rec.Y = (int)(floatPosition.Y);
                 // Collisions are checked before the timeout and wall test, so a hit on the final
                 // update of flight still counts.
                 CheckCollisions();
@@ -71,14 +71,14 @@ namespace CynoNix
             // update that the explosion is triggered.
             if (exploding == true)
             {
-                cr--;
-                if (cr <= 0)
+                frameTimer--;
+                if (frameTimer <= 0)
                 {
                     // After the first advance, each burst frame lasts five updates. The projectile
                     // is marked dead when moveframe passes 5, which means frames 0 to 5 are shown.
                     moveframe++;
 
-                    cr = 5;
+                    frameTimer = 5;
                     if (moveframe > 5)
                     {
                         dead = true;

@@ -74,8 +74,8 @@ namespace CynoNix
             this.transformLevel = transformLevel;
             vitalRec.Y = rec.Y+139;
             exitEarly = false;
-            cq.X = rec.X;
-            cq.Y = rec.Y;
+            floatPosition.X = rec.X;
+            floatPosition.Y = rec.Y;
             // maxTimeInAir copies the previous timeInAir before timeInAir is reset to zero.
             maxTimeInAir = timeInAir;
             this.damage = damage;
@@ -94,7 +94,7 @@ namespace CynoNix
             interactiveObjectsThisAttack.Clear();
             bossesHitThisAttack.Clear();
 
-            cr = 5/1;
+            frameTimer = 5/1;
             moveframe = 0;
 
             hasHitEnemy = false;
@@ -146,13 +146,13 @@ namespace CynoNix
 
                 // Frame 0 lasts 5 ticks from Throw. Later frames last 4 ticks, except frames 1, 2,
                 // 7 and 8, which last 3.
-                cr--;
-                if (cr <= 0)
+                frameTimer--;
+                if (frameTimer <= 0)
                 {
-                    cr = 4 / 1;
+                    frameTimer = 4 / 1;
                     moveframe++;
                     if (moveframe < 3 || moveframe > 6)
-                        cr = 3 / 1;
+                        frameTimer = 3 / 1;
                     // Frame 5 is skipped as soon as it is reached, so the sprite jumps from 4 to
                     // 6.
                     if (moveframe == 5)
@@ -180,10 +180,10 @@ namespace CynoNix
                 // past frame 9 resets to frame 0 and stops the sound.
                 if(state == State.reloading && moveframe > 7)
                 {
-                    cr--;
-                    if (cr <= 0)
+                    frameTimer--;
+                    if (frameTimer <= 0)
                     {
-                        cr = 4 / 1;
+                        frameTimer = 4 / 1;
                         moveframe++;
                         if (moveframe > 9)
                         {

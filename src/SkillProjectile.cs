@@ -14,9 +14,9 @@ namespace CynoNix
     {
         public Texture2D texture;
         public Rectangle rec, sourceRectangle;
-        public Vector2 cq, normalizedVelocity, knockback;
+        public Vector2 floatPosition, normalizedVelocity, knockback;
         public float rotation, damage, statusEffectChance, poisonDamageMultiplier;
-        public int speed, hitPauseTime, cameraShake, shakeTime, timeInAir, maxTimeInAir, moveframe, cr;
+        public int speed, hitPauseTime, cameraShake, shakeTime, timeInAir, maxTimeInAir, moveframe, frameTimer;
         public int pierceAmount, hitSoundsLeftThisAttack = 2, damageToObjects, statusEffectTime;
         public float fireTickBetweenDamage = 60;
         public bool piercingShot, facingRight, dead, hasHitEnemy;
@@ -43,7 +43,7 @@ namespace CynoNix
         {
             texture = tex;
             rec = r;
-            cq = new Vector2(r.X, r.Y);
+            floatPosition = new Vector2(r.X, r.Y);
             maxTimeInAir = time;
             normalizedVelocity = normVel;
             rotation = rot;
@@ -77,9 +77,9 @@ namespace CynoNix
             UpdateTargetLists();
 
             timeInAir++;
-            cq += normalizedVelocity * speed;
-            rec.X = (int)cq.X;
-            rec.Y = (int)cq.Y;
+            floatPosition += normalizedVelocity * speed;
+            rec.X = (int)floatPosition.X;
+            rec.Y = (int)floatPosition.Y;
             CheckCollisions();
 
             if (timeInAir >= maxTimeInAir || CheckProjectilesAgainstWalls(rec))

@@ -27,7 +27,7 @@ namespace CynoNix
         {
             this.moleType = moleType;
             ringRec = r;
-            cr = 2;
+            frameTimer = 2;
             moles = new List<FauxPowMole>();
             for (int i = 0; i < moleType + 2; i++)
             {
@@ -69,13 +69,13 @@ namespace CynoNix
             currentBoss = game.CurrentChapter.CurrentBoss;
             secondBoss = game.CurrentChapter.SecondBoss;
 
-            // cq holds the float position so fractional speed accumulates; rec is truncated to
+            // floatPosition holds the float position so fractional speed accumulates; rec is truncated to
             // whole pixels from it every tick.
-            cq += normalizedVelocity*(float)speed;
-            rec.X = (int)cq.X;
-            rec.Y = (int)cq.Y;
+            floatPosition += normalizedVelocity*(float)speed;
+            rec.X = (int)floatPosition.X;
+            rec.Y = (int)floatPosition.Y;
 
-            cr--;
+            frameTimer--;
 
             foreach (FauxPowMole m in moles)
                 m.Update();
@@ -87,12 +87,12 @@ namespace CynoNix
 
             // After a frame ends, frame 1 lasts 2 ticks and every later frame lasts 5; reaching
             // frame 20 ends the effect and releases its sound object.
-            if (cr <= 0)
+            if (frameTimer <= 0)
             {
-                cr = 5;
+                frameTimer = 5;
                 moveframe++;
                 if (moveframe < 2)
-                    cr = 2;
+                    frameTimer = 2;
                 if (moveframe == 20)
                 {
                     dead = true;

@@ -89,15 +89,15 @@ namespace CynoNix
             }
 
             /// <summary>
-            /// Resets every per-flight field for a new launch. cq holds the float position and rec
+            /// Resets every per-flight field for a new launch. floatPosition holds the float position and rec
             /// is its integer copy. Damage is scaled by the player's totalStrength and then by
             /// CalculateBoostDamage, and the speed is fixed at 24 px per frame along vel.
             /// </summary>
             public void Throw(Rectangle rec, float damage, Vector2 kb, int damageToObjects, int timeInAir, Vector2 vel, int pierceAmount)
             {
                 this.rec = rec;
-                cq.X = rec.X;
-                cq.Y = rec.Y;
+                floatPosition.X = rec.X;
+                floatPosition.Y = rec.Y;
                 this.maxTimeInAir = timeInAir;
                 this.damage = damage;
                 this.damageToObjects = damageToObjects;
@@ -119,9 +119,9 @@ namespace CynoNix
                 enemiesHitThisAttack.Clear();
                 this.interactiveObjectsThisAttack.Clear();
                 bossesHitThisAttack.Clear();
-                // cr is the frame counter for the spin animation: every 2 updates moveframe
+                // frameTimer is the frame counter for the spin animation: every 2 updates moveframe
                 // advances, looping through 10 frames (0 to 9).
-                cr = 2;
+                frameTimer = 2;
                 moveframe = 0;
                 vitalRec = new Rectangle(rec.X + 80, rec.Y + 31, 118, 53);
                 hasHitEnemy = false;
@@ -194,10 +194,10 @@ namespace CynoNix
                     this.currentBoss = game.CurrentChapter.CurrentBoss;
                     this.secondBoss = game.CurrentChapter.SecondBoss;
                     this.timeInAir++;
-                    cr--;
-                    if (cr <= 0)
+                    frameTimer--;
+                    if (frameTimer <= 0)
                     {
-                        cr = 2;
+                        frameTimer = 2;
                         moveframe++;
                         if (moveframe > 9)
                         {
@@ -227,9 +227,9 @@ namespace CynoNix
                         // turning.
                         if (timeInAir > (maxTimeInAir / 2) - 8)
                         {
-                            Vector2 force = (player.VitalRec.Center.ToVector2() - cq);
+                            Vector2 force = (player.VitalRec.Center.ToVector2() - floatPosition);
                             // Normalizing a zero vector yields NaN components, which would then
-                            // spread into cq and the position.
+                            // spread into floatPosition and the position.
                             if (force != Vector2.Zero)
                             {
                                 force.Normalize();
@@ -237,7 +237,7 @@ namespace CynoNix
                             normalizedVelocity.Y = force.Y;
                             normalizedVelocity.X *= 0.75f;
                         }
-                        cq += normalizedVelocity * speed;
+                        floatPosition += normalizedVelocity * speed;
                         // The shot turns at exactly half its air time (frame 40 of 80) or as soon
                         // as rec touches a wall. Pierce, hit sets and the sound budget are
                         // refilled so the return counts as a fresh attack.
@@ -246,7 +246,7 @@ namespace CynoNix
                             bounceTimer = 3;
                             hitSoundsLeftThisAttack = 2;
                             state = State.backward;
-                            Vector2 force = (player.VitalRec.Center.ToVector2() - cq);
+                            Vector2 force = (player.VitalRec.Center.ToVector2() - floatPosition);
                             if (force != Vector2.Zero)
                             {
                                 force.Normalize();
@@ -268,14 +268,14 @@ namespace CynoNix
                         // keeps the value it had at the turn.
                         if (maxTimeInAir - timeInAir > 10)
                         {
-                            Vector2 force = (player.VitalRec.Center.ToVector2() - cq - new Vector2(0,60));
+                            Vector2 force = (player.VitalRec.Center.ToVector2() - floatPosition - new Vector2(0,60));
                             if (force != Vector2.Zero)
                             {
                                 force.Normalize();
                             }
                             normalizedVelocity.Y = force.Y * .25f;
                         }
-                        cq += normalizedVelocity * speed;
+                        floatPosition += normalizedVelocity * speed;
                         // The catch test uses vitalRec as it was placed on the previous frame,
                         // because it is moved only further below. An overlap with the player gives
                         // the short 40-frame reload.
@@ -292,10 +292,10 @@ namespace CynoNix
                         }
                     }
 
-                    // Casting truncates toward zero, and cq keeps the fraction, so slow drift is
+                    // Casting truncates toward zero, and floatPosition keeps the fraction, so slow drift is
                     // not lost between frames.
-                    rec.X = (int)cq.X;
-                    rec.Y = (int)cq.Y;
+                    rec.X = (int)floatPosition.X;
+                    rec.Y = (int)floatPosition.Y;
 
                     // The hitbox is placed relative to rec after the move, and CheckCollisions
                     // damages whatever it overlaps this frame.
