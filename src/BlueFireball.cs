@@ -31,7 +31,7 @@ namespace CynoNix {
 
     public override void Update() {
       base.Update();
-      HelperMethods.UpdateAnimation(ref co, 6, ref moveframe, 2);
+      HelperMethods.UpdateAnimation(ref frameTimer, 6, ref moveframe, 2);
       vitalRec.X = rec.X + 32 - 34;
       vitalRec.Y = rec.Y - 14;
     }

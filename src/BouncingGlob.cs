@@ -121,7 +121,7 @@ namespace CynoNix
             hitGround = false;
             timesHitGround = 0;
             moveframe = 0;
-            co = 5;
+            frameTimer = 5;
             cp = Vector2.Zero;
             knockback = Vector2.Zero;
             rotation = 0;

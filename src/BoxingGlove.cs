@@ -71,11 +71,11 @@ namespace CynoNix {
 
       if (!dead && delayBeforeStart <= 0) {
         UpdateSoundObject();
-        co--;
+        frameTimer--;
         // The frame steps once every 5 ticks. Reaching frame 5 switches to retreating and holds
         // for 17 ticks; while retreating the frames go 5, 4, and then 3 is replaced by 0.
-        if (co <= 0) {
-          co = 5;
+        if (frameTimer <= 0) {
+          frameTimer = 5;
           if (!retreating) {
             moveframe++;
             if (moveframe == 1) {
@@ -96,7 +96,7 @@ namespace CynoNix {
           if (moveframe >= 5) {
             moveframe = 5;
             retreating = true;
-            co = 17;
+            frameTimer = 17;
           }
         }
 

@@ -60,12 +60,12 @@ namespace CynoNix
             {
                 Sound.UpdateSoundObjectPosition(soundObject, vitalRec.Center.X, vitalRec.Center.Y, 0);
             }
-            // co counts down 5 updates per animation frame.
-            co--;
-            if(co <= 0)
+            // frameTimer counts down 5 updates per animation frame.
+            frameTimer--;
+            if(frameTimer <= 0)
             {
                 frame++;
-                co = 5;
+                frameTimer = 5;
                 // While the orb is not exploding, frames loop from 0 to 2. Once exploding is set,
                 // the frame keeps climbing from wherever it was up to 7.
                 if(frame > 2 && !exploding)

@@ -84,12 +84,12 @@ namespace CynoNix {
           else {
             vitalRec.X = -1000;
           }
-          if (HelperMethods.UpdateAnimation(ref co, 5, ref moveframe, 6)) {
+          if (HelperMethods.UpdateAnimation(ref frameTimer, 5, ref moveframe, 6)) {
             vitalRec.X = -1000;
             exploding = false;
             dead = true;
             moveframe = 0;
-            co = 5;
+            frameTimer = 5;
           }
         }
       }
@@ -101,7 +101,7 @@ namespace CynoNix {
       piercing = true;
       exploding = false;
       moveframe = 0;
-      co = 5;
+      frameTimer = 5;
     }
 
     public override void SetGlob(int x, int y, int activeTime, Vector2 vel, float rot, int dam, Vector2 kb, int spd, int level, int stunTime) {

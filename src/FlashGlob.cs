@@ -91,12 +91,12 @@ namespace CynoNix {
         else {
           // Explosion frames step on a 3-tick delay. When the helper returns true, the hit box is
           // parked at X -1000 and the frame state is reset for reuse.
-          if (HelperMethods.UpdateAnimation(ref co, 3, ref moveframe, 2)) {
+          if (HelperMethods.UpdateAnimation(ref frameTimer, 3, ref moveframe, 2)) {
             vitalRec.X = -1000;
             exploding = false;
             dead = true;
             moveframe = 0;
-            co = 5;
+            frameTimer = 5;
           }
         }
       }
@@ -106,7 +106,7 @@ namespace CynoNix {
       base.Reset();
       exploding = false;
       moveframe = 0;
-      co = 5;
+      frameTimer = 5;
     }
 
     public override void SetGlob(int x, int y, int activeTime, Vector2 vel, float rot, int dam, Vector2 kb, int spd, int level, int stunTime) {

@@ -58,7 +58,7 @@ namespace CynoNix
             // so cp (0, −10) gives −π/2, then 3π/2, then 270.
             rotation = (float)Math.Atan2((double)cp.Y, (double)cp.X);
             rotation = (float)((rotation > 0f ? rotation : 6.283185307179586 + (double)rotation) * 360.0 / 6.283185307179586);
-            HelperMethods.UpdateAnimation(ref co, 5, ref moveframe, 5);
+            HelperMethods.UpdateAnimation(ref frameTimer, 5, ref moveframe, 5);
             if (vitalRec.Intersects(groundPlat.Rec))
             {
                 ClearSoundObject();

@@ -79,7 +79,7 @@ namespace CynoNix {
         rotation -= 360;
       }
 
-      HelperMethods.UpdateAnimation(ref co, 5, ref moveframe, 5);
+      HelperMethods.UpdateAnimation(ref frameTimer, 5, ref moveframe, 5);
       
       // cp becomes a unit vector along the heading before base.Update runs.
       Vector2 posMod = new Vector2((float)(1 * Math.Cos(rotation * HelperMethods.degreeToRadian)), (float)(1 * Math.Sin(rotation * HelperMethods.degreeToRadian)));

@@ -55,7 +55,7 @@ namespace CynoNix {
       // While spawning, nothing moves and the homing countdown is paused, because the branches are
       // exclusive.
       if (spawning) {
-        HelperMethods.UpdateAnimation(ref co, 5, ref moveframe, 7);
+        HelperMethods.UpdateAnimation(ref frameTimer, 5, ref moveframe, 7);
         if (HelperMethods.UpdateAnimation(ref spawnDelay, 5, ref spawnFrame, 5)) {
           spawning = false;
         }
@@ -104,7 +104,7 @@ namespace CynoNix {
           rotation -= 360;
         }
 
-        HelperMethods.UpdateAnimation(ref co, 5, ref moveframe, 7);
+        HelperMethods.UpdateAnimation(ref frameTimer, 5, ref moveframe, 7);
 
         Vector2 posMod = new Vector2();
         // The target point combines the X of VitalRec's center with the Y of CurrentVitalRec's

@@ -35,7 +35,7 @@ namespace CynoNix
 
         public Vector2 cp, knockback;
         public float rotation, statusEffectChance;
-        public int co, moveframe, speed, damage, level, hitPauseTime, cameraShake, timeInAir, maxTimeInAir, statusEffectTime, statusEffectDamage;
+        public int frameTimer, moveframe, speed, damage, level, hitPauseTime, cameraShake, timeInAir, maxTimeInAir, statusEffectTime, statusEffectDamage;
         public bool dead, piercing, facingRight, foreground;
         public Texture2D texture;
         public ProjType projType;
@@ -66,7 +66,7 @@ namespace CynoNix
             this.level = level;
             this.foreground = foreground;
             facingRight = vel.X >= 0;
-            co = 5;
+            frameTimer = 5;
         }
 
         static Point SizeOf(ProjType type)

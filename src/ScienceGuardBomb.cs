@@ -45,15 +45,15 @@ namespace CynoNix
                 case State.buildingUp:
                     // Plays the start sound only on the first build-up step, while moveframe is
                     // still 0.
-                    if (co == 5 && moveframe == 0)
+                    if (frameTimer == 5 && moveframe == 0)
                     {
                         Sound.PlaySoundEvent(soundObject, "karin_bomb_start");
                     }
-                    co--;
-                    if (co <= 0)
+                    frameTimer--;
+                    if (frameTimer <= 0)
                     {
                         moveframe++;
-                        co = 5;
+                        frameTimer = 5;
                         if(moveframe == 32)
                         {
                             state = State.exploding;
@@ -76,11 +76,11 @@ namespace CynoNix
                     }
                     break;
                 case State.exploding:
-                    co--;
-                    if(co <= 0)
+                    frameTimer--;
+                    if(frameTimer <= 0)
                     {
                         moveframe++;
-                        co = 5;
+                        frameTimer = 5;
                         if(moveframe == 37)
                         {
                             state = State.dead;

@@ -57,7 +57,7 @@ namespace CynoNix
         public override void Update()
         {
             this.UpdateSoundObject();
-            if (HelperMethods.UpdateAnimation(ref co, 7, ref moveframe, 22))
+            if (HelperMethods.UpdateAnimation(ref frameTimer, 7, ref moveframe, 22))
                 this.ClearSoundObject();
 
             // Only frames 12 through 17 check for hits; every other frame is drawn but never
@@ -85,7 +85,7 @@ namespace CynoNix
             this.position.Y = 0;
             this.dead = true;
             this.moveframe = 0;
-            this.co = 5;
+            this.frameTimer = 5;
             this.cp = Vector2.Zero;
             this.knockback = Vector2.Zero;
             this.rotation = 0;

@@ -47,25 +47,25 @@ namespace CynoNix
 			{
 
 			case SpearState.spawning:
-				// co counts down five updates per frame; the spawn sound fires on the second
-				// update after SetSpear, when co is 3 on frame 0.
-				co--;
-				if (moveframe == 0 && co == 3) 
+				// frameTimer counts down five updates per frame; the spawn sound fires on the second
+				// update after SetSpear, when frameTimer is 3 on frame 0.
+				frameTimer--;
+				if (moveframe == 0 && frameTimer == 3) 
 				{
 					Sound.PlaySoundEvent (soundObject, "tk_spear_spawn");
 				}
-				if (co <= 0) 
+				if (frameTimer <= 0) 
 				{ 
 					moveframe++; 
-					co = 5;
+					frameTimer = 5;
 					// Frame 7 is held for 60 updates; in the last 20 the spear draws back 5 pixels
 					// per update, 100 in all.
 					if (moveframe == 7) 
 					{
-						co = 60;
+						frameTimer = 60;
 					} 
 				}
-				if (moveframe == 7 && co < 20) 
+				if (moveframe == 7 && frameTimer < 20) 
 				{
 					position += -cp * 5;
 				}
@@ -129,7 +129,7 @@ namespace CynoNix
 			this.position.Y = 0;
 			this.dead = true;
 			this.moveframe = 0;
-			this.co = 5;
+			this.frameTimer = 5;
 			this.cp = Vector2.Zero;
 			this.knockback = Vector2.Zero;
 			this.rotation = 0;
@@ -160,7 +160,7 @@ namespace CynoNix
 			this.vitalRec.Y = y - (vitalRec.Height / 2);
 			rec = vitalRec;
 			this.spearState = SpearState.spawning;
-			this.co = 5;
+			this.frameTimer = 5;
 			this.piercing = true;
 			UpdateSoundObject();
 		}

@@ -155,7 +155,7 @@ namespace CynoNix
                     CheckPlayerCollisions();
                     // Advances a frame every 5 updates over 6 frames, and clears the sound object
                     // when the helper returns true.
-                    if (HelperMethods.UpdateAnimation(ref co, 5, ref moveframe, 6))
+                    if (HelperMethods.UpdateAnimation(ref frameTimer, 5, ref moveframe, 6))
                     {
                         ClearSoundObject();
                     }
