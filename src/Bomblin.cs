@@ -121,12 +121,12 @@ namespace CynoNix
 
             public override void Update()
             {
-                cp.Y += .8f;
+                velocity.Y += .8f;
                 rotation += .2f;
                 base.Update();
                 foreach (Platform p in Game1.g.CurrentChapter.CurrentMap.Platforms)
                 {
-                    if (!dead && cp.Y > 0 && p.Exists && vitalRec.Intersects(p.Rec))
+                    if (!dead && velocity.Y > 0 && p.Exists && vitalRec.Intersects(p.Rec))
                     {
                         Chapter.effectsManager.AddSmokePoof(new Rectangle(rec.Center.X - 100, rec.Center.Y - 100, 200, 200), 3);
                         Sound.PlayGlobalSoundEvent("object_explode");

@@ -80,13 +80,13 @@ namespace CynoNix
         public void UpdateRectangles()
         {
             // Probes grow along the direction of travel so a fast glob still meets an edge it
-            // would pass in one step: falling at cp.Y 12, the bottom probe is 22 pixels tall
+            // would pass in one step: falling at velocity.Y 12, the bottom probe is 22 pixels tall
             // starting 10 above the lower edge; rising at -12, the top probe starts 12 above the
             // glob and is 32 tall.
-            top = new Rectangle(rec.X, rec.Y - (cp.Y < 0 ? (int)Math.Abs(cp.Y) : 0), rec.Width, 20 + (cp.Y < 0 ? (int)Math.Abs(cp.Y) : 0));
+            top = new Rectangle(rec.X, rec.Y - (velocity.Y < 0 ? (int)Math.Abs(velocity.Y) : 0), rec.Width, 20 + (velocity.Y < 0 ? (int)Math.Abs(velocity.Y) : 0));
             left = new Rectangle(rec.X, rec.Y + 5, 20, rec.Height - 3);
             right = new Rectangle(rec.X + rec.Width - 20, rec.Y + 5, 20, rec.Height - 3);
-            bottom = new Rectangle(rec.X + 5, rec.Y + rec.Height - 10, rec.Width - 5, 10 + (cp.Y > 0 ? (int)cp.Y : 0));
+            bottom = new Rectangle(rec.X + 5, rec.Y + rec.Height - 10, rec.Width - 5, 10 + (velocity.Y > 0 ? (int)velocity.Y : 0));
 
             switch (type)
             {
@@ -122,7 +122,7 @@ namespace CynoNix
             timesHitGround = 0;
             moveframe = 0;
             frameTimer = 5;
-            cp = Vector2.Zero;
+            velocity = Vector2.Zero;
             knockback = Vector2.Zero;
             rotation = 0;
             speed = 0;
@@ -154,7 +154,7 @@ namespace CynoNix
             hitGround = false;
             statusEffectTime = statusTimer;
             rotationAmount = (Game1.randomNumberGen.Next(-40, 40) / 10f);
-            cp = vel * speed;
+            velocity = vel * speed;
             maxHitGroundAmount = Game1.randomNumberGen.Next(1, 4);
             vitalRec.X = rec.Center.X - vitalRec.Width / 2;
             vitalRec.Y = rec.Center.Y - vitalRec.Height / 2;

@@ -63,7 +63,7 @@ namespace CynoNix
                         Sound.PlaySoundEvent(soundObject, "magic_cymbal_drop");
                         // Move adds 2 before each step, so the fall is 37, 39, 41 and so on pixels
                         // per frame.
-                        this.cp.Y = 35;
+                        this.velocity.Y = 35;
                         buildUpTime = 0;
                     }
                     break;
@@ -97,8 +97,8 @@ namespace CynoNix
 
         public void Move()
         {
-            cp.Y += 2;
-            position += cp;
+            velocity.Y += 2;
+            position += velocity;
             rec.X = (int)position.X;
             rec.Y = (int)position.Y;
             vitalRec.Y = rec.Y + rec.Height - 30;

@@ -104,13 +104,13 @@ namespace CynoNix
                     // This runs on every update that does not start the split, including those
                     // after exploding is set. Horizontal speed falls faster than vertical: after
                     // 10 updates X is about 35 percent of its start and Y about 66 percent.
-                    cp = new Vector2(cp.X * 0.9f, cp.Y * 0.96f);
+                    velocity = new Vector2(velocity.X * 0.9f, velocity.Y * 0.96f);
                 }
             }
             timeInAir++;
-            // cp is scaled by speed here. Small orbs never change cp, so they move in a straight
+            // velocity is scaled by speed here. Small orbs never change velocity, so they move in a straight
             // line.
-            position += cp * speed;
+            position += velocity * speed;
             rec.X = (int)position.X;
             rec.Y = (int)position.Y;
             // The hit box follows the sprite, and for the small orb it shrinks to 50 by 50.

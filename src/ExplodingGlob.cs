@@ -55,8 +55,8 @@ namespace CynoNix {
               timeActive++;
             }
 
-            // cp holds the launch velocity from SetGlob, scaled by the shrinking speed.
-            position += cp * speed;
+            // velocity holds the launch velocity from SetGlob, scaled by the shrinking speed.
+            position += velocity * speed;
             rec.X = (int)position.X;
             rec.Y = (int)position.Y;
             UpdateRectangles();
@@ -105,10 +105,10 @@ namespace CynoNix {
     }
 
     public override void SetGlob(int x, int y, int activeTime, Vector2 vel, float rot, int dam, Vector2 kb, int spd, int level, int stunTime) {
-      // Stun time is passed to the base as 0, and cp is overwritten with the raw launch velocity.
+      // Stun time is passed to the base as 0, and velocity is overwritten with the raw launch velocity.
       base.SetGlob(x, y, activeTime, vel, rot, dam, kb, spd, level, 0);
       piercing = true;
-      cp = vel;
+      velocity = vel;
       statusEffectDamage = damage;
     }
 

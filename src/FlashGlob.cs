@@ -42,8 +42,8 @@ namespace CynoNix {
           if (!hitGround) {
             timeActive++;
 
-            // Moves by 75 percent of cp each tick; rec and the other rectangles follow position.
-            position += cp * 0.75f;
+            // Moves by 75 percent of velocity each tick; rec and the other rectangles follow position.
+            position += velocity * 0.75f;
             rec.X = (int)position.X;
             rec.Y = (int)position.Y;
             UpdateRectangles();
@@ -55,16 +55,16 @@ namespace CynoNix {
                   if (!plat.Passable) {
                     // Reverses vertical speed first, then tests the new values. Under 1.5
                     // horizontally stops sideways drift, and under 1.5 vertically ends the
-                    // bouncing and starts the explosion; for example, cp.Y of 1.2 flips to -1.2
+                    // bouncing and starts the explosion; for example, velocity.Y of 1.2 flips to -1.2
                     // and pops.
-                    cp.Y = -cp.Y;
+                    velocity.Y = -velocity.Y;
                     Sound.PlaySoundEvent(this.soundObject, "asp_ball_bounce");
-                    Vector2 checkVel = cp;
+                    Vector2 checkVel = velocity;
                     if (Math.Abs(checkVel.X) < 1.5f) {
-                      cp.X = 0;
+                      velocity.X = 0;
                     }
                     if (Math.Abs(checkVel.Y) < 1.5f) {
-                      cp.Y = 0;
+                      velocity.Y = 0;
                       hitGround = false;
                       Sound.PlaySoundEvent(this.soundObject, "asp_ball_pop");
                       exploding = true;
@@ -74,14 +74,14 @@ namespace CynoNix {
                 if (rec.Intersects(plat.left) || rec.Intersects(plat.right)) {
                   if (!plat.Passable) {
                     Sound.PlaySoundEvent(this.soundObject, "asp_ball_bounce");
-                    cp.X = -cp.X;
+                    velocity.X = -velocity.X;
                   }
                 }
               }
             }
             // Remove self after too long
             if (timeActive > 300) {
-              cp.Y = 0;
+              velocity.Y = 0;
               hitGround = false;
               Sound.PlaySoundEvent(this.soundObject, "asp_ball_pop");
               exploding = true;

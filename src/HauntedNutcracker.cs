@@ -56,7 +56,7 @@ namespace CynoNix
             {
                 FacePlayer();
                 Projectile ball = Shoot(Projectile.ProjType.arrow, damage, 14);
-                ball.cp.Y = 0;
+                ball.velocity.Y = 0;
                 ball.rotation = facingRight ? 0 : MathHelper.Pi;
                 shotCooldown = 200;
                 PlaySound("nutcracker_shoot");

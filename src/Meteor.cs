@@ -30,7 +30,7 @@ namespace CynoNix
             rec.X = x;
             rec.Y = y;
             rotation = rot;
-            cp = vel;
+            velocity = vel;
             if (rotationAmount == 0f)
                 rotationAmount = 1f;
             this.speed = speed;
@@ -55,8 +55,8 @@ namespace CynoNix
             vitalRec.X = rec.X + rec.Width / 2 - vitalRec.Width / 2;
             vitalRec.Y = rec.Y + rec.Height / 2 - vitalRec.Height / 2;
             // Atan2 gives −π to π. Negative angles get 2π added, and the result becomes degrees,
-            // so cp (0, −10) gives −π/2, then 3π/2, then 270.
-            rotation = (float)Math.Atan2((double)cp.Y, (double)cp.X);
+            // so velocity (0, −10) gives −π/2, then 3π/2, then 270.
+            rotation = (float)Math.Atan2((double)velocity.Y, (double)velocity.X);
             rotation = (float)((rotation > 0f ? rotation : 6.283185307179586 + (double)rotation) * 360.0 / 6.283185307179586);
             HelperMethods.UpdateAnimation(ref frameTimer, 5, ref moveframe, 5);
             if (vitalRec.Intersects(groundPlat.Rec))

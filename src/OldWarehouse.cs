@@ -941,7 +941,7 @@ namespace CynoNix
             bool exploding;
             bool onGround;
 
-            float velocity;
+            float fallSpeed;
             float accel;
 
             int frameDelay = 5;
@@ -986,13 +986,13 @@ namespace CynoNix
 
                 if (!onGround)
                 {
-                    // Acceleration grows by 0.8 per tick, so velocity runs 0.8, 2.4, 4.8 and so
+                    // Acceleration grows by 0.8 per tick, so fallSpeed runs 0.8, 2.4, 4.8 and so
                     // on. Truncated to int, the book moves 0, 2 and then 4 px on the first three
                     // ticks.
                     accel += .8f;
-                    velocity += accel;
+                    fallSpeed += accel;
 
-                    rec.Y += (int)velocity;
+                    rec.Y += (int)fallSpeed;
 
                     // The shadow grows over four 200 px bands above the ground. With groundY 500
                     // it shows frame 0 at Y -120 and frame 3 at Y 300, and values outside the

@@ -81,11 +81,11 @@ namespace CynoNix {
 
       HelperMethods.UpdateAnimation(ref frameTimer, 5, ref moveframe, 5);
       
-      // cp becomes a unit vector along the heading before base.Update runs.
+      // velocity becomes a unit vector along the heading before base.Update runs.
       Vector2 posMod = new Vector2((float)(1 * Math.Cos(rotation * HelperMethods.degreeToRadian)), (float)(1 * Math.Sin(rotation * HelperMethods.degreeToRadian)));
       posMod.Normalize();
 
-      cp = posMod;
+      velocity = posMod;
       base.Update();
       vitalRec.X = rec.X + 50;
       vitalRec.Y = rec.Y + 50;

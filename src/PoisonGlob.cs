@@ -42,8 +42,8 @@ namespace CynoNix
             {
                 timeActive++;
                 // Gravity of 0.8 per update, applied before moving.
-                cp.Y+=0.8f;
-                position += cp;
+                velocity.Y+=0.8f;
+                position += velocity;
                 rec.X = (int)position.X;
                 rec.Y = (int)position.Y;
                 UpdateRectangles();
@@ -55,36 +55,36 @@ namespace CynoNix
                     {
                         // Ceiling bounce only while rising and only on solid platforms: vertical
                         // speed reverses at 70% and sideways speed drops to 70%.
-                        if (top.Intersects(p.bottom) && cp.Y < 0 && !p.Passable)
+                        if (top.Intersects(p.bottom) && velocity.Y < 0 && !p.Passable)
                         {
-                            cp.Y = -cp.Y * 0.7f;
-                            cp.X = cp.X * 0.7f;
+                            velocity.Y = -velocity.Y * 0.7f;
+                            velocity.X = velocity.X * 0.7f;
                             Sound.PlaySoundEvent(soundObject, "asp_ball_bounce");
-                            if (cp.X < 1.5f && cp.X > -1.5f)
+                            if (velocity.X < 1.5f && velocity.X > -1.5f)
                             {
-                                cp.X = 0;
+                                velocity.X = 0;
                             }
                         }
                         else if (bottom.Intersects(p.top))
                         {
-                            // Floor bounce on solid platforms: landing at cp.Y 10 sends it back up
-                            // at 7.5, and cp.X 4 becomes 3. Any sideways speed between -1.5 and
+                            // Floor bounce on solid platforms: landing at velocity.Y 10 sends it back up
+                            // at 7.5, and velocity.X 4 becomes 3. Any sideways speed between -1.5 and
                             // 1.5 snaps to 0.
                             if (!p.Passable)
                             {
                                 timesHitGround++;
-                                cp.Y = -cp.Y * 0.75f;
-                                cp.X = cp.X * 0.75f;
-                                if (cp.X < 1.5f && cp.X > -1.5f)
+                                velocity.Y = -velocity.Y * 0.75f;
+                                velocity.X = velocity.X * 0.75f;
+                                if (velocity.X < 1.5f && velocity.X > -1.5f)
                                 {
-                                    cp.X = 0;
+                                    velocity.X = 0;
                                 }
                                 // After maxHitGroundAmount landings the glob stops, records the
                                 // platform rectangle and moves its hit box to x -1000 so it no
                                 // longer hits the player; the impact sound depends on type.
                                 if (timesHitGround >= maxHitGroundAmount)
                                 {
-                                    cp.Y = 0;
+                                    velocity.Y = 0;
                                     hitGround = true;
                                     dead = true;
                                     collidingPlatrec = p.Rec;
@@ -111,7 +111,7 @@ namespace CynoNix
                             if (!p.Passable)
                             {
                                 Sound.PlaySoundEvent(soundObject, "asp_ball_bounce");
-                                cp.X = -cp.X;
+                                velocity.X = -velocity.X;
                             }
                         }
                     }
@@ -120,7 +120,7 @@ namespace CynoNix
                 // left false.
                 if (timeActive > 600)
                 {
-                    cp.Y = 0;
+                    velocity.Y = 0;
                     hitGround = false;
                     dead = true;
                     vitalRec.X = -1000;

@@ -56,7 +56,7 @@ namespace CynoNix
             vitalRec.X = rec.X;
             vitalRec.Y = rec.Y;
 
-            cp = vel;
+            velocity = vel;
 
             damage = dam;
 
@@ -82,9 +82,9 @@ namespace CynoNix
         public override void Update()
         {
             UpdateSoundObject();
-            // Spin follows horizontal speed, so the bomb stops turning once cp.X is zeroed on
+            // Spin follows horizontal speed, so the bomb stops turning once velocity.X is zeroed on
             // landing.
-            rotation += cp.X * .75f;
+            rotation += velocity.X * .75f;
             if (rotation == 360)
             {
                 rotation = 0;
@@ -110,10 +110,10 @@ namespace CynoNix
             position.Y = rec.Y;
 
             // Velocity is truncated to whole pixels, so a speed under 1 moves nothing.
-            rec.X += (int)cp.X;
-            rec.Y += (int)cp.Y;
+            rec.X += (int)velocity.X;
+            rec.Y += (int)velocity.Y;
 
-            cp.Y += .8f; //gravity
+            velocity.Y += .8f; //gravity
 
             for (int i = 0; i < Game1.currentChapter.CurrentMap.Platforms.Count; i++)
             {
@@ -137,19 +137,19 @@ namespace CynoNix
                         {
                             inAir = false;
                         }
-                        // Example: falling at cp.Y = 6 lifts rec.Y by 3 and leaves cp.Y = -3,
-                        // while cp.X is halved.
-                        rec.Y -= (int)(cp.Y * .5f);
+                        // Example: falling at velocity.Y = 6 lifts rec.Y by 3 and leaves velocity.Y = -3,
+                        // while velocity.X is halved.
+                        rec.Y -= (int)(velocity.Y * .5f);
 
-                        cp.Y = -cp.Y * .5f;
-                        cp.X = cp.X * .5f;
+                        velocity.Y = -velocity.Y * .5f;
+                        velocity.X = velocity.X * .5f;
 
-                        // The thresholds test the already halved speeds: a landing at cp.Y = 2.5
-                        // becomes -1.25, which is under 1.5, so the bomb settles with cp.Y = 0.
-                        Vector2 velCap = cp;
+                        // The thresholds test the already halved speeds: a landing at velocity.Y = 2.5
+                        // becomes -1.25, which is under 1.5, so the bomb settles with velocity.Y = 0.
+                        Vector2 velCap = velocity;
                         if( Math.Abs(velCap.X) < 1.5f )
                         {
-                            cp.X = 0;
+                            velocity.X = 0;
                         }
                         if( Math.Abs(velCap.Y) < 1.5f )
                         {
@@ -157,19 +157,19 @@ namespace CynoNix
                             // Nothing in Update clears resting, so the fuse keeps counting even if
                             // the bomb moves again.
                             resting = true;
-                            cp.Y = 0;
+                            velocity.Y = 0;
                         }
-                        if (cp.Y != 0)
+                        if (velocity.Y != 0)
                         {
                             Sound.PlaySoundEvent(soundObject, "frankenbat_bomb_bounce");
                         }
                     }
 
-                    // Every overlapping wall strip flips cp.X, so two strips hit in the same tick
+                    // Every overlapping wall strip flips velocity.X, so two strips hit in the same tick
                     // cancel each other out.
                     if (rec.Intersects(left) || rec.Intersects(right))
                     {
-                        cp.X = -cp.X;
+                        velocity.X = -velocity.X;
                     }
 
                 }

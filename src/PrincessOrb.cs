@@ -2,7 +2,7 @@
  * Runs an orb through an optional spawn animation, then a countdown in which it drifts on its
  * launch velocity, then homing that eases its velocity toward the player.
  * MoveTowardDesiredLocation is the only thing that changes moveVelocity. Each tick, Update copies
- * moveVelocity into cp with a speed cap, moves position and checks hits. rec and vitalRec are
+ * moveVelocity into velocity with a speed cap, moves position and checks hits. rec and vitalRec are
  * rebuilt from position at the end of every Update.
  */
 using Microsoft.Xna.Framework;
@@ -141,20 +141,20 @@ namespace CynoNix {
       if (!spawning) {
         // Caps the step at speed horizontally and at three quarters of speed vertically; with
         // speed 8, the Y step stays within plus or minus 6.
-        cp = moveVelocity;
-        if (cp.X > speed) {
-          cp.X = speed;
+        velocity = moveVelocity;
+        if (velocity.X > speed) {
+          velocity.X = speed;
         }
-        if (cp.X < -speed) {
-          cp.X = -speed;
+        if (velocity.X < -speed) {
+          velocity.X = -speed;
         }
-        if (cp.Y > speed * 0.75f) {
-          cp.Y = speed * 0.75f;
+        if (velocity.Y > speed * 0.75f) {
+          velocity.Y = speed * 0.75f;
         }
-        if (cp.Y < -(speed * 0.75f)) {
-          cp.Y = -(speed * 0.75f);
+        if (velocity.Y < -(speed * 0.75f)) {
+          velocity.Y = -(speed * 0.75f);
         }
-        position += cp;
+        position += velocity;
         // Past its lifetime or below Y 500, the sound object is cleared.
         if (timeInAir >= maxTimeInAir || rec.Y > 500) {
           ClearSoundObject();

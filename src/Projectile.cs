@@ -1,5 +1,5 @@
 /*
- * Base of the enemies' and bosses' shots: it flies along cp at speed until its time runs out,
+ * Base of the enemies' and bosses' shots: it flies along velocity at speed until its time runs out,
  * hits the players it touches (damage, knockback, hit pause, shake and a stun or poison roll) and
  * then dies unless piercing. Its art comes from the shared projectile sheet, one row per ProjType,
  * unless a subclass hands in its own texture.
@@ -33,7 +33,7 @@ namespace CynoNix
             Poison
         }
 
-        public Vector2 cp, knockback;
+        public Vector2 velocity, knockback;
         public float rotation, statusEffectChance;
         public int frameTimer, moveframe, speed, damage, level, hitPauseTime, cameraShake, timeInAir, maxTimeInAir, statusEffectTime, statusEffectDamage;
         public bool dead, piercing, facingRight, foreground;
@@ -56,7 +56,7 @@ namespace CynoNix
             rec = new Rectangle(x, y, size.X, size.Y);
             vitalRec = rec;
             maxTimeInAir = time;
-            cp = vel;
+            velocity = vel;
             rotation = rot;
             damage = dam;
             knockback = kb;
@@ -86,7 +86,7 @@ namespace CynoNix
         public virtual void Update()
         {
             timeInAir++;
-            position += cp * speed;
+            position += velocity * speed;
             rec.X = (int)position.X;
             rec.Y = (int)position.Y;
             vitalRec.X = rec.Center.X - vitalRec.Width / 2;
@@ -118,7 +118,7 @@ namespace CynoNix
                 return;
             }
             p.TakeDamage(damage, level, GameObject.DamageType.normal);
-            p.KnockPlayerBack(new Vector2(cp.X < 0 ? -Math.Abs(knockback.X) : Math.Abs(knockback.X), knockback.Y));
+            p.KnockPlayerBack(new Vector2(velocity.X < 0 ? -Math.Abs(knockback.X) : Math.Abs(knockback.X), knockback.Y));
             p.HitPauseTimer = hitPauseTime;
             Game1.camera.ShakeCamera(3, cameraShake, false);
             MyGamePad.SetRumble(3, cameraShake / 10f);
@@ -176,7 +176,7 @@ namespace CynoNix
             dead = true;
             timeInAir = 0;
             moveframe = 0;
-            cp = Vector2.Zero;
+            velocity = Vector2.Zero;
             ClearSoundObject();
         }
 

@@ -66,7 +66,7 @@ namespace CynoNix
             this.rec.Y = y;
             this.position.X = x;
             this.position.Y = y;
-            cp = velocity;
+            this.velocity = velocity;
             this.damage = damage;
             this.level = level;
             this.speed = speed;
@@ -100,7 +100,7 @@ namespace CynoNix
             this.rec.Y = 0;
             position = Vector2.Zero;
             dead = true;
-            cp = Vector2.Zero;
+            velocity = Vector2.Zero;
             knockback = Vector2.Zero;
             rotation = 0;
             speed = 0;
@@ -121,19 +121,19 @@ namespace CynoNix
                         case SawPathType.horizontal:
                         case SawPathType.sine:
                         case SawPathType.cosine:
-                            // Slides 5 px per frame for 14 frames (70 px) along cp, then holds for
+                            // Slides 5 px per frame for 14 frames (70 px) along velocity, then holds for
                             // 40 frames while still spinning and able to hit. Moving therefore
                             // starts 54 frames after setup.
                             if (xOffset < 70)
                             {
-                                MoveSaw(cp, 5);
+                                MoveSaw(velocity, 5);
                                 xOffset += 5;
                             }
                             else
                             {
                                 // A speed of 0 leaves the position unchanged, but MoveSaw still
                                 // rotates the blade and checks for collisions.
-                                MoveSaw(cp, 0);
+                                MoveSaw(velocity, 0);
                                 preparingTimer += 1;
                                 if (preparingTimer >= 40)
                                 {
@@ -145,12 +145,12 @@ namespace CynoNix
                         case SawPathType.vertical:
                             if (xOffset < 70)
                             {
-                                MoveSaw(cp, 5);
+                                MoveSaw(velocity, 5);
                                 xOffset += 5;
                             }
                             else
                             {
-                                MoveSaw(cp, 0);
+                                MoveSaw(velocity, 0);
                                 preparingTimer += 1;
                                 if (preparingTimer >= 40)
                                 {
@@ -161,14 +161,14 @@ namespace CynoNix
                     }
                     break;
                 case SawState.moving:
-                    MoveSaw(cp, speed);
+                    MoveSaw(velocity, speed);
                     // Only the moving state looks for the boundary, so once ending begins the saw
                     // cannot be switched back.
                     CheckFinishedConditions();
                     break;
                 case SawState.ending:
                     // MoveSaw scales the speed down itself while in ending.
-                    MoveSaw(cp, speed);
+                    MoveSaw(velocity, speed);
                     break;
             }
            
@@ -207,7 +207,7 @@ namespace CynoNix
                 case SawPathType.vertical:
                     // Upward saws end once their top-left is 365 px above the area top. Downward
                     // saws end when it reaches the area's bottom.
-                    if (cp.Y < 0)
+                    if (velocity.Y < 0)
                     {
                         if (position.Y <= bossFightArea.Y - 365)
                         {
@@ -227,12 +227,12 @@ namespace CynoNix
         }
 
         /// <summary>
-        /// Every caller here passes cp as vel. Knockback is built from cp, while the position step
+        /// Every caller here passes velocity as vel. Knockback is built from velocity, while the position step
         /// uses vel and spd.
         /// </summary>
         public void MoveSaw(Vector2 vel, float spd = 0)
         {
-            knockback = cp * spd;
+            knockback = velocity * spd;
             // A zero component is replaced so contact always pushes: horizontal saws get knockback
             // Y -10, vertical saws get X 10. While preparing both components are zero, giving (10,
             // -10).

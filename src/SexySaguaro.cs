@@ -52,8 +52,8 @@ namespace CynoNix
                 for (int i = -1; i <= 1; i++)
                 {
                     Projectile needle = Shoot(Projectile.ProjType.arrow, damage, 10);
-                    needle.cp = Vector2.Transform(needle.cp, Matrix.CreateRotationZ(i * .25f));
-                    needle.rotation = (float)Math.Atan2(needle.cp.Y, needle.cp.X);
+                    needle.velocity = Vector2.Transform(needle.velocity, Matrix.CreateRotationZ(i * .25f));
+                    needle.rotation = (float)Math.Atan2(needle.velocity.Y, needle.velocity.X);
                 }
                 attackCooldown = maxAttackCooldown;
                 PlaySound("saguaro_attack");

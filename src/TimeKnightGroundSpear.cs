@@ -86,7 +86,7 @@ namespace CynoNix
             this.dead = true;
             this.moveframe = 0;
             this.frameTimer = 5;
-            this.cp = Vector2.Zero;
+            this.velocity = Vector2.Zero;
             this.knockback = Vector2.Zero;
             this.rotation = 0;
             this.speed = 0;
@@ -116,7 +116,7 @@ namespace CynoNix
             this.active = true;
             this.timeInAir = 0;
 
-            cp = vel;
+            velocity = vel;
 
             knockback = new Vector2(0, -15);
             vitalRec = rec;

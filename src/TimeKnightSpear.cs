@@ -42,7 +42,7 @@ namespace CynoNix
 			// only shapes knockback.
 			Vector2 dir = new Vector2((float)(1.0 * Math.Cos(rotation)), (float)(1.0 * Math.Sin(rotation)));
 			dir.Normalize();
-			cp = dir;
+			velocity = dir;
 			switch (spearState) 
 			{
 
@@ -67,7 +67,7 @@ namespace CynoNix
 				}
 				if (moveframe == 7 && frameTimer < 20) 
 				{
-					position += -cp * 5;
+					position += -velocity * 5;
 				}
 				// When that hold ends moveframe becomes 8, is clamped back to the last row, and
 				// flight starts.
@@ -82,7 +82,7 @@ namespace CynoNix
 			case SpearState.flying:
 			case SpearState.vanishing:
 				timeInAir++;
-				position += cp * (float)speed;
+				position += velocity * (float)speed;
 				vitalRec.X = (int)position.X - (vitalRec.Width / 2);
 				vitalRec.Y = (int)position.Y - (vitalRec.Height / 2);
 				rec = vitalRec;
@@ -130,7 +130,7 @@ namespace CynoNix
 			this.dead = true;
 			this.moveframe = 0;
 			this.frameTimer = 5;
-			this.cp = Vector2.Zero;
+			this.velocity = Vector2.Zero;
 			this.knockback = Vector2.Zero;
 			this.rotation = 0;
 			this.speed = 0;
@@ -151,7 +151,7 @@ namespace CynoNix
 			this.active = true;
 			this.timeInAir = 0;
 			this.alpha = 1.0f;
-			this.cp = vel;
+			this.velocity = vel;
 			// For vel (1,0) and speed 10 the knockback is (5,-8): the sideways push scales with
 			// speed, the upward kick is fixed.
 			this.knockback = vel * ((float)speed/2.0f);

@@ -55,14 +55,14 @@ namespace CynoNix
                     if (timeInAir > timeInAirBeforeExplode)
                     {
                         state = State.exploding;
-                        // Zeroing cp stops the missile where it is.
-                        cp = Vector2.Zero;
+                        // Zeroing velocity stops the missile where it is.
+                        velocity = Vector2.Zero;
                     }
                     else
                     {
                         // Accelerates by 0.5 percent per update, which is about 1.65 times the
                         // starting speed after 100 updates.
-                        cp *= 1.005f;
+                        velocity *= 1.005f;
                         // The hit box sits at the nose, which is on the right or the left of the
                         // sprite depending on facing.
                         if (facingRight)
@@ -78,7 +78,7 @@ namespace CynoNix
                         checkPlatRec.Y = vitalRec.Y;
                         // Knockback grows with current velocity: 13.5 plus each velocity
                         // component.
-                        knockback = new Vector2(13.5f + cp.X, 13.5f + cp.Y);
+                        knockback = new Vector2(13.5f + velocity.X, 13.5f + velocity.Y);
                         CheckPlayerCollisions();
                         foreach (Platform p in Game1.g.CurrentChapter.CurrentMap.Platforms)
                         {
@@ -93,7 +93,7 @@ namespace CynoNix
                                     if (p.Passable && checkPlatRec.Intersects(p.top) || !p.Passable)
                                     {
                                         state = State.stuck;
-                                        cp = Vector2.Zero;
+                                        velocity = Vector2.Zero;
                                         // Moving the hit box far off to the left keeps a stuck
                                         // missile from hitting anyone before it explodes.
                                         vitalRec.X = -1000;

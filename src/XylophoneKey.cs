@@ -120,8 +120,8 @@ namespace CynoNix
                     }
 
                     // Horizontal knockback takes its sign from the direction of travel: moving
-                    // right pushes right, and a zero or negative cp.X pushes left.
-                    if (cp.X > 0)
+                    // right pushes right, and a zero or negative velocity.X pushes left.
+                    if (velocity.X > 0)
                         kx2 = Math.Abs(knockback.X);
                     else
                         kx2 = -Math.Abs(knockback.X);
@@ -226,7 +226,7 @@ namespace CynoNix
                     Chapter.effectsManager.AddSmokePoof(explosionRec, 3);
                 }
 
-                if (cp.X > 0)
+                if (velocity.X > 0)
                     kx2 = Math.Abs(knockback.X);
                 else
                     kx2 = -Math.Abs(knockback.X);
@@ -274,12 +274,12 @@ namespace CynoNix
                 currentBoss = Game1.g.CurrentChapter.CurrentBoss;
             }
 
-            // In flight, position accumulates cp × speed as floats, and rec takes the truncated
+            // In flight, position accumulates velocity × speed as floats, and rec takes the truncated
             // whole-pixel position.
             if (exploding == false)
             {
                 timeInAir++;
-                position += (cp * speed);
+                position += (velocity * speed);
                 rec.X = (int)position.X;
                 rec.Y = (int)position.Y;
 
@@ -316,7 +316,7 @@ namespace CynoNix
 
                         // knockback.X keeps its magnitude but has its sign rewritten in place to
                         // match the direction of travel.
-                        if (cp.X > 0)
+                        if (velocity.X > 0)
                             knockback.X = Math.Abs(knockback.X);
                         else
                             knockback.X = -Math.Abs(knockback.X);
@@ -359,7 +359,7 @@ namespace CynoNix
                     if ((Game1.g.Player.CheckIfHit(explosionRec) == true && Game1.g.Player.InvincibleTime <= 0) ||
                         (Game1.g.coOpMode && Game1.g.Player2.CheckIfHit(explosionRec) == true && Game1.g.Player2.InvincibleTime <= 0))
                     {
-                        if (cp.X > 0)
+                        if (velocity.X > 0)
                             knockback.X = Math.Abs(knockback.X);
                         else
                             knockback.X = -Math.Abs(knockback.X);

@@ -365,7 +365,7 @@ namespace CynoNix.Tests
                     foreach (Projectile pass in passes)
                     {
                         Rectangle at = pass.Rec;
-                        at.Offset((int)(pass.cp.X * 23 * t), (int)(pass.cp.Y * 23 * t));
+                        at.Offset((int)(pass.velocity.X * 23 * t), (int)(pass.velocity.Y * 23 * t));
                         if (at.Y <= 710 && at.Intersects(body))
                             return false;
                     }

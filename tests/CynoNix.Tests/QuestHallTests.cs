@@ -144,7 +144,7 @@ namespace CynoNix.Tests
                 bool tired = (int)Start.Field(discuss, "tiredLevel") >= 10
                     && (right ? P.VitalRec.Center.X : Current.CurrentMap.MapWidth - P.VitalRec.Center.X) > 400;
                 Projectile glob = Current.CurrentMap.Projectiles.FirstOrDefault(x => !x.dead && Math.Abs(x.Rec.Center.X - P.VitalRec.Center.X) < 260
-                    && (x.Rec.Center.X < P.VitalRec.Center.X) == (x.cp.X > 0));
+                    && (x.Rec.Center.X < P.VitalRec.Center.X) == (x.velocity.X > 0));
                 if (glob != null && P.playerState != Player.PlayerState.jumping)
                     f.Press(6, Controls.jump.key);
                 else if (tired && Math.Abs(d) < 250)
@@ -236,13 +236,13 @@ namespace CynoNix.Tests
                     if (--end <= 30) return null;
                     spd = end / 60 * x.speed / 2;
                 }
-                pos.X += x.cp.X * spd;
+                pos.X += x.velocity.X * spd;
                 if (x.sawPath == SawProjectile.SawPathType.sine && spd > 0 && state != SawProjectile.SawState.preparing)
                     pos.Y = (int)Start.Field(x, "startPositionY") - (float)Math.Cos(pos.X / 200f) * 300f + 360f;
                 else if (x.sawPath == SawProjectile.SawPathType.cosine && spd > 0 && state != SawProjectile.SawState.preparing)
                     pos.Y = (int)Start.Field(x, "startPositionY") - (float)Math.Sin(pos.X / 200f) * 300f - 360f;
                 else
-                    pos.Y += x.cp.Y * spd;
+                    pos.Y += x.velocity.Y * spd;
             }
             if (state == SawProjectile.SawState.ending && end < 31)
                 return null;
