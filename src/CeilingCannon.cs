@@ -203,7 +203,7 @@ namespace CynoNix
             meleeRange = range;
             // Cooldown restored after each finished attack. Draw also uses it as the base for its
             // glow thresholds: 66 frames (200 * 0.33) and 10 frames (200 * 0.05).
-            ce = 200;
+            fullAttackCooldown = 200;
             canBeKnockbacked = false;
 
             gunRec = new Rectangle(0, 0, 510, 183);
@@ -448,7 +448,7 @@ namespace CynoNix
             if (attackFrame >= 7)
             {
                 attackFrame = 0;
-                attackCooldown = ce;
+                attackCooldown = fullAttackCooldown;
                 enemyState = EnemyState.standing;
                 attackRec = new Rectangle(0, 0, 0, 0);
                 moveFrame = 0;
@@ -465,7 +465,7 @@ namespace CynoNix
         {
             base.StopAttack();
             attackFrame = 0;
-            // An interrupted attack waits 120 frames instead of the ce value of 200 that a
+            // An interrupted attack waits 120 frames instead of the fullAttackCooldown value of 200 that a
             // finished attack uses.
             attackCooldown = 120;
             enemyState = EnemyState.standing;
@@ -506,9 +506,9 @@ namespace CynoNix
             if (enemyState != EnemyState.attacking)
             {
                 
-                s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(510, 332, 510, 183), (attackCooldown < ce*.33f)?shotColor * alpha:Color.White * alpha,
+                s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(510, 332, 510, 183), (attackCooldown < fullAttackCooldown*.33f)?shotColor * alpha:Color.White * alpha,
                         gunRotation, new Vector2(gunRec.Width / (float)2, gunRec.Height / (float)2), 1, SpriteEffects.None, 0);
-                s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(1020, 332, 510, 183), (attackCooldown < ce * .05f) ? shotColor * alpha : Color.White * alpha,
+                s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(1020, 332, 510, 183), (attackCooldown < fullAttackCooldown * .05f) ? shotColor * alpha : Color.White * alpha,
                         gunRotation, new Vector2(gunRec.Width / (float)2, gunRec.Height / (float)2), 1, SpriteEffects.None, 0);
             }
 
@@ -527,9 +527,9 @@ namespace CynoNix
 
                 if (enemyState != EnemyState.attacking)
                 {
-                    s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(510, 332, 510, 183), (attackCooldown < ce * .33f) ? shotColor * alpha : Color.White * alpha,
+                    s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(510, 332, 510, 183), (attackCooldown < fullAttackCooldown * .33f) ? shotColor * alpha : Color.White * alpha,
                             gunRotation, new Vector2(gunRec.Width / (float)2, gunRec.Height / (float)2), 1, SpriteEffects.None, 0);
-                    s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(1020, 332, 510, 183), (attackCooldown < ce * .05f) ? shotColor * alpha : Color.White * alpha,
+                    s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(1020, 332, 510, 183), (attackCooldown < fullAttackCooldown * .05f) ? shotColor * alpha : Color.White * alpha,
                             gunRotation, new Vector2(gunRec.Width / (float)2, gunRec.Height / (float)2), 1, SpriteEffects.None, 0);
                 }
                 burnManager.Draw(s);

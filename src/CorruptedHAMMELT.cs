@@ -215,9 +215,9 @@ namespace CynoNix
             // The flying tag is added for every level.
             enemyTags.Add(EnemyTag.flying);
             maxExplosionCooldown = 80; minExplosionCooldown = 60;
-            ce = 200;
-            // The body rectangle matches one 474x454 sprite frame. The explosion cooldowns and ce
-            // (200) are the same for all levels, and ce is the cooldown restored after each
+            fullAttackCooldown = 200;
+            // The body rectangle matches one 474x454 sprite frame. The explosion cooldowns and fullAttackCooldown
+            // (200) are the same for all levels, and fullAttackCooldown is the cooldown restored after each
             // finished swing.
             rec = new Rectangle((int)position.X, (int)position.Y, 474, 454);
             currentlyInMoveState = false;
@@ -892,12 +892,12 @@ namespace CynoNix
                     {
                         attackFrame--;
                         frameDelay = 5;
-                        // Recovery restores the full cooldown ce, clears the hitbox and starts the
+                        // Recovery restores the full cooldown fullAttackCooldown, clears the hitbox and starts the
                         // idle loop on a random frame from 0 to 9.
                         if (attackFrame == 8)
                         {
                             attackFrame = 0;
-                            attackCooldown = ce;
+                            attackCooldown = fullAttackCooldown;
                             enemyState = EnemyState.standing;
                             attackRec = new Rectangle(0, 0, 0, 0);
                             moveFrame = Game1.randomNumberGen.Next(10);
@@ -977,7 +977,7 @@ namespace CynoNix
                 // swing comes no sooner than 200 counted frames later.
                 if (!hostile)
                 {
-                    attackCooldown = ce;
+                    attackCooldown = fullAttackCooldown;
                     hostile = true;
                 }
 

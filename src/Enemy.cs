@@ -48,7 +48,7 @@ namespace CynoNix
         public int health, maxHealth, level, tolerance, experienceGiven, maxHealthDrop, dropDiameter;
         public int moveFrame, attackFrame, frameDelay = 5, moveTimer, moveState;
         public int attackCooldown, maxAttackCooldown, passiveAttackCooldown, attackRecoveryTime, maxAttackRecoveryTime;
-        public int ce, cf, cg;
+        public int fullAttackCooldown, movePauseTimer, movePauseTime;
         public int hitPauseTimer, hangInAirTime, stunTime;
         public int rectanglePaddingLeftRight, distanceFromFeetToBottomOfRectangle, distanceFromFeetToBottomOfRectangleRandomOffset;
         public int enemySpeed;

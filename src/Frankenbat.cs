@@ -82,7 +82,7 @@ namespace CynoNix
 
                     // mechanics
                     tolerance = 210;
-                    ce = 200; // cooldown between bombs
+                    fullAttackCooldown = 200; // cooldown between bombs
                     bombDamage = 700;
                     break;
                 case Enemy.EnemyLevel.thirty:
@@ -110,7 +110,7 @@ namespace CynoNix
 
                     // mechanics
                     tolerance = 250;
-                    ce = 200; // cooldown between bombs
+                    fullAttackCooldown = 200; // cooldown between bombs
                     bombDamage = 830;
                     break;
                 case Enemy.EnemyLevel.ch4Tier3:
@@ -124,7 +124,7 @@ namespace CynoNix
 
                     // mechanics
                     tolerance = 320;
-                    ce = 200; // cooldown between bombs
+                    fullAttackCooldown = 200; // cooldown between bombs
                     bombDamage = 1230;
                     break;
             }
@@ -148,7 +148,7 @@ namespace CynoNix
 
             // Base bomb interval read by Poop, which adds a random offset of -60 to 59 on every
             // reload, giving 180 to 299.
-            ce = 240;
+            fullAttackCooldown = 240;
             // poop is bomb
             poopPool = new List<Poop>();
 
@@ -537,7 +537,7 @@ namespace CynoNix
             attackCooldown -= cooldownAmount;
             if (attackCooldown <= 0)
             {
-                attackCooldown = ce + Game1.randomNumberGen.Next(-60, 60);
+                attackCooldown = fullAttackCooldown + Game1.randomNumberGen.Next(-60, 60);
                 foreach(Poop poop in poopPool)
                 {
                     if (poop.dead)

@@ -590,7 +590,7 @@ namespace CynoNix
             // hits leave the cooldown alone.
             if (hostile == false)
             {
-                this.attackCooldown = ce;
+                this.attackCooldown = fullAttackCooldown;
                 this.hostile = true;
             }
 

@@ -149,7 +149,7 @@ namespace CynoNix
             minFartCooldown = 600;
             // Reload value for attackCooldown after a swing, a stopped attack or the first hit
             // taken.
-            ce = 150;
+            fullAttackCooldown = 150;
             maxVomitCooldown = 1200;
             minVomitCooldown = 400;
             
@@ -592,10 +592,10 @@ namespace CynoNix
             {
                 case AttackState.melee:
                     // When the 18-frame swing finishes, all swing state resets and attackCooldown
-                    // reloads from ce.
+                    // reloads from fullAttackCooldown.
                     if (HelperMethods.UpdateAnimation(ref frameDelay, 5, ref attackFrame, 18))
                     {
-                        frameDelay = 5; attackFrame = 0; attackCooldown = ce;
+                        frameDelay = 5; attackFrame = 0; attackCooldown = fullAttackCooldown;
                         enemyState = EnemyState.standing;
                         currentlyInMoveState = false;
                     }
@@ -748,7 +748,7 @@ namespace CynoNix
                 // troll cannot swing at once.
                 if (!hostile)
                 {
-                    attackCooldown = ce;
+                    attackCooldown = fullAttackCooldown;
                     fartCooldown = Game1.randomNumberGen.Next(minFartCooldown, maxFartCooldown);
                     vomitCooldown = Game1.randomNumberGen.Next(60, maxVomitCooldown);
                     hostile = true;
@@ -764,7 +764,7 @@ namespace CynoNix
             base.StopAttack();
             InterruptSound();
             attackFrame = 0;
-            attackCooldown = ce;
+            attackCooldown = fullAttackCooldown;
             enemyState = EnemyState.standing;
             currentlyInMoveState = false;
             frameDelay = 5;

@@ -78,7 +78,7 @@ namespace CynoNix
                 maxHealthDrop = 12;
                 moneyToDrop = .15f;
                 tolerance = 140;
-                ce = 70;
+                fullAttackCooldown = 70;
                 attackDamage = 165;
             }
             // The collision rectangle matches one sprite cell (467x203), while vitalRec is the
@@ -89,11 +89,11 @@ namespace CynoNix
             currentlyInMoveState = false;
             enemySpeed = 4;
 
-            // attackCooldown is reset to ce after every swing, knockback, StopAttack and first
+            // attackCooldown is reset to fullAttackCooldown after every swing, knockback, StopAttack and first
             // provocation, and Update lowers it by one per tick.
             if (lv != EnemyLevel.fifteen)
             {
-                ce = 100;
+                fullAttackCooldown = 100;
             }
             UpdateNameAndLevelString();
             rectanglePaddingLeftRight = 170;//THIS IS IMPORTANT FOR ENEMY - PLAYER COLLISION
@@ -438,11 +438,11 @@ namespace CynoNix
                 CheckHitPlayer(attackRec, damage, level, kb, 3, 2, 2, 3, .4f);
             }
             // When attackFrame passes 9, the swing ends: the state returns to standing, the
-            // cooldown reloads from ce and the hit box is cleared so later checks hit nothing.
+            // cooldown reloads from fullAttackCooldown and the hit box is cleared so later checks hit nothing.
             if (attackFrame > 9)
             {
                 attackFrame = 0;
-                attackCooldown = ce;
+                attackCooldown = fullAttackCooldown;
                 enemyState = EnemyState.standing;
                 currentlyInMoveState = false;
                 attackRec = new Rectangle(0, 0, 0, 0);
@@ -455,7 +455,7 @@ namespace CynoNix
             if (knockedBack)
             {
                 attackFrame = 0;
-                attackCooldown = ce;
+                attackCooldown = fullAttackCooldown;
                 enemyState = EnemyState.standing;
                 currentlyInMoveState = false;
                 attackRec = new Rectangle(0, 0, 0, 0);
@@ -469,7 +469,7 @@ namespace CynoNix
         {
             base.StopAttack();
             attackFrame = 0;
-            attackCooldown = ce;
+            attackCooldown = fullAttackCooldown;
             enemyState = EnemyState.standing;
             currentlyInMoveState = false;
             attackRec = new Rectangle(0, 0, 0, 0);
@@ -520,7 +520,7 @@ namespace CynoNix
             base.TakeHit(damage, kbvel, collision, skillType, meleeOrRanged, crit);
             if (!hostile)
             {
-                attackCooldown = ce;
+                attackCooldown = fullAttackCooldown;
                 hostile = true;
             }
         }

@@ -211,7 +211,7 @@ namespace CynoNix
 
             meleeRange = 800;
 
-            ce = 200;
+            fullAttackCooldown = 200;
 
             // 510 by 183 matches the gun frame cells read in Draw; UpdateRectangles sets its
             // position each frame.
@@ -591,7 +591,7 @@ namespace CynoNix
 
             // Re-armed every tick during the attack, so the countdown in Update only starts after
             // the attack ends.
-            attackCooldown = ce;
+            attackCooldown = fullAttackCooldown;
 
             frameDelay--;
 
@@ -662,7 +662,7 @@ namespace CynoNix
             if (attackFrame >= 7)
             {
                 attackFrame = 0;
-                attackCooldown = ce;
+                attackCooldown = fullAttackCooldown;
                 enemyState = EnemyState.standing;
                 attackRec = new Rectangle(0, 0, 0, 0);
                 moveFrame = 0;
@@ -722,9 +722,9 @@ namespace CynoNix
             {
                 // Warning caps over the gun: the first takes the shot colour once the cooldown
                 // falls below 66 ticks (a third of 200), the second below 10 ticks.
-                s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(510, 332, 510, 183), attackCooldown < ce * 0.33f ? shotColor * alpha : Color.White * alpha, gunRotation, new Vector2(gunRec.Width / 2, gunRec.Height / 2),
+                s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(510, 332, 510, 183), attackCooldown < fullAttackCooldown * 0.33f ? shotColor * alpha : Color.White * alpha, gunRotation, new Vector2(gunRec.Width / 2, gunRec.Height / 2),
                         1, SpriteEffects.None, 0);
-                s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(1020, 332, 510, 183), attackCooldown < ce * 0.05f ? shotColor * alpha : Color.White * alpha, gunRotation, new Vector2(gunRec.Width / 2, gunRec.Height / 2),
+                s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(1020, 332, 510, 183), attackCooldown < fullAttackCooldown * 0.05f ? shotColor * alpha : Color.White * alpha, gunRotation, new Vector2(gunRec.Width / 2, gunRec.Height / 2),
                         1, SpriteEffects.None, 0);
             }
 
@@ -755,9 +755,9 @@ namespace CynoNix
                 //cap
                 if (enemyState != EnemyState.attacking)
                 {
-                    s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(510, 332, 510, 183), attackCooldown < ce * 0.33f ? shotColor * alpha : Color.White * alpha, gunRotation, new Vector2(gunRec.Width / 2, gunRec.Height / 2),
+                    s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(510, 332, 510, 183), attackCooldown < fullAttackCooldown * 0.33f ? shotColor * alpha : Color.White * alpha, gunRotation, new Vector2(gunRec.Width / 2, gunRec.Height / 2),
                             1, SpriteEffects.None, 0);
-                    s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(1020, 332, 510, 183), attackCooldown < ce * 0.05f ? shotColor * alpha : Color.White * alpha, gunRotation, new Vector2(gunRec.Width / 2, gunRec.Height / 2),
+                    s.Draw(game.EnemySpriteSheets[name], new Vector2(gunRec.X + gunRec.Width / 2, gunRec.Y + gunRec.Height / 2), new Rectangle(1020, 332, 510, 183), attackCooldown < fullAttackCooldown * 0.05f ? shotColor * alpha : Color.White * alpha, gunRotation, new Vector2(gunRec.Width / 2, gunRec.Height / 2),
                             1, SpriteEffects.None, 0);
                 }
 

@@ -96,7 +96,7 @@ namespace CynoNix
                     moneyToDrop = 3.01f;
 
                     tolerance = 376;
-                    ce = 200;
+                    fullAttackCooldown = 200;
 
                     swipeDamage = 743;
                     zapDamage = 760;
@@ -114,7 +114,7 @@ namespace CynoNix
                     moneyToDrop = 7.01f;
 
                     tolerance = 576;
-                    ce = 200;
+                    fullAttackCooldown = 200;
 
                     swipeDamage = 1490;
                     zapDamage = 1560;
@@ -630,11 +630,11 @@ namespace CynoNix
                 }
                 CheckHitPlayer(attackRec, damage, level, kb);
             }
-            // After frame 11 the swipe ends, attackCooldown is set to ce (200 at both levels), and
+            // After frame 11 the swipe ends, attackCooldown is set to fullAttackCooldown (200 at both levels), and
             // the hit box is cleared.
             if (attackFrame > 11)
             {
-                attackCooldown = ce;
+                attackCooldown = fullAttackCooldown;
                 attackFrame = 0;
                 enemyState = EnemyState.standing;
                 currentlyInMoveState = false;
@@ -647,7 +647,7 @@ namespace CynoNix
             if(knockedBack)
             {
                 attackFrame = 0;
-                attackCooldown = ce;
+                attackCooldown = fullAttackCooldown;
                 enemyState = EnemyState.standing;
                 currentlyInMoveState = false;
                 attackRec = new Rectangle(0, 0, 0, 0);
@@ -751,21 +751,21 @@ namespace CynoNix
             }
         }
         /// <summary>
-        /// Same reset as a finished swipe, including the cooldown, so an interrupted virus waits ce
+        /// Same reset as a finished swipe, including the cooldown, so an interrupted virus waits fullAttackCooldown
         /// frames before it can swipe again.
         /// </summary>
         public override void StopAttack()
         {
             base.StopAttack();
             attackFrame = 0;
-            attackCooldown = ce;
+            attackCooldown = fullAttackCooldown;
             enemyState = EnemyState.standing;
             currentlyInMoveState = false;
             attackRec = new Rectangle(0, 0, 0, 0);
         }
         /// <summary>
         /// The first hit turns the virus hostile but also fills attackCooldown. Because a positive
-        /// cooldown sends Move into the wander branch, the virus keeps wandering for ce frames
+        /// cooldown sends Move into the wander branch, the virus keeps wandering for fullAttackCooldown frames
         /// before it starts to chase.
         /// </summary>
         public override void TakeHit(int damage, Vector2 kbvel, Rectangle collision, AttackType.AttackTypes skillType, AttackType.RangedOrMelee meleeOrRanged, bool crit = false)
@@ -773,7 +773,7 @@ namespace CynoNix
             base.TakeHit(damage, kbvel, collision, skillType, meleeOrRanged, crit);
             if (!hostile)
             {
-                attackCooldown = ce;
+                attackCooldown = fullAttackCooldown;
                 hostile = true;
             }
         }

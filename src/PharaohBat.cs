@@ -145,10 +145,10 @@ namespace CynoNix
                 damage = 520;
             }
 
-            ce = 200;
+            fullAttackCooldown = 200;
             // Random.Next excludes its upper bound, so the first shot comes after 100 to 199
             // frames; later shots use a fixed 250.
-            attackCooldown = Game1.randomNumberGen.Next(ce / 2, ce);
+            attackCooldown = Game1.randomNumberGen.Next(fullAttackCooldown / 2, fullAttackCooldown);
 
             rec = new Rectangle((int)position.X, (int)position.Y, 214, 164);
 

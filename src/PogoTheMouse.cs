@@ -127,7 +127,7 @@ namespace CynoNix
 				attackDamage = 450;
 			}
 
-			ce = 180;
+			fullAttackCooldown = 180;
 			distanceFromFeetToBottomOfRectangle = 10;
 			UpdateNameAndLevelString();
 			// The 370 by 253 size matches one cell of the sprite sheet used in GetSourceRectangle.

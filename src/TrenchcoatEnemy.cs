@@ -123,9 +123,9 @@ namespace CynoNix
 
             rectanglePaddingLeftRight = 180;
 
-            // Move copies this into cf each time it starts a kick; afterwards cf is counted down
+            // Move copies this into movePauseTimer each time it starts a kick; afterwards movePauseTimer is counted down
             // one per frame while the enemy stands.
-            cg = 12;
+            movePauseTime = 12;
 
             UpdateNameAndLevelString();
 
@@ -493,17 +493,17 @@ namespace CynoNix
                         if (knockedBack == false && enemyState != EnemyState.attacking)
                         {
                             // With both kicks cooling down, the enemy circles the target via
-                            // RunAroundPlayer once cf reaches 0. Until then it stands and counts
-                            // cf down.
+                            // RunAroundPlayer once movePauseTimer reaches 0. Until then it stands and counts
+                            // movePauseTimer down.
                             if (attackCooldown > 0 && jumpKickCooldown > 0)
                             {
-                                if (cf <= 0)
+                                if (movePauseTimer <= 0)
                                 {
                                     RunAroundPlayer(mapWidth);
                                 }
                                 else
                                 {
-                                    cf--;
+                                    movePauseTimer--;
                                     enemyState = EnemyState.standing;
                                     frameDelay--;
                                     if (frameDelay == 0)
@@ -524,7 +524,7 @@ namespace CynoNix
 
                                     // When the pause runs out, a coin flip sets the facing. That
                                     // facing decides which way RunAroundPlayer walks first.
-                                    if (cf <= 0)
+                                    if (movePauseTimer <= 0)
                                     {
                                         if (Game1.randomNumberGen.Next(0, 2) == 0)
                                         {
@@ -540,7 +540,7 @@ namespace CynoNix
                             else if (distanceToTarget > distanceToStartAttack && verticalDistanceToTarget < 200f && knockedBack == false)
                             {
                                 //if can't attack yet but is still a ways to target, should start running around
-                                if (cf <= 0)
+                                if (movePauseTimer <= 0)
                                 {
 
                                     if (player.VitalRec.Center.X < vitalRec.Center.X)
@@ -608,7 +608,7 @@ namespace CynoNix
                                 }
                                 else
                                 {
-                                    cf--;
+                                    movePauseTimer--;
                                     enemyState = EnemyState.standing;
                                     frameDelay--;
                                     if (frameDelay == 0)
@@ -700,7 +700,7 @@ namespace CynoNix
                         }
                         // Starts the post-attack pause. It is only set when a kick begins, because
                         // later frames of the kick take the else branch.
-                        cf = cg;
+                        movePauseTimer = movePauseTime;
 
                     }
                     else

@@ -88,7 +88,7 @@ namespace CynoNix
             distanceToStartAttack = 150;
 
             rectanglePaddingLeftRight = 180;
-            cg = 12;
+            movePauseTime = 12;
             UpdateNameAndLevelString();
             // Next(7) gives 0 to 6, so bosses that spawn together start their idle cycle on
             // different frames.
@@ -366,9 +366,9 @@ namespace CynoNix
                         if (attackCooldown > 0 && jumpKickCooldown > 0)
                         {
                             //If the wait between moves is done
-                            if (cf <= 0)
+                            if (movePauseTimer <= 0)
                             {
-                                // cf counts the pause between moves; at zero the boss paces around
+                                // movePauseTimer counts the pause between moves; at zero the boss paces around
                                 // the player until a cooldown ends.
                                 RunAroundPlayer(mapWidth);
                             }
@@ -376,7 +376,7 @@ namespace CynoNix
                             {
                                 // While waiting, the boss idles and picks a random facing when the
                                 // pause runs out, so the next circling run can go either way.
-                                cf--;
+                                movePauseTimer--;
                                 enemyState = EnemyState.standing;
                                 frameDelay--;
                                 if (frameDelay == 0)
@@ -391,7 +391,7 @@ namespace CynoNix
                                 currentlyInMoveState = true;
                                 moveTimer--;
                                 //Enemy changes direction
-                                if (cf <= 0)
+                                if (movePauseTimer <= 0)
                                 {
                                     if (Game1.randomNumberGen.Next(2) == 0)
                                     {
@@ -406,7 +406,7 @@ namespace CynoNix
                         }
                         else if (distance > distanceToStartAttack && verticalDistanceToTarget < 200 && !knockedBack)
                         {
-                            if (cf <= 0)
+                            if (movePauseTimer <= 0)
                             {
                                 //Move towards the player
                                 if (player.VitalRec.Center.X < vitalRec.Center.X)
@@ -460,7 +460,7 @@ namespace CynoNix
                             }
                             else
                             {
-                                cf--;
+                                movePauseTimer--;
                                 enemyState = EnemyState.standing;
                                 frameDelay--;
                                 if (frameDelay == 0)
@@ -536,9 +536,9 @@ namespace CynoNix
                             Sound.PlaySoundEvent(soundObject, "trenchcoat_kick");
                             Attack(attackDamage, new Vector2(), mapWidth);
                         }
-                        // cg is 12 in the constructor, so after starting an attack the boss pauses
+                        // movePauseTime is 12 in the constructor, so after starting an attack the boss pauses
                         // 12 ticks between later moves.
-                        cf = cg;
+                        movePauseTimer = movePauseTime;
                     }
                     else
                     {

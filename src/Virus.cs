@@ -101,7 +101,7 @@ namespace CynoNix
                     maxHealthDrop = 1;
                     moneyToDrop = 0.85f;
                     tolerance = 150;
-                    ce = 200;
+                    fullAttackCooldown = 200;
                     swipeDamage = 300;
                     zapDamage = 280;
                     break;
@@ -113,7 +113,7 @@ namespace CynoNix
                     maxHealthDrop = 5;
                     moneyToDrop = 0.85f;
                     tolerance = 200;
-                    ce = 200;
+                    fullAttackCooldown = 200;
                     swipeDamage = 400;
                     zapDamage = 350;
                     break;
@@ -876,11 +876,11 @@ namespace CynoNix
                 }
             }
 
-            // After frame 11 the swing ends and the cooldown is set to ce, 200 ticks at both
+            // After frame 11 the swing ends and the cooldown is set to fullAttackCooldown, 200 ticks at both
             // defined levels, before the next swipe can start.
             if (attackFrame > 11)
             {
-                attackCooldown = ce;
+                attackCooldown = fullAttackCooldown;
                 attackFrame = 0;
                 enemyState = EnemyState.standing;
                 currentlyInMoveState = false;
@@ -894,7 +894,7 @@ namespace CynoNix
             if (knockedBack)
             {
                 attackFrame = 0;
-                attackCooldown = ce;
+                attackCooldown = fullAttackCooldown;
                 enemyState = EnemyState.standing;
                 currentlyInMoveState = false;
                 attackRec = new Rectangle(0, 0, 0, 0);
@@ -1002,7 +1002,7 @@ namespace CynoNix
         {
             base.StopAttack();
             attackFrame = 0;
-            attackCooldown = ce;
+            attackCooldown = fullAttackCooldown;
             enemyState = EnemyState.standing;
             currentlyInMoveState = false;
             attackRec = new Rectangle(0, 0, 0, 0);
@@ -1010,14 +1010,14 @@ namespace CynoNix
 
         /// <summary>
         /// The first hit turns a passive creature hostile. Setting the cooldown first means it
-        /// waits ce ticks before it can swing back.
+        /// waits fullAttackCooldown ticks before it can swing back.
         /// </summary>
         public override void TakeHit(int damage, Vector2 kbvel, Rectangle collision, AttackType.AttackTypes skillType, AttackType.RangedOrMelee meleeOrRanged, bool crit = false)
         {
             base.TakeHit(damage, kbvel, collision, skillType, meleeOrRanged, crit);
             if (!hostile)
             {
-                attackCooldown = ce;
+                attackCooldown = fullAttackCooldown;
                 hostile = true;
             }
         }
