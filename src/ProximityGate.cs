@@ -14,7 +14,7 @@ namespace CynoNix
 {
     class ProximityGate : InteractiveObject
     {
-        public enum ay
+        public enum GateState
         {
             normal = 0,
             opening,
@@ -22,7 +22,7 @@ namespace CynoNix
             closing
         }
 
-        public ay state;
+        public GateState state;
 
         MapClass thisMap;
 
@@ -90,7 +90,7 @@ namespace CynoNix
                     }
                 }
 
-                if (state == ay.opening)
+                if (state == GateState.opening)
                 {
                     // With the default 454 height and speed 10, the wall clears the gate on the
                     // 46th frame after moving 460 up. It is then snapped so its bottom sits
@@ -100,11 +100,11 @@ namespace CynoNix
                     if (topWall.RecY + topWall.RecHeight <= rec.Y)
                     {
                         topWall.RecY = rec.Y - topWall.RecHeight;
-                        state = ay.opened;
+                        state = GateState.opened;
                         finished = true;
                     }
                 }
-                else if (state == ay.closing)
+                else if (state == GateState.closing)
                 {
                     // The camera shakes every frame while the gate comes down.
                     game.Camera.ShakeCamera(1, 1.0f);
@@ -113,7 +113,7 @@ namespace CynoNix
                     if (topWall.RecY  >= rec.Y)
                     {
                         topWall.RecY = rec.Y;
-                        state = ay.normal;
+                        state = GateState.normal;
                         finished = false;
                     }
                 }
@@ -121,7 +121,7 @@ namespace CynoNix
             else
             {
                 // Keeps a finished gate pinned open even if something else moved the platform.
-                state = ay.opened;
+                state = GateState.opened;
                 topWall.RecY = rec.Y - topWall.RecHeight;
             }
 
@@ -135,7 +135,7 @@ namespace CynoNix
         public void RemoveBarricadeSilently()
         {
             finished = true;
-            state = ay.opened;
+            state = GateState.opened;
             if (thisMap.Platforms.Contains(topWall))
             {
                 thisMap.Platforms.Remove(topWall);
@@ -148,12 +148,12 @@ namespace CynoNix
             {
                 // The sound only plays when entering the opening state, because Update calls this
                 // every frame the player is in range.
-                if (state != ay.opening)
+                if (state != GateState.opening)
                 {
                     Sound.PlaySoundEvent(soundObject, "pyramid_secret_passage_door");
                 }
 
-                state = ay.opening;
+                state = GateState.opening;
             }
         }
 
@@ -164,12 +164,12 @@ namespace CynoNix
         {
             finished = false;
 
-            if (state != ay.closing)
+            if (state != GateState.closing)
             {
                 Sound.PlaySoundEvent(soundObject, "pyramid_secret_passage_door");
             }
 
-            state = ay.closing;
+            state = GateState.closing;
         }
 
         public override void Draw(SpriteBatch s)

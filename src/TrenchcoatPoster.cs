@@ -37,12 +37,12 @@ namespace CynoNix
         /// </summary>
         float rotation;
         public bool showFButton = true;
-        public enum az
+        public enum PosterState
         {
            Trenchcoat,
             Paul
         }
-        public az state = az.Trenchcoat;
+        public PosterState state = PosterState.Trenchcoat;
         public TrenchcoatPoster(int x, int y, Player p, bool foreground, bool faceRight = true, int type = 0, float rotation = 0.0f) : base(Game1.g, foreground)
         {
          
@@ -58,7 +58,7 @@ namespace CynoNix
 
         public override void Update()
         {
-            if (state == az.Trenchcoat)
+            if (state == PosterState.Trenchcoat)
             {
                 // The poster item is removed on the swap, so this check also blocks a second swap.
                 if (player.StoryItems.ContainsKey("Textbook Emporium Poster") && game.CurrentSideQuests.Contains(game.SideQuestManager.localAdvertising))
@@ -66,12 +66,12 @@ namespace CynoNix
                     if (HelperMethods.InteractPressed() && nearPlayer() && player.playerState == Player.PlayerState.alive)
                     {
                         Sound.PlaySoundEventForPlayer("ui_inventory_close");
-                        state = az.Paul;
+                        state = PosterState.Paul;
                         player.RemoveStoryItem("Textbook Emporium Poster", 1);
                     }
                 }
             }
-            else if (state == az.Paul)
+            else if (state == PosterState.Paul)
             {
                 // Set on the first Update after the swap; from then on the finished block below
                 // keeps the state at Paul.
@@ -84,9 +84,9 @@ namespace CynoNix
             }
             if (finished)
             {
-                if (state != az.Paul)
+                if (state != PosterState.Paul)
                 {
-                    state = az.Paul;
+                    state = PosterState.Paul;
                 }
             }
         }
@@ -127,7 +127,7 @@ namespace CynoNix
                 // find it by value, so it must be rebuilt identically each frame or the old one
                 // stays in the list.
                 Rectangle fButtonRec = new Rectangle(this.rec.X + this.rec.Width / 2 - (43 / 2) - 5, this.rec.Y - 60, 43, 65);
-                if (state == az.Paul)
+                if (state == PosterState.Paul)
                 {
                     if (facingRight)
                     {
