@@ -127,11 +127,11 @@ namespace CynoNix
                     Rectangle right = new Rectangle(plat.Rec.X + plat.Rec.Width - 10, plat.Rec.Y + 5, 10, plat.Rec.Height - 3);
                     Rectangle bottom = new Rectangle(plat.Rec.X + 5, plat.Rec.Y + plat.Rec.Height - 10, plat.Rec.Width - 5, 10);
 
-                    Rectangle footecR = new Rectangle(rec.X, rec.Y + rec.Height - 25, rec.Width, 10);
+                    Rectangle footRec = new Rectangle(rec.X, rec.Y + rec.Height - 25, rec.Width, 10);
                     Rectangle headRec = new Rectangle(rec.X + 5, rec.Y, rec.Width, 10);
 
                     //foot collision
-                    if (footecR.Intersects(top))
+                    if (footRec.Intersects(top))
                     {
                         if( inAir )
                         {

@@ -497,19 +497,19 @@ namespace CynoNix
                 RespawnGroundEnemies_ByArea(flagSpawnRec);
                 // The commander is handed its own 5100 x 745 roaming rectangle along the lower
                 // floors, independent of flagSpawnRec.
-                AnubisCommander ecR = new AnubisCommander(pos, "Commander Anubis", game, ref player, this, new Microsoft.Xna.Framework.Rectangle(96, mapRec.Y + 3935, 5100, 745), Enemy.EnemyLevel.ch4Tier3);
+                AnubisCommander commander = new AnubisCommander(pos, "Commander Anubis", game, ref player, this, new Microsoft.Xna.Framework.Rectangle(96, mapRec.Y + 3935, 5100, 745), Enemy.EnemyLevel.ch4Tier3);
                 // Stands the commander on the chosen platform at the platform top, minus the
                 // enemy's height, minus 10. For example, a platform top at Y -600 and a 200-tall
                 // rectangle give monsterY = -810. Only X is overridden to 2500.
-                monsterY = platforms[platformNum].Rec.Y - ecR.Rec.Height - 10;
-                ecR.Position = new Vector2(2500, monsterY);
-                ecR.Hostile = true;
+                monsterY = platforms[platformNum].Rec.Y - commander.Rec.Height - 10;
+                commander.Position = new Vector2(2500, monsterY);
+                commander.Hostile = true;
                 // A TimeBeforeSpawn of zero and no poof make the commander appear at once.
-                ecR.TimeBeforeSpawn = 0;
-                ecR.SpawnWithPoof = false;
-                ecR.UpdateRectangles();
+                commander.TimeBeforeSpawn = 0;
+                commander.SpawnWithPoof = false;
+                commander.UpdateRectangles();
                 enemyNamesAndNumberInMap["Commander Anubis"]++;
-                AddEnemyToEnemyList(ecR);
+                AddEnemyToEnemyList(commander);
             }
         }
         /// <summary>
