@@ -695,8 +695,8 @@ namespace CynoNix
             // Placed at 640, 360 in whatever transform the caller's batch was begun with.
             s.Draw(clock, new Vector2(640, 360), null, Color.White * clockAlpha, 0f,
                    clock.Bounds.Size.ToVector2() / 2, 1f, SpriteEffects.None, 0);
-            s.Draw(minuteHand, new Vector2(640, 360), null, Color.White * clockAlpha, hourRot * 0.0174532925f, clock.Bounds.Size.ToVector2() / 2, 1f, SpriteEffects.None, 0);
-            s.Draw(secondsHand, new Vector2(640, 360), null, Color.White * clockAlpha, minuteRot * 0.0174532925f, clock.Bounds.Size.ToVector2() / 2, 1f, SpriteEffects.None, 0);
+            s.Draw(minuteHand, new Vector2(640, 360), null, Color.White * clockAlpha, hourRot * HelperMethods.degreeToRadian, clock.Bounds.Size.ToVector2() / 2, 1f, SpriteEffects.None, 0);
+            s.Draw(secondsHand, new Vector2(640, 360), null, Color.White * clockAlpha, minuteRot * HelperMethods.degreeToRadian, clock.Bounds.Size.ToVector2() / 2, 1f, SpriteEffects.None, 0);
         }
 
         public override void DrawParallaxAndForeground(SpriteBatch s, Camera camera)
@@ -743,11 +743,11 @@ namespace CynoNix
             // so the listed numbers are top-left corners; the middle gear uses 360 minus the angle
             // to turn the other way.
             s.Draw(gearLarge, new Vector2(-518+gearLarge.Width/2, mapRec.Y-753 + gearLarge.Height / 2), null,
-                Color.White, gearRot1 * 0.0174532925f, new Vector2(gearLarge.Width / 2, gearLarge.Height / 2), 1f, SpriteEffects.None, 0);
+                Color.White, gearRot1 * HelperMethods.degreeToRadian, new Vector2(gearLarge.Width / 2, gearLarge.Height / 2), 1f, SpriteEffects.None, 0);
             s.Draw(gearLarge, new Vector2(144 + gearLarge.Width / 2, mapRec.Y + 484 + gearLarge.Height / 2), null,
-                Color.White, (360 - gearRot1) * 0.0174532925f, new Vector2(gearLarge.Width / 2, gearLarge.Height / 2), 1f, SpriteEffects.None, 0);
+                Color.White, (360 - gearRot1) * HelperMethods.degreeToRadian, new Vector2(gearLarge.Width / 2, gearLarge.Height / 2), 1f, SpriteEffects.None, 0);
             s.Draw(gearLarge, new Vector2(1867 + gearLarge.Width / 2, mapRec.Y + 272 + gearLarge.Height / 2), null,
-                Color.White, gearRot3 * 0.0174532925f, new Vector2(gearLarge.Width / 2, gearLarge.Height / 2), 1f, SpriteEffects.None, 0);
+                Color.White, gearRot3 * HelperMethods.degreeToRadian, new Vector2(gearLarge.Width / 2, gearLarge.Height / 2), 1f, SpriteEffects.None, 0);
             s.End();
             //Tubes depth .55
             s.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null,

@@ -164,7 +164,7 @@ namespace CynoNix
         {
             // rotation is kept in degrees and converted to radians here; the texture is drawn
             // about the glob's centre.
-            s.Draw(texture, new Vector2(rec.X + rec.Width / 2, rec.Y + rec.Height / 2), null, Color.White, rotation * 0.017453292f, new Vector2(rec.Width / 2, rec.Height / 2), 1f, SpriteEffects.None, 0);
+            s.Draw(texture, new Vector2(rec.X + rec.Width / 2, rec.Y + rec.Height / 2), null, Color.White, rotation * HelperMethods.degreeToRadian, new Vector2(rec.Width / 2, rec.Height / 2), 1f, SpriteEffects.None, 0);
         }
     }
 }

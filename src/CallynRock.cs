@@ -72,7 +72,7 @@ namespace CynoNix
                 // The angle is converted to radians and the offset (-220,-220) is rotated around a
                 // centre. That centre is shifted from sunPos by half the rectangle (352 by 89 for
                 // 705 by 179), so rec's top-left rides the orbit.
-                this.position = HelperMethods.RotateAboutOrigin(new Vector2(-220f, -220f), new Vector2(this.sunPos.X + 25f - this.rec.Width / 2, this.sunPos.Y - 225f - this.rec.Height / 2), this.orbit * 0.017453292f);
+                this.position = HelperMethods.RotateAboutOrigin(new Vector2(-220f, -220f), new Vector2(this.sunPos.X + 25f - this.rec.Width / 2, this.sunPos.Y - 225f - this.rec.Height / 2), this.orbit * HelperMethods.degreeToRadian);
                 this.rec.X = (int)this.position.X;
                 this.rec.Y = (int)this.position.Y;
                 // Centres the 75 by 75 vital box: 352 - 37 = 315 across and 89 - 37 = 52 down.
@@ -140,18 +140,18 @@ namespace CynoNix
                     if (!this.burningOut || this.burnoutDelay > 0f) {
                         // All four poses share the same centre pivot and a rotation of orbit minus
                         // 30 degrees, so the sprite tilts as it travels.
-                        s.Draw(FringeScience103.comet["loop" + frameState], new Vector2(position.X + rec.Width / 2, position.Y + rec.Height / 2), null, Color.White, (orbit - 30f) * 0.017453292f, new Vector2(rec.Width / 2, rec.Height / 2), 1f, SpriteEffects.None, 0f);
+                        s.Draw(FringeScience103.comet["loop" + frameState], new Vector2(position.X + rec.Width / 2, position.Y + rec.Height / 2), null, Color.White, (orbit - 30f) * HelperMethods.degreeToRadian, new Vector2(rec.Width / 2, rec.Height / 2), 1f, SpriteEffects.None, 0f);
                         return;
                     }
-                    s.Draw(FringeScience103.comet["cooldown" + frameState], new Vector2(position.X + rec.Width / 2, position.Y + rec.Height / 2), null, Color.White, (orbit - 30f) * 0.017453292f, new Vector2(rec.Width / 2, rec.Height / 2), 1f, SpriteEffects.None, 0f);
+                    s.Draw(FringeScience103.comet["cooldown" + frameState], new Vector2(position.X + rec.Width / 2, position.Y + rec.Height / 2), null, Color.White, (orbit - 30f) * HelperMethods.degreeToRadian, new Vector2(rec.Width / 2, rec.Height / 2), 1f, SpriteEffects.None, 0f);
                     return;
                 }
                 else {
                     if (flinchTimer > 0) {
-                        s.Draw(FringeScience103.comet["flinch"], new Vector2(position.X + rec.Width / 2, position.Y + rec.Height / 2), null, Color.White, (orbit - 30f) * 0.017453292f, new Vector2(rec.Width / 2, rec.Height / 2), 1f, SpriteEffects.None, 0f);
+                        s.Draw(FringeScience103.comet["flinch"], new Vector2(position.X + rec.Width / 2, position.Y + rec.Height / 2), null, Color.White, (orbit - 30f) * HelperMethods.degreeToRadian, new Vector2(rec.Width / 2, rec.Height / 2), 1f, SpriteEffects.None, 0f);
                         return;
                     }
-                    s.Draw(FringeScience103.comet["idle"], new Vector2(position.X + rec.Width / 2, position.Y + rec.Height / 2), null, Color.White, (orbit - 30f) * 0.017453292f, new Vector2(rec.Width / 2, rec.Height / 2), 1f, SpriteEffects.None, 0f);
+                    s.Draw(FringeScience103.comet["idle"], new Vector2(position.X + rec.Width / 2, position.Y + rec.Height / 2), null, Color.White, (orbit - 30f) * HelperMethods.degreeToRadian, new Vector2(rec.Width / 2, rec.Height / 2), 1f, SpriteEffects.None, 0f);
                     return;
 
                 }

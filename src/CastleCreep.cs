@@ -1661,10 +1661,10 @@ namespace CynoNix
                         }
                         // A jump is drawn rotating around a pivot 376, 346 pixels into the sprite;
                         // adding the same offset to the destination keeps the unrotated sprite
-                        // where rec is. 0.017453292 is pi/180, which converts degrees to radians.
+                        // where rec is. degreeToRadian is pi/180, which converts degrees to radians.
                         if (movementState == Movestate.jumping)
                         {
-                                s.Draw(game.EnemySpriteSheets[spriteStr], new Rectangle(rec.X + 376, rec.Y + 346, rec.Width, rec.Height), null, Color.White * alpha, this.jumpRotation * .017453292f, new Vector2(376, 346), spriteEffect, 0);
+                                s.Draw(game.EnemySpriteSheets[spriteStr], new Rectangle(rec.X + 376, rec.Y + 346, rec.Width, rec.Height), null, Color.White * alpha, this.jumpRotation * HelperMethods.degreeToRadian, new Vector2(376, 346), spriteEffect, 0);
                         }
                         else
                         {
@@ -1677,7 +1677,7 @@ namespace CynoNix
                         {
                                 if (movementState == Movestate.jumping)
                                 {
-                                        s.Draw(game.EnemySpriteSheets[spriteStr], new Rectangle(rec.X + 376, rec.Y + 346, rec.Width, rec.Height), null, burnManager.fireColor * alpha * burnManager.fireAlpha, this.jumpRotation * .017453292f, new Vector2(376, 346), spriteEffect, 0);
+                                        s.Draw(game.EnemySpriteSheets[spriteStr], new Rectangle(rec.X + 376, rec.Y + 346, rec.Width, rec.Height), null, burnManager.fireColor * alpha * burnManager.fireAlpha, this.jumpRotation * HelperMethods.degreeToRadian, new Vector2(376, 346), spriteEffect, 0);
                                 }
                                 else
                                 {

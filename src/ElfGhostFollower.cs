@@ -210,7 +210,7 @@ namespace CynoNix
                       spritesheet,
                       new Rectangle(rectangle.X + 265, rectangle.Y + 296, rectangle.Width, rectangle.Height), null,
                       Color.White * alpha * blinkAlpha,
-                      rotation * 0.017453292f,
+                      rotation * HelperMethods.degreeToRadian,
                       new Vector2(265, 296),
                       effect, 0);
             }
@@ -220,7 +220,7 @@ namespace CynoNix
                       spritesheet,
                       new Rectangle(rectangle.X + rectangle.Width / 2, rectangle.Y + rectangle.Height / 2, rectangle.Width, rectangle.Height), null,
                       Color.White * alpha * blinkAlpha,
-                      rotation * 0.017453292f,
+                      rotation * HelperMethods.degreeToRadian,
                       new Vector2(rectangle.Width / 2, rectangle.Height / 2),
                       effect, 0);
             }
@@ -249,7 +249,7 @@ namespace CynoNix
                       sprite,
                       new Rectangle(rectangle.X + 265, rectangle.Y + 296, rectangle.Width, rectangle.Height), null,
                       Color.White * alpha * blinkAlpha,
-                      rotation * 0.017453292f,
+                      rotation * HelperMethods.degreeToRadian,
                       new Vector2(265, 296),
                       effect, 0);
             }
@@ -259,7 +259,7 @@ namespace CynoNix
                       sprite,
                       new Rectangle(rectangle.X + rectangle.Width / 2, rectangle.Y + rectangle.Height / 2, rectangle.Width, rectangle.Height), null,
                       Color.White * alpha * blinkAlpha,
-                      rotation * 0.017453292f,
+                      rotation * HelperMethods.degreeToRadian,
                       new Vector2(rectangle.Width / 2, rectangle.Height / 2),
                       effect, 0);
             }

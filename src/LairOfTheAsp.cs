@@ -580,7 +580,7 @@ namespace CynoNix
                 // key's centre, so it turns in place. The degree value is converted to radians by
                 // multiplying by pi/180.
                 s.Draw(Game1.textbookRay, new Rectangle(rec.X + rec.Width / 2, rec.Y + rec.Height / 2, (int)(Game1.textbookRay.Width * 0.8f), (int)(Game1.textbookRay.Height * 0.8f)),
-                        null, Color.White, rayRotation * 0.017453292519943295f, new Vector2(Game1.textbookRay.Width / 2, Game1.textbookRay.Height / 2), 0, 0);
+                        null, Color.White, rayRotation * HelperMethods.degreeToRadian, new Vector2(Game1.textbookRay.Width / 2, Game1.textbookRay.Height / 2), 0, 0);
 
                 s.Draw(textureOnMap, rec, Color.White);
             }            
@@ -691,7 +691,7 @@ namespace CynoNix
         {
             if (!finished)
             {
-                s.Draw(Game1.interactiveObjects["Falling Rocks"], position, new Rectangle(57 * type, 0, 57, 46), Color.White * alpha, rotation * 0.017453292519943295f, center, 1, flip, 0);
+                s.Draw(Game1.interactiveObjects["Falling Rocks"], position, new Rectangle(57 * type, 0, 57, 46), Color.White * alpha, rotation * HelperMethods.degreeToRadian, center, 1, flip, 0);
             }
         }
     }

@@ -70,7 +70,7 @@ namespace CynoNix
                     // Falling frames are 705 by 179 cells in a column starting at x 998, one row
                     // per frameState. They are tilted 54 degrees about their centre and mirrored
                     // when facing left.
-                    s.Draw(ChaoticConfutation.meteorSprite, this.rec.Center.ToVector2(), new Rectangle(998, this.frameState * 179, 705, 179), Color.White, (this.facingRight ? 54 : -54) * 0.017453292f, new Vector2(352f, 89f), 1f, this.facingRight ? SpriteEffects.None : SpriteEffects.FlipHorizontally, 0f);
+                    s.Draw(ChaoticConfutation.meteorSprite, this.rec.Center.ToVector2(), new Rectangle(998, this.frameState * 179, 705, 179), Color.White, (this.facingRight ? 54 : -54) * HelperMethods.degreeToRadian, new Vector2(352f, 89f), 1f, this.facingRight ? SpriteEffects.None : SpriteEffects.FlipHorizontally, 0f);
                     return;
                 }
                 // Explosion frames are 998 by 290 cells from x 0, drawn 150 left of and 50 above

@@ -454,11 +454,11 @@ namespace CynoNix
             }
 
             s.Draw(game.EnemySpriteSheets["BoomBox"], new Vector2(rec.X+336, rec.Y + 554), new Rectangle?(new Rectangle(0, 142 * boomBoxFrame, 224, 142)), Color.White);
-            // The wheel angle is kept in degrees, and 0.017453292 converts it to the radians
+            // The wheel angle is kept in degrees, and degreeToRadian converts it to the radians
             // SpriteBatch expects. The second wheel is offset by 130 degrees so the two do not
             // turn in step.
-            s.Draw(game.EnemySpriteSheets["wheel"], new Vector2(rec.X + 451, rec.Y + 742), null, Color.White, wheelRotation1 * 0.017453292f, new Vector2(game.EnemySpriteSheets["wheel"].Width / 2, game.EnemySpriteSheets["wheel"].Height / 2), 1f, SpriteEffects.None, 0f);
-            s.Draw(game.EnemySpriteSheets["wheel"], new Vector2(rec.X + 716, rec.Y + 742), null, Color.White, (wheelRotation1 + 130) * 0.017453292f, new Vector2(game.EnemySpriteSheets["wheel"].Width / 2, game.EnemySpriteSheets["wheel"].Height / 2), 1f, SpriteEffects.None, 0f);
+            s.Draw(game.EnemySpriteSheets["wheel"], new Vector2(rec.X + 451, rec.Y + 742), null, Color.White, wheelRotation1 * HelperMethods.degreeToRadian, new Vector2(game.EnemySpriteSheets["wheel"].Width / 2, game.EnemySpriteSheets["wheel"].Height / 2), 1f, SpriteEffects.None, 0f);
+            s.Draw(game.EnemySpriteSheets["wheel"], new Vector2(rec.X + 716, rec.Y + 742), null, Color.White, (wheelRotation1 + 130) * HelperMethods.degreeToRadian, new Vector2(game.EnemySpriteSheets["wheel"].Width / 2, game.EnemySpriteSheets["wheel"].Height / 2), 1f, SpriteEffects.None, 0f);
             s.Draw(game.EnemySpriteSheets["wheelCenters"], new Vector2(rec.X+441,rec.Y+732), Color.White);
 
             if(!game.ChapterFour.ChapterBooleans["startedPhaseTwo"])
