@@ -850,7 +850,7 @@ namespace CynoNix
                 // mode the whole bar moves up 35 px.
                 s.Draw(staminaBarSprite, new Rectangle((int)barPos.X + offsetX, (int)barPos.Y + offsetY, 207, 60), new Rectangle(207, 0, 207, 60), Color.White);
                 s.Draw(staminaBarSprite, new Rectangle((int)barPos.X + 5 + offsetX, (int)barPos.Y + offsetY, 207, 60), new Rectangle(0, 0, 207, 60), color);
-                s.Draw(staminaBarSprite, new Rectangle((int)barPos.X + 69 + offsetX, (int)barPos.Y + offsetY, (int)staminaWidth, 60), new Rectangle((207 * 2), 0, (int)136, 60), color);
+                s.Draw(staminaBarSprite, new Rectangle((int)barPos.X + 69 + offsetX, (int)barPos.Y + offsetY, (int)staminaWidth, 60), new Rectangle((207 * 2), 0, 136, 60), color);
             }
         }
 

@@ -94,7 +94,7 @@ namespace CynoNix
             interactiveObjectsThisAttack.Clear();
             bossesHitThisAttack.Clear();
 
-            frameTimer = 5/1;
+            frameTimer = 5;
             moveframe = 0;
 
             hasHitEnemy = false;
@@ -149,16 +149,16 @@ namespace CynoNix
                 frameTimer--;
                 if (frameTimer <= 0)
                 {
-                    frameTimer = 4 / 1;
+                    frameTimer = 4;
                     moveframe++;
                     if (moveframe < 3 || moveframe > 6)
-                        frameTimer = 3 / 1;
+                        frameTimer = 3;
                     // Frame 5 is skipped as soon as it is reached, so the sprite jumps from 4 to
                     // 6.
                     if (moveframe == 5)
                         moveframe = 6;
                     if (moveframe == 2 || moveframe == 7)
-                        game.Camera.ShakeCamera(5 / 1, 5, false);
+                        game.Camera.ShakeCamera(5, 5, false);
 
                     // Reaching frame 8 starts the reload timer, but the else branch still plays
                     // frames 8 and 9 before the animation resets.
@@ -183,7 +183,7 @@ namespace CynoNix
                     frameTimer--;
                     if (frameTimer <= 0)
                     {
-                        frameTimer = 4 / 1;
+                        frameTimer = 4;
                         moveframe++;
                         if (moveframe > 9)
                         {

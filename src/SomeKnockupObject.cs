@@ -71,7 +71,7 @@ namespace CynoNix
 
             // floatPosition holds the float position so fractional speed accumulates; rec is truncated to
             // whole pixels from it every tick.
-            floatPosition += normalizedVelocity*(float)speed;
+            floatPosition += normalizedVelocity*speed;
             rec.X = (int)floatPosition.X;
             rec.Y = (int)floatPosition.Y;
 

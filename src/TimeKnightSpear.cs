@@ -82,7 +82,7 @@ namespace CynoNix
 			case SpearState.flying:
 			case SpearState.vanishing:
 				timeInAir++;
-				position += velocity * (float)speed;
+				position += velocity * speed;
 				vitalRec.X = (int)position.X - (vitalRec.Width / 2);
 				vitalRec.Y = (int)position.Y - (vitalRec.Height / 2);
 				rec = vitalRec;

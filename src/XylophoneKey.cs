@@ -128,7 +128,7 @@ namespace CynoNix
 
                     Game1.camera.ShakeCamera(3, cameraShake, false);
                     // Rumble strength is cameraShake / 100 × 10, so a shake of 5 gives 0.5.
-                    MyGamePad.SetRumble(3, (float)(cameraShake / (float)100) * 10);
+                    MyGamePad.SetRumble(3, (cameraShake / (float)100) * 10);
                     Chapter.effectsManager.AddDamageFX(Rectangle.Intersect(checkRec, enemies[i].VitalRec),
                         facingRight, Skill.SkillEffectType.Impact);
                     enemiesHitThisAttack.Add(enemies[i]);
@@ -232,7 +232,7 @@ namespace CynoNix
                     kx2 = -Math.Abs(knockback.X);
 
                 Game1.camera.ShakeCamera(3, cameraShake, false);
-                MyGamePad.SetRumble(3, (float)(cameraShake / (float)100) * 10);
+                MyGamePad.SetRumble(3, (cameraShake / (float)100) * 10);
                 Chapter.effectsManager.AddDamageFX(Rectangle.Intersect(checkRec, currentBoss.VitalRec),
                     facingRight, Skill.SkillEffectType.Impact);
 
@@ -327,7 +327,7 @@ namespace CynoNix
                             Game1.g.Player.KnockPlayerBack(knockback, 45);
                             Game1.g.Player.HitPauseTimer = hitPauseTime;
                             Game1.camera.ShakeCamera(3, cameraShake, false);
-                            MyGamePad.SetRumble(3, (float)(cameraShake / (float)100) * 10);
+                            MyGamePad.SetRumble(3, (cameraShake / (float)100) * 10);
                             Chapter.effectsManager.AddDamageFX(Rectangle.Intersect(rec, Game1.g.Player.VitalRec),
                                 facingRight, Skill.SkillEffectType.Impact);
                         }
@@ -338,7 +338,7 @@ namespace CynoNix
                             Game1.g.Player2.KnockPlayerBack(knockback, 45);
                             Game1.g.Player2.HitPauseTimer = hitPauseTime;
                             Game1.camera.ShakeCamera(3, cameraShake, false);
-                            MyGamePad.SetRumble(3, (float)(cameraShake / (float)100) * 10);
+                            MyGamePad.SetRumble(3, (cameraShake / (float)100) * 10);
                             Chapter.effectsManager.AddDamageFX(Rectangle.Intersect(rec, Game1.g.Player2.VitalRec),
                                 facingRight, Skill.SkillEffectType.Impact);
                         }
@@ -370,7 +370,7 @@ namespace CynoNix
                             Game1.g.Player.KnockPlayerBack(knockback, 45);
                             Game1.g.Player.HitPauseTimer = hitPauseTime;
                             Game1.camera.ShakeCamera(3, cameraShake, false);
-                            MyGamePad.SetRumble(3, (float)(cameraShake / (float)100) * 10);
+                            MyGamePad.SetRumble(3, (cameraShake / (float)100) * 10);
                             Chapter.effectsManager.AddDamageFX(Rectangle.Intersect(explosionRec, Game1.g.Player.VitalRec),
                                 facingRight, Skill.SkillEffectType.Impact);
                         }
@@ -381,7 +381,7 @@ namespace CynoNix
                             Game1.g.Player2.KnockPlayerBack(knockback, 45);
                             Game1.g.Player2.HitPauseTimer = hitPauseTime;
                             Game1.camera.ShakeCamera(3, cameraShake, false);
-                            MyGamePad.SetRumble(3, (float)(cameraShake / (float)100) * 10);
+                            MyGamePad.SetRumble(3, (cameraShake / (float)100) * 10);
                             Chapter.effectsManager.AddDamageFX(Rectangle.Intersect(explosionRec, Game1.g.Player2.VitalRec),
                                 facingRight, Skill.SkillEffectType.Impact);
                         }
