@@ -91,10 +91,9 @@ namespace CynoNix
                         // them to standing.
                         player.playerState = Player.PlayerState.relaxedStanding;
 
-                        NPC sq = game.SideQuestManager.randomNPC;
                         // janitor is the side quest manager's randomNPC renamed, not an NPC of its
                         // own.
-                        janitor = sq;
+                        janitor = game.SideQuestManager.randomNPC;
                         janitor.Name =  "The Janitor";
                         janitor.displayName = "The Janitor";
 

@@ -128,8 +128,7 @@ namespace CynoNix
                             player.playerState = Player.PlayerState.relaxedStanding;
                         }
 
-                        NPC sq = game.SideQuestManager.randomNPC;
-                        caller = sq;
+                        caller = game.SideQuestManager.randomNPC;
                         caller.ClearDialogue();
 
                         // Loading runs here and not in the constructor, so the NPCs are only
