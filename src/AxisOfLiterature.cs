@@ -633,7 +633,7 @@ namespace CynoNix
 
             // When UpdateAnimation returns true, machineGone is set, which moves both draw methods
             // to their final machine-less scenes.
-            if(HelperMethods.UpdateAnimation(ref frameTimer, delay, ref disappearFrame, 10))
+            if(HelperMethods.UpdateAnimation(ref frameTimer, delay, ref disappearFrame, 19))
             {
                 game.ChapterThree.ChapterBooleans["machineGone"] = true;
                 return true;
