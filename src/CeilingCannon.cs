@@ -128,16 +128,16 @@ namespace CynoNix
                     flashShotDamage = 536;
                     break;
                 case EnemyLevel.ch4Tier3:
-                    health = 3000;
-                    maxHealth = 3000;
-                    level = 20;
-                    experienceGiven = 220;
-                    tolerance = 130;
-                    maxHealthDrop = 25;
-                    moneyToDrop = 0.39f;
-                    explodeDamage = 575;
-                    poisonShotDamage = 100;
-                    flashShotDamage = 250;
+                    health = 20000;
+                    maxHealth = health;
+                    level = 36;
+                    experienceGiven = 1700;
+                    tolerance = 370;
+                    maxHealthDrop = 55;
+                    moneyToDrop = 1.3f;
+                    explodeDamage = 1270;
+                    poisonShotDamage = 500;
+                    flashShotDamage = 606;
                     break;
 
             }
