@@ -693,7 +693,7 @@ namespace CynoNix
             base.SetDestinationPortals();
 
             portals.Add(toIntermediateScience, IntermediateScience.toFringeScience);
-            portals.Add(toFringeScience102, FringeScience103.toFringeScience102);
+            portals.Add(toFringeScience102, FringeScience102.toFringeScience101);
         }
         /// <summary>
         /// Draws only the sprites of revealed steps; their collision comes from the platforms list.

@@ -48,7 +48,7 @@ namespace CynoNix
 
         /// <summary>
         /// Static so other maps can pair their portals with these in SetDestinationPortals, the
-        /// same way this map reads FringeScience101.toFringeScience102.
+        /// same way this map reads FringeScience102.toFringeScience103.
         /// </summary>
         public static Portal toCenterOfTheUniverse, toFringeScience102;
 
@@ -667,7 +667,7 @@ namespace CynoNix
         public override void SetDestinationPortals()
         {
             base.SetDestinationPortals();
-            portals.Add(toFringeScience102, FringeScience101.toFringeScience102);
+            portals.Add(toFringeScience102, FringeScience102.toFringeScience103);
             portals.Add(toCenterOfTheUniverse, CenterOfTheUniverse.toFringeScience103);
             portals.Add(toLostHallway, GhostHallway.toFringe102);
         }

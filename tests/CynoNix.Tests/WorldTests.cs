@@ -163,6 +163,10 @@ namespace CynoNix.Tests
                 }
             }
             Assert.Empty(faults);
+
+            // Both doors to Fringe Science 102 arrive at that map's own door back to where they came from.
+            Assert.Same(FringeScience102.toFringeScience101, maps["Fringe Science 101"].Portals[FringeScience101.toFringeScience102]);
+            Assert.Same(FringeScience102.toFringeScience103, maps["Fringe Science 103"].Portals[FringeScience103.toFringeScience102]);
         }
 
         [Fact]
