@@ -418,9 +418,10 @@ namespace CynoNix
             // the horizontal and vertical checks use the base-class distances.
             float distance = Vector2.Distance(new Vector2(player.VitalRec.Center.X, player.VitalRec.Center.Y), new Vector2(vitalRec.Center.X, vitalRec.Center.Y));
 
-            // The cooldown only drains while the player stays within zapRange, so after a zap the
-            // player must spend 300 counted frames in range before the next one.
-            if(horizontalDistanceToTarget <= zapRange && !zapping)
+            // Only a provoked virus zaps. The cooldown only drains while the player stays within
+            // zapRange, so after a zap the player must spend 300 counted frames in range before
+            // the next one.
+            if(hostile && horizontalDistanceToTarget <= zapRange && !zapping)
             {
                 if(zapCooldown > 0)
                 {
