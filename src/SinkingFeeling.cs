@@ -390,9 +390,11 @@ namespace CynoNix
                 }
                 else
                     s.Draw(Game1.skillAnimations[drawName], player.Rec.Center.ToVector2() + offset, sourceRec, Color.White, 0, sourceRec.Size.ToVector2() * 0.50f, 1f, player.FacingRight ? SpriteEffects.None : SpriteEffects.FlipHorizontally, 0);
-
-                DrawLightning(s);
             }
+
+            // Drawn outside the animationLength check, like UpdateLightning, so the lightning
+            // stays visible after the dive ends.
+            DrawLightning(s);
         }
 
         public void DrawLightning(SpriteBatch s)
