@@ -54,7 +54,9 @@ namespace CynoNix
                 case State.flying:
                     if (timeInAir > timeInAirBeforeExplode)
                     {
-                        state = State.exploding;
+                        // The stuck case's detonation runs on the next update.
+                        state = State.stuck;
+                        explosionTimer = 80;
                         // Zeroing velocity stops the missile where it is.
                         velocity = Vector2.Zero;
                     }
