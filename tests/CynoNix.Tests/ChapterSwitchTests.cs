@@ -501,7 +501,16 @@ namespace CynoNix.Tests
             // reset seeds 1 to 3 lost); their own deaths end the chapter.
             Game1.randomNumberGen = new Random(2);
             Assert.True(FightRobatto(robatto, 20000));
-            Assert.True(f.PlayUntil(() => Current == Game.ChapterFour, 6000));
+            // The machine's disappearance in the chapter's end plays past its frame 11.
+            int machineFrame = -1;
+            Assert.True(f.PlayUntil(() =>
+            {
+                MapClass axis = Current.CurrentMap;
+                if (axis.GetType().Name == "AxisOfLiterature")
+                    machineFrame = Math.Max(machineFrame, (int)axis.GetType().GetField("disappearFrame").GetValue(axis));
+                return Current == Game.ChapterFour;
+            }, 6000));
+            Assert.InRange(machineFrame, 12, 19);
             Assert.True(Game.ChapterThree.ChapterBooleans["monicaDown"]);
             Assert.Equal(Game1.ChapterState.chapterFour, Game.chapterState);
             Assert.Equal("ChapterFourOpening", Current.currentScene.GetType().Name);
