@@ -149,6 +149,36 @@ namespace CynoNix.Tests
         }
 
         [Fact]
+        public void ANegaVirusZapsOnlyOnceProvoked()
+        {
+            StartPlaying();
+            EnemyContentLoader.NegaVirusEnemy(f.Game.Content);
+            MapClass map = Current.CurrentMap;
+            Player player = P;
+            // Its body box (rec.X + 250 to 340) about 100 pixels from the player's centre.
+            NegaVirus virus = new NegaVirus(new Vector2(P.VitalRec.Center.X - 200, map.Platforms[0].RecY - 230), "Nega-Virus", f.Game, ref player, map, Enemy.EnemyLevel.ch4Tier1);
+            map.AddEnemyToEnemyList(virus);
+            Assert.True(f.RunUntil(() => !virus.Respawning && virus.CurrentPlat != null, 120));
+
+            // Wandering within its zap range, it leaves the player alone until it is provoked.
+            Assert.False(f.RunUntil(() => virus.zapping, 30));
+            virus.Hostile = true;
+            Assert.True(f.RunUntil(() => virus.zapping, 30));
+        }
+
+        [Fact]
+        public void ATrollMissileThatFliesItsTimeOutDetonatesWithItsBlast()
+        {
+            StartPlaying();
+            EnemyContentLoader.SkyPatrollEnemy(f.Game.Content);
+            // Fired straight up from above the player, it meets no platform.
+            TrollMissile missile = new TrollMissile(P.VitalRec.X, P.VitalRec.Y - 600, 0, new Vector2(0, -0.5f), 100, Vector2.Zero, 27, 30);
+            Current.CurrentMap.Projectiles.Add(missile);
+            Assert.True(f.RunUntil(() => missile.state == TrollMissile.State.exploding, 200));
+            Assert.Equal(new Point(200, 200), missile.VitalRec.Size);
+        }
+
+        [Fact]
         public void SkillExperienceRanksASkillUpAtTheLockerOnceThePlayerLevelAllows()
         {
             StartPlaying();
